@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[AddComponentMenu("Image Effects/Amplify Motion Object")]
+public class AmplifyMotionObject : AmplifyMotionObjectBase
+{
+
+}

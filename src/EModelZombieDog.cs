@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EModelZombieDog : EModelStandard
+{
+    public override Transform GetModelTransform()
+    {
+        return modelTransformParent.GetChild(0);
+    }
+}

@@ -1,0 +1,27 @@
+public class FPS
+{
+    private float fps;
+    private int fix;
+    private float reStart;
+    public float Counter;
+    private float restartTime = 0.5f;
+
+    public FPS( float _restartTime ){
+        restartTime = _restartTime;
+        reStart = _restartTime;
+    }
+
+    public bool Update(){
+        reStart -= UnityEngine.Time.deltaTime;
+        fps += UnityEngine.Time.timeScale/UnityEngine.Time.deltaTime;
+        fix++;
+        if(reStart <= 0){
+            Counter = fps/fix;
+            reStart = restartTime;
+            fps = 0;
+            fix = 0;
+            return true;
+        }
+        return false;
+    }
+}

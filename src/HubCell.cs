@@ -1,0 +1,1497 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DalviRix.Mathematics;
+using RWG;
+using UnityEngine;
+
+public class HubCell
+{
+	public struct Edge
+	{
+		public Vector2i LeftPoint;
+
+		public Vector2i RightPoint;
+
+		public Vector2i PointA;
+
+		public Vector2i PointB;
+
+		public Vector2i MidPoint;
+
+		public Vector2i RoadMidPoint;
+
+		public float LRDistance;
+
+		public float ABDistance;
+	}
+
+	public struct Exit
+	{
+		public Vector2 Point;
+
+		public bool Used;
+	}
+
+	public enum BiomeCellType
+	{
+		default_hub,
+		city,
+		rural,
+		town
+	}
+
+	public enum TownshipType
+	{
+		None,
+		City,
+		Town,
+		Rural,
+		Wilderness,
+		Any
+	}
+
+	public enum LotType
+	{
+		None,
+		CityBlock,
+		Residential,
+		Commercial,
+		Industrial,
+		Farm,
+		Government,
+		Any
+	}
+
+	public struct PathInfo
+	{
+		public bool HasData;
+
+		public PathAbstract path;
+
+		public bool isOnPath;
+
+		public float distance;
+
+		public Vector2 lastPointOnLine;
+
+		public float lastPointOnLineNormalizedDistance;
+
+		public PathPoint pathPointA;
+
+		public int pathPointAIndex;
+
+		public PathPoint pathPointB;
+
+		public int pathPointBIndex;
+
+		public bool pointIsOnRight;
+
+		public bool pointIsOnPointA;
+
+		public bool pointIsOnPointB;
+	}
+
+	public struct CaveBounds
+	{
+		public Vector3 Center3D;
+
+		public float Radius;
+
+		public Vector2 Center2D => new Vector2(Center3D.x, Center3D.z);
+
+		public float RadiusSquare => Radius * Radius;
+
+		public CaveBounds(Vector3 position, float radius)
+		{
+			Center3D = new Vector3(position.x, position.y, position.z);
+			Radius = radius;
+		}
+	}
+
+	public class Lot
+	{
+		public bool Owned;
+
+		public Vector2 MinCorner;
+
+		public Vector2 MaxCorner;
+
+		public int RoadDirection;
+
+		public PathAbstract Driveway;
+
+		public Rect Area;
+
+		public float Height;
+
+		public string PrefabName;
+
+		public Prefab Prefab;
+
+		public Vector3i PrefabSpawnPos;
+
+		public Vector3i Center;
+
+		public LotType Type;
+
+		public bool FlattenGround;
+
+		public TownshipType Township;
+
+		public float HalfSqDist;
+	}
+
+	public struct CaveCutoutInfo
+	{
+		public CaveAbstract cave;
+
+		public int SegmentIndex;
+	}
+
+	public struct RiverCutoutInfo
+	{
+		public RiverBase river;
+
+		public int SegmentIndex;
+	}
+
+	public Vector2i GridPos;
+
+	public BiomeCenter Center;
+
+	public VoronoiGraph LocalGraph;
+
+	public Vector2 CenterInWorld;
+
+	private int seed;
+
+	private byte m_iState;
+
+	public List<PathAbstract> Paths;
+
+	private List<CaveBounds> m_lAllCaves;
+
+	private List<Lot> m_lAllLots;
+
+	public List<CaveBounds> currentCaves;
+
+	private List<PathAbstract> currentPaths;
+
+	private List<Lot> currentLots;
+
+	private List<Edge> PreliminaryEdges;
+
+	private List<Vector2> neighborOffsets;
+
+	private List<Vector2i> ExitPoints;
+
+	private Dictionary<Vector2i, Edge> RoadEdgeMidPointsDic;
+
+	private System.Random HubRandom;
+
+	public HGAbstract HubGenerator;
+
+	public Ruleset Ruleset;
+
+	public CellRule CellRule;
+
+	public HubRule HubRule;
+
+	public WildernessRule WildernessRule;
+
+	private List<Vector2> MayNotBeOnPathPoints;
+
+	public Lot LastLot;
+
+	public HubCell(Vector2i _gridPos)
+	{
+		Paths = new List<PathAbstract>();
+		m_lAllCaves = new List<CaveBounds>();
+		m_lAllLots = new List<Lot>();
+		RoadEdgeMidPointsDic = new Dictionary<Vector2i, Edge>();
+		currentLots = new List<Lot>();
+		currentPaths = new List<PathAbstract>();
+		currentCaves = new List<CaveBounds>();
+		GridPos = _gridPos;
+		Center = default(BiomeCenter);
+		Center.Point = RandomWorldGenerator.Instance.GetBiomeOffset(GridPos);
+		seed += new Vector2(GridPos.x, GridPos.y).ToString().GetHashCode();
+		HubRandom = new System.Random(seed);
+		Ruleset Ruleset = RWGRules.Instance.CurrentRuleset;
+		if (Ruleset == null)
+		{
+			Log.Out("Ruleset is null! Skipping cell generation");
+			CenterInWorld = Center.Point * 1200f;
+			return;
+		}
+		CenterInWorld = Center.Point * Ruleset.CellSize;
+		CellRule = Ruleset.GetRandomCellRule(GridPos);
+		if (CellRule == null)
+		{
+			Log.Out("Cell Rule is null! Skipping hub generation");
+			return;
+		}
+		WildernessRule = CellRule.GetRandomWildernessRule(CenterInWorld);
+		HubRule = CellRule.GetRandomHubRule(CenterInWorld);
+		if (HubRule == null)
+		{
+			Log.Out("Hub Rule is null!");
+		}
+	}
+
+	public void GenerateVoronoiGraph(int seed)
+	{
+		neighborOffsets = new List<Vector2>();
+		List<Vector> list = new List<Vector>();
+		for (int i = GridPos.y - 2; i <= GridPos.y + 2; i++)
+		{
+			for (int j = GridPos.x - 2; j <= GridPos.x + 2; j++)
+			{
+				Vector2 vector = RandomWorldGenerator.Instance.GetBiomeOffset(new Vector2(j, i));
+				if (j >= GridPos.x - 1 && j <= GridPos.x + 1 && i >= GridPos.y - 1 && i <= GridPos.y + 1)
+				{
+					neighborOffsets.Add(vector);
+				}
+				list.Add(new Vector(vector));
+			}
+		}
+		CalculateEdges(Fortune.ComputeVoronoiGraph(list));
+		CalculateExitPoints();
+	}
+
+	public void GenerateDetails()
+	{
+		BiomeGeneratorFromBiomeCellData biomeProvider = RandomWorldGenerator.Instance.biomeProvider;
+		if (biomeProvider.GetFullHeightAt(CenterInWorld.x, CenterInWorld.y) < 0f)
+		{
+			HubRule = null;
+		}
+		int num = (int)CenterInWorld.x * (int)CenterInWorld.x + (int)CenterInWorld.y * (int)CenterInWorld.y;
+		if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && num >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
+		{
+			HubRule = null;
+		}
+		if (HubRule != null)
+		{
+			Vector2 center = Vector2.zero;
+			int num2 = 0;
+			for (int i = 0; i < ExitPoints.Count; i++)
+			{
+				Vector2i vector2i = ExitPoints[i];
+				Vector2 vector = new Vector2(vector2i.x, ExitPoints[i].y);
+				center += vector;
+				num2++;
+			}
+			if (num2 > 0)
+			{
+				center /= (float)num2;
+			}
+			else
+			{
+				center = CenterInWorld;
+			}
+			if (HubRule.HasHubLayout)
+			{
+				HubLayout hubLayout = RWGRules.Instance.HubLayouts[HubRule.HubLayoutName];
+				HubGenerator = new HGHubLayout(this, center, seed, HubRandom, hubLayout.TownshipType, hubLayout);
+				HubGenerator.Init();
+				Paths.AddRange(HubGenerator.GetPaths());
+				m_lAllLots.AddRange(HubGenerator.GetLots());
+			}
+			else if (HubRule.HubType.Equals(BiomeCellType.city))
+			{
+				HubGenerator = new HGCity(this, center, seed, HubRandom);
+				HubGenerator.Init();
+				Paths.AddRange(HubGenerator.GetPaths());
+				m_lAllLots.AddRange(HubGenerator.GetLots());
+			}
+			else if (HubRule.HubType.Equals(BiomeCellType.rural))
+			{
+				HubGenerator = new HGRural(this, center, seed, HubRandom);
+				HubGenerator.Init();
+				Paths.AddRange(HubGenerator.GetPaths());
+				m_lAllLots.AddRange(HubGenerator.GetLots());
+			}
+			else if (HubRule.HubType.Equals(BiomeCellType.town))
+			{
+				HubGenerator = new HGTown(this, center, seed, HubRandom);
+				HubGenerator.Init();
+				Paths.AddRange(HubGenerator.GetPaths());
+				m_lAllLots.AddRange(HubGenerator.GetLots());
+			}
+			SetupHighwayPaths(HubRule.PathRadius * 2, HubRule.PathMaterial);
+		}
+		CalculateMayNotBePointsOnPath();
+		CalculateWildernessSpawnPoints();
+		CalculateWilderness();
+	}
+
+	private void CalculateWilderness()
+	{
+		if (CellRule == null)
+		{
+			return;
+		}
+		if (CellRule.CavesMinMax == Vector2.zero)
+		{
+			return;
+		}
+		int num = (int)Mathf.Min(CellRule.CavesMinMax.x, CellRule.CavesMinMax.y);
+		int max = (int)Mathf.Max(CellRule.CavesMinMax.x, CellRule.CavesMinMax.y);
+		List<Vector2> mayNotBeOnPathPoints = GetMayNotBeOnPathPoints();
+		int num2 = Mathf.Clamp(GetUniqueIntInRange(num, max), 0, mayNotBeOnPathPoints.Count);
+		for (int i = 0; i < mayNotBeOnPathPoints.Count; i++)
+		{
+			if (num2 == 0)
+			{
+				break;
+			}
+			Vector2 vector = mayNotBeOnPathPoints[i];
+			bool isOnLot = false;
+			bool isOnPrefab = false;
+			PathInfo pathInfoFromPoint = GetPathInfoFromPoint(vector, true);
+			float distanceFromLot = GetDistanceFromLot(vector, out isOnLot, out isOnPrefab, false);
+			bool flag2 = GetCavesTopDown(vector, _detailedLookup: false).Count > 0;
+			int num4 = 9216;
+			if (!flag2)
+			{
+				if (!pathInfoFromPoint.HasData || (pathInfoFromPoint.HasData && pathInfoFromPoint.distance > (float)num4 && distanceFromLot > (float)num4))
+				{
+					MayNotBeOnPathPoints.Remove(mayNotBeOnPathPoints[i]);
+					float height = RandomWorldGenerator.Instance.biomeProvider.GetFullHeightAt(vector.x, vector.y) + TerrainFromBiomeCellData.BaseHeight;
+					m_lAllCaves.Add(new CaveBounds(new Vector3(vector.x, height, vector.y), GetRandomInt(32, 64, i)));
+					num2--;
+				}
+			}
+		}
+	}
+
+	private Vector3 GetHighwayConnectionPoint(Vector2i position, BlockValue _blockValue, int Height)
+	{
+		float num = 32f;
+		Edge edge = RoadEdgeMidPointsDic[position];
+		Vector2 normalized = (new Vector2(edge.LeftPoint.x, edge.LeftPoint.y) - new Vector2(edge.RightPoint.x, edge.RightPoint.y)).normalized;
+		Vector2 vector = ToVector2(position) - normalized * num;
+		Vector2 vector2 = ToVector2(position) + normalized * num;
+		Vector2 result = vector2;
+		bool flag = false;
+		if (vector.y < vector2.y || (vector.y == vector2.y && vector2.x > vector.x))
+		{
+			Vector2 vector3 = vector;
+			vector = vector2;
+			vector2 = vector3;
+			flag = true;
+		}
+		PathAbstract pathHighway = new PathInterbiomeHighway(vector, vector2, this);
+		Paths.Add(pathHighway);
+		Vector3 result2 = new Vector3(result.x, flag ? pathHighway.Points[0].Height : pathHighway.Points[pathHighway.Points.Count - 1].Height, result.y);
+		return result2;
+	}
+
+	private void SetupHighwayPaths(int _radius, BlockValue _blockValue)
+	{
+		for (int i = 0; i < ExitPoints.Count; i++)
+		{
+			Vector2 vector = new Vector2(ExitPoints[i].x, ExitPoints[i].y);
+			Vector2 vector2 = CenterInWorld;
+			BiomeGeneratorFromBiomeCellData biomeProvider = RandomWorldGenerator.Instance.biomeProvider;
+			if (biomeProvider.GetFullHeightAt(vector.x, vector.y) < 0f)
+			{
+				continue;
+			}
+			int num = (int)vector.x * (int)vector.x + (int)vector.y * (int)vector.y;
+			if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && num >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
+			{
+				continue;
+			}
+			num = (int)CenterInWorld.x * (int)CenterInWorld.x + (int)CenterInWorld.y * (int)CenterInWorld.y;
+			if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && num >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
+			{
+				continue;
+			}
+			if (HubGenerator == null || HubGenerator.GetHubExitPoints().Count == 0)
+			{
+				Vector2 vector3 = CenterInWorld;
+				int num2 = 100000000;
+				float height2 = -100f;
+				if (Paths.Count > 0)
+				{
+					for (int j = 0; j < Paths.Count; j++)
+					{
+						if (Paths[j] is PathInterbiomeHighway)
+						{
+							continue;
+						}
+						for (int k = 0; k < Paths[j].Points.Count; k++)
+						{
+							int num3 = (int)DistanceSqr(vector, Paths[j].Points[k].Point);
+							if (num3 < num2)
+							{
+								vector3 = Paths[j].Points[k].Point;
+								vector2 = vector3 + RandomWorldGenerator.XUtils.GetLineNormalRight(Paths[j].Points[k].Normal) * 128f;
+								height2 = Paths[j].Points[k].Height;
+								num2 = num3;
+							}
+						}
+					}
+				}
+				Paths.Add(new PathHighway(vector, vector3, this, -100f, height2, vector, vector2));
+				continue;
+			}
+			List<Vector3> list = Enumerable.OrderBy(HubGenerator.GetHubExitPoints(), (Vector3 c) => DistanceSqr(vector, new Vector2(c.x, c.z))).ToList();
+			float height3 = list[0].y;
+			Vector2 normalized = new Vector2(list[0].x, list[0].z);
+			vector2 = normalized + RandomWorldGenerator.XUtils.GetLineNormalRight(list[0], vector) * 128f;
+			int num4 = 1000000;
+			for (int l = 0; l < Paths.Count; l++)
+			{
+				if (Paths[l] is PathInterbiomeHighway)
+				{
+					continue;
+				}
+				for (int m = 0; m < Paths[l].Points.Count; m++)
+				{
+					int num5 = (int)DistanceSqr(vector, Paths[l].Points[m].Point);
+					if (num5 < num4)
+					{
+						normalized = Paths[l].Points[m].Point;
+						vector2 = normalized + RandomWorldGenerator.XUtils.GetLineNormalRight(Paths[l].Points[m].Normal) * 128f;
+						height3 = Paths[l].Points[m].Height;
+						num4 = num5;
+					}
+				}
+			}
+			Paths.Add(new PathHighway(vector, normalized, this, -100f, height3, vector, vector2));
+		}
+	}
+
+	private void CalculateNewWildernessSpawnPoints()
+	{
+	}
+
+	private void CalculateWildernessSpawnPoints()
+	{
+		if (WildernessRule == null)
+		{
+			return;
+		}
+		int num = (int)Mathf.Min(WildernessRule.SpawnMinMax.x, WildernessRule.SpawnMinMax.y);
+		int num2 = (int)Mathf.Max(WildernessRule.SpawnMinMax.x, WildernessRule.SpawnMinMax.y);
+		BiomeGeneratorFromBiomeCellData biomeProvider = RandomWorldGenerator.Instance.biomeProvider;
+		List<Vector2> mayNotBeOnPathPoints = GetMayNotBeOnPathPoints();
+		int num3 = Mathf.Clamp(GetUniqueIntInRange(num, num2), 0, mayNotBeOnPathPoints.Count);
+		PrefabSpawnRule randomPrefabSpawnRule = WildernessRule.GetRandomPrefabSpawnRule(CenterInWorld);
+		if (randomPrefabSpawnRule == null)
+		{
+			return;
+		}
+		float height = 0f;
+		for (int i = 0; i < mayNotBeOnPathPoints.Count; i++)
+		{
+			float height2 = 0f;
+			string name = RandomWorldGenerator.Instance.biomeProvider.GetBiomeAt((int)mayNotBeOnPathPoints[i].x, (int)mayNotBeOnPathPoints[i].y, out height2).m_sBiomeName;
+			PrefabInfo randomPrefab = randomPrefabSpawnRule.GetRandomPrefab(mayNotBeOnPathPoints[i], TownshipType.Any, LotType.Any, name, default(Vector2));
+			if (randomPrefab == null)
+			{
+				continue;
+			}
+			string name2 = randomPrefab.Name;
+			if (num3 == 0)
+			{
+				return;
+			}
+			Lot lot = new Lot();
+			Vector2 vector = mayNotBeOnPathPoints[i];
+			Prefab prefab = RWGRules.Instance.AllPrefabs[name2];
+			height = biomeProvider.GetFullHeightAt(vector.x + (float)(prefab.size.x / 2), vector.y + (float)(prefab.size.z / 2));
+			lot.Height = (int)(height + TerrainFromBiomeCellData.BaseHeight);
+			if (height < 0f)
+			{
+				continue;
+			}
+			lot.Township = TownshipType.Wilderness;
+			lot.Type = (LotType)Enum.Parse(typeof(LotType), prefab.prefabType);
+			lot.Area = new Rect(vector.x, vector.y, prefab.size.x, prefab.size.z);
+			lot.MinCorner = lot.Area.min;
+			lot.MaxCorner = lot.Area.max;
+			lot.PrefabName = name2;
+			lot.FlattenGround = true;
+			lot.HalfSqDist = Vector2.Distance(lot.Area.min, lot.Area.max) * 0.5f;
+			float fullHeightAt = biomeProvider.GetFullHeightAt(lot.Area.min.x, lot.Area.min.y);
+			float fullHeightAt2 = biomeProvider.GetFullHeightAt(lot.Area.max.x, lot.Area.min.y);
+			float fullHeightAt3 = biomeProvider.GetFullHeightAt(lot.Area.min.x, lot.Area.max.y);
+			float fullHeightAt4 = biomeProvider.GetFullHeightAt(lot.Area.max.x, lot.Area.max.y);
+			if (Mathf.Abs(fullHeightAt - height) > 5f || Mathf.Abs(fullHeightAt2 - height) > 5f || Mathf.Abs(fullHeightAt3 - height) > 5f || Mathf.Abs(fullHeightAt4 - height) > 5f)
+			{
+				continue;
+			}
+			bool isOnLot = false;
+			bool isOnPrefab = false;
+			PathInfo pathInfoFromPoint = GetPathInfoFromPoint(lot.Area.center, true);
+			float distanceFromLot = GetDistanceFromLot(lot.Area.center, out isOnLot, out isOnPrefab, true);
+			int num7 = (int)((lot.HalfSqDist * 2f + 64f) * (lot.HalfSqDist * 2f + 64f));
+			if ((pathInfoFromPoint.HasData && pathInfoFromPoint.distance > (float)num7) || !pathInfoFromPoint.HasData)
+			{
+				if (distanceFromLot > (float)num7)
+				{
+					m_lAllLots.Add(lot);
+					CalculatePointToMidLotPath(pathInfoFromPoint, lot);
+					MayNotBeOnPathPoints.Remove(mayNotBeOnPathPoints[i]);
+					num3--;
+				}
+			}
+		}
+		randomPrefabSpawnRule.ResetPrefabCounters();
+	}
+
+	private void CalculatePointToMidLotPath(PathInfo _pi, Lot _lot)
+	{
+		Vector2 vector = _pi.pathPointA.Point;
+		Vector2 normal = _pi.pathPointA.Normal;
+		float num = 0f;
+		int num2 = 1000000;
+		float height = 0f;
+		for (int i = 0; i < Paths.Count; i++)
+		{
+			for (int j = 0; j < Paths[i].Points.Count; j++)
+			{
+				int num3 = (int)DistanceSqr(_lot.Area.center, Paths[i].Points[j].Point);
+				if (num3 < num2)
+				{
+					height = Paths[i].Points[j].Height;
+					vector = Paths[i].Points[j].Point;
+					normal = Paths[i].Points[j].Normal;
+					num = Paths[i].Radius;
+					num2 = num3;
+				}
+			}
+		}
+		if (num == 0f)
+		{
+			return;
+		}
+		Vector2 vector2 = vector + RandomWorldGenerator.XUtils.GetLineNormalRight(normal) * num;
+		Vector2 vector3 = vector + RandomWorldGenerator.XUtils.GetLineNormalLeft(normal) * num;
+		int num4 = (int)DistanceSqr(_lot.Area.center, vector2);
+		int num5 = (int)DistanceSqr(_lot.Area.center, vector3);
+		vector = ((num4 < num5) ? vector2 : vector3);
+		Vector2 vector4 = new Vector2(_lot.Area.xMin, _lot.Area.yMin);
+		Vector2 vector5 = new Vector2(_lot.Area.xMin, _lot.Area.yMax);
+		Vector2 vector6 = new Vector2(_lot.Area.xMax, _lot.Area.yMin);
+		Vector2 vector7 = new Vector2(_lot.Area.xMax, _lot.Area.yMax);
+		int num6 = (int)DistanceSqr(vector4, vector);
+		int num7 = (int)DistanceSqr(vector5, vector);
+		int num8 = (int)DistanceSqr(vector6, vector);
+		int num9 = (int)DistanceSqr(vector7, vector);
+		Vector2 vector8 = _lot.Area.center;
+		if (num6 < num7 && num6 < num8 && num6 < num9)
+		{
+			Vector2 vector9 = vector4 - vector8;
+			vector9.Normalize();
+			vector8 = vector4 + vector9 * 10f;
+		}
+		else if (num7 < num6 && num7 < num8 && num7 < num9)
+		{
+			Vector2 vector10 = vector5 - vector8;
+			vector10.Normalize();
+			vector8 = vector5 + vector10 * 10f;
+		}
+		else if (num8 < num6 && num8 < num7 && num8 < num9)
+		{
+			Vector2 vector11 = vector6 - vector8;
+			vector11.Normalize();
+			vector8 = vector6 + vector11 * 10f;
+		}
+		else if (num9 < num6 && num9 < num7 && num9 < num8)
+		{
+			Vector2 vector12 = vector7 - vector8;
+			vector12.Normalize();
+			vector8 = vector7 + vector12 * 10f;
+		}
+		PathFoot path = new PathFoot(vector8, vector, this, WildernessRule.PathMaterial, WildernessRule.PathRadius, _lot.Height - TerrainFromBiomeCellData.BaseHeight, height);
+		Paths.Add(path);
+	}
+
+	private void CalculateEdges(VoronoiGraph graph)
+	{
+		PreliminaryEdges = new List<Edge>();
+		DalviRix.Mathematics.VoronoiEdge[] array = Enumerable.ToArray(graph.Edges);
+		LocalGraph = graph;
+		for (int i = 0; i < array.Length; i++)
+		{
+			if (array[i].IsInfinite || array[i].IsPartlyInfinite)
+			{
+				continue;
+			}
+			Vector2 vector = array[i].LeftData.ToVector2();
+			if (!vector.Equals(Center.Point))
+			{
+				Vector2 vector2 = array[i].RightData.ToVector2();
+				if (!vector2.Equals(Center.Point))
+				{
+					continue;
+				}
+			}
+			Edge item = default(Edge);
+			Vector2 vector3 = array[i].LeftData.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2 vector4 = array[i].RightData.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2i vector2i = new Vector2i((int)vector3.x, (int)vector3.y);
+			Vector2i vector2i2 = new Vector2i((int)vector4.x, (int)vector4.y);
+			if (array[i].RightData.ToVector2().Equals(Center.Point))
+			{
+				Vector2i vector2i3 = vector2i;
+				vector2i = vector2i2;
+				vector2i2 = vector2i3;
+			}
+			Vector2 vector5 = array[i].VVertexA.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2 vector6 = array[i].VVertexB.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2i vector2i4 = new Vector2i((int)vector5.x, (int)vector5.y);
+			Vector2i vector2i5 = new Vector2i((int)vector6.x, (int)vector6.y);
+			item.LeftPoint = vector2i;
+			item.RightPoint = vector2i2;
+			item.LRDistance = DistanceSqr(vector2i, vector2i2);
+			item.PointA = vector2i4;
+			item.PointB = vector2i5;
+			item.ABDistance = DistanceSqr(vector2i4, vector2i5);
+			item.MidPoint = ToVector2i((ToVector2(vector2i) + ToVector2(vector2i2) + ToVector2(vector2i4) + ToVector2(vector2i5)) * 0.25f);
+			if ((item.MidPoint.x < item.PointA.x && item.MidPoint.x < item.PointB.x) || (item.MidPoint.y < item.PointA.y && item.MidPoint.y < item.PointB.y))
+			{
+				item.RoadMidPoint = item.PointA;
+			}
+			else if ((item.MidPoint.x > item.PointA.x && item.MidPoint.x > item.PointB.x) || (item.MidPoint.y < item.PointA.y && item.MidPoint.x > item.PointB.x))
+			{
+				item.RoadMidPoint = item.PointB;
+			}
+			else
+			{
+				item.RoadMidPoint = item.MidPoint;
+			}
+			PreliminaryEdges.Add(item);
+		}
+		if (PreliminaryEdges.Count < 1)
+		{
+			return;
+		}
+		List<Edge> list = new List<Edge>();
+		list.Add(PreliminaryEdges[0]);
+		for (int j = 0; j <= PreliminaryEdges.Count * 2; j++)
+		{
+			Edge edge = list[list.Count - 1];
+			for (int k = 0; k < PreliminaryEdges.Count; k++)
+			{
+				if (PreliminaryEdges[k].PointA.x == edge.PointB.x && PreliminaryEdges[k].PointA.y == edge.PointB.y)
+				{
+					list.Add(PreliminaryEdges[k]);
+					break;
+				}
+				if (PreliminaryEdges[k].PointB == edge.PointB && PreliminaryEdges[k].PointA != edge.PointA)
+				{
+					Edge edge2 = PreliminaryEdges[k];
+					Vector2i pointA = edge2.PointA;
+					edge2.PointA = edge2.PointB;
+					edge2.PointB = pointA;
+					list.Add(edge2);
+					break;
+				}
+			}
+		}
+		PreliminaryEdges = list;
+	}
+
+	public void DrawHandles()
+	{
+	}
+
+	protected float DistanceSqr(Vector3 pointA, Vector3 pointB)
+	{
+		Vector3 vector = pointA - pointB;
+		return vector.x * vector.x + vector.y * vector.y + vector.z * vector.z;
+	}
+
+	public void OnDebug(bool _showEdges, bool _showPaths, bool _showLots, bool _showWildernessSpawnPoints, bool _showHubTrimBox, bool _showHubBounds, bool _showCaves)
+	{
+		if (PreliminaryEdges != null && _showEdges)
+		{
+			for (int i = 0; i < PreliminaryEdges.Count - 1; i++)
+			{
+				DrawLine(PreliminaryEdges[i].PointA, PreliminaryEdges[i + 1].PointA, Color.gray);
+			}
+		}
+		if (Paths != null && _showPaths)
+		{
+			for (int j = 0; j < Paths.Count; j++)
+			{
+				PathAbstract pathAbstract = Paths[j];
+				for (int k = 0; k < pathAbstract.Points.Count - 1; k++)
+				{
+					UnityEngine.Debug.DrawLine(new Vector3(pathAbstract.Points[k].Point.x, pathAbstract.Points[k].Height + TerrainFromBiomeCellData.BaseHeight, pathAbstract.Points[k].Point.y), new Vector3(pathAbstract.Points[k + 1].Point.x, pathAbstract.Points[k + 1].Height + TerrainFromBiomeCellData.BaseHeight, pathAbstract.Points[k + 1].Point.y), (!(pathAbstract is PathFoot)) ? Color.white : Color.yellow);
+				}
+			}
+		}
+		if (m_lAllLots != null && _showLots)
+		{
+			for (int l = 0; l < m_lAllLots.Count; l++)
+			{
+				Lot lot = m_lAllLots[l];
+				Color color = Color.green;
+				if (lot.PrefabName == string.Empty)
+				{
+					color = Color.red;
+				}
+				UnityEngine.Debug.DrawLine(new Vector3(lot.Area.xMin, lot.Height, lot.Area.yMax), new Vector3(lot.Area.xMax, lot.Height, lot.Area.yMax), color);
+				UnityEngine.Debug.DrawLine(new Vector3(lot.Area.xMax, lot.Height, lot.Area.yMax), new Vector3(lot.Area.xMax, lot.Height, lot.Area.yMin), color);
+				UnityEngine.Debug.DrawLine(new Vector3(lot.Area.xMax, lot.Height, lot.Area.yMin), new Vector3(lot.Area.xMin, lot.Height, lot.Area.yMin), color);
+				UnityEngine.Debug.DrawLine(new Vector3(lot.Area.xMin, lot.Height, lot.Area.yMin), new Vector3(lot.Area.xMin, lot.Height, lot.Area.yMax), color);
+			}
+		}
+		if (_showWildernessSpawnPoints)
+		{
+			for (int m = 0; m < MayNotBeOnPathPoints.Count; m++)
+			{
+				int num = (int)MayNotBeOnPathPoints[m].x - 5;
+				int num2 = (int)MayNotBeOnPathPoints[m].y - 5;
+				int num3 = (int)MayNotBeOnPathPoints[m].x + 5;
+				int num4 = (int)MayNotBeOnPathPoints[m].y + 5;
+				UnityEngine.Debug.DrawLine(new Vector3(num, 64f, num4), new Vector3(num3, 64f, num4), Color.gray);
+				UnityEngine.Debug.DrawLine(new Vector3(num3, 64f, num4), new Vector3(num3, 64f, num2), Color.gray);
+				UnityEngine.Debug.DrawLine(new Vector3(num3, 64f, num2), new Vector3(num, 64f, num2), Color.gray);
+				UnityEngine.Debug.DrawLine(new Vector3(num, 64f, num2), new Vector3(num, 64f, num4), Color.gray);
+			}
+		}
+		Rect rect = default(Rect);
+		if (HubGenerator != null && _showHubTrimBox)
+		{
+			rect = Rect.MinMaxRect(HubGenerator.BoundingBox.xMin - 128f, HubGenerator.BoundingBox.yMin - 128f, HubGenerator.BoundingBox.xMax + 128f, HubGenerator.BoundingBox.yMax + 128f);
+			UnityEngine.Debug.DrawLine(new Vector3(rect.xMin, 64f, rect.yMax), new Vector3(rect.xMax, 64f, rect.yMax), Color.blue);
+			UnityEngine.Debug.DrawLine(new Vector3(rect.xMax, 64f, rect.yMax), new Vector3(rect.xMax, 64f, rect.yMin), Color.blue);
+			UnityEngine.Debug.DrawLine(new Vector3(rect.xMax, 64f, rect.yMin), new Vector3(rect.xMin, 64f, rect.yMin), Color.blue);
+			UnityEngine.Debug.DrawLine(new Vector3(rect.xMin, 64f, rect.yMin), new Vector3(rect.xMin, 64f, rect.yMax), Color.blue);
+		}
+		rect = default(Rect);
+		if (HubGenerator != null && _showHubBounds)
+		{
+			rect = Rect.MinMaxRect(HubGenerator.BoundingBox.xMin, HubGenerator.BoundingBox.yMin, HubGenerator.BoundingBox.xMax, HubGenerator.BoundingBox.yMax);
+			UnityEngine.Debug.DrawLine(new Vector3(rect.xMin, HubGenerator.Height, rect.yMax), new Vector3(rect.xMax, HubGenerator.Height, rect.yMax), Color.red);
+			UnityEngine.Debug.DrawLine(new Vector3(rect.xMax, HubGenerator.Height, rect.yMax), new Vector3(rect.xMax, HubGenerator.Height, rect.yMin), Color.red);
+			UnityEngine.Debug.DrawLine(new Vector3(rect.xMax, HubGenerator.Height, rect.yMin), new Vector3(rect.xMin, HubGenerator.Height, rect.yMin), Color.red);
+			UnityEngine.Debug.DrawLine(new Vector3(rect.xMin, HubGenerator.Height, rect.yMin), new Vector3(rect.xMin, HubGenerator.Height, rect.yMax), Color.red);
+		}
+		if (m_lAllCaves != null && _showCaves)
+		{
+			for (int n = 0; n < m_lAllCaves.Count; n++)
+			{
+				CaveBounds caveBounds = m_lAllCaves[n];
+				rect = new Rect(caveBounds.Center2D, new Vector2(m_lAllCaves[n].Radius * 2f, m_lAllCaves[n].Radius * 2f));
+				UnityEngine.Debug.DrawLine(new Vector3(rect.xMin, m_lAllCaves[n].Center3D.y, rect.yMax), new Vector3(rect.xMax, m_lAllCaves[n].Center3D.y, rect.yMax), Color.black);
+				UnityEngine.Debug.DrawLine(new Vector3(rect.xMax, m_lAllCaves[n].Center3D.y, rect.yMax), new Vector3(rect.xMax, m_lAllCaves[n].Center3D.y, rect.yMin), Color.black);
+				UnityEngine.Debug.DrawLine(new Vector3(rect.xMax, m_lAllCaves[n].Center3D.y, rect.yMin), new Vector3(rect.xMin, m_lAllCaves[n].Center3D.y, rect.yMin), Color.black);
+				UnityEngine.Debug.DrawLine(new Vector3(rect.xMin, m_lAllCaves[n].Center3D.y, rect.yMin), new Vector3(rect.xMin, m_lAllCaves[n].Center3D.y, rect.yMax), Color.black);
+			}
+		}
+	}
+
+	private void DrawLine(Vector2i from, Vector2i to, Color color)
+	{
+		UnityEngine.Debug.DrawLine(new Vector3(from.x, 0f, from.y), new Vector3(to.x, 0f, to.y), color);
+	}
+
+	public List<CaveBounds> GetCavesTopDown(Vector2 _point, bool _detailedLookup = true)
+	{
+		return currentCaves;
+	}
+
+	public List<int> GetCaveDecoPositions(int x, int z, List<CaveAbstract> _caves)
+	{
+		List<int> list = new List<int>();
+		for (int i = 0; i < _caves.Count; i++)
+		{
+			list.AddRange(_caves[i].GetDecorationPositions(x, z));
+		}
+		return list;
+	}
+
+	private Vector2 ToVector2(Vector2i point)
+	{
+		return new Vector2(point.x, point.y);
+	}
+
+	private Vector2i ToVector2i(Vector2 point)
+	{
+		return new Vector2i((int)point.x, (int)point.y);
+	}
+
+	private void CalculateExitPoints()
+	{
+		ExitPoints = new List<Vector2i>();
+		List<Edge> list = Enumerable.ToList(Enumerable.OrderByDescending(Enumerable.Where(PreliminaryEdges, IsExitEdge), GetABDistance));
+		for (int i = 0; i < list.Count; i++)
+		{
+			if (ExitPoints.Contains(list[i].RoadMidPoint))
+			{
+				continue;
+			}
+			ExitPoints.Add(list[i].RoadMidPoint);
+			RoadEdgeMidPointsDic.Add(list[i].RoadMidPoint, list[i]);
+		}
+	}
+
+	protected bool neighborsHaveExitPoints()
+	{
+		for (int i = 0; i < neighborOffsets.Count; i++)
+		{
+			if (RandomWorldGenerator.Instance.BiomeCellExists(neighborOffsets[i]))
+			{
+				HubCell biomeCellByCenterOffset = RandomWorldGenerator.Instance.GetBiomeCellByCenterOffset(neighborOffsets[i], true);
+				if (biomeCellByCenterOffset.GetExitPoints().Count > 0)
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	protected bool neighborHasEdgeMidpoint(Vector2i point)
+	{
+		for (int i = 0; i < neighborOffsets.Count; i++)
+		{
+			if (RandomWorldGenerator.Instance.BiomeCellExists(neighborOffsets[i]))
+			{
+				HubCell biomeCellByCenterOffset = RandomWorldGenerator.Instance.GetBiomeCellByCenterOffset(neighborOffsets[i], true);
+				if (biomeCellByCenterOffset.GetEdgeMidpoints().Contains(point))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	protected bool neighborHasExitPoint(Vector2i point)
+	{
+		for (int i = 0; i < neighborOffsets.Count; i++)
+		{
+			if (RandomWorldGenerator.Instance.BiomeCellExists(neighborOffsets[i]))
+			{
+				HubCell biomeCellByCenterOffset = RandomWorldGenerator.Instance.GetBiomeCellByCenterOffset(neighborOffsets[i], true);
+				if (biomeCellByCenterOffset.GetExitPoints().Contains(point))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	public List<Vector2i> GetExitPoints()
+	{
+		return ExitPoints;
+	}
+
+	public List<Vector2i> GetEdgeMidpoints()
+	{
+		List<Vector2i> list = new List<Vector2i>();
+		for (int i = 0; i < PreliminaryEdges.Count; i++)
+		{
+			list.Add(PreliminaryEdges[i].RoadMidPoint);
+		}
+		return list;
+	}
+
+	public List<Vector2i> GetEdgeMidpointsAndCornerPoints()
+	{
+		List<Vector2i> list = new List<Vector2i>();
+		for (int i = 0; i < PreliminaryEdges.Count; i++)
+		{
+			list.Add(PreliminaryEdges[i].PointA);
+			list.Add(PreliminaryEdges[i].RoadMidPoint);
+		}
+		return list;
+	}
+
+	public List<Lot> GetLots()
+	{
+		return currentLots;
+	}
+
+	public void CalculateChunkDetails(Chunk _chunk)
+	{
+		CalculateCurrentLotList(_chunk);
+		CalculateCurrentPathList(_chunk);
+		CalculateCurrentCaveList(_chunk);
+	}
+
+	private void CalculateCurrentLotList(Chunk chunk)
+	{
+		currentLots.Clear();
+		Vector3i worldPos = chunk.GetWorldPos();
+		Rect rect = new Rect(worldPos.x - 80, worldPos.z - 80, 176f, 176f);
+		for (int i = 0; i < m_lAllLots.Count; i++)
+		{
+			if (m_lAllLots[i].Area.Overlaps(rect, allowInverse: true))
+			{
+				currentLots.Add(m_lAllLots[i]);
+			}
+			else if (rect.Overlaps(m_lAllLots[i].Area, allowInverse: true))
+			{
+				currentLots.Add(m_lAllLots[i]);
+			}
+		}
+	}
+
+	private void CalculateCurrentPathList(Chunk chunk)
+	{
+		currentPaths.Clear();
+		Vector3i worldPos = chunk.GetWorldPos();
+		Rect rect = new Rect(worldPos.x, worldPos.z, 16f, 16f);
+		for (int i = 0; i < Paths.Count; i++)
+		{
+			if (rect.Overlaps(Paths[i].BoundingBox, allowInverse: true))
+			{
+				currentPaths.Add(Paths[i]);
+			}
+			else if (Paths[i].BoundingBox.Overlaps(rect, allowInverse: true))
+			{
+				currentPaths.Add(Paths[i]);
+			}
+			else if (Paths[i] is PathFoot)
+			{
+				currentPaths.Add(Paths[i]);
+			}
+		}
+	}
+
+	private void CalculateCurrentCaveList(Chunk chunk)
+	{
+		currentCaves.Clear();
+		Vector3i worldPos = chunk.GetWorldPos();
+		Rect rect = new Rect(worldPos.x, worldPos.z, 16f, 16f);
+		for (int i = 0; i < m_lAllCaves.Count; i++)
+		{
+			Rect rect2 = new Rect(m_lAllCaves[i].Center2D - new Vector2(m_lAllCaves[i].Radius, m_lAllCaves[i].Radius), new Vector2(m_lAllCaves[i].Radius * 2f, m_lAllCaves[i].Radius * 2f));
+			if (rect2.Overlaps(rect))
+			{
+				currentCaves.Add(m_lAllCaves[i]);
+			}
+		}
+	}
+
+	private float GetRandomSigned(int randomSeed)
+	{
+		return (float)(new System.Random(randomSeed).NextDouble() * 2.0) - 1f;
+	}
+
+	private List<Vector2> GetMayNotBeOnPathPoints()
+	{
+		return MayNotBeOnPathPoints;
+	}
+
+	private void CalculateMayNotBePointsOnPath()
+	{
+		MayNotBeOnPathPoints = new List<Vector2>();
+		int num = 50;
+		int num2 = (int)(CenterInWorld.x - RWGRules.Instance.CurrentRuleset.CellSize);
+		int num3 = (int)(CenterInWorld.y - RWGRules.Instance.CurrentRuleset.CellSize);
+		int num4 = (int)(CenterInWorld.x + RWGRules.Instance.CurrentRuleset.CellSize);
+		int num5 = (int)(CenterInWorld.y + RWGRules.Instance.CurrentRuleset.CellSize);
+		for (int i = num2; i < num4; i += num)
+		{
+			for (int j = num3; j < num5; j += num)
+			{
+				Vector2 vector = CenterInWorld * i * j;
+				float num6 = (float)new System.Random(vector.ToString().GetHashCode()).NextDouble() * 0.8f * (float)num;
+				float num7 = (float)new System.Random((CenterInWorld * i * j * 2.5f).ToString().GetHashCode()).NextDouble() * 0.8f * (float)num;
+				Vector2 vector2 = new Vector2(i + num6, j + num7);
+				if (RandomWorldGenerator.Instance.GetGridPosFromWorldPos(vector2) != GridPos)
+				{
+					continue;
+				}
+				BiomeGeneratorFromBiomeCellData biomeProvider = RandomWorldGenerator.Instance.biomeProvider;
+				if (biomeProvider.GetFullHeightAt(vector2.x, vector2.y) < 0f)
+				{
+					continue;
+				}
+				int num8 = (int)vector2.x * (int)vector2.x + (int)vector2.y * (int)vector2.y;
+				if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && num8 >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
+				{
+					continue;
+				}
+				Rect rect = default(Rect);
+				if (HubGenerator != null)
+				{
+					rect = Rect.MinMaxRect(HubGenerator.BoundingBox.xMin - 128f, HubGenerator.BoundingBox.yMin - 128f, HubGenerator.BoundingBox.xMax + 128f, HubGenerator.BoundingBox.yMax + 128f);
+				}
+				if (HubGenerator != null && rect.Contains(vector2))
+				{
+					continue;
+				}
+				if (GetDistanceFromClosestEdgeSqr(vector2) > 9216f)
+				{
+					Lot _lot = new Lot();
+					if (IsPointOnLot(vector2, out _lot))
+					{
+						continue;
+					}
+					MayNotBeOnPathPoints.Add(vector2);
+				}
+			}
+		}
+		if (MayNotBeOnPathPoints.Count > 0)
+		{
+			RandomWorldGenerator.XUtils.Shuffle(seed + Center.Point.ToString().GetHashCode(), ref MayNotBeOnPathPoints);
+		}
+	}
+
+	public float GetDistanceFromLot(Vector2 point, out bool isOnLot, out bool isOnPrefab, bool allLots = false)
+	{
+		LastLot = new Lot();
+		isOnLot = false;
+		isOnPrefab = false;
+		float num = 100000000f;
+		List<Lot> list = currentLots;
+		if (allLots)
+		{
+			list = m_lAllLots;
+		}
+		for (int i = 0; i < list.Count; i++)
+		{
+			float num2 = DistanceSqr(point, list[i].Area.center);
+			Lot value = list[i];
+			if (value.HalfSqDist == 0f)
+			{
+				value.HalfSqDist = Vector2.Distance(list[i].Area.min, list[i].Area.max) * 0.5f;
+				list[i] = value;
+			}
+			if (num2 < num)
+			{
+				LastLot = list[i];
+				num = num2;
+			}
+			if (num2 <= value.HalfSqDist)
+			{
+				LastLot = list[i];
+				isOnLot = true;
+			}
+			if (value.Area.Contains(point))
+			{
+				isOnPrefab = true;
+				LastLot = list[i];
+				isOnLot = true;
+			}
+		}
+		return num;
+	}
+
+	public BlockValue GetBlockValueOnLot(Vector2 point, out Lot lot)
+	{
+		lot = new Lot();
+		LastLot = new Lot();
+		for (int i = 0; i < currentLots.Count; i++)
+		{
+			if (currentLots[i].Area.Contains(point))
+			{
+				lot = currentLots[i];
+				LastLot = lot;
+				return new BlockValue(1u);
+			}
+		}
+		return BlockValue.Air;
+	}
+
+	public bool IsPointOnLot(Vector2 point, out Lot lot)
+	{
+		lot = new Lot();
+		LastLot = new Lot();
+		for (int i = 0; i < currentLots.Count; i++)
+		{
+			if (currentLots[i].Area.Contains(point))
+			{
+				lot = currentLots[i];
+				LastLot = lot;
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public float GetDistanceFromClosestEdgeSqr(Vector2 _point)
+	{
+		float num = RWGRules.Instance.CurrentRuleset.CellSize * 2;
+		num *= num;
+		for (int i = 0; i < PreliminaryEdges.Count; i++)
+		{
+			Vector2 vector = ToVector2(PreliminaryEdges[i].PointA);
+			Vector2 vector2 = ToVector2(PreliminaryEdges[i].PointB);
+			if (!(DistanceSqr(vector, vector2) < 1f))
+			{
+				float num2 = (float)DistanceToSegmentSqr(new double[2] { vector.x, vector.y }, new double[2] { vector2.x, vector2.y }, new double[2] { _point.x, _point.y }, true);
+				if (num2 < num)
+				{
+					num = num2;
+				}
+			}
+		}
+		return num;
+	}
+
+	public int GetSqrDistanceFromClosestEdge(Vector2 _point)
+	{
+		return GetSqrDistanceFromClosestEdge(new Vector2i((int)_point.x, (int)_point.y));
+	}
+
+	public int GetSqrDistanceFromClosestEdge(Vector2i _point)
+	{
+		float num = RWGRules.Instance.CurrentRuleset.CellSize * RWGRules.Instance.CurrentRuleset.CellSize;
+		for (int i = 0; i < PreliminaryEdges.Count; i++)
+		{
+			Vector2i pointA = PreliminaryEdges[i].PointA;
+			Vector2i pointB = PreliminaryEdges[i].PointB;
+			if (!(DistanceSqr(pointA, pointB) < 1))
+			{
+				float num2 = (float)DistanceToSegmentSqr(new double[2] { pointA.x, pointA.y }, new double[2] { pointB.x, pointB.y }, new double[2] { _point.x, _point.y }, true);
+				if (num2 < num)
+				{
+					num = num2;
+				}
+			}
+		}
+		return (int)num;
+	}
+
+	public bool AdjustPathTrimming(Vector2 point, ref float trimAmount, ref float terrainHeight, ref float heightAdditive, bool calculateTrimming)
+	{
+		bool flag = false;
+		for (int i = 0; i < currentPaths.Count; i++)
+		{
+			if (currentPaths[i].IsInBoundingBox(point))
+			{
+				flag = currentPaths[i].CalculateTrimming(point, ref trimAmount, ref terrainHeight, ref heightAdditive, calculateTrimming);
+				if (flag)
+				{
+					break;
+				}
+			}
+		}
+		return flag;
+	}
+
+	public PathInfo GetPathInfoFromPoint(Vector2 point, bool allPaths = false)
+	{
+		PathInfo result = default(PathInfo);
+		result.distance = 1E+06f;
+		List<PathAbstract> list = new List<PathAbstract>();
+		if (!allPaths)
+		{
+			list.AddRange(currentPaths);
+			if (currentPaths.Count == 0)
+			{
+				list.AddRange(Paths);
+			}
+		}
+		else
+		{
+			list.AddRange(Paths);
+		}
+		if (list == null || list.Count < 1)
+		{
+			return result;
+		}
+		for (int num = list.Count - 1; num >= 0; num--)
+		{
+			PathAbstract pathAbstract = list[num];
+			if (!pathAbstract.IsInBoundingBox(point))
+			{
+				continue;
+			}
+			for (int i = 0; i < pathAbstract.Points.Count - 1; i++)
+			{
+				PathPoint pathPoint = pathAbstract.Points[i];
+				if (i + 1 == pathAbstract.Points.Count)
+				{
+					continue;
+				}
+				PathPoint pathPoint2 = pathAbstract.Points[i + 1];
+				result.pathPointA = pathPoint;
+				result.pathPointB = pathPoint2;
+				result.pathPointAIndex = i;
+				result.pathPointBIndex = i + 1;
+				Vector2 _newPoint;
+				float num2 = ProjectOnLine(point, pathPoint.Point, pathPoint2.Point, pathPoint.Normal, out _newPoint);
+				result.pointIsOnPointA = false;
+				result.pointIsOnPointB = false;
+				result.lastPointOnLine = _newPoint;
+				result.lastPointOnLineNormalizedDistance = Mathf.Clamp(DistanceSqr(_newPoint, pathPoint.Point) / DistanceSqr(pathPoint2.Point, pathPoint.Point), 0f, 1f);
+				if (!pathAbstract.Type.Equals(PathType.River) && num2 == 1E+06f)
+				{
+					if (num2 > pathPoint.RadiusSqr)
+					{
+						num2 = DistanceSqr(pathPoint.Point, point);
+						result.pointIsOnPointA = true;
+						result.pointIsOnPointB = false;
+					}
+					if (num2 > pathPoint2.RadiusSqr)
+					{
+						num2 = DistanceSqr(pathPoint2.Point, point);
+						result.pointIsOnPointA = false;
+						result.pointIsOnPointB = true;
+					}
+				}
+				if (num2 < result.distance)
+				{
+					result.path = pathAbstract;
+					result.HasData = true;
+					result.distance = num2;
+					result.pointIsOnRight = SideOf(_newPoint, point) > 0f;
+					float num3 = pathPoint.RadiusSqr + result.lastPointOnLineNormalizedDistance * (pathPoint2.RadiusSqr - pathPoint.RadiusSqr);
+					if (float.IsNaN(result.lastPointOnLineNormalizedDistance))
+					{
+						num3 = pathAbstract.RadiusSqr;
+					}
+					if (num2 <= num3)
+					{
+						result.isOnPath = true;
+						break;
+					}
+				}
+				if (result.isOnPath)
+				{
+					break;
+				}
+			}
+		}
+		return result;
+	}
+
+	private Edge GetClosestPreliminaryEdge(Vector2 point)
+	{
+		float num = 1000f;
+		Edge result = default(Edge);
+		for (int i = 0; i < PreliminaryEdges.Count; i++)
+		{
+			Vector2 vector = new Vector2(PreliminaryEdges[i].PointA.x, PreliminaryEdges[i].PointA.y) * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2 vector2 = new Vector2(PreliminaryEdges[i].PointB.x, PreliminaryEdges[i].PointB.y) * RWGRules.Instance.CurrentRuleset.CellSize;
+			float num2 = Vector2.Distance(vector, vector2);
+			float num3 = Vector2.Distance(vector, point);
+			if (!(num2 > num3))
+			{
+				float num4 = GetDistanceToSegment(vector, vector2, point);
+				if (num4 <= num)
+				{
+					result = PreliminaryEdges[i];
+					num = num4;
+				}
+			}
+		}
+		return result;
+	}
+
+	public DalviRix.Mathematics.VoronoiEdge GetClosestEdge(Vector2 point, out float dist)
+	{
+		dist = 1000f;
+		DalviRix.Mathematics.VoronoiEdge result = null;
+		DalviRix.Mathematics.VoronoiEdge[] array = Enumerable.ToArray(LocalGraph.Edges);
+		for (int i = 0; i < array.Length; i++)
+		{
+			Vector2 vector = array[i].VVertexA.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2 vector2 = array[i].VVertexB.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			float num = Vector2.Distance(vector, vector2);
+			float num2 = Vector2.Distance(vector, point);
+			if (!(num > num2))
+			{
+				float num3 = GetDistanceToSegment(vector, vector2, point);
+				if (num3 <= dist)
+				{
+					result = array[i];
+					dist = num3;
+				}
+			}
+		}
+		return result;
+	}
+
+	private float ProjectOnLine(Vector2 point, Vector2 lineStart, Vector2 lineEnd, Vector2 normal, out Vector2 projected)
+	{
+		float num = Vector2.Dot(normal, lineStart);
+		float num2 = Vector2.Dot(normal, lineEnd);
+		float num3 = Vector2.Dot(normal, point);
+		projected = lineStart + normal * (num3 - num);
+		float num4 = 1E+06f;
+		if (num3 < num || num3 > num2)
+		{
+			return num4;
+		}
+		return DistanceSqr(projected, point);
+	}
+
+	private static float SideOf(Vector2 a, Vector2 b)
+	{
+		return (0f - a.x) * b.y + a.y * b.x;
+	}
+
+	private float GetDistanceToSegment(Vector2 segmentStart, Vector2 segmentEnd, Vector2 point)
+	{
+		return (float)DistanceToSegment(new double[2] { segmentStart.x, segmentStart.y }, new double[2] { segmentEnd.x, segmentEnd.y }, new double[2] { point.x, point.y }, stopInsideLineSegment: true);
+	}
+
+	private float GetSlope(Vector2 a, Vector2 b)
+	{
+		return (a.y - b.y) / (a.x - b.x);
+	}
+
+	private double DotProduct(double[] pointA, double[] pointB, double[] pointC)
+	{
+		double[] array = new double[2];
+		double[] array2 = new double[2];
+		array[0] = pointB[0] - pointA[0];
+		array[1] = pointB[1] - pointA[1];
+		array2[0] = pointC[0] - pointB[0];
+		array2[1] = pointC[1] - pointB[1];
+		return array[0] * array2[0] + array[1] * array2[1];
+	}
+
+	private double CrossProduct(double[] pointA, double[] pointB, double[] pointC)
+	{
+		double[] array = new double[2];
+		double[] array2 = new double[2];
+		array[0] = pointB[0] - pointA[0];
+		array[1] = pointB[1] - pointA[1];
+		array2[0] = pointC[0] - pointA[0];
+		array2[1] = pointC[1] - pointA[1];
+		return array[0] * array2[1] - array[1] * array2[0];
+	}
+
+	private double DistanceToSegment(double[] pointA, double[] pointB, double[] pointC, bool stopInsideLineSegment)
+	{
+		double num = CrossProduct(pointA, pointB, pointC) / Distance(pointA, pointB);
+		if (stopInsideLineSegment)
+		{
+			double num2 = DotProduct(pointA, pointB, pointC);
+			if (num2 > 0.0)
+			{
+				return Distance(pointB, pointC);
+			}
+			double num3 = DotProduct(pointB, pointA, pointC);
+			if (num3 > 0.0)
+			{
+				return Distance(pointA, pointC);
+			}
+		}
+		return System.Math.Abs(num);
+	}
+
+	private double DistanceToSegmentSqr(double[] pointA, double[] pointB, double[] pointC, bool stopInsideLineSegment)
+	{
+		double num = CrossProduct(pointA, pointB, pointC);
+		double num2 = num * num / DistanceSquared(pointA, pointB);
+		if (stopInsideLineSegment)
+		{
+			double num3 = DotProduct(pointA, pointB, pointC);
+			if (num3 > 0.0)
+			{
+				return DistanceSquared(pointB, pointC);
+			}
+			double num4 = DotProduct(pointB, pointA, pointC);
+			if (num4 > 0.0)
+			{
+				return DistanceSquared(pointA, pointC);
+			}
+		}
+		return System.Math.Abs(num2);
+	}
+
+	private float DistanceSqr(Vector2 pointA, Vector2 pointB)
+	{
+		Vector2 vector = pointA - pointB;
+		return vector.x * vector.x + vector.y * vector.y;
+	}
+
+	private int DistanceSqr(Vector2i pointA, Vector2i pointB)
+	{
+		Vector2i vector2i = pointA - pointB;
+		return vector2i.x * vector2i.x + vector2i.y * vector2i.y;
+	}
+
+	private double Distance(double[] pointA, double[] pointB)
+	{
+		double num = pointA[0] - pointB[0];
+		double num2 = pointA[1] - pointB[1];
+		return System.Math.Sqrt(num * num + num2 * num2);
+	}
+
+	private double DistanceSquared(double[] pointA, double[] pointB)
+	{
+		double num = pointA[0] - pointB[0];
+		double num2 = pointA[1] - pointB[1];
+		return num * num + num2 * num2;
+	}
+
+	public float GetUniqueFloat()
+	{
+		int hashCode = Center.Point.ToString().GetHashCode();
+		System.Random random = new System.Random(seed + hashCode);
+		return (float)random.NextDouble();
+	}
+
+	public int GetUniqueIntInRange(int min, int max)
+	{
+		return GetUniqueIntInRange(min, max, 0);
+	}
+
+	public int GetUniqueIntInRange(int min, int max, int modifier)
+	{
+		int hashCode = Center.Point.ToString().GetHashCode();
+		System.Random random = new System.Random(seed + hashCode + min + max);
+		return random.Next(min, max);
+	}
+
+	public int GetRandomInt(int min, int max, int modifier)
+	{
+		int hashCode = Center.Point.ToString().GetHashCode();
+		System.Random random = new System.Random(seed + hashCode + modifier);
+		return random.Next(min, max);
+	}
+
+	public float GetUniqueFloat(int offset)
+	{
+		int hashCode = Center.Point.ToString().GetHashCode();
+		System.Random random = new System.Random(seed + hashCode + offset);
+		return (float)random.NextDouble();
+	}
+
+	public bool IsPointInPoly(Vector2 point)
+	{
+		Vector[] array = Enumerable.ToArray(LocalGraph.Corners);
+		return IsPointInsideShape(array, point);
+	}
+
+	public bool IsPointInsideShape(Vector[] corners, Vector2 point)
+	{
+		float num = 0f;
+		for (int i = 0; i < corners.Length; i++)
+		{
+			float num2 = point.x - corners[i].ToVector2().x * RWGRules.Instance.CurrentRuleset.CellSize;
+			float num3 = point.y - corners[i].ToVector2().y * RWGRules.Instance.CurrentRuleset.CellSize;
+			num += Mathf.Atan2(num3, num2) * 57.29578f;
+		}
+		if (num == 360f)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	private static bool IsExitEdge(Edge edge)
+	{
+		if (edge.RoadMidPoint == edge.MidPoint && edge.ABDistance > 250000f)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	private static float GetABDistance(Edge edge)
+	{
+		return edge.ABDistance;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class NGuiGridPanelClipping : MonoBehaviour
+{
+	public float ContentHeight;
+
+	protected void Awake()
+	{
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class NGuiListEventReceiver : MonoBehaviour
+{
+    public NGuiList parentList;
+    public int itemIdx;
+    public string text;
+
+    protected void Awake()
+    {
+      
+    }
+
+    protected void OnClick()
+    {
+        if (parentList == null)
+        {
+            return;
+        }
+        parentList.InternalOnClicked(itemIdx, text);
+    }
+
+    protected void OnScroll(float delta)
+    {
+        if (parentList == null)
+        {
+            return;
+        }
+
+        if (parentList.ScrollBar)
+        {
+            parentList.ScrollBar.GetComponent<UIScrollBar>().value -= delta * (12f / parentList.GetContent().Length);
+        }
+    }
+
+}

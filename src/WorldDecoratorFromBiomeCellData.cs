@@ -1,0 +1,710 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class WorldDecoratorFromBiomeCellData : IWorldDecorator
+{
+	private IBiomeProvider biomeProvider;
+
+	private DynamicPrefabDecorator prefabDecorator;
+
+	private System.Random anyWarsRnd;
+
+	private Dictionary<uint, List<ushort>> rnds = new Dictionary<uint, List<ushort>>();
+
+	private BiomeDefinition[] biomeDefinitions = new BiomeDefinition[289];
+
+	private int[] subBiomeIndexes = new int[289];
+
+	public WorldDecoratorFromBiomeCellData(IBiomeProvider _biomeProvider, DynamicPrefabDecorator _prefabDecorator)
+	{
+		this.biomeProvider = _biomeProvider;
+		this.prefabDecorator = _prefabDecorator;
+	}
+
+	public void DecorateChunkOverlapping(World _world, Chunk _chunk, Chunk cXp1Z, Chunk cXZp1, Chunk cXp1Zp1, int seed)
+	{
+		Chunk chunk = _chunk;
+		this.anyWarsRnd = Utils.RandomFromSeedOnPos(_chunk.X, _chunk.Z, seed);
+		if (cXp1Z == null || cXZp1 == null || cXp1Zp1 == null)
+		{
+			Log.Warning("Adjacent chunk missing on decoration " + _chunk);
+		}
+		else
+		{
+			int blockWorldPosX = _chunk.GetBlockWorldPosX(0);
+			int blockWorldPosZ = _chunk.GetBlockWorldPosZ(0);
+			for (int i = 0; i < 17; i++)
+			{
+				for (int j = 0; j < 17; j++)
+				{
+					float num;
+					BiomeDefinition biomeAt = this.biomeProvider.GetBiomeAt(blockWorldPosX + i, blockWorldPosZ + j, out num);
+					this.biomeDefinitions[i + j * 17] = biomeAt;
+					Chunk chunk2 = _chunk;
+					if (i < 16 && j < 16)
+					{
+						chunk2 = _chunk;
+					}
+					else if (i >= 16 && j < 16)
+					{
+						chunk2 = cXp1Z;
+					}
+					else if (i < 16 && j >= 16)
+					{
+						chunk2 = cXZp1;
+					}
+					else
+					{
+						chunk2 = cXp1Zp1;
+					}
+					int subBiomeIdxAt = this.biomeProvider.GetSubBiomeIdxAt(biomeAt, blockWorldPosX + i, (int)chunk2.GetTerrainHeight(World.toBlockXZ(i), World.toBlockXZ(j)), blockWorldPosZ + j, num);
+					this.subBiomeIndexes[i + j * 17] = subBiomeIdxAt;
+				}
+			}
+			MicroStopwatch microStopwatch = new MicroStopwatch(true);
+			for (int k = 0; k < 16; k++)
+			{
+				for (int l = 0; l < 16; l++)
+				{
+					HubCell biomeCellByWorldPos = RandomWorldGenerator.Instance.GetBiomeCellByWorldPos(_world.Seed, (float)(blockWorldPosX + k), (float)(blockWorldPosZ + l), true);
+					BiomeDefinition biomeDefinition = this.biomeDefinitions[k + l * 17];
+					if (!(biomeDefinition == null))
+					{
+						this.DecorationCheckLotAllowed(_world, _chunk, blockWorldPosX, blockWorldPosZ, k, l, biomeCellByWorldPos);
+						this.DecorationCheckPaths(_world, _chunk, cXp1Z, cXZp1, cXp1Zp1, blockWorldPosX, blockWorldPosZ, k, l, biomeCellByWorldPos);
+						this.DecorateCheckDynamicPrefabs(_world, _chunk, cXp1Z, cXZp1, cXp1Zp1, chunk, blockWorldPosX, blockWorldPosZ, k, l, biomeDefinition, biomeCellByWorldPos);
+						this.DecorateRaw(_world, _chunk, cXp1Z, cXZp1, cXp1Zp1, blockWorldPosX, blockWorldPosZ, k, l, biomeDefinition, biomeCellByWorldPos);
+					}
+				}
+			}
+		}
+	}
+
+	private void DecorateCheckDynamicPrefabs(World world, Chunk _chunk, Chunk cXp1Z, Chunk cXZp1, Chunk cXp1Zp1, Chunk _startChunk, int blockX, int blockZ, int offsetX, int offsetZ, BiomeDefinition biomeDefinition, HubCell cell)
+	{
+		if (this.prefabDecorator == null)
+		{
+			return;
+		}
+		EnumDecoAllowed decoAllowedAt = _chunk.GetDecoAllowedAt(offsetX, offsetZ);
+		if (decoAllowedAt != EnumDecoAllowed.Everything)
+		{
+			return;
+		}
+		int num = _chunk.GetBlockWorldPosX(offsetX);
+		int num2 = _chunk.GetBlockWorldPosZ(offsetZ);
+		int num3 = (int)_chunk.GetTerrainHeight(offsetX, offsetZ) + 1;
+		if (cell.currentCaves.Count > 0 && num % 4 == 0 && num2 % 4 == 0)
+		{
+			CaveMap caveGenerationMap = TerrainFromBiomeCellData.caveGenerationMap;
+			BiomeDefinition caveBiomeDefinition = RandomWorldGenerator.Instance.BiomeDefinitions[13];
+			BiomePrefabDecoration biomePrefabDecoration = (caveBiomeDefinition.m_DecoPrefabs.Count <= 0) ? null : caveBiomeDefinition.m_DecoPrefabs[this.anyWarsRnd.Next(caveBiomeDefinition.m_DecoPrefabs.Count)];
+			List<int> list = new List<int>();
+			for (int i = 0; i < cell.currentCaves.Count; i++)
+			{
+				HubCell.CaveBounds caveBounds = cell.currentCaves[i];
+				int num4 = (int)caveBounds.Center3D.y - (int)caveBounds.Radius;
+				if (num4 < 2)
+				{
+					num4 = 2;
+				}
+				for (int j = num4; j < (int)caveBounds.Center3D.y + (int)caveBounds.Radius; j++)
+				{
+					float value = caveGenerationMap.GetValue(num, j - 1, num2);
+					float value2 = caveGenerationMap.GetValue(num, j, num2);
+					float value3 = caveGenerationMap.GetValue(num, j + 1, num2);
+					if (value2 < CaveMap.Threshold && (value >= CaveMap.Threshold || value3 >= CaveMap.Threshold))
+					{
+						list.Add(j);
+					}
+				}
+			}
+			if (biomePrefabDecoration != null)
+			{
+				for (int k = 0; k < list.Count; k++)
+				{
+					int num5 = list[k];
+					if (num5 >= 2 && num5 <= 254)
+					{
+						if (_startChunk.GetBlock(offsetX, num5, offsetZ).Equals(BlockValue.Air))
+						{
+							if (this.anyWarsRnd.NextDouble() < (double)biomePrefabDecoration.m_Prob)
+							{
+								BlockValue block = _startChunk.GetBlock(offsetX, num5 + 1, offsetZ);
+								BlockValue block2 = _startChunk.GetBlock(offsetX, num5 - 1, offsetZ);
+								if (block.Equals(BlockValue.Air))
+								{
+									if (!block2.Equals(BlockValue.Air))
+									{
+										if (!block2.Equals(Block.GetBlockValue("water")))
+										{
+											Prefab prefab = this.prefabDecorator.GetPrefab(biomePrefabDecoration.m_sPrefabName);
+											prefab.CopyBlocksIntoChunk(world, _chunk, new Vector3i(num, num5, num2), this.anyWarsRnd, true);
+											if (prefab.StaticSpawnerTrigger > 0)
+											{
+												EntitySpawner entitySpawner = new EntitySpawner(prefab.StaticSpawnerClass, new Vector3i(num, num5 + 1, num2), prefab.StaticSpawnerSize, prefab.StaticSpawnerTrigger);
+												entitySpawner.bCaveSpawn = true;
+												_chunk.GetEntitySpawners().Add(entitySpawner);
+											}
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		int num6 = this.subBiomeIndexes[offsetX + offsetZ * 17];
+		if (num6 > -1)
+		{
+			biomeDefinition = biomeDefinition.subbiomes[num6];
+		}
+		BiomePrefabDecoration biomePrefabDecoration2 = (biomeDefinition.m_DecoPrefabs.Count <= 0) ? null : biomeDefinition.m_DecoPrefabs[this.anyWarsRnd.Next(biomeDefinition.m_DecoPrefabs.Count)];
+		if (biomePrefabDecoration2 == null || (double)biomePrefabDecoration2.m_Prob < this.anyWarsRnd.NextDouble())
+		{
+			return;
+		}
+		PrefabModelDecorator prefabModelDecorator = null;
+		Prefab prefab2 = this.prefabDecorator.GetPrefab(biomePrefabDecoration2.m_sPrefabName);
+		if (prefab2 == null)
+		{
+			Log.Error("Prefab with name '" + biomePrefabDecoration2.m_sPrefabName + "' not found!");
+			return;
+		}
+		prefabModelDecorator = new PrefabModelDecorator(prefab2, 1);
+		Vector3i size = prefabModelDecorator.GetSize();
+		if (offsetX + size.x / 2 >= 16 || offsetZ + size.z / 2 >= 16)
+		{
+			return;
+		}
+		bool flag = true;
+		for (int l = 0; l < size.x; l++)
+		{
+			for (int m = 0; m < size.z; m++)
+			{
+				Chunk chunk = _chunk;
+				int num7 = offsetX + l;
+				int num8 = offsetZ + m;
+				if (num7 < 16 && num8 < 16)
+				{
+					chunk = _chunk;
+				}
+				else if (num7 >= 16 && num8 < 16)
+				{
+					chunk = cXp1Z;
+				}
+				else if (num7 < 16 && num8 >= 16)
+				{
+					chunk = cXZp1;
+				}
+				else
+				{
+					chunk = cXp1Zp1;
+				}
+				switch (chunk.GetDecoAllowedAt(World.toBlockXZ(num + l), World.toBlockXZ(num2 + m)))
+				{
+				default:
+					flag = false;
+					break;
+				case EnumDecoAllowed.Everything:
+				case EnumDecoAllowed.NoBigOnlySmall:
+					break;
+				}
+			}
+		}
+		if (!flag)
+		{
+			return;
+		}
+		num3 = (int)_chunk.GetTerrainHeight(offsetX + size.x / 2, offsetZ + size.z / 2) + 1;
+		BlockValue block3 = _chunk.GetBlock(offsetX, num3 + 1, offsetZ);
+		BlockValue block4 = _chunk.GetBlock(offsetX, num3 - 1, offsetZ);
+		if (!block3.Equals(BlockValue.Air))
+		{
+			return;
+		}
+		if (block4.Equals(BlockValue.Air) || block4.Equals(Block.GetBlockValue("water")))
+		{
+			return;
+		}
+		if (!BlockTools.IsCubeBorderEmpty(world, new Vector3i(num, num3 + 1, num2), prefabModelDecorator.GetSize()))
+		{
+			return;
+		}
+		if (prefabModelDecorator.iPlaceCount > 0)
+		{
+			prefabModelDecorator.iPlaceCount--;
+			int num9 = this.anyWarsRnd.Next(0, 4);
+			if (num9 != 0)
+			{
+				prefabModelDecorator.PrepareRotate();
+			}
+			for (int n = 0; n < num9; n++)
+			{
+				prefabModelDecorator.RotateY();
+			}
+			prefabModelDecorator.CopyIntoWorldLocal(world, _chunk, new Vector3i(num, num3 + prefabModelDecorator.prefab.yOffset, num2));
+			prefabModelDecorator.prefab.SnapTerrainToArea(world.ChunkCache, new Vector3i(num, num3, num2));
+		}
+	}
+
+	private void DecorateRaw(World world, Chunk _chunk, Chunk cXp1Z, Chunk cXZp1, Chunk cXp1Zp1, int blockX, int blockZ, int x, int z, BiomeDefinition biomeDefinition, HubCell cell)
+	{
+		Chunk chunk = _chunk;
+		int num = chunk.GetTerrainHeight(x, z);
+		List<int> list = new List<int>();
+		List<byte> list2 = new List<byte>();
+		if (cell.currentCaves.Count > 0)
+		{
+			for (int i = 1; i < num + 1; i++)
+			{
+				BlockValue block = chunk.GetBlock(x, i, z);
+				if (block.Equals(BlockValue.Air))
+				{
+					BlockValue block2 = chunk.GetBlock(x, i + 1, z);
+					BlockValue block3 = chunk.GetBlock(x, i - 1, z);
+					int num2 = num;
+					if (cell != null)
+					{
+						if (i < num)
+						{
+							if (block2.Equals(BlockValue.Air) && !block3.Equals(BlockValue.Air) && !block3.Equals(Block.GetBlockValue("water")))
+							{
+								list.Add(i);
+								list2.Add(13);
+							}
+							else if (block3.Equals(BlockValue.Air) && !block2.Equals(BlockValue.Air))
+							{
+								list.Add(i);
+								list2.Add(14);
+								num2 = i;
+							}
+						}
+						else if (i == num && num2 == num)
+						{
+							BlockValue block4 = _chunk.GetBlock(x, i - 1, z);
+							if (block4.type != BlockValue.Air.type && block4.type != Block.GetBlockValue("water").type)
+							{
+								list.Add(i);
+								list2.Add(biomeDefinition.m_Id);
+							}
+						}
+					}
+					else if (i == num && num2 == num)
+					{
+						BlockValue block4 = _chunk.GetBlock(x, i - 1, z);
+						if (block4.type != BlockValue.Air.type && block4.type != Block.GetBlockValue("water").type)
+						{
+							list.Add(i);
+							list2.Add(biomeDefinition.m_Id);
+							_chunk.SetDensity(x, i - 1, z, sbyte.MinValue);
+						}
+					}
+					if (i > num)
+					{
+						if (num2 != num)
+						{
+							_chunk.SetHeight(x, z, (byte)num2);
+						}
+					}
+				}
+			}
+		}
+		else
+		{
+			int num3 = 0;
+			if (num > 0)
+			{
+				BlockValue block5 = _chunk.GetBlock(x, num - 1, z);
+				num3 = block5.type;
+			}
+			if (num3 != BlockValue.Air.type && num3 != Block.GetBlockValue("water").type)
+			{
+				list.Add(num);
+				list2.Add(biomeDefinition.m_Id);
+			}
+		}
+		for (int j = 0; j < list.Count; j++)
+		{
+			num = list[j];
+			biomeDefinition = RandomWorldGenerator.Instance.BiomeDefinitions[(int)list2[j]];
+			if (num >= 255)
+			{
+				continue;
+			}
+			BlockValue block6 = chunk.GetBlock(x, num, z);
+			if (!block6.Equals(BlockValue.Air))
+			{
+				continue;
+			}
+			EnumDecoAllowed decoAllowedAt = chunk.GetDecoAllowedAt(x, z);
+			if (decoAllowedAt != EnumDecoAllowed.Everything && decoAllowedAt != EnumDecoAllowed.NoBigOnlySmall && decoAllowedAt != EnumDecoAllowed.OnlySloped)
+			{
+				continue;
+			}
+			if (biomeDefinition == null)
+			{
+				continue;
+			}
+			int num4 = this.subBiomeIndexes[x + z * 17];
+			if (num4 > -1 && num4 < biomeDefinition.subbiomes.Count)
+			{
+				biomeDefinition = biomeDefinition.subbiomes[num4];
+			}
+			int num5 = chunk.GetBlockWorldPosX(x);
+			int num6 = chunk.GetBlockWorldPosZ(z);
+			for (int k = 0; k < biomeDefinition.m_DecoBlocks.Count; k++)
+			{
+				BlockValue block7 = biomeDefinition.m_DecoBlocks[k].m_BlockValue;
+				Block block8 = Block.list[block7.type];
+				if (decoAllowedAt != EnumDecoAllowed.OnlySloped || block8.CanDecorateOnSlopes)
+				{
+					if (!block8.blockMaterial.IsPlant || Block.list[chunk.GetBlock(x, num, z).type].blockMaterial.FertileLevel != 0)
+					{
+						if (this.anyWarsRnd.NextDouble() < (double)biomeDefinition.m_DecoBlocks[k].m_Prob)
+						{
+							int bigDecorationRadius = block8.BigDecorationRadius;
+							int smallDecorationRadius = block8.SmallDecorationRadius;
+							int num7 = Utils.FastMax(bigDecorationRadius, smallDecorationRadius);
+							if (num7 > 0)
+							{
+								if (x + num7 >= 16 || z + num7 >= 16)
+								{
+									continue;
+								}
+								bool flag = true;
+								for (int l = -num7; flag && l <= num7; l++)
+								{
+									for (int m = -num7; flag && m <= num7; m++)
+									{
+										int num8 = x + num7 + l;
+										int num9 = z + num7 + m;
+										Chunk chunk2 = null;
+										if (num8 < 16 && num9 < 16)
+										{
+											chunk2 = _chunk;
+										}
+										else if (num8 >= 16 && num9 < 16)
+										{
+											chunk2 = cXp1Z;
+											num8 = 0;
+										}
+										else if (num8 < 16 && num9 >= 16)
+										{
+											chunk2 = cXZp1;
+											num9 = 0;
+										}
+										else
+										{
+											chunk2 = cXp1Zp1;
+											num8 = 0;
+											num9 = 0;
+										}
+										EnumDecoAllowed decoAllowedAt2 = chunk2.GetDecoAllowedAt(num8, num9);
+										if (l < -smallDecorationRadius || l > smallDecorationRadius || m < -smallDecorationRadius || m > smallDecorationRadius)
+										{
+											if (decoAllowedAt2 != EnumDecoAllowed.Everything && decoAllowedAt2 != EnumDecoAllowed.OnlySloped && decoAllowedAt2 != EnumDecoAllowed.NoBigOnlySmall)
+											{
+												flag = false;
+												break;
+											}
+										}
+										else if (decoAllowedAt2 != EnumDecoAllowed.Everything && decoAllowedAt2 != EnumDecoAllowed.OnlySloped && decoAllowedAt2 != EnumDecoAllowed.TooSteep && decoAllowedAt2 != EnumDecoAllowed.NoBigOnlySmall)
+										{
+											flag = false;
+											break;
+										}
+										int num10 = num5 + x + num7 + l;
+										int num11 = num6 + z + num7 + m;
+										float num12;
+										BiomeDefinition biomeAt = this.biomeProvider.GetBiomeAt(num10, num11, out num12);
+										int subBiomeIdxAt = this.biomeProvider.GetSubBiomeIdxAt(biomeAt, num10, chunk2.GetTerrainHeight(num8, num9), num11, num12);
+										if (subBiomeIdxAt != num4)
+										{
+											flag = false;
+											break;
+										}
+									}
+								}
+								if (!flag)
+								{
+									continue;
+								}
+							}
+							BlockValue blockValue = LootContainer.lootPlaceholderMap.Replace(block7, this.anyWarsRnd);
+							if (blockValue.Equals(BlockValue.Air))
+							{
+								break;
+							}
+							Vector3i vector3i = new Vector3i(x, num, z);
+							if (biomeDefinition.m_DecoBlocks[k].randomRotateMax > 0)
+							{
+								blockValue.rotation = (byte)(this.anyWarsRnd.NextDouble() * (double)biomeDefinition.m_DecoBlocks[k].randomRotateMax + 0.5);
+							}
+							if (num7 == 0)
+							{
+								vector3i = new Vector3i(x, num, z);
+							}
+							else
+							{
+								int num13 = num5 + num7;
+								int num14 = num6 + num7;
+								Chunk chunk3 = null;
+								int num15 = x + num7;
+								int num16 = z + num7;
+								if (num15 < 16 && num16 < 16)
+								{
+									chunk3 = _chunk;
+								}
+								else if (num15 >= 16 && num16 < 16)
+								{
+									chunk3 = cXp1Z;
+								}
+								else if (num15 < 16 && num16 >= 16)
+								{
+									chunk3 = cXZp1;
+								}
+								else
+								{
+									chunk3 = cXp1Zp1;
+								}
+								chunk = chunk3;
+								vector3i = World.toBlock(num5 + num7, num, num6 + num7);
+								vector3i.y = num;
+								int smallDecorationRadius2 = Block.list[blockValue.type].SmallDecorationRadius;
+								for (int n = -num7; n <= num7; n++)
+								{
+									for (int num17 = -num7; num17 <= num7; num17++)
+									{
+										chunk3 = null;
+										num15 = x + num7 + n;
+										num16 = z + num7 + num17;
+										if (num15 < 16 && num16 < 16)
+										{
+											chunk3 = _chunk;
+										}
+										else if (num15 >= 16 && num16 < 16)
+										{
+											chunk3 = cXp1Z;
+										}
+										else if (num15 < 16 && num16 >= 16)
+										{
+											chunk3 = cXZp1;
+										}
+										else
+										{
+											chunk3 = cXp1Zp1;
+										}
+										if (n >= -smallDecorationRadius2 && n <= smallDecorationRadius2 && num17 >= -smallDecorationRadius2 && num17 <= smallDecorationRadius2)
+										{
+											chunk3.SetDecoAllowedAt(World.toBlockXZ(num5 + num7 + n), World.toBlockXZ(num6 + num7 + num17), EnumDecoAllowed.NoBigNoSmall);
+										}
+										else
+										{
+											chunk3.SetDecoAllowedAt(World.toBlockXZ(num5 + num7 + n), World.toBlockXZ(num6 + num7 + num17), EnumDecoAllowed.NoBigOnlySmall);
+										}
+									}
+								}
+							}
+							blockValue = Block.list[blockValue.type].OnBlockPlaced(world, 0, vector3i, blockValue, this.anyWarsRnd);
+							BlockValue blockValue2 = chunk.SetBlock(world, vector3i.x, vector3i.y, vector3i.z, blockValue);
+							Block block9 = Block.list[blockValue.type];
+							if (!block9.shape.IsOmitTerrainSnappingUp && !block9.IsTerrainDecoration)
+							{
+								world.ChunkCache.SnapTerrainToPositionAroundLocal(chunk.ToWorldPos(vector3i) - Vector3i.up);
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+	}
+
+	private void DecorationCheckLotAllowed(World world, Chunk _chunk, int blockX, int blockZ, int offsetX, int offsetZ, HubCell cell)
+	{
+		Chunk chunk = _chunk;
+		if (cell == null)
+		{
+			return;
+		}
+		HubCell.Lot lot;
+		BlockValue blockValueOnLot = cell.GetBlockValueOnLot(new UnityEngine.Vector2((float)(blockX + offsetX), (float)(blockZ + offsetZ)), out lot);
+		if (!blockValueOnLot.Equals(BlockValue.Air))
+		{
+			_chunk.SetDecoAllowedAt(offsetX, offsetZ, EnumDecoAllowed.NoBigOnlySmall);
+		}
+	}
+
+	private void DecorationCheckPaths(World world, Chunk _chunk, Chunk cXp1Z, Chunk cXZp1, Chunk cXp1Zp1, int blockX, int blockZ, int x, int z, HubCell cell)
+	{
+		Chunk chunk = _chunk;
+		if (cell == null)
+		{
+			return;
+		}
+		HubCell.PathInfo pathInfoFromPoint = cell.GetPathInfoFromPoint(new UnityEngine.Vector2((float)(blockX + x), (float)(blockZ + z)), false);
+		if (!pathInfoFromPoint.HasData)
+		{
+			return;
+		}
+		if (pathInfoFromPoint.distance > pathInfoFromPoint.path.RadiusSqr)
+		{
+			if (pathInfoFromPoint.distance <= pathInfoFromPoint.path.RadiusSqr + 1024f)
+			{
+				_chunk.SetDecoAllowedAt(x, z, EnumDecoAllowed.NoBigOnlySmall);
+			}
+			return;
+		}
+		byte b = _chunk.GetTerrainHeight(x, z);
+		byte b2 = (byte)(b + 1);
+		PoiMapElement poiForColor = world.Biomes.getPoiForColor(Convert.ToUInt32("3d3f47", 16));
+		if (pathInfoFromPoint.path.Radius - UnityEngine.Mathf.Sqrt(pathInfoFromPoint.distance) <= 1.5f && (pathInfoFromPoint.path.GetType().Equals(typeof(PathHighway)) || pathInfoFromPoint.path.GetType().Equals(typeof(PathInterbiomeHighway))) && (pathInfoFromPoint.pathPointBIndex != pathInfoFromPoint.path.Points.Count - 1 || !pathInfoFromPoint.pointIsOnPointB) && (pathInfoFromPoint.pathPointAIndex != 0 || !pathInfoFromPoint.pointIsOnPointA))
+		{
+			if (_chunk.GetDensity(x, b2, z) < 0)
+			{
+				_chunk.SetBlock(world, x, (int)b2, z, Block.GetBlockValue("gravel"));
+			}
+			poiForColor.m_BlockValue = Block.GetBlockValue("gravel");
+			poiForColor.m_sBlockName = Block.list[Block.GetBlockValue("gravel").type].GetBlockName();
+		}
+		else if (pathInfoFromPoint.path.GetType().Equals(typeof(PathRiver)))
+		{
+			b = (byte)(RandomWorldGenerator.Instance.biomeProvider.GetFullHeightAt(blockX + x, blockZ + z) - 0.5f + 62f);
+			for (int num = (int)(b2 - 1); num < (int)b; num++)
+			{
+				if (_chunk.GetDensity(x, num, z) != sbyte.MaxValue)
+				{
+					_chunk.SetDensity(x, num, z, sbyte.MaxValue);
+				}
+				_chunk.SetBlock(world, x, num, z, pathInfoFromPoint.path.PathMaterial);
+			}
+			poiForColor.m_BlockValue = pathInfoFromPoint.path.PathMaterial;
+			poiForColor.m_sBlockName = Block.list[pathInfoFromPoint.path.PathMaterial.type].GetBlockName();
+		}
+		else
+		{
+			if (_chunk.GetDensity(x, b2, z) < 0)
+			{
+				_chunk.SetBlock(world, x, (int)b2, z, pathInfoFromPoint.path.PathMaterial);
+			}
+			poiForColor.m_BlockValue = pathInfoFromPoint.path.PathMaterial;
+			poiForColor.m_sBlockName = Block.list[pathInfoFromPoint.path.PathMaterial.type].GetBlockName();
+		}
+		if (pathInfoFromPoint.path.Type.Equals(PathType.CountryRoad))
+		{
+			poiForColor = world.Biomes.getPoiForColor(Convert.ToUInt32("806f52", 16));
+		}
+		if (poiForColor == null)
+		{
+			return;
+		}
+		int num2 = (int)b;
+		if (num2 < 0)
+		{
+			num2 = chunk.GetTerrainHeight(x, z);
+		}
+		if (!poiForColor.m_BlockValue.Equals(BlockValue.Air))
+		{
+			BlockValue blockValue = poiForColor.m_BlockValue;
+			PoiMapDecal randomDecal = poiForColor.GetRandomDecal(this.anyWarsRnd);
+			if (randomDecal != null && _chunk.GetTerrainNormal(x, z).y > 0.98f)
+			{
+				BlockValue block = world.GetBlock(new Vector3i(blockX + x, num2, blockZ + z) + new Vector3i(Utils.BlockFaceToVector(randomDecal.face)));
+				if (block.type == 0)
+				{
+					blockValue.hasdecal = true;
+					blockValue.decalface = randomDecal.face;
+					blockValue.decaltex = (byte)randomDecal.textureIndex;
+				}
+			}
+			_chunk.SetBlockRaw(x, num2, z, blockValue);
+			if (!Block.list[blockValue.type].shape.IsTerrain())
+			{
+				_chunk.SetDensity(x, num2, z, MarchingCubes.DensityAir);
+			}
+			PoiMapBlock randomBlockOnTop = poiForColor.GetRandomBlockOnTop(this.anyWarsRnd);
+			if (randomBlockOnTop != null && world.GetBlock(new Vector3i(blockX + x, 1 + num2, blockZ + z)).type == 0)
+			{
+				Block block2 = Block.list[randomBlockOnTop.blockValue.type];
+				bool flag = true;
+				int bigDecorationRadius = block2.BigDecorationRadius;
+				int smallDecorationRadius = block2.SmallDecorationRadius;
+				int num3 = Utils.FastMax(bigDecorationRadius, smallDecorationRadius);
+				if (num3 > 0)
+				{
+					if (x + num3 >= 16 || z + num3 >= 16)
+					{
+						flag = false;
+					}
+					for (int i = -num3; flag && i <= num3; i++)
+					{
+						for (int j = -num3; flag && j <= num3; j++)
+						{
+							int num4 = x + num3 + i;
+							int num5 = z + num3 + j;
+							Chunk chunk2 = null;
+							if (num4 < 16 && num5 < 16)
+							{
+								chunk2 = _chunk;
+							}
+							else if (num4 >= 16 && num5 < 16)
+							{
+								chunk2 = cXp1Z;
+								num4 = 0;
+							}
+							else if (num4 < 16 && num5 >= 16)
+							{
+								chunk2 = cXZp1;
+								num5 = 0;
+							}
+							else
+							{
+								chunk2 = cXp1Zp1;
+								num4 = 0;
+								num5 = 0;
+							}
+							EnumDecoAllowed decoAllowedAt = chunk2.GetDecoAllowedAt(num4, num5);
+							if (i < -smallDecorationRadius || i > smallDecorationRadius || j < -smallDecorationRadius || j > smallDecorationRadius)
+							{
+								if (decoAllowedAt != EnumDecoAllowed.Everything && decoAllowedAt != EnumDecoAllowed.OnlySloped && decoAllowedAt != EnumDecoAllowed.NoBigOnlySmall)
+								{
+									flag = false;
+									break;
+								}
+							}
+							else if (decoAllowedAt != EnumDecoAllowed.Everything && decoAllowedAt != EnumDecoAllowed.OnlySloped && decoAllowedAt != EnumDecoAllowed.TooSteep && decoAllowedAt != EnumDecoAllowed.NoBigOnlySmall)
+							{
+								flag = false;
+								break;
+							}
+						}
+					}
+				}
+				BlockValue blockValue2;
+				if (world.bEditorMode)
+				{
+					blockValue2 = randomBlockOnTop.blockValue;
+				}
+				else
+				{
+					blockValue2 = LootContainer.lootPlaceholderMap.Replace(randomBlockOnTop.blockValue, this.anyWarsRnd);
+				}
+				if (flag)
+				{
+					if (blockValue2.Equals(randomBlockOnTop.blockValue))
+					{
+						_chunk.SetBlockRaw(x, 1 + num2, z, blockValue2);
+					}
+					else
+					{
+						_chunk.SetBlock(world, x, 1 + num2, z, blockValue2);
+					}
+				}
+			}
+			_chunk.SetDecoAllowedAt(x, z, EnumDecoAllowed.NoBigNoSmall);
+		}
+	}
+}
