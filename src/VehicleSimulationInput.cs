@@ -14,8 +14,6 @@ public struct VehicleSimulationInput
     public bool bHasData;   // true if we actually have data from the client; false if we just never received data for a frame (e.g. stale data reuse)
     public bool bIsIdle    // no input; used to detect if vehicle assumed to be idle
     {
-        // Idle means only not accelerating, so reversing, braking or steering still counts as
-        // idle.
-        get { return !bAccelerate; }
+        get { return !bAccelerate && !bReverse && !bBreak && steering == 0f; }
     }
 }

@@ -39,6 +39,14 @@ namespace DalviRix.Data
             return this.Core.Keys.GetEnumerator();
         }
 
+        public void AddRange(IEnumerable<T> source)
+        {
+            foreach (T item in source)
+            {
+                this.Add(item);
+            }
+        }
+
         public void CopyTo(T[] array, int index)
         {
             this.Core.Keys.CopyTo(array, index);

@@ -1,0 +1,4 @@
+public interface IRandom
+{
+	int RandomRange(int lo, int hi);
+}

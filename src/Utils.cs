@@ -1,0 +1,21 @@
+using System;
+using System.Globalization;
+using System.Text;
+
+public static class Utils
+{
+	public static string ToBase64(string _text)
+	{
+		return Convert.ToBase64String(Encoding.UTF8.GetBytes(_text));
+	}
+
+	public static string FromBase64(string _base64)
+	{
+		return Encoding.UTF8.GetString(Convert.FromBase64String(_base64));
+	}
+
+	public static float ParseFloat(string _s)
+	{
+		return float.Parse(_s, NumberStyles.Float, CultureInfo.InvariantCulture);
+	}
+}

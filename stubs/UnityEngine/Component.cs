@@ -1,0 +1,104 @@
+// Engine stand-in: a part attached to a scene object.
+using System;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		private GameObject owner;
+
+		public GameObject gameObject
+		{
+			get { return owner; }
+			internal set { owner = value; }
+		}
+
+		public Transform transform => owner.transform;
+
+		public string tag
+		{
+			get { return owner.tag; }
+			set { owner.tag = value; }
+		}
+
+		public T GetComponent<T>()
+		{
+			return owner.GetComponent<T>();
+		}
+
+		public Component GetComponent(Type type)
+		{
+			return owner.GetComponent(type);
+		}
+
+		public Component GetComponent(string type)
+		{
+			return owner.GetComponent(type);
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return owner.GetComponents<T>();
+		}
+
+		public T GetComponentInChildren<T>(bool includeInactive = false)
+		{
+			return owner.GetComponentInChildren<T>(includeInactive);
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		{
+			return owner.GetComponentsInChildren<T>(includeInactive);
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			return owner.GetComponentInParent<T>();
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return owner.CompareTag(tag);
+		}
+
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			owner.SendMessage(methodName, value, options);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			owner.SendMessage(methodName, null, options);
+		}
+
+		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			owner.SendMessageUpwards(methodName, value, options);
+		}
+
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			owner.BroadcastMessage(methodName, value, options);
+		}
+
+		internal virtual Component CloneComponent()
+		{
+			return (Component)MemberwiseClone();
+		}
+
+		internal override void DestroyNow()
+		{
+			if (destroyed)
+			{
+				return;
+			}
+			if (this is Transform && !owner.destroyed)
+			{
+				owner.DestroyNow();
+				return;
+			}
+			base.DestroyNow();
+			owner.components.Remove(this);
+		}
+	}
+}

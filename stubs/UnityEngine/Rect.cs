@@ -1,0 +1,41 @@
+// Engine stand-in: a 2D rectangle.
+using System;
+
+namespace UnityEngine
+{
+	public struct Rect : IEquatable<Rect>
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
+		}
+
+		public float xMin => x;
+		public float yMin => y;
+		public float xMax => x + width;
+		public float yMax => y + height;
+		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
+		public Vector2 position => new Vector2(x, y);
+		public Vector2 size => new Vector2(width, height);
+
+		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
+
+		public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
+
+		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
+		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
+
+		public bool Equals(Rect o) => x == o.x && y == o.y && width == o.width && height == o.height;
+		public override bool Equals(object o) => o is Rect r && Equals(r);
+		public override int GetHashCode() => HashCode.Combine(x, y, width, height);
+		public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
+	}
+}

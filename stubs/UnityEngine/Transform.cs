@@ -1,0 +1,177 @@
+// Engine stand-in: position, rotation and scale in a tree of scene objects.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Transform : Component, IEnumerable
+	{
+		private Transform parentTransform;
+		internal readonly List<Transform> Children = new List<Transform>();
+
+		public Vector3 localPosition { get; set; }
+
+		public Quaternion localRotation { get; set; } = Quaternion.identity;
+
+		public Vector3 localScale { get; set; } = Vector3.one;
+
+		public Transform parent
+		{
+			get { return parentTransform; }
+			set { SetParent(value); }
+		}
+
+		public Transform root => parentTransform == null ? this : parentTransform.root;
+
+		public int childCount => Children.Count;
+
+		public void SetParent(Transform p)
+		{
+			SetParent(p, true);
+		}
+
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			Vector3 pos = position;
+			Quaternion rot = rotation;
+			if (parentTransform != null)
+			{
+				parentTransform.Children.Remove(this);
+			}
+			parentTransform = p;
+			if (p != null)
+			{
+				p.Children.Add(this);
+			}
+			if (worldPositionStays)
+			{
+				position = pos;
+				rotation = rot;
+			}
+		}
+
+		public Transform GetChild(int index)
+		{
+			return Children[index];
+		}
+
+		public Transform Find(string n)
+		{
+			Transform t = this;
+			foreach (string part in n.Split('/'))
+			{
+				t = t.Children.Find(c => c.gameObject.name == part);
+				if (t == null)
+				{
+					return null;
+				}
+			}
+			return t;
+		}
+
+		public Transform FindChild(string n)
+		{
+			return Find(n);
+		}
+
+		public bool IsChildOf(Transform p)
+		{
+			for (Transform t = this; t != null; t = t.parentTransform)
+			{
+				if (t == p)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public int GetSiblingIndex()
+		{
+			return parentTransform == null ? 0 : parentTransform.Children.IndexOf(this);
+		}
+
+		public void SetAsLastSibling()
+		{
+			if (parentTransform != null)
+			{
+				parentTransform.Children.Remove(this);
+				parentTransform.Children.Add(this);
+			}
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return Children.ToArray().GetEnumerator();
+		}
+
+		public Vector3 position
+		{
+			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
+			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+		}
+
+		public Quaternion rotation
+		{
+			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+		}
+
+		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
+
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 forward => rotation * Vector3.forward;
+
+		public Vector3 right => rotation * Vector3.right;
+
+		public Vector3 up => rotation * Vector3.up;
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			return position + rotation * Vector3.Scale(lossyScale, p);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 s = lossyScale;
+			Vector3 local = Quaternion.Inverse(rotation) * (p - position);
+			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
+		}
+
+		public Vector3 TransformDirection(Vector3 d)
+		{
+			return rotation * d;
+		}
+
+		public Vector3 InverseTransformDirection(Vector3 d)
+		{
+			return Quaternion.Inverse(rotation) * d;
+		}
+
+		public void Rotate(Vector3 eulers)
+		{
+			localRotation = localRotation * Quaternion.Euler(eulers);
+		}
+
+		public void Translate(Vector3 d)
+		{
+			localPosition += rotation * d;
+		}
+
+		public void LookAt(Vector3 target)
+		{
+			rotation = Quaternion.LookRotation(target - position);
+		}
+	}
+}
