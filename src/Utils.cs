@@ -18,4 +18,14 @@ public static class Utils
 	{
 		return float.Parse(_s, NumberStyles.Float, CultureInfo.InvariantCulture);
 	}
+
+	public static int FastMax(int _a, int _b)
+	{
+		return _a > _b ? _a : _b;
+	}
+
+	public static int FastMin(int _a, int _b)
+	{
+		return _a < _b ? _a : _b;
+	}
 }

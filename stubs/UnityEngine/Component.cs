@@ -15,6 +15,12 @@ namespace UnityEngine
 
 		public Transform transform => owner.transform;
 
+		public override string name
+		{
+			get { return owner == null ? base.name : owner.name; }
+			set { if (owner == null) base.name = value; else owner.name = value; }
+		}
+
 		public string tag
 		{
 			get { return owner.tag; }

@@ -107,7 +107,6 @@ namespace UnityEngine
 		private void Attach(Component c)
 		{
 			c.gameObject = this;
-			c.name = name;
 			components.Add(c);
 		}
 

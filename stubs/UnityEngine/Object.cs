@@ -10,7 +10,7 @@ namespace UnityEngine
 		private readonly int instanceId = nextId++;
 		internal bool destroyed;
 
-		public string name { get; set; }
+		public virtual string name { get; set; }
 
 		public HideFlags hideFlags { get; set; }
 
