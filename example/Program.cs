@@ -19,6 +19,7 @@ public static class Program
 		{
 			Run(line.Trim());
 		}
+		PlayerPrefs.Save();
 	}
 
 	public static void Run(string line)
@@ -37,16 +38,46 @@ public static class Program
 			case "show":
 				Show(w.Length > 1 ? target : null, w.Length > 1 ? w[1] : null);
 				return;
+			case "open":
+				GameManager.Instance.windowManager.Open(w[1], true, false);
+				EngineLoop.Frame();
+				return;
+			case "close":
+				GameManager.Instance.windowManager.Close(w[1]);
+				EngineLoop.Frame();
+				return;
+			case "key":
+				Event.current = new Event { type = EventType.KeyDown, keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true) };
+				EngineLoop.Frame();
+				Event.current = new Event();
+				return;
 		}
 		if (target == null)
 		{
 			Console.WriteLine(w.Length > 1 ? "no object " + w[1] : "unknown command " + w[0]);
 			return;
 		}
+		if (!target.activeInHierarchy || (target.GetComponent<Collider>() != null && !target.GetComponent<Collider>().enabled))
+		{
+			Console.WriteLine("cannot reach " + w[1]);
+			return;
+		}
 		switch (w[0])
 		{
 			case "click":
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				if (w.Length > 2)
+				{
+					target.GetComponent<UIPopupList>().OnItemClick(w[2]);
+				}
+				break;
+			case "type":
+				target.GetComponent<UIInput>().value = w.Length > 2 ? w[2] : "";
+				target.SendMessage("OnInput", target.GetComponent<UIInput>().value, SendMessageOptions.DontRequireReceiver);
+				target.GetComponent<UIInput>().Submit();
+				break;
+			case "slide":
+				target.GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
 				break;
 			default:
 				Console.WriteLine("unknown command " + w[0]);
@@ -98,9 +129,45 @@ public static class Program
 			case NGuiFuelGauge g:
 				return "needle " + g.transform.localEulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture) + "°";
 			case Transform _:
+			case NGuiButtonOnClickHandler _:
+			case UILocalize _:
+			case UIButton b when b.enabled:
+			case Collider col when col.enabled:
 				return null;
+			case Collider _:
+				return "(no hits)";
+			case UILabel l:
+				return "\"" + l.text + "\"" + Alpha(l.alpha);
+			case UISprite sp:
+				return "sprite" + (sp.enabled ? "" : " (off)") + Alpha(sp.alpha);
+			case UICheckbox cb:
+				return (cb.isChecked ? "[x]" : "[ ]") + (cb.enabled ? "" : " (off)");
+			case UIToggle tg:
+				return (tg.value ? "[x]" : "[ ]") + (tg.enabled ? "" : " (off)");
+			case UIProgressBar bar:
+				return "slider " + bar.value.ToString("0.00", CultureInfo.InvariantCulture) + Alpha(bar.alpha);
+			case UIPopupList pop:
+				return "popup \"" + pop.value + "\" of [" + string.Join("|", pop.items) + "]";
+			case UIInput inp:
+				return "input \"" + inp.value + "\"";
+			case UIPanel pnl:
+				return pnl.alpha < 1f ? Alpha(pnl.alpha).Trim() : null;
+			case AudioListener _:
+				return "listener volume " + AudioListener.volume.ToString("0.00", CultureInfo.InvariantCulture);
+			case AudioSource src:
+				return "audio " + src.clip + (src.isPlaying ? " playing" : " paused") + (src.loop ? " looping" : "") + " volume " + src.volume.ToString("0.000", CultureInfo.InvariantCulture);
+			case GUIWindowManager wm:
+				GUIWindowMessageBox box = wm.GetWindow(GUIWindowMessageBox.ID) as GUIWindowMessageBox;
+				return box != null && wm.IsWindowOpen(GUIWindowMessageBox.ID) ? "message box: " + box.header + box.message : null;
+			case Behaviour bh when !bh.enabled:
+				return "[" + c.GetType().Name + "] (off)";
 			default:
 				return "[" + c.GetType().Name + "]";
 		}
+	}
+
+	private static string Alpha(float a)
+	{
+		return a < 1f ? " alpha " + a.ToString("0.##", CultureInfo.InvariantCulture) : "";
 	}
 }

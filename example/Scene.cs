@@ -7,7 +7,7 @@ using UnityEngine;
 /// expects and each window's object tree are built here from one table of child paths and the
 /// components they carry.
 /// </summary>
-public static class Scene
+public static partial class Scene
 {
 	public static readonly (string path, Type[] components)[] Table =
 	{
@@ -17,19 +17,98 @@ public static class Scene
 		("HUD/RotatingText", new[] { typeof(RotatingText) }),
 		("HUD/GridPanel", new[] { typeof(NGuiGridPanelClipping) }),
 		("Windows/OptionsNetwork", new[] { typeof(NGuiWdwOptionsNetwork) }),
+		("GameManager", new[] { typeof(GUIWindowManager), typeof(GameManager), typeof(CustomInputs) }),
+		("XUi", new[] { typeof(XUi) }),
+		("Main Camera", new[] { typeof(AudioListener) }),
+		("BackgroundMusic", new[] { typeof(BackgroundMusicMono) }),
+		("Windows", new[] { typeof(NGUIWindowManager) }),
+		("Windows/TitleMenu/Panel1", new[] { typeof(UIPanel), typeof(NGuiPanelFade) }),
+		("Windows/TitleMenu/Panel1/lblTitle", new[] { typeof(UILabel), typeof(UILocalize) }),
+		("Windows/TitleMenu/Panel1/lblLanguage", new[] { typeof(UILabel), typeof(UILocalize) }),
+		("Windows/TitleMenu/Panel1/popLanguage", new[] { typeof(UIPopupList), typeof(NGuiLanguageSelection), typeof(BoxCollider) }),
+		("Windows/TitleMenu/Panel1/btnNext", new[] { typeof(UIButton), typeof(NGuiSwitchToNextPanel), typeof(BoxCollider) }),
+		("Windows/TitleMenu/Panel2", new[] { typeof(UIPanel), typeof(NGuiPanelFade) }),
+		("Windows/TitleMenu/Panel2/btnBack", new[] { typeof(UIButton), typeof(NGuiSwitchToNextPanel), typeof(BoxCollider) }),
+		("Windows/OptionsSelect", new Type[0]),
+		("Windows/OptionsAudio", new[] { typeof(NGuiWdwOptionsAudio) }),
+		("Windows/OptionsAudio/btnOk", Button),
+		("Windows/OptionsAudio/btnCancel", Button),
+		("Windows/OptionsAudio/btnApply", Button),
+		("Windows/OptionsAudio/btnDefaults", Button),
+		("Windows/OptionsAudio/lblOveralValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/lblAmbienceValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/lblMusicValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/lblMicValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/lblVoiceValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/sldOverallVol", Slider),
+		("Windows/OptionsAudio/sldAmbienceVol", Slider),
+		("Windows/OptionsAudio/sldMusicVol", Slider),
+		("Windows/OptionsAudio/sldMicVol", Slider),
+		("Windows/OptionsAudio/sldVoiceVol", Slider),
+		("Windows/OptionsAudio/sldOverallVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/sldAmbienceVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/sldMusicVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/sldMicVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/sldVoiceVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/cbxEnableVoiceChat", new[] { typeof(UICheckbox), typeof(BoxCollider), typeof(UIButton) }),
+		("Windows/OptionsAudio/cbxEnableVoiceChat/Checkmark", new[] { typeof(UISprite) }),
+		("Windows/OptionsControls", new[] { typeof(NGuiWdwOptionsControls) }),
+		("Windows/OptionsControls/btnOk", Button),
+		("Windows/OptionsControls/btnApply", Button),
+		("Windows/OptionsControls/btnCancel", Button),
+		("Windows/OptionsControls/btnDefaults", Button),
+		("Windows/OptionsControls/btnMouse", Button),
+		("Windows/OptionsControls/btnJoystick", Button),
+		("Windows/OptionsControls/lblMouseSensitivityValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsControls/sldMouseSensitivity", Slider),
+		("Windows/OptionsControls/sldMouseSensitivity/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsControls/cbxInvertMouse", new[] { typeof(UICheckbox), typeof(BoxCollider) }),
+		("Windows/OptionsControls/cbxControllerSupport", new[] { typeof(UICheckbox), typeof(BoxCollider) }),
+		("Windows/OptionsControls/Controls", new[] { typeof(UIGrid) }),
+		("Windows/OptionsControls/Controls/Header", new[] { typeof(UILabel) }),
+		("Windows/OptionsControls/Controls/Control/lblName", new[] { typeof(UILabel) }),
+		("Windows/OptionsControls/Controls/Control/lblValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsControls/Controls/Control/Highlight", new[] { typeof(UISprite) }),
+		("Windows/OptionsControls/Controls/Control/btnKey", Button),
+		("Windows/NewGame", new[] { typeof(NGuiWdwNewGame) }),
+		("Windows/NewGame/btnStart", Button),
+		("Windows/NewGame/btnBack", Button),
+		("Windows/NewGame/btnResetGameOptions", Button),
+		("Windows/NewGame/Paging/btnPreviousPage", Button),
+		("Windows/NewGame/Paging/btnNextPage", Button),
+		("Windows/NewGame/GameOptionsPanel", new[] { typeof(MonoGameOptionPanel) }),
+		("Windows/NewGame/GameOptionsPanel/Page1/GameMode", new[] { typeof(UIPopupList), typeof(BoxCollider) }),
+		("Windows/NewGame/GameOptionsPanel/Page1/ServerPassword", new[] { typeof(UIInput), typeof(GameOptionRecursiveInputMono), typeof(BoxCollider) }),
+		("Windows/NewGame/GameOptionsPanel/Page2/ServerPort", new[] { typeof(UIInput), typeof(GameOptionRecursiveInputMono), typeof(BoxCollider) }),
 	};
 
-	/// <summary>Builds the scene; a table row's object is made with its parents, then gets its components.</summary>
+	/// <summary>Objects the scene holds switched off: the windows (until opened) and row templates.</summary>
+	public static readonly string[] Inactive =
+	{
+		"Windows/OptionsNetwork", "Windows/TitleMenu", "Windows/TitleMenu/Panel2", "Windows/OptionsSelect", "Windows/OptionsAudio",
+		"Windows/OptionsControls", "Windows/OptionsControls/Controls/Control", "Windows/NewGame",
+	};
+
+	/// <summary>Builds the scene: each row's object with its parents, the inactive ones switched off, then the components and the prefab wiring.</summary>
 	public static void Build()
 	{
 		foreach ((string path, Type[] components) in Table)
 		{
-			GameObject go = Make(path);
+			Make(path);
+		}
+		foreach (string path in Inactive)
+		{
+			Find(path).SetActive(false);
+		}
+		foreach ((string path, Type[] components) in Table)
+		{
+			GameObject go = Find(path);
 			foreach (Type t in components)
 			{
 				go.AddComponent(t);
 			}
 		}
+		SetUpMenus();
 	}
 
 	/// <summary>Finds the object at PATH, inactive ones too, making it and its parents if missing.</summary>

@@ -110,6 +110,28 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		/// <summary>Every active object's component of the type, as an array of that type.</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> list = new List<Object>();
+			foreach (GameObject go in GameObject.All)
+			{
+				if (go.activeInHierarchy)
+				{
+					foreach (Component c in go.GetComponents<Component>())
+					{
+						if (type.IsInstanceOfType(c))
+						{
+							list.Add(c);
+						}
+					}
+				}
+			}
+			Object[] array = (Object[])Array.CreateInstance(type, list.Count);
+			list.CopyTo(array);
+			return array;
+		}
+
 		public override string ToString()
 		{
 			return name;

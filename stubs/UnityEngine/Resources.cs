@@ -23,5 +23,9 @@ namespace UnityEngine
 			asset.name = n;
 			return asset;
 		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+		}
 	}
 }

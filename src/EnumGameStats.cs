@@ -1,0 +1,5 @@
+public enum EnumGameStats
+{
+	GameState,
+	Last
+}

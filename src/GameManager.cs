@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The game's root object: it holds the window manager and the loaded world. At start it makes a
+/// window for each NGUI window of the scene, and the message box, and opens the title menu.
+/// </summary>
+public class GameManager : SingletonMonoBehaviour<GameManager>
+{
+	public static bool IsDedicatedServer;
+
+	public World World;
+
+	public GUIWindowManager windowManager;
+
+	private bool bPauseWindowEffects;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		windowManager = GetComponent<GUIWindowManager>();
+	}
+
+	protected void Start()
+	{
+		foreach (Transform t in NGUIWindowManager.Instance.transform)
+		{
+			if (Enum.TryParse(t.name, out EnumNGUIWindow window))
+			{
+				windowManager.Add(new GUIWindowNGUI(window));
+			}
+		}
+		windowManager.Add(new GUIWindowMessageBox());
+		windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), false, true);
+	}
+
+	/// <summary>Turns the effects behind a pause window (blur) on or off.</summary>
+	public void SetPauseWindowEffects(bool _bOn)
+	{
+		bPauseWindowEffects = _bOn;
+	}
+}

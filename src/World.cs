@@ -1,0 +1,4 @@
+/// <summary>The loaded world; GameManager.World is null while none is loaded (in the menus).</summary>
+public class World
+{
+}

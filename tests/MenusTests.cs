@@ -1,0 +1,147 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The title-menu windows, driven through the host's commands on the scene the host builds.</summary>
+public class MenusTests : EngineTest
+{
+	public MenusTests()
+	{
+		StartHost();
+	}
+
+	private static void StartHost()
+	{
+		GamePrefs.Instance.Load();
+		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
+		Scene.Build();
+		EngineLoop.Frame();
+	}
+
+	private static void Restart()
+	{
+		PlayerPrefs.Save();
+		EngineLoop.Reset();
+		StartHost();
+	}
+
+	private static void Run(params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Program.Run(line);
+		}
+	}
+
+	private static T Get<T>(string path)
+	{
+		return Scene.Find(path).GetComponent<T>();
+	}
+
+	private static string Text(string path)
+	{
+		return Get<UILabel>(path).text;
+	}
+
+	private string SavedPrefs => File.ReadAllText(Path.Combine(UserData, "GamePrefs.txt"));
+
+	[Fact]
+	public void AudioSlidersSetPrefsLiveCancelRestoresApplySavesDefaultsReset()
+	{
+		Run("open OptionsAudio", "slide Windows/OptionsAudio/sldOverallVol 0.5");
+		Assert.Equal("50%", Text("Windows/OptionsAudio/lblOveralValue"));
+		Assert.Equal((0.5f, 0.5f), (GamePrefs.GetFloat(EnumGamePrefs.OptionsOverallAudioVolumeLevel), AudioListener.volume));
+		Run("click Windows/OptionsAudio/btnCancel");
+		Assert.Equal((1f, 1f), (GamePrefs.GetFloat(EnumGamePrefs.OptionsOverallAudioVolumeLevel), AudioListener.volume));
+		Assert.True(Scene.Find("Windows/OptionsSelect").activeSelf);
+		Run("open OptionsAudio", "slide Windows/OptionsAudio/sldMusicVol 0.25", "click Windows/OptionsAudio/btnApply");
+		Assert.Contains("OptionsMusicVolumeLevel=0.25", SavedPrefs);
+		Run("click Windows/OptionsAudio/btnDefaults");
+		Assert.Equal(("60%", 0.6f), (Text("Windows/OptionsAudio/lblMusicValue"), GamePrefs.GetFloat(EnumGamePrefs.OptionsMusicVolumeLevel)));
+		Assert.Contains("OptionsMusicVolumeLevel=0.6", SavedPrefs);
+	}
+
+	[Fact]
+	public void AudioVoiceWidgetsAreDisabledWhileAWorldIsLoaded()
+	{
+		GameManager.Instance.World = new World();
+		Run("open OptionsAudio", "click Windows/OptionsAudio/cbxEnableVoiceChat");
+		Assert.True(GamePrefs.GetBool(EnumGamePrefs.OptionsVoiceChatEnabled));
+		Assert.Equal(0.35f, Get<UISlider>("Windows/OptionsAudio/sldMicVol").alpha);
+		Assert.False(Get<BoxCollider>("Windows/OptionsAudio/sldVoiceVol").enabled);
+		Assert.True(Get<BoxCollider>("Windows/OptionsAudio/sldMusicVol").enabled);
+	}
+
+	[Fact]
+	public void ControlsRebindAKeyAndKeepOptionsAfterARestart()
+	{
+		Run("open OptionsControls", "click Windows/OptionsControls/Controls/inpJump/btnKey");
+		Assert.Equal("Press a key...", Text("Windows/OptionsControls/Controls/inpJump/lblValue"));
+		Run("key F");
+		Assert.Equal("F", Text("Windows/OptionsControls/Controls/inpJump/lblValue"));
+		Run("click Windows/OptionsControls/btnJoystick", "click Windows/OptionsControls/Controls/inpJump/btnKey", "key G", "key H");
+		Run("click Windows/OptionsControls/cbxInvertMouse", "slide Windows/OptionsControls/sldMouseSensitivity 0.25");
+		Assert.Equal("0.25", Text("Windows/OptionsControls/lblMouseSensitivityValue"));
+		Run("click Windows/OptionsControls/btnOk");
+		Restart();
+		Run("open OptionsControls");
+		Assert.Equal("F", Text("Windows/OptionsControls/Controls/inpJump/lblValue"));
+		Assert.Equal(KeyCode.G, CustomInputs.Instance.Bindings[4].secondary);
+		Assert.True(Get<UICheckbox>("Windows/OptionsControls/cbxInvertMouse").isChecked);
+		Assert.Equal("0.25", Text("Windows/OptionsControls/lblMouseSensitivityValue"));
+	}
+
+	[Fact]
+	public void NewGameStartSavesOptionsAndClosesOtherButtonsDoWhatTheySay()
+	{
+		Run("open NewGame", "click Windows/NewGame/Paging/btnNextPage");
+		Assert.True(Scene.Find("Windows/NewGame/GameOptionsPanel/Page2").activeSelf);
+		Assert.False(Scene.Find("Windows/NewGame/GameOptionsPanel/Page1").activeSelf);
+		Run("click Windows/NewGame/Paging/btnPreviousPage", "type Windows/NewGame/GameOptionsPanel/Page1/ServerPassword secret");
+		Assert.Equal("secret", GamePrefs.GetString(EnumGamePrefs.ServerPassword));
+		Run("click Windows/NewGame/btnResetGameOptions");
+		Assert.Equal("", Get<UIInput>("Windows/NewGame/GameOptionsPanel/Page1/ServerPassword").value);
+		Run("type Windows/NewGame/GameOptionsPanel/Page1/ServerPassword pw2", "click Windows/NewGame/btnStart");
+		Assert.Contains("ServerPassword=pw2", SavedPrefs);
+		Assert.Contains("GameMode=GameModeSurvival", SavedPrefs);
+		Assert.False(Scene.Find("Windows/NewGame").activeSelf);
+		Run("open NewGame", "click Windows/NewGame/btnBack");
+		Assert.True(GameManager.Instance.windowManager.IsWindowOpen("TitleMenu"));
+		Assert.False(Scene.Find("Windows/NewGame").activeSelf);
+	}
+
+	[Fact]
+	public void LanguagePickerSwitchesLanguageAndLocalizedLabelsFollow()
+	{
+		Run("frames 1");
+		Assert.Equal(new[] { "English", "Chinese" }, Get<UIPopupList>("Windows/TitleMenu/Panel1/popLanguage").items);
+		Run("click Windows/TitleMenu/Panel1/popLanguage Chinese");
+		Assert.Equal(("Chinese", "主菜单"), (Localization.language, Text("Windows/TitleMenu/Panel1/lblTitle")));
+		Run("click Windows/TitleMenu/Panel1/popLanguage English");
+		Assert.Equal("Main menu", Text("Windows/TitleMenu/Panel1/lblTitle"));
+	}
+
+	[Fact]
+	public void PanelSwitchShowsTheNextPanelAndFadesTheCurrentOneOut()
+	{
+		Run("click Windows/TitleMenu/Panel1/btnNext");
+		Assert.True(Scene.Find("Windows/TitleMenu/Panel2").activeSelf);
+		Assert.InRange(Get<UIPanel>("Windows/TitleMenu/Panel1").alpha, 0.9f, 0.99f);
+		Run("frames 30");
+		Assert.False(Scene.Find("Windows/TitleMenu/Panel1").activeSelf);
+	}
+
+	[Fact]
+	public void BackgroundMusicFollowsFadeAndMusicPrefAndPausesAtZero()
+	{
+		AudioSource source = Get<AudioSource>("BackgroundMusic");
+		Assert.True(source.loop && source.isPlaying);
+		Run("frames 239");
+		Assert.Equal(0.6f * (0.1f - 0.025f * 4f), source.volume, 3);
+		Run("frames 2");
+		Assert.False(source.isPlaying);
+		GameStats.Set(EnumGameStats.GameState, (int)GameState.GameStarted);
+		Run("frames 10");
+		Assert.True(source.isPlaying);
+	}
+}
