@@ -105,7 +105,6 @@ public partial class NGuiWdwOptionsControls : MonoBehaviour, INGuiButtonOnClick
 		// Holds the pending sensitivity; prefs change only in applyChanges.
 		tempSliderMouseSense = GamePrefs.GetFloat(EnumGamePrefs.OptionsMouseSensitivity);
 		sldMouseSensitivity.value = tempSliderMouseSense;
-		updateMouseSenseTxt();
 		CreateControlEntries();
 
 		//lock user input

@@ -10,7 +10,10 @@ public class UIPopupList : MonoBehaviour
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	public bool isOpen { get; private set; }
+	/// <summary>Whether the list that fires onChange is open: a pick from the list, not a value set in code.</summary>
+	public static bool isOpen => current != null && current.mOpen;
+
+	private bool mOpen;
 
 	private string mSelectedItem;
 
@@ -35,16 +38,16 @@ public class UIPopupList : MonoBehaviour
 
 	protected void OnClick()
 	{
-		isOpen = enabled && !isOpen;
+		mOpen = enabled && !mOpen;
 	}
 
-	/// <summary>A click on one of the open list's items: it becomes the value and the list closes.</summary>
+	/// <summary>A click on one of the open list's items: it becomes the value, then the list closes.</summary>
 	public void OnItemClick(string item)
 	{
-		if (isOpen && items.Contains(item))
+		if (mOpen && items.Contains(item))
 		{
-			isOpen = false;
 			value = item;
+			mOpen = false;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// NGUI stand-in: progress bars and sliders keep a 0..1 value (snapped to steps) and, once started and active, fire onChange when it changes.
+// NGUI stand-in: progress bars and sliders keep a 0..1 value (snapped to steps) and, once started and active, fire onChange when it changes (and once at Start, so labels show the first value).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,10 +32,7 @@ public class UIProgressBar : MonoBehaviour
 			mValue = val;
 			if (mStarted && before != this.value && isActiveAndEnabled)
 			{
-				UIProgressBar old = current;
-				current = this;
-				EventDelegate.Execute(onChange);
-				current = old;
+				Notify();
 			}
 		}
 	}
@@ -43,6 +40,15 @@ public class UIProgressBar : MonoBehaviour
 	protected void Start()
 	{
 		mStarted = true;
+		Notify();
+	}
+
+	private void Notify()
+	{
+		UIProgressBar old = current;
+		current = this;
+		EventDelegate.Execute(onChange);
+		current = old;
 	}
 }
 
