@@ -11,7 +11,7 @@ public static class Scene
 {
 	public static readonly (string path, Type[] components)[] Table =
 	{
-		("Main Camera", new Type[0]),
+		("Main Camera", new[] { typeof(Camera), typeof(AmplifyMotionEffect) }),
 		("FX/TemporaryObject", new[] { typeof(TemporaryObject) }),
 		("HUD/FuelGauge", new[] { typeof(NGuiFuelGauge) }),
 		("HUD/RotatingText", new[] { typeof(RotatingText) }),
@@ -30,6 +30,7 @@ public static class Scene
 				go.AddComponent(t);
 			}
 		}
+		Find("Main Camera").tag = "MainCamera";
 	}
 
 	/// <summary>Finds the object at PATH, inactive ones too, making it and its parents if missing.</summary>

@@ -11,6 +11,8 @@ namespace UnityEngine
 		/// <summary>Seconds of game time that one frame lasts.</summary>
 		public static float FrameSeconds = 1f / 60f;
 
+		private static float fixedTimeLeft;
+
 		public static bool QuitRequested { get; internal set; }
 
 		/// <summary>Runs once a frame after the scripts' OnGUI, for the host's own per-frame work.</summary>
@@ -44,6 +46,10 @@ namespace UnityEngine
 					b.Call("Start");
 				}
 			}
+			for (fixedTimeLeft += Time.deltaTime; fixedTimeLeft >= Time.fixedDeltaTime; fixedTimeLeft -= Time.fixedDeltaTime)
+			{
+				Each("FixedUpdate");
+			}
 			Each("Update");
 			Each("LateUpdate");
 			foreach (Behaviour b in Running())
@@ -56,6 +62,7 @@ namespace UnityEngine
 					}
 				}
 			}
+			Camera.RenderFrame();
 			Each("OnGUI");
 			AfterFrame?.Invoke();
 			EndOfFrame();
@@ -117,6 +124,7 @@ namespace UnityEngine
 			Time.time = 0;
 			Time.unscaledTime = 0;
 			Time.frameCount = 0;
+			fixedTimeLeft = 0;
 			Time.timeScale = 1f;
 			QuitRequested = false;
 			PlayerPrefs.Reload();

@@ -124,6 +124,8 @@ namespace UnityEngine
 
 		public static Vector4 zero => new Vector4(0, 0, 0, 0);
 
+		public float sqrMagnitude => x * x + y * y + z * z + w * w;
+
 		public float this[int i]
 		{
 			get { return i == 0 ? x : i == 1 ? y : i == 2 ? z : w; }
