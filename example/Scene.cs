@@ -11,7 +11,7 @@ public static partial class Scene
 {
 	public static readonly (string path, Type[] components)[] Table =
 	{
-		("Main Camera", new Type[0]),
+		("Main Camera", new[] { typeof(Camera), typeof(AmplifyMotionEffect) }),
 		("FX/TemporaryObject", new[] { typeof(TemporaryObject) }),
 		("HUD/FuelGauge", new[] { typeof(NGuiFuelGauge) }),
 		("HUD/RotatingText", new[] { typeof(RotatingText) }),
@@ -108,6 +108,7 @@ public static partial class Scene
 				go.AddComponent(t);
 			}
 		}
+		Find("Main Camera").tag = "MainCamera";
 		SetUpMenus();
 	}
 
