@@ -8,6 +8,10 @@ public static partial class Scene
 
 	private static Type[] Slider => new[] { typeof(UISlider), typeof(BoxCollider) };
 
+	private static Type[] Popup => new[] { typeof(UIPopupList), typeof(BoxCollider) };
+
+	private static Type[] Checkbox => new[] { typeof(UICheckbox), typeof(BoxCollider) };
+
 	private static void SetUpMenus()
 	{
 		foreach (UIProgressBar bar in Find("Windows").GetComponentsInChildren<UIProgressBar>(true))
@@ -19,6 +23,19 @@ public static partial class Scene
 		Switch("Windows/TitleMenu/Panel1/btnNext", "Windows/TitleMenu/Panel1", "Windows/TitleMenu/Panel2");
 		Switch("Windows/TitleMenu/Panel2/btnBack", "Windows/TitleMenu/Panel2", "Windows/TitleMenu/Panel1");
 		Wire("Windows/OptionsControls/sldMouseSensitivity", "Windows/OptionsControls", "OnSliderMouseSensitivityChange");
+		Find("Windows/OptionsGraphics/lblChunkViewDistance").GetComponent<UILabel>().text = "lblChunkViewDistance";
+		const string g = "Windows/OptionsGraphics";
+		Wire(g + "/sldChunkViewDistance", g, "OnViewDistValueChanged");
+		Wire(g + "/sldFOV", g, "OnFOVValueChanged");
+		Wire(g + "/sldLODDistance", g, "OnLODDistValueChanged");
+		Wire(g + "/sldGOBackground", g, "OnGlobalOpacityBackgroundChanged");
+		Wire(g + "/sldGOForeground", g, "OnGlobalOpacityForegroundChanged");
+		Wire(g + "/HUDOptionsGroup/sldHudOpacity", g, "OnHudOpacityValueChanged");
+		Wire(g + "/popTextureQuality", g, "OnTextureQualityChanged");
+		foreach (string pop in new[] { "popAA", "popShadows", "popReflectionQuality", "popTreeQuality", "popGrassDistance", "popMotionBlur", "popWaterQuality" })
+		{
+			Wire(g + "/" + pop, g, "OnCustomValueChanged");
+		}
 		Find("Windows/NewGame/GameOptionsPanel/Page1/GameMode").GetComponent<UIPopupList>().items.AddRange(new[] { "GameModeSurvival", "GameModeCreative" });
 		Find("BackgroundMusic").GetComponent<BackgroundMusicMono>().backgroundMusicClip = Resources.Load<AudioClip>("Sounds/Music/Title");
 	}

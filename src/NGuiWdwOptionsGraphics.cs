@@ -5,6 +5,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 {
 	protected void OnEnable()
 	{
+		this.popGraphicsQuality.value = this.aSGraphicsQuality[GamePrefs.GetInt(EnumGamePrefs.OptionsGraphicsQuality)];
 		this.nViewDistanceValue = GamePrefs.GetInt(EnumGamePrefs.OptionsViewDistance);
 		this.sldChunkViewDistance.value = ((float)this.nViewDistanceValue - 5f) / 6f;
 		this.nFieldOfViewValue = GamePrefs.GetInt(EnumGamePrefs.OptionsFieldOfView);
@@ -18,6 +19,8 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.fGlobalOpacityForeground = GamePrefs.GetFloat(EnumGamePrefs.OptionsForegroundGlobalOpacity);
 		this.sldGOForeground.value = this.fGlobalOpacityForeground;
 		this.lblGOForegroundValue.text = string.Format("{0}%", (int)(this.sldGOForeground.value * 100f));
+		this.fHudOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsHudOpacity);
+		this.sldHudOpacity.value = this.fHudOpacity;
 		string text = null;
 		if (PlayerPrefs.HasKey("Screenmanager Resolution Width") && PlayerPrefs.HasKey("Screenmanager Resolution Height"))
 		{
@@ -46,7 +49,6 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.popGrassDistance.value = this.aSGrassDistance[GamePrefs.GetInt(EnumGamePrefs.OptionsGrassDistance)];
 		this.popMotionBlur.value = this.aSMotionBlur[GamePrefs.GetInt(EnumGamePrefs.OptionsMotionBlur)];
 		this.popTonemapping.value = ColorCorrection_Favale.GetEffectName(GamePrefs.GetInt(EnumGamePrefs.OptionsTonemapping));
-		this.popGraphicsQuality.value = this.aSGraphicsQuality[GamePrefs.GetInt(EnumGamePrefs.OptionsGraphicsQuality)];
 		this.popWaterQuality.value = this.aSWaterQuality[GamePrefs.GetInt(EnumGamePrefs.OptionsWaterQuality)];
 		this.cbxBloom.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsBloom);
 		this.cbxDOF.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsDOF);
@@ -68,6 +70,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.lblViewDistance.alpha = alpha;
 		this.lblChunkViewDistance.text = ((!flag) ? ("*" + this.sLblChunkViewDistanceText) : this.sLblChunkViewDistanceText);
 		this.lblSettingsAvailability.gameObject.SetActive(!flag);
+		GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, Array.IndexOf(this.aSGraphicsQuality, this.popGraphicsQuality.value));
 	}
 	protected void Awake()
 	{
@@ -128,6 +131,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.popWaterQuality = window.Find("popWaterQuality").GetComponent<UIPopupList>();
 		this.popHudSize = transform.Find("popHudSize").GetComponent<UIPopupList>();
 		this.popGraphicsQuality = window.Find("popGraphicsQuality").GetComponent<UIPopupList>();
+		EventDelegate.Add(this.popGraphicsQuality.onChange, () => { if (UIPopupList.isOpen) this.NGuiButtonOnClick(this.btnGraphicsQualityPopupList); });
 		this.cbxFullscreen = window.Find("cbxFullscreen").GetComponent<UICheckbox>();
 		this.cbxBloom = window.Find("cbxBloom").GetComponent<UICheckbox>();
 		this.cbxDOF = window.Find("cbxDOF").GetComponent<UICheckbox>();
@@ -402,13 +406,13 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 				GamePrefs.Set(EnumGamePrefs.OptionsMotionBlur, num4);
 				break;
 			}
-			if (Camera.main != null)
+		}
+		if (Camera.main != null)
+		{
+			AmplifyMotionEffect component = Camera.main.GetComponent<AmplifyMotionEffect>();
+			if (component != null)
 			{
-				AmplifyMotionEffect component = Camera.main.GetComponent<AmplifyMotionEffect>();
-				if (component != null)
-				{
-					component.SetQualityLevel(GamePrefs.GetInt(EnumGamePrefs.OptionsMotionBlur));
-				}
+				component.SetQualityLevel(GamePrefs.GetInt(EnumGamePrefs.OptionsMotionBlur));
 			}
 		}
 		for (int num5 = 0; num5 < ColorCorrection_Favale.GetNumEffects(); num5++)

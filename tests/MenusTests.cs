@@ -144,4 +144,40 @@ public class MenusTests : EngineTest
 		Run("frames 10");
 		Assert.True(source.isPlaying);
 	}
+
+	[Fact]
+	public void GraphicsOpenShowsSavedPrefsAndOkWithoutChangesKeepsThem()
+	{
+		GamePrefs.Set(EnumGamePrefs.OptionsViewDistance, 9);
+		GamePrefs.Set(EnumGamePrefs.OptionsFieldOfView, 71);
+		GamePrefs.Set(EnumGamePrefs.OptionsHudOpacity, 0.5f);
+		GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
+		GamePrefs.Set(EnumGamePrefs.OptionsBloom, false);
+		GamePrefs.Instance.Save();
+		string before = SavedPrefs;
+		Run("open OptionsGraphics", "frames 1");
+		const string g = "Windows/OptionsGraphics/";
+		Assert.Equal(new[] { "1920x1080", "1600x900", "1280x720", "1024x768" }, Get<UIPopupList>(g + "popResolution").items);
+		Assert.Equal(ColorCorrection_Favale.GetNumEffects(), Get<UIPopupList>(g + "popTonemapping").items.Count);
+		Assert.Equal(("9", "71", "50%", "自定义"), (Text(g + "lblViewDistance"), Text(g + "lblFOVValue"), Text(g + "HUDOptionsGroup/lblHudOpacityValue"), Get<UIPopupList>(g + "popGraphicsQuality").value));
+		Run("click Windows/OptionsGraphics/btnOk");
+		Assert.Equal(before, SavedPrefs);
+		Assert.Equal(1024, PlayerPrefs.GetInt("Screenmanager Resolution Width"));
+	}
+
+	[Fact]
+	public void GraphicsPresetSetsItsPrefsAndTouchingASettingMarksCustom()
+	{
+		const string g = "Windows/OptionsGraphics/";
+		Run("open OptionsGraphics", "click Windows/OptionsGraphics/popGraphicsQuality 最高");
+		Assert.Equal((3, 4, 1f), (GamePrefs.GetInt(EnumGamePrefs.OptionsGraphicsQuality), GamePrefs.GetInt(EnumGamePrefs.OptionsShadowDistance), GamePrefs.GetFloat(EnumGamePrefs.OptionsLODDistance)));
+		Assert.Equal("最高", Get<UIPopupList>(g + "popShadows").value);
+		Run("slide Windows/OptionsGraphics/sldChunkViewDistance 1", "slide Windows/OptionsGraphics/sldFOV 0");
+		Assert.Equal((4, "11", "50"), (GamePrefs.GetInt(EnumGamePrefs.OptionsGraphicsQuality), Text(g + "lblViewDistance"), Text(g + "lblFOVValue")));
+		Run("slide Windows/OptionsGraphics/sldGOBackground 0.1", "click Windows/OptionsGraphics/popMotionBlur 关闭", "click Windows/OptionsGraphics/btnApply");
+		Assert.Equal((0.25f, 0.25f), (XUi.Instance.BackgroundGlobalOpacity, Get<UISlider>(g + "sldGOBackground").value));
+		Assert.Equal(0, Get<AmplifyMotionEffect>("Main Camera").QualityLevel);
+		Assert.Contains("OptionsViewDistance=11", SavedPrefs);
+		Assert.Contains("OptionsFieldOfView=50", SavedPrefs);
+	}
 }
