@@ -49,8 +49,12 @@ public static class Program
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				break;
 			default:
-				Console.WriteLine("unknown command " + w[0]);
-				return;
+				if (!ActorCommands.Run(w[0], target, w.Length > 2 ? w[2].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0]))
+				{
+					Console.WriteLine("unknown command " + w[0]);
+					return;
+				}
+				break;
 		}
 		EngineLoop.Frame();
 	}
@@ -98,7 +102,11 @@ public static class Program
 			case NGuiFuelGauge g:
 				return "needle " + g.transform.localEulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture) + "°";
 			case Transform _:
-				return null;
+			case Animator _:
+			case AvatarBipedController _:
+			case Light _:
+			case EntityVehicle _:
+				return ActorCommands.Describe(c);
 			default:
 				return "[" + c.GetType().Name + "]";
 		}

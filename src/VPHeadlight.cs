@@ -61,7 +61,7 @@ public class VPHeadlight : VehiclePart
 		switch (_event)
 		{
 			case VPBattery.Event.PowerRemoved:
-				Powered = true;
+				Powered = false;
 				break;
 			case VPBattery.Event.PowerCharged:
 				Powered = true;

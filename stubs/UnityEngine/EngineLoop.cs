@@ -45,6 +45,7 @@ namespace UnityEngine
 				}
 			}
 			Each("Update");
+			Animator.UpdateAll();
 			Each("LateUpdate");
 			foreach (Behaviour b in Running())
 			{

@@ -70,6 +70,18 @@ namespace UnityEngine
 			return o;
 		}
 
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object o = Instantiate(original);
+			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
+			if (t != null)
+			{
+				t.position = position;
+				t.rotation = rotation;
+			}
+			return o;
+		}
+
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			return (T)FindObjectOfType(typeof(T));

@@ -1,0 +1,5 @@
+/// <summary>What an entity's body has suffered; here the stun it is in.</summary>
+public class BodyDamage
+{
+	public EnumEntityStunType CurrentStun;
+}

@@ -1,0 +1,5 @@
+/// <summary>An entity's held and carried items.</summary>
+public class Inventory
+{
+	public ItemClass holdingItem;
+}
