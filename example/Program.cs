@@ -80,8 +80,12 @@ public static class Program
 				target.GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
 				break;
 			default:
-				Console.WriteLine("unknown command " + w[0]);
-				return;
+				if (!ActorCommands.Run(w[0], target, w.Length > 2 ? w[2].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0]))
+				{
+					Console.WriteLine("unknown command " + w[0]);
+					return;
+				}
+				break;
 		}
 		EngineLoop.Frame();
 	}
@@ -161,6 +165,11 @@ public static class Program
 				return box != null && wm.IsWindowOpen(GUIWindowMessageBox.ID) ? "message box: " + box.header + box.message : null;
 			case Behaviour bh when !bh.enabled:
 				return "[" + c.GetType().Name + "] (off)";
+			case Animator _:
+			case AvatarBipedController _:
+			case Light _:
+			case EntityVehicle _:
+				return ActorCommands.Describe(c);
 			default:
 				return "[" + c.GetType().Name + "]";
 		}

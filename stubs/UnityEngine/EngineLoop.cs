@@ -51,6 +51,7 @@ namespace UnityEngine
 				Each("FixedUpdate");
 			}
 			Each("Update");
+			Animator.UpdateAll();
 			Each("LateUpdate");
 			foreach (Behaviour b in Running())
 			{
