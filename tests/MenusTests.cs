@@ -97,9 +97,7 @@ public class MenusTests : EngineTest
 		Run("open NewGame", "click Windows/NewGame/Paging/btnNextPage");
 		Assert.True(Scene.Find("Windows/NewGame/GameOptionsPanel/Page2").activeSelf);
 		Assert.False(Scene.Find("Windows/NewGame/GameOptionsPanel/Page1").activeSelf);
-		Run("click Windows/NewGame/Paging/btnPreviousPage", "type Windows/NewGame/GameOptionsPanel/Page1/ServerPassword secret");
-		Assert.Equal("secret", GamePrefs.GetString(EnumGamePrefs.ServerPassword));
-		Run("click Windows/NewGame/btnResetGameOptions");
+		Run("click Windows/NewGame/Paging/btnPreviousPage", "type Windows/NewGame/GameOptionsPanel/Page1/ServerPassword secret", "click Windows/NewGame/btnResetGameOptions");
 		Assert.Equal("", Get<UIInput>("Windows/NewGame/GameOptionsPanel/Page1/ServerPassword").value);
 		Run("type Windows/NewGame/GameOptionsPanel/Page1/ServerPassword pw2", "click Windows/NewGame/btnStart");
 		Assert.Contains("ServerPassword=pw2", SavedPrefs);
@@ -108,6 +106,13 @@ public class MenusTests : EngineTest
 		Run("open NewGame", "click Windows/NewGame/btnBack");
 		Assert.True(GameManager.Instance.windowManager.IsWindowOpen("TitleMenu"));
 		Assert.False(Scene.Find("Windows/NewGame").activeSelf);
+	}
+
+	[Fact]
+	public void TypingIntoAnOptionInputHandsItsValueToThePanel()
+	{
+		Run("open NewGame", "click Windows/NewGame/Paging/btnNextPage", "type Windows/NewGame/GameOptionsPanel/Page2/ServerPort 26000");
+		Assert.Equal(26000, GamePrefs.GetInt(EnumGamePrefs.ServerPort));
 	}
 
 	[Fact]
