@@ -48,6 +48,10 @@ public static class Program
 			case "click":
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				break;
+			case "move":
+				string[] v = w[2].Split(' ');
+				target.transform.position += new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), float.Parse(v[2], CultureInfo.InvariantCulture));
+				break;
 			default:
 				Console.WriteLine("unknown command " + w[0]);
 				return;
@@ -97,6 +101,12 @@ public static class Program
 		{
 			case NGuiFuelGauge g:
 				return "needle " + g.transform.localEulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture) + "°";
+			case AmplifyMotionEffect e:
+				return "[motion effect, quality " + e.QualityLevel + "]";
+			case AmplifyMotionCamera mc:
+				return "[motion camera: " + string.Join(", ", mc.m_motionObjectsSet) + "]";
+			case AmplifyMotionObject o:
+				return Graphics.DrawCalls.Exists(d => d.mesh == o.GetComponent<MeshFilter>().mesh) ? "moved (vectors drawn)" : "still";
 			case Transform _:
 				return null;
 			default:

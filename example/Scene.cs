@@ -12,6 +12,8 @@ public static class Scene
 	public static readonly (string path, Type[] components)[] Table =
 	{
 		("Main Camera", new[] { typeof(Camera), typeof(AmplifyMotionEffect) }),
+		("World/Box", new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(AmplifyMotionObject) }),
+		("World/Crate", new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(AmplifyMotionObject) }),
 		("FX/TemporaryObject", new[] { typeof(TemporaryObject) }),
 		("HUD/FuelGauge", new[] { typeof(NGuiFuelGauge) }),
 		("HUD/RotatingText", new[] { typeof(RotatingText) }),
@@ -31,6 +33,11 @@ public static class Scene
 			}
 		}
 		Find("Main Camera").tag = "MainCamera";
+		foreach (MeshFilter f in UnityEngine.Object.FindObjectsOfType<MeshFilter>())
+		{
+			f.mesh = new Mesh { name = f.name };
+			f.GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+		}
 	}
 
 	/// <summary>Finds the object at PATH, inactive ones too, making it and its parents if missing.</summary>
