@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +8,7 @@ using UnityEngine;
 /// expects and each window's object tree are built here from one table of child paths and the
 /// components they carry.
 /// </summary>
-public static class Scene
+public static partial class Scene
 {
 	public static readonly (string path, Type[] components)[] Table =
 	{
@@ -19,12 +20,100 @@ public static class Scene
 		("HUD/RotatingText", new[] { typeof(RotatingText) }),
 		("HUD/GridPanel", new[] { typeof(NGuiGridPanelClipping) }),
 		("Windows/OptionsNetwork", new[] { typeof(NGuiWdwOptionsNetwork) }),
+		("GameManager", new[] { typeof(GUIWindowManager), typeof(GameManager), typeof(CustomInputs) }),
+		("XUi", new[] { typeof(XUi) }),
+		("Main Camera", new[] { typeof(AudioListener) }),
+		("BackgroundMusic", new[] { typeof(BackgroundMusicMono) }),
+		("Windows", new[] { typeof(NGUIWindowManager) }),
+		("Windows/TitleMenu/Panel1", new[] { typeof(UIPanel), typeof(NGuiPanelFade) }),
+		("Windows/TitleMenu/Panel1/lblTitle", new[] { typeof(UILabel), typeof(UILocalize) }),
+		("Windows/TitleMenu/Panel1/lblLanguage", new[] { typeof(UILabel), typeof(UILocalize) }),
+		("Windows/TitleMenu/Panel1/popLanguage", new[] { typeof(UIPopupList), typeof(NGuiLanguageSelection), typeof(BoxCollider) }),
+		("Windows/TitleMenu/Panel1/btnNext", new[] { typeof(UIButton), typeof(NGuiSwitchToNextPanel), typeof(BoxCollider) }),
+		("Windows/TitleMenu/Panel2", new[] { typeof(UIPanel), typeof(NGuiPanelFade) }),
+		("Windows/TitleMenu/Panel2/btnBack", new[] { typeof(UIButton), typeof(NGuiSwitchToNextPanel), typeof(BoxCollider) }),
+		("Windows/OptionsSelect", new Type[0]),
+		("Windows/OptionsAudio", new[] { typeof(NGuiWdwOptionsAudio) }),
+		("Windows/OptionsAudio/btnOk", Button),
+		("Windows/OptionsAudio/btnCancel", Button),
+		("Windows/OptionsAudio/btnApply", Button),
+		("Windows/OptionsAudio/btnDefaults", Button),
+		("Windows/OptionsAudio/lblOveralValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/lblAmbienceValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/lblMusicValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/lblMicValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/lblVoiceValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsAudio/sldOverallVol", Slider),
+		("Windows/OptionsAudio/sldAmbienceVol", Slider),
+		("Windows/OptionsAudio/sldMusicVol", Slider),
+		("Windows/OptionsAudio/sldMicVol", Slider),
+		("Windows/OptionsAudio/sldVoiceVol", Slider),
+		("Windows/OptionsAudio/sldOverallVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/sldAmbienceVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/sldMusicVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/sldMicVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/sldVoiceVol/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsAudio/cbxEnableVoiceChat", new[] { typeof(UICheckbox), typeof(BoxCollider), typeof(UIButton) }),
+		("Windows/OptionsAudio/cbxEnableVoiceChat/Checkmark", new[] { typeof(UISprite) }),
+		("Windows/OptionsControls", new[] { typeof(NGuiWdwOptionsControls) }),
+		("Windows/OptionsControls/btnOk", Button),
+		("Windows/OptionsControls/btnApply", Button),
+		("Windows/OptionsControls/btnCancel", Button),
+		("Windows/OptionsControls/btnDefaults", Button),
+		("Windows/OptionsControls/btnMouse", Button),
+		("Windows/OptionsControls/btnJoystick", Button),
+		("Windows/OptionsControls/lblMouseSensitivityValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsControls/sldMouseSensitivity", Slider),
+		("Windows/OptionsControls/sldMouseSensitivity/Thumb", new[] { typeof(UISprite) }),
+		("Windows/OptionsControls/cbxInvertMouse", new[] { typeof(UICheckbox), typeof(BoxCollider) }),
+		("Windows/OptionsControls/cbxControllerSupport", new[] { typeof(UICheckbox), typeof(BoxCollider) }),
+		("Windows/OptionsControls/Controls", new[] { typeof(UIGrid) }),
+		("Windows/OptionsControls/Controls/Header", new[] { typeof(UILabel) }),
+		("Windows/OptionsControls/Controls/Control/lblName", new[] { typeof(UILabel) }),
+		("Windows/OptionsControls/Controls/Control/lblValue", new[] { typeof(UILabel) }),
+		("Windows/OptionsControls/Controls/Control/Highlight", new[] { typeof(UISprite) }),
+		("Windows/OptionsControls/Controls/Control/btnKey", Button),
+		("Windows/NewGame", new[] { typeof(NGuiWdwNewGame) }),
+		("Windows/NewGame/btnStart", Button),
+		("Windows/NewGame/btnBack", Button),
+		("Windows/NewGame/btnResetGameOptions", Button),
+		("Windows/NewGame/Paging/btnPreviousPage", Button),
+		("Windows/NewGame/Paging/btnNextPage", Button),
+		("Windows/NewGame/GameOptionsPanel", new[] { typeof(MonoGameOptionPanel) }),
+		("Windows/NewGame/GameOptionsPanel/Page1/GameMode", new[] { typeof(UIPopupList), typeof(BoxCollider) }),
+		("Windows/NewGame/GameOptionsPanel/Page1/ServerPassword", new[] { typeof(UIInput), typeof(GameOptionRecursiveInputMono), typeof(BoxCollider) }),
+		("Windows/NewGame/GameOptionsPanel/Page2/ServerPort", new[] { typeof(UIInput), typeof(GameOptionRecursiveInputMono), typeof(BoxCollider) }),
 	};
 
-	/// <summary>Builds the scene; a table row's object is made with its parents, then gets its components.</summary>
+	/// <summary>Objects the scene holds switched off: the windows (until opened) and row templates.</summary>
+	public static readonly string[] Inactive =
+	{
+		"Windows/OptionsNetwork", "Windows/TitleMenu", "Windows/TitleMenu/Panel2", "Windows/OptionsSelect", "Windows/OptionsAudio",
+		"Windows/OptionsControls", "Windows/OptionsControls/Controls/Control", "Windows/NewGame",
+	};
+
+	/// <summary>
+	/// Builds the scene: as the engine loads a prefab, every row's object is made with its parents
+	/// and tagged first, the inactive ones are switched off, then the rows' components are added
+	/// (Awake finds the whole tree), then the prefab wiring.
+	/// </summary>
 	public static void Build()
 	{
-		foreach ((string path, Type[] components) in Table)
+		List<(string path, Type[] components)> rows = new List<(string, Type[])>(Table);
+		rows.AddRange(Actors());
+		foreach ((string path, Type[] _) in rows)
+		{
+			Make(path);
+		}
+		foreach ((string path, string tag) in Tags)
+		{
+			Make(path).tag = tag;
+		}
+		foreach (string path in Inactive)
+		{
+			Find(path).SetActive(false);
+		}
+		foreach ((string path, Type[] components) in rows)
 		{
 			GameObject go = Make(path);
 			foreach (Type t in components)
@@ -38,6 +127,79 @@ public static class Scene
 			f.mesh = new Mesh { name = f.name };
 			f.GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
 		}
+		SetUpMenus();
+		SetUpActors();
+	}
+
+	private static readonly string[] Bones =
+	{
+		"Hips/Spine/Neck/Head", "Hips/Spine/LeftArm/LeftForeArm", "Hips/Spine/RightArm/RightForeArm/RightHand",
+		"Hips/LeftUpLeg/LeftLeg", "Hips/RightUpLeg/RightLeg",
+	};
+
+	/// <summary>Gore anchors, each tagged "L_" + its name, beside the bone that goes.</summary>
+	private static readonly string[] GoreAnchors =
+	{
+		"Hips/Spine/HeadGore", "Hips/Spine/LeftUpperArmGore", "Hips/Spine/LeftArm/LeftLowerArmGore",
+		"Hips/Spine/RightUpperArmGore", "Hips/Spine/RightArm/RightLowerArmGore", "Hips/LeftUpperLegGore",
+		"Hips/LeftUpLeg/LeftLowerLegGore", "Hips/RightUpperLegGore", "Hips/RightUpLeg/RightLowerLegGore",
+	};
+
+	/// <summary>Objects tagged for the scripts that look them up by tag: a zombie's gore anchors.</summary>
+	public static readonly List<(string path, string tag)> Tags = Array.ConvertAll(GoreAnchors,
+		a => ("Zombie01/Graphics/Model/zombie01/" + a, "L_" + a.Substring(a.LastIndexOf('/') + 1))).ToList();
+
+	/// <summary>The zombies (each model with its bones under Graphics/Model) and a vehicle with its light.</summary>
+	private static IEnumerable<(string path, Type[] components)> Actors()
+	{
+		Type[] animated = { typeof(Animator), typeof(OnAnimatorIKForwardCall) };
+		foreach (string model in new[] { "Zombie/Graphics/Model/zombie", "Zombie01/Graphics/Model/zombie01" })
+		{
+			yield return (model, animated);
+			foreach (string bone in Bones)
+			{
+				yield return (model + "/" + bone, new Type[0]);
+			}
+		}
+		yield return ("Zombie", new[] { typeof(EntityAlive), typeof(AvatarZombieController) });
+		yield return ("Zombie01", new[] { typeof(EntityAlive), typeof(AvatarZombie01Controller) });
+		yield return ("ZombieUMA/Graphics/Model", new[] { typeof(Animator) });
+		yield return ("ZombieUMA/Graphics/Model/zombieUMA/body", new Type[0]);
+		yield return ("ZombieUMA/Graphics/Model/zombieUMA/Hips/Spine/RightArm/Gunjoint", new Type[0]);
+		yield return ("ZombieUMA/Graphics/Model/zombieUMA_FP/body", new Type[0]);
+		yield return ("ZombieUMA/Graphics/Model/zombieUMA_FP/Gunjoint", new Type[0]);
+		yield return ("ZombieUMA/Item", new Type[0]);
+		yield return ("ZombieUMA", new[] { typeof(EntityAlive), typeof(AvatarZombieUMAController) });
+		yield return ("ZombieDog/Graphics/Model/zombieDog", animated);
+		yield return ("ZombieDog", new[] { typeof(EntityAlive), typeof(EModelZombieDog), typeof(AvatarZombieDogController) });
+		yield return ("Vehicle/Headlight", new[] { typeof(Light) });
+		yield return ("Vehicle", new[] { typeof(EntityVehicle) });
+	}
+
+	/// <summary>What the game's data gives the actors: the zombies' animator controller, the UMA zombie's held item, the vehicle's parts and items.</summary>
+	private static void SetUpActors()
+	{
+		RuntimeAnimatorController zombie = new RuntimeAnimatorController()
+			.AddState(1, "OverrideLayer.ZombieAttack01", 0.5f, a => a.GetInteger("ZombieAttack") == 1)
+			.AddState(1, "OverrideLayer.ZombieAttack02", 0.5f, a => a.GetInteger("ZombieAttack") == 2)
+			.AddState(1, "OverrideLayer.ZombieBite", 0.5f, a => a.GetInteger("ZombieAttack") == 3)
+			.AddState(1, "OverrideLayer.ZombieHitFront", 0.4f, a => a.GetInteger("HitBodyPart") != 0);
+		foreach (string name in new[] { "Zombie", "Zombie01", "ZombieUMA", "ZombieDog" })
+		{
+			Find(name).GetComponentInChildren<Animator>().runtimeAnimatorController = zombie;
+		}
+		EntityAlive uma = Find("ZombieUMA").GetComponent<EntityAlive>();
+		uma.RootMotion = true;
+		uma.inventory.holdingItem = new ItemClass { HoldType = new DataItem<int>(1) };
+		AnimationGunjointOffsetData.AnimationGunjointOffset[1] = new AnimationGunjointOffsetData.AnimationGunjointOffsets(new Vector3(0.05f, 0.02f, 0f), new Vector3(0f, 90f, 0f));
+		uma.GetComponent<AvatarBipedController>().rightHandItemTransform = Find("ZombieUMA/Item").transform;
+
+		Vehicle vehicle = Find("Vehicle").GetComponent<EntityVehicle>().vehicle;
+		vehicle.partItems["headlight"] = new ItemValue { MaxUseTimes = 100, Attributes = { new AttributeLightIntensity { Value = 0.5f } } };
+		vehicle.partItems["horn"] = new ItemValue { MaxUseTimes = 100 };
+		vehicle.AddPart(new VPHeadlight(), "transform", "Headlight", "parent_part", "headlight");
+		vehicle.AddPart(new VPHorn(), "sound_honk", "Vehicles/horn_honk", "parent_part", "horn");
+		vehicle.AddPart(new VPBattery());
 	}
 
 	/// <summary>Finds the object at PATH, inactive ones too, making it and its parents if missing.</summary>

@@ -70,6 +70,18 @@ namespace UnityEngine
 			return o;
 		}
 
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object o = Instantiate(original);
+			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
+			if (t != null)
+			{
+				t.position = position;
+				t.rotation = rotation;
+			}
+			return o;
+		}
+
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			return (T)FindObjectOfType(typeof(T));
@@ -108,6 +120,28 @@ namespace UnityEngine
 				}
 			}
 			return list.ToArray();
+		}
+
+		/// <summary>Every active object's component of the type, as an array of that type.</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> list = new List<Object>();
+			foreach (GameObject go in GameObject.All)
+			{
+				if (go.activeInHierarchy)
+				{
+					foreach (Component c in go.GetComponents<Component>())
+					{
+						if (type.IsInstanceOfType(c))
+						{
+							list.Add(c);
+						}
+					}
+				}
+			}
+			Object[] array = (Object[])Array.CreateInstance(type, list.Count);
+			list.CopyTo(array);
+			return array;
 		}
 
 		public override string ToString()
