@@ -1,4 +1,4 @@
-// Engine stand-in: the attributes scripts put on their classes and fields (editor hints; the stand-in reads none).
+// Engine stand-in: the attributes scripts put on their classes and fields (editor hints; the stand-in reads none), and the rendering namespace.
 using System;
 
 namespace UnityEngine
