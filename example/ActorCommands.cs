@@ -46,6 +46,8 @@ public static class ActorCommands
 						avatar.TurnIntoCrawler(false);
 					}
 				}
+				Animator anim = target.GetComponentInChildren<Animator>();
+				entity.walkType = anim.Values.ContainsKey("WalkType") ? anim.GetInteger("WalkType") : entity.walkType;
 				return true;
 			case "stun":
 				if (arg == "end")
