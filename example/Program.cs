@@ -133,11 +133,6 @@ public static class Program
 			case NGuiFuelGauge g:
 				return "needle " + g.transform.localEulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture) + "°";
 			case Transform _:
-			case Animator _:
-			case AvatarBipedController _:
-			case Light _:
-			case EntityVehicle _:
-				return ActorCommands.Describe(c);
 			case NGuiButtonOnClickHandler _:
 			case UILocalize _:
 			case UIButton b when b.enabled:
@@ -170,6 +165,11 @@ public static class Program
 				return box != null && wm.IsWindowOpen(GUIWindowMessageBox.ID) ? "message box: " + box.header + box.message : null;
 			case Behaviour bh when !bh.enabled:
 				return "[" + c.GetType().Name + "] (off)";
+			case Animator _:
+			case AvatarBipedController _:
+			case Light _:
+			case EntityVehicle _:
+				return ActorCommands.Describe(c);
 			default:
 				return "[" + c.GetType().Name + "]";
 		}
