@@ -49,6 +49,7 @@ namespace UnityEngine
 
 		public int layerCount => layers.Count;
 
+		/// <summary>States start at once here, so no layer is ever between two.</summary>
 		public bool IsInTransition(int layerIndex)
 		{
 			return false;
