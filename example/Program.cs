@@ -132,7 +132,6 @@ public static class Program
 		{
 			case NGuiFuelGauge g:
 				return "needle " + g.transform.localEulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture) + "°";
-			case Transform _:
 			case NGuiButtonOnClickHandler _:
 			case UILocalize _:
 			case UIButton b when b.enabled:
@@ -165,6 +164,7 @@ public static class Program
 				return box != null && wm.IsWindowOpen(GUIWindowMessageBox.ID) ? "message box: " + box.header + box.message : null;
 			case Behaviour bh when !bh.enabled:
 				return "[" + c.GetType().Name + "] (off)";
+			case Transform _:
 			case Animator _:
 			case AvatarBipedController _:
 			case Light _:
