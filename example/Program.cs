@@ -142,7 +142,6 @@ public static class Program
 				return "[motion camera: " + string.Join(", ", mc.m_motionObjectsSet) + "]";
 			case AmplifyMotionObject o:
 				return Graphics.DrawCalls.Exists(d => d.mesh == o.GetComponent<MeshFilter>().mesh) ? "moved (vectors drawn)" : "still";
-			case Transform _:
 			case NGuiButtonOnClickHandler _:
 			case UILocalize _:
 			case UIButton b when b.enabled:
@@ -175,6 +174,7 @@ public static class Program
 				return box != null && wm.IsWindowOpen(GUIWindowMessageBox.ID) ? "message box: " + box.header + box.message : null;
 			case Behaviour bh when !bh.enabled:
 				return "[" + c.GetType().Name + "] (off)";
+			case Transform _:
 			case Animator _:
 			case AvatarBipedController _:
 			case Light _:
