@@ -13,6 +13,8 @@ public static partial class Scene
 	public static readonly (string path, Type[] components)[] Table =
 	{
 		("Main Camera", new[] { typeof(Camera), typeof(AmplifyMotionEffect) }),
+		("World/Box", new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(AmplifyMotionObject) }),
+		("World/Crate", new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(AmplifyMotionObject) }),
 		("FX/TemporaryObject", new[] { typeof(TemporaryObject) }),
 		("HUD/FuelGauge", new[] { typeof(NGuiFuelGauge) }),
 		("HUD/RotatingText", new[] { typeof(RotatingText) }),
@@ -164,6 +166,11 @@ public static partial class Scene
 			}
 		}
 		Find("Main Camera").tag = "MainCamera";
+		foreach (MeshFilter f in UnityEngine.Object.FindObjectsOfType<MeshFilter>())
+		{
+			f.mesh = new Mesh { name = f.name };
+			f.GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+		}
 		SetUpMenus();
 		SetUpActors();
 	}
