@@ -121,12 +121,11 @@ public class NetworkClientUNET : INetworkClient
 		// Drains every queued event each update until Nothing is returned.
 		for (;;)
 		{
-			int hostId;
 			int receivedConnectionId;
 			int channel;
 			int size;
 			byte b;
-			NetworkEventType networkEventType = NetworkTransport.Receive(out hostId, out receivedConnectionId, out channel, this.receiveBuffer, ReceiveBufferSize, out size, out b);
+			NetworkEventType networkEventType = NetworkTransport.ReceiveFromHost(NetworkCommonUNET.UdpSocket, out receivedConnectionId, out channel, this.receiveBuffer, ReceiveBufferSize, out size, out b);
 			NetworkError error = NetworkCommonUNET.GetNetError(b);
 			if (networkEventType == NetworkEventType.Nothing)
 			{

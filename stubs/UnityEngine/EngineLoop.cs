@@ -120,6 +120,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			QuitRequested = false;
 			PlayerPrefs.Reload();
+			Networking.NetworkTransport.Reset();
 		}
 
 		/// <summary>Points the player's files at another folder (a test's own).</summary>

@@ -1,0 +1,7 @@
+public enum GameInfoBool
+{
+	EACEnabled,
+	IsPasswordProtected,
+	IsDedicated,
+	IsModded
+}

@@ -1,0 +1,10 @@
+public enum GameInfoInt
+{
+	Port,
+	ZombiesRun,
+	GameDifficulty,
+	EnemyDifficulty,
+	CurrentPlayers,
+	MaxPlayers,
+	Ping
+}

@@ -1,0 +1,11 @@
+public enum GameInfoString
+{
+	IP,
+	GameHost,
+	LevelName,
+	ServerDescription,
+	ServerWebsiteURL,
+	GameName,
+	GameMode,
+	CountryCode
+}
