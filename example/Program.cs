@@ -46,6 +46,9 @@ public static class Program
 				GameManager.Instance.windowManager.Close(w[1]);
 				EngineLoop.Frame();
 				return;
+			case "server":
+				Scene.RegisterServer(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..]);
+				return;
 			case "key":
 				Event.current = new Event { type = EventType.KeyDown, keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true) };
 				EngineLoop.Frame();
@@ -70,6 +73,13 @@ public static class Program
 				{
 					target.GetComponent<UIPopupList>().OnItemClick(w[2]);
 				}
+				break;
+			case "doubleclick":
+				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				target.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
+				break;
+			case "hover":
+				target.SendMessage("OnTooltip", w.Length > 2 && w[2] == "on", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "type":
 				target.GetComponent<UIInput>().value = w.Length > 2 ? w[2] : "";
@@ -130,6 +140,7 @@ public static class Program
 				return "needle " + g.transform.localEulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture) + "°";
 			case Transform _:
 			case NGuiButtonOnClickHandler _:
+			case NGuiEventListener _:
 			case UILocalize _:
 			case UIButton b when b.enabled:
 			case Collider col when col.enabled:
@@ -139,7 +150,13 @@ public static class Program
 			case UILabel l:
 				return "\"" + l.text + "\"" + Alpha(l.alpha);
 			case UISprite sp:
-				return "sprite" + (sp.enabled ? "" : " (off)") + Alpha(sp.alpha);
+				return "sprite" + (sp.enabled ? "" : " (off)") + Alpha(sp.alpha) + Tint(sp.color);
+			case TweenColor tc:
+				return tc.enabled && tc.style == UITweener.Style.PingPong ? "pulsing" : null;
+			case UITexture tx:
+				return "texture" + Tint(tx.color);
+			case ConnectionManager cm:
+				return "connection " + cm.State + ", " + (cm.ConnectionsToServer?.Length ?? 0) + " connections, received " + string.Join(" ", cm.Received.ConvertAll(r => r.channel + ":\"" + Encoding.UTF8.GetString(r.data) + "\""));
 			case UICheckbox cb:
 				return (cb.isChecked ? "[x]" : "[ ]") + (cb.enabled ? "" : " (off)");
 			case UIToggle tg:
@@ -164,6 +181,11 @@ public static class Program
 			default:
 				return "[" + c.GetType().Name + "]";
 		}
+	}
+
+	private static string Tint(Color c)
+	{
+		return c == Color.white ? "" : c == Color.gray ? " gray" : c == Color.yellow ? " yellow" : " " + c;
 	}
 
 	private static string Alpha(float a)

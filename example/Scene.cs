@@ -80,6 +80,59 @@ public static partial class Scene
 		("Windows/NewGame/GameOptionsPanel/Page1/GameMode", new[] { typeof(UIPopupList), typeof(BoxCollider) }),
 		("Windows/NewGame/GameOptionsPanel/Page1/ServerPassword", new[] { typeof(UIInput), typeof(GameOptionRecursiveInputMono), typeof(BoxCollider) }),
 		("Windows/NewGame/GameOptionsPanel/Page2/ServerPort", new[] { typeof(UIInput), typeof(GameOptionRecursiveInputMono), typeof(BoxCollider) }),
+		("Steam", new[] { typeof(Steam) }),
+		("ConnectionManager", new[] { typeof(ConnectionManager) }),
+		("Tooltip", new[] { typeof(UILabel), typeof(NGuiTooltip) }),
+		("Windows/ConnectToServer", new[] { typeof(NGuiWdwConnectToServerV2) }),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/lblServerList", Label),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnlstToolbar", new[] { typeof(NGuiActionList) }),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/lblCntStock", Label),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/lblCntModded", Label),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/lblCntPeer", Label),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/lblCntFriends", Label),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/lblCntHistory", Label),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/lblCntLAN", Label),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/edtFilterServerName", Input),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnSortForServerName", SortHeader),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnSortForWorldName", SortHeader),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnSortForLocked", SortHeader),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnSortForVAC", SortHeader),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnSortForRunning", SortHeader),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnSortForDifficulty", SortHeader),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnSortForFeral", SortHeader),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnSortForPlayers", SortHeader),
+		("Windows/ConnectToServer/PanelLeft/PanelTop/btnSortForPing", SortHeader),
+		("Windows/ConnectToServer/PanelLeft/btnlstServers", new[] { typeof(NGuiActionList) }),
+		("Windows/ConnectToServer/PanelLeft/PanelBottom/btnlstPages", new[] { typeof(NGuiActionList) }),
+		("Windows/ConnectToServer/PanelLeft/PanelBottom/btnBack", Button),
+		("Windows/ConnectToServer/PanelLeft/PanelBottom/btnRefresh", new[] { typeof(UIButton), typeof(TweenColor), typeof(BoxCollider) }),
+		("Windows/ConnectToServer/PanelLeft/PanelBottom/btnConnect", Button),
+		("Windows/ConnectToServer/PanelLeft/PanelBottom/edtIP", Input),
+		("Windows/ConnectToServer/PanelLeft/PanelBottom/edtPort", Input),
+		("Windows/ConnectToServer/PanelLeft/pupNeedEAC/lblNeedEAC", Label),
+		("Windows/ConnectToServer/PanelLeft/pupNeedEAC/btnPassSubmit", Button),
+		("Windows/ConnectToServer/PanelRight/PanelTop/lblServerName", Label),
+		("Windows/ConnectToServer/PanelRight/PanelTop/lblServerDescription", Label),
+		("Windows/ConnectToServer/PanelRight/PanelBottom/btnWeblink", new[] { typeof(UILabel), typeof(NGuiButtonWWW), typeof(BoxCollider) }),
+		("Windows/ConnectToServer/PanelRight/PanelBottom/btnFavorites", Button),
+		("Windows/ConnectToServer/PanelRight/btnlstProperties", new[] { typeof(NGuiActionList) }),
+		("Windows/ConnectToServer/PanelRight/ServerRow", new[] { typeof(MonoGameBrowserServerRow), typeof(BoxCollider) }),
+		("Windows/ConnectToServer/PanelRight/ServerRow/Background", new[] { typeof(UISprite) }),
+		("Windows/ConnectToServer/PanelRight/ServerRow/lblGameName", Label),
+		("Windows/ConnectToServer/PanelRight/ServerRow/lblPlayerName", Label),
+		("Windows/ConnectToServer/PanelRight/ServerRow/lblGameMode", Label),
+		("Windows/ConnectToServer/PanelRight/ServerRow/lblLevelName", Label),
+		("Windows/ConnectToServer/PanelRight/ServerRow/lblCurrentPlayers", Label),
+		("Windows/ConnectToServer/PanelRight/ServerRow/lblMaxPlayers", Label),
+		("Windows/ConnectToServer/PanelRight/ServerRow/lblCountryCode", Label),
+		("Windows/ConnectToServer/PanelRight/ServerRow/Icons/texLock", new[] { typeof(UITexture) }),
+		("Windows/ConnectToServer/PanelRight/ServerRow/Icons/sprVAC", new[] { typeof(UISprite) }),
+		("Windows/ConnectToServer/PanelRight/ServerRow/Icons/texStar", new[] { typeof(UITexture), typeof(MonoGameBrowserFavoritesIcon), typeof(BoxCollider) }),
+		("Windows/ServerPassword", new[] { typeof(NGuiWdwServerPassword) }),
+		("Windows/ServerPassword/lblWrongPassword", Label),
+		("Windows/ServerPassword/edtPassword", Input),
+		("Windows/ServerPassword/btnSubmit", Button),
+		("Windows/ServerPassword/btnCancel", Button),
 	};
 
 	/// <summary>Objects the scene holds switched off: the windows (until opened) and row templates.</summary>
@@ -87,6 +140,7 @@ public static partial class Scene
 	{
 		"Windows/OptionsNetwork", "Windows/TitleMenu", "Windows/TitleMenu/Panel2", "Windows/OptionsSelect", "Windows/OptionsAudio",
 		"Windows/OptionsControls", "Windows/OptionsControls/Controls/Control", "Windows/NewGame",
+		"Windows/ConnectToServer", "Windows/ConnectToServer/PanelLeft/pupNeedEAC", "Windows/ConnectToServer/PanelRight/ServerRow/Icons", "Windows/ServerPassword",
 	};
 
 	/// <summary>Builds the scene: each row's object with its parents, the inactive ones switched off, then the components and the prefab wiring.</summary>
@@ -110,6 +164,7 @@ public static partial class Scene
 		}
 		Find("Main Camera").tag = "MainCamera";
 		SetUpMenus();
+		SetUpNetwork();
 	}
 
 	/// <summary>Finds the object at PATH, inactive ones too, making it and its parents if missing.</summary>

@@ -20,6 +20,8 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 
 	private INetworkClient client;
 
+	private GameServerInfo server;
+
 	protected void OnEnable()
 	{
 		Steam.Network.ConnectionFailedEv += OnConnectionFailed;
@@ -32,10 +34,16 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 		Steam.Network.DisconnectedFromServerEv -= OnDisconnectedFromServer;
 	}
 
+	/// <summary>Connects to the server; while connected to it already, only sends the password again.</summary>
 	public void Connect(GameServerInfo _gsi)
 	{
-		LastGameServerInfo = _gsi;
-		SetState("Connecting");
+		if (ConnectionsToServer != null && !_gsi.Equals(server))
+		{
+			client.Disconnect();
+			Closed("Disconnected");
+		}
+		LastGameServerInfo = server = _gsi;
+		SetState(ConnectionsToServer == null ? "Connecting" : "Connected");
 		Steam.Network.IsClient = true;
 		if (client == null)
 		{

@@ -111,8 +111,8 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour {
 			return;
 
 		UnityEngine.Transform t = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.ConnectToServer);
-		this.inputIP = t.Find("edtServerIP").GetComponent<UIInput>();
-		this.inputPort = t.Find("edtServerPort").GetComponent<UIInput>();
+		this.inputIP = t.Find("PanelLeft/PanelBottom/edtIP").GetComponent<UIInput>();
+		this.inputPort = t.Find("PanelLeft/PanelBottom/edtPort").GetComponent<UIInput>();
 
 		this.inputIP.value = this.gameServerInfo.GetValue(GameInfoString.IP);
 		this.inputPort.value = this.gameServerInfo.GetValue(GameInfoInt.Port).ToString();
@@ -150,7 +150,7 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour {
 
 	/// <summary>
 	/// Same selection as OnClick without the details request, then presses the connect window's
-	/// start button to join.
+	/// connect button to join.
 	/// </summary>
 	protected void OnDoubleClick()
 	{
@@ -158,8 +158,8 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour {
 			return;
 		
 		UnityEngine.Transform t = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.ConnectToServer);
-		this.inputIP = t.Find("edtServerIP").GetComponent<UIInput>();
-		this.inputPort = t.Find("edtServerPort").GetComponent<UIInput>();
+		this.inputIP = t.Find("PanelLeft/PanelBottom/edtIP").GetComponent<UIInput>();
+		this.inputPort = t.Find("PanelLeft/PanelBottom/edtPort").GetComponent<UIInput>();
 		
 		this.inputIP.value = this.gameServerInfo.GetValue(GameInfoString.IP);
 		this.inputPort.value = this.gameServerInfo.GetValue(GameInfoInt.Port).ToString();
@@ -173,7 +173,7 @@ public partial class MonoGameBrowserServerRow : MonoBehaviour {
 
 		this.background.color = Color.white;
 
-		t.gameObject.GetComponent<NGuiWdwConnectToServer>().NGuiButtonOnClick(t.FindChild("btnStart"));
+		t.Find("PanelLeft/PanelBottom/btnConnect").gameObject.SendMessage("OnClick");
 	}
 
 	protected void Start()

@@ -582,22 +582,53 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
     {
         if (NGUILeftActionList.Selected != null)
         {
-            GameServerInfo serverInfo = ((NGUIServerItemAction)NGUILeftActionList.Selected).ServerInfo;
-            subtractListCounts(serverInfo);
-            serverInfo.IsFavorite = !serverInfo.IsFavorite;
-            addListCounts(serverInfo);
-            setListCounts();
+            toggleFavorite(((NGUIServerItemAction)NGUILeftActionList.Selected).ServerInfo);
+        }
+    }
 
-            if (serverInfo.IsFavorite)
-            {
-                Steam.Masterserver.Client.AddFavorite(serverInfo, false);
-            }
-            else
-            {
-                Steam.Masterserver.Client.RemoveFavorite(serverInfo, false);
-            }
+    // Sent up by the server row's favourite icon.
+    private void SaveServerAsFavorite(GameServerInfo _serverInfo)
+    {
+        if (!_serverInfo.IsFavorite)
+        {
+            toggleFavorite(_serverInfo);
+        }
+    }
 
-            NGUILeftActionList.Selected.UpdateUI();
+    private void RemoveFavorite(GameServerInfo _serverInfo)
+    {
+        if (_serverInfo.IsFavorite)
+        {
+            toggleFavorite(_serverInfo);
+        }
+    }
+
+    private void toggleFavorite(GameServerInfo serverInfo)
+    {
+        subtractListCounts(serverInfo);
+        serverInfo.IsFavorite = !serverInfo.IsFavorite;
+        addListCounts(serverInfo);
+        setListCounts();
+
+        if (serverInfo.IsFavorite)
+        {
+            Steam.Masterserver.Client.AddFavorite(serverInfo, false);
+        }
+        else
+        {
+            Steam.Masterserver.Client.RemoveFavorite(serverInfo, false);
+        }
+
+        NGUILeftActionList.Reposition();
+        showOnServerRow(serverInfo);
+    }
+
+    private void showOnServerRow(GameServerInfo _serverInfo)
+    {
+        MonoGameBrowserServerRow row = GetComponentInChildren<MonoGameBrowserServerRow>(true);
+        if (row != null)
+        {
+            row.SetGameInfo(_serverInfo);
         }
     }
 
@@ -707,6 +738,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         NGUIFavoriteButton.enabled = true;
 
         setSelectedServerPropertiesFromGameServerInfo(null);
+        showOnServerRow(_serverInfo);
 
         Steam.Masterserver.Client.GetGameServerInfo (_serverInfo);
     }
@@ -860,6 +892,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
 
     protected void Update()
     {
+        bRefreshingServerLists &= Steam.Masterserver.Client.IsRefreshing;
         TweenColor component = refreshButton.GetComponent<TweenColor>();
         component.style = bRefreshingServerLists ? UITweener.Style.PingPong : UITweener.Style.Once;
         if (bRefreshingServerLists)
@@ -1116,7 +1149,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
 
         public override int GetColumnCount()
         {
-            return 9;
+            return 10;
         }
 
         public override string GetColumnText(int _col)

@@ -14,6 +14,12 @@ namespace UnityEngine
 
 		public static bool isPlaying => true;
 
+		/// <summary>Opens a web page; here it is only written to the log.</summary>
+		public static void OpenURL(string url)
+		{
+			Debug.Log("OpenURL " + url);
+		}
+
 		public static void Quit()
 		{
 			EngineLoop.QuitRequested = true;
