@@ -26,7 +26,7 @@ public class GameServerInfo
 
 	public bool IsDedicatedModded => GetValue(GameInfoBool.IsDedicated) && GetValue(GameInfoBool.IsModded);
 
-	public bool IsPeerToPeer => !GetValue(GameInfoBool.IsDedicated);
+	public bool IsPeerToPeer => !IsNoResponse && !GetValue(GameInfoBool.IsDedicated);
 
 	public bool IsFriends => sources.Contains(ServerListSource.Friends);
 

@@ -143,6 +143,7 @@ public class ServerBrowserTests : EngineTest
 		Run("open ConnectToServer", "frames 10", $"click {W}PanelLeft/PanelTop/btnlstToolbar/Item4", "frames 15");
 		const string unanswered = " | ? | ? | ? | ? | ?(server_z_default) | ? | ? | ? | ? | ?";
 		Assert.Equal(new[] { "Fav" + unanswered + "(server_favorite)", "New" + unanswered, "Old" + unanswered }, ShownRows());
+		Assert.Equal("0 0 0 0 3 0", Counts());
 	}
 
 	[Fact]
