@@ -89,9 +89,17 @@ public static class Program
 			case "slide":
 				target.GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
 				break;
+			case "move":
+				string[] v = w[2].Split(' ');
+				target.transform.position += new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), float.Parse(v[2], CultureInfo.InvariantCulture));
+				break;
 			default:
-				Console.WriteLine("unknown command " + w[0]);
-				return;
+				if (!ActorCommands.Run(w[0], target, w.Length > 2 ? w[2].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0]))
+				{
+					Console.WriteLine("unknown command " + w[0]);
+					return;
+				}
+				break;
 		}
 		EngineLoop.Frame();
 	}
@@ -138,7 +146,12 @@ public static class Program
 		{
 			case NGuiFuelGauge g:
 				return "needle " + g.transform.localEulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture) + "°";
-			case Transform _:
+			case AmplifyMotionEffect e:
+				return "[motion effect, quality " + e.QualityLevel + "]";
+			case AmplifyMotionCamera mc:
+				return "[motion camera: " + string.Join(", ", mc.m_motionObjectsSet) + "]";
+			case AmplifyMotionObject o:
+				return Graphics.DrawCalls.Exists(d => d.mesh == o.GetComponent<MeshFilter>().mesh) ? "moved (vectors drawn)" : "still";
 			case NGuiButtonOnClickHandler _:
 			case NGuiEventListener _:
 			case UILocalize _:
@@ -178,6 +191,12 @@ public static class Program
 				return box != null && wm.IsWindowOpen(GUIWindowMessageBox.ID) ? "message box: " + box.header + box.message : null;
 			case Behaviour bh when !bh.enabled:
 				return "[" + c.GetType().Name + "] (off)";
+			case Transform _:
+			case Animator _:
+			case AvatarBipedController _:
+			case Light _:
+			case EntityVehicle _:
+				return ActorCommands.Describe(c);
 			default:
 				return "[" + c.GetType().Name + "]";
 		}

@@ -17,4 +17,22 @@ public static class GameUtils
 	{
 		return (int)(_worldTime % 1000UL * 60UL / 1000UL);
 	}
+
+	/// <summary>The first object tagged _tag anywhere below _t, depth first, or null.</summary>
+	public static Transform FindTagInChilds(Transform _t, string _tag)
+	{
+		foreach (Transform child in _t)
+		{
+			if (child.CompareTag(_tag))
+			{
+				return child;
+			}
+			Transform found = FindTagInChilds(child, _tag);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
 }
