@@ -109,6 +109,16 @@ public class MenusTests : EngineTest
 	}
 
 	[Fact]
+	public void NewGameOpensTheMessageBoxWhenTheServerCannotStart()
+	{
+		UnityEngine.Networking.NetworkTransport.AddHost(new UnityEngine.Networking.HostTopology(new UnityEngine.Networking.ConnectionConfig(), 1), GamePrefs.GetInt(EnumGamePrefs.ServerPort) + 3);
+		Run("open NewGame", "click Windows/NewGame/btnStart");
+		GUIWindowMessageBox box = (GUIWindowMessageBox)GameManager.Instance.windowManager.GetWindow(GUIWindowMessageBox.ID);
+		Assert.True(GameManager.Instance.windowManager.IsWindowOpen(GUIWindowMessageBox.ID));
+		Assert.Equal("CreateSocketOrThreadFailure", box.message);
+	}
+
+	[Fact]
 	public void TypingIntoAnOptionInputHandsItsValueToThePanel()
 	{
 		Run("open NewGame", "click Windows/NewGame/Paging/btnNextPage", "type Windows/NewGame/GameOptionsPanel/Page2/ServerPort 26000");
