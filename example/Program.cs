@@ -36,7 +36,8 @@ public static class Program
 				EngineLoop.Frames(w.Length > 1 ? int.Parse(w[1], CultureInfo.InvariantCulture) : 1);
 				return;
 			case "show":
-				Show(w.Length > 1 ? target : null, w.Length > 1 ? w[1] : null);
+				string path = w.Length > 1 ? line.Substring(w[0].Length).Trim() : null;
+				Show(path == null ? null : Scene.Find(path), path);
 				return;
 			case "open":
 				GameManager.Instance.windowManager.Open(w[1], true, false);
