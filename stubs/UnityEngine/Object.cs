@@ -111,15 +111,7 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			List<T> list = new List<T>();
-			foreach (GameObject go in GameObject.All)
-			{
-				if (go.activeInHierarchy)
-				{
-					list.AddRange(go.GetComponents<T>());
-				}
-			}
-			return list.ToArray();
+			return (T[])FindObjectsOfType(typeof(T));
 		}
 
 		/// <summary>Every active object's component of the type, as an array of that type.</summary>
