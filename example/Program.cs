@@ -72,7 +72,7 @@ public static class Program
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				if (w.Length > 2)
 				{
-					target.GetComponent<UIPopupList>().OnItemClick(w[2]);
+					target.GetComponent<UIPopupList>()?.OnItemClick(w[2]);
 				}
 				break;
 			case "doubleclick":

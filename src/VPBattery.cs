@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The vehicle's battery: parts that draw power discharge it, per second.</summary>
+/// <summary>The vehicle's battery: parts that draw power discharge it, per second; once empty it tells the lights.</summary>
 public class VPBattery : VehiclePart
 {
 	public enum Event
@@ -16,7 +16,15 @@ public class VPBattery : VehiclePart
 	{
 		if (_event == VehiclePart.Event.DischargeBattery)
 		{
+			float before = charge;
 			charge = Mathf.Max(0f, charge - _arg * Time.deltaTime);
+			if (before > 0f && charge == 0f)
+			{
+				foreach (VehiclePart part in vehicle.parts)
+				{
+					(part as VPHeadlight)?.HandleEvent((VPHeadlight)part, Event.PowerDepleted);
+				}
+			}
 		}
 	}
 }

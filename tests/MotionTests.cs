@@ -103,16 +103,9 @@ public class MotionTests : EngineTest
 		EngineLoop.Frames(5);
 		AmplifyMotionCamera mc = cam.GetComponent<AmplifyMotionCamera>();
 		Assert.Equal(mc.m_viewProj * kin.transform.localToWorldMatrix, State(kin, cam).m_modelToClip);
-		try
-		{
-			Time.fixedDeltaTime = 100f;
-			kin.transform.position = interp.transform.position = Vector3.one;
-			EngineLoop.Frame();
-		}
-		finally
-		{
-			Time.fixedDeltaTime = 0.02f;
-		}
+		Time.fixedDeltaTime = 100f;
+		kin.transform.position = interp.transform.position = Vector3.one;
+		EngineLoop.Frame();
 		Assert.False(State(kin, cam).m_moved);
 		Assert.True(State(interp, cam).m_moved);
 

@@ -55,6 +55,11 @@ public class VehicleTests : EngineTest
 		EngineLoop.Frame();
 		Assert.False(light.activeSelf);
 		Assert.Equal(2, Sounds("Vehicle plays UseActions/flashlight_toggle"));
+
+		headlight.HandleEvent(VPHeadlight.Event.On);
+		EngineLoop.Frames(60 * 17);
+		Assert.Equal(0f, entity.vehicle.FindPart<VPBattery>().charge);
+		Assert.False(light.activeSelf);
 	}
 
 	[Fact]

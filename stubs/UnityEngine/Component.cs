@@ -1,5 +1,7 @@
 // Engine stand-in: a part attached to a scene object.
 using System;
+using System.Collections;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -87,9 +89,26 @@ namespace UnityEngine
 			owner.BroadcastMessage(methodName, value, options);
 		}
 
+		/// <summary>A copy for Instantiate: its own lists, dictionaries and arrays, holding the same items.</summary>
 		internal virtual Component CloneComponent()
 		{
-			return (Component)MemberwiseClone();
+			Component copy = (Component)MemberwiseClone();
+			for (Type t = GetType(); t != typeof(Object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					object v = f.GetValue(this);
+					if (v is Array a)
+					{
+						f.SetValue(copy, a.Clone());
+					}
+					else if (v is ICollection && v.GetType().Namespace == "System.Collections.Generic")
+					{
+						f.SetValue(copy, Activator.CreateInstance(v.GetType(), v));
+					}
+				}
+			}
+			return copy;
 		}
 
 		internal override void DestroyNow()

@@ -127,6 +127,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			fixedTimeLeft = 0;
 			Time.timeScale = 1f;
+			Time.fixedDeltaTime = 0.02f;
 			QuitRequested = false;
 			PlayerPrefs.Reload();
 			Networking.NetworkTransport.Reset();

@@ -249,20 +249,31 @@ namespace UnityEngine
 			return this.tag == tag;
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		/// <summary>Calls the method on each script of this object, if it is active, as the engine's messages do; true if one had it.</summary>
+		private bool Deliver(string methodName, object value)
 		{
 			bool received = false;
 			foreach (Component c in components.ToArray())
 			{
-				if (c is Behaviour b && !c.destroyed)
+				if (activeInHierarchy && c is Behaviour b && !c.destroyed)
 				{
 					received |= b.Call(methodName, value, true);
 				}
 			}
+			return received;
+		}
+
+		private void Require(bool received, string methodName, SendMessageOptions options)
+		{
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 			}
+		}
+
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			Require(Deliver(methodName, value), methodName, options);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
@@ -272,19 +283,27 @@ namespace UnityEngine
 
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
+			bool received = false;
 			for (Transform t = transform; t != null; t = t.parent)
 			{
-				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+				received |= t.gameObject.Deliver(methodName, value);
 			}
+			Require(received, methodName, options);
 		}
 
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.Children)
+			Require(Broadcast(methodName, value), methodName, options);
+		}
+
+		private bool Broadcast(string methodName, object value)
+		{
+			bool received = Deliver(methodName, value);
+			foreach (Transform child in transform.Children.ToArray())
 			{
-				child.gameObject.BroadcastMessage(methodName, value, options);
+				received |= child.gameObject.Broadcast(methodName, value);
 			}
+			return received;
 		}
 
 		internal GameObject Clone(Transform parent)

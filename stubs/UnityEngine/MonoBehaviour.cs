@@ -49,6 +49,13 @@ namespace UnityEngine
 			Call(methodName);
 		}
 
+		internal override Component CloneComponent()
+		{
+			MonoBehaviour copy = (MonoBehaviour)base.CloneComponent();
+			copy.routines.Clear();
+			return copy;
+		}
+
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -78,6 +85,7 @@ namespace UnityEngine
 		internal readonly IEnumerator routine;
 		private readonly MonoBehaviour owner;
 		private float resumeAt;
+		private int steppedFrame = -1;
 		internal bool done;
 
 		internal Coroutine(IEnumerator routine, MonoBehaviour owner)
@@ -89,10 +97,11 @@ namespace UnityEngine
 		/// <summary>Runs the routine to its next yield, unless what it waits for is not over.</summary>
 		internal void Step()
 		{
-			if (done || Time.time < resumeAt || (routine.Current is Coroutine inner && !inner.done))
+			if (done || steppedFrame == Time.frameCount || Time.time < resumeAt || (routine.Current is Coroutine inner && !inner.done))
 			{
 				return;
 			}
+			steppedFrame = Time.frameCount;
 			if (!routine.MoveNext())
 			{
 				done = true;

@@ -34,6 +34,7 @@ namespace UnityEngine
 		{
 			Vector3 pos = position;
 			Quaternion rot = rotation;
+			Vector3 scale = lossyScale;
 			if (parentTransform != null)
 			{
 				parentTransform.Children.Remove(this);
@@ -47,6 +48,8 @@ namespace UnityEngine
 			{
 				position = pos;
 				rotation = rot;
+				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+				localScale = new Vector3(ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
 			}
 		}
 

@@ -56,11 +56,9 @@ public class Steam : SingletonMonoBehaviour<Steam>
 			Masterserver.Client.RegisterServer(s.ownServer, ServerListSource.Internet);
 			Masterserver.Client.RegisterServer(s.ownServer, ServerListSource.LAN);
 			s.ownPassword = _password ?? string.Empty;
-			if (s.ownHost < 0)
-			{
-				NetworkCommonUNET.InitNetwork(true);
-				s.ownHost = NetworkCommonUNET.UdpSocket;
-			}
+			NetworkTransport.RemoveHost(s.ownHost);
+			NetworkCommonUNET.InitNetwork(true);
+			s.ownHost = NetworkCommonUNET.UdpSocket;
 			return s.ownHost < 0 ? NetworkConnectionError.CreateSocketOrThreadFailure : NetworkConnectionError.NoError;
 		}
 
