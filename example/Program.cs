@@ -15,7 +15,7 @@ public static class Program
 		Scene.Build();
 		EngineLoop.Frame();
 		string line;
-		while ((line = Console.ReadLine()) != null && !EngineLoop.QuitRequested)
+		while ((line = Console.ReadLine()) != null)
 		{
 			Run(line.Trim());
 		}

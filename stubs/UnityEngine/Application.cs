@@ -20,9 +20,5 @@ namespace UnityEngine
 			Debug.Log("OpenURL " + url);
 		}
 
-		public static void Quit()
-		{
-			EngineLoop.QuitRequested = true;
-		}
 	}
 }

@@ -59,11 +59,6 @@ namespace UnityEngine
 			return owner.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			return owner.GetComponentInParent<T>();
-		}
-
 		public bool CompareTag(string tag)
 		{
 			return owner.CompareTag(tag);

@@ -13,11 +13,6 @@ namespace UnityEngine
 
 		private static float fixedTimeLeft;
 
-		public static bool QuitRequested { get; internal set; }
-
-		/// <summary>Runs once a frame after the scripts' OnGUI, for the host's own per-frame work.</summary>
-		public static event Action AfterFrame;
-
 		internal static void ScheduleDestroy(Object obj, float at)
 		{
 			pendingDestroys.Add((obj, at));
@@ -65,7 +60,6 @@ namespace UnityEngine
 			}
 			Camera.RenderFrame();
 			Each("OnGUI");
-			AfterFrame?.Invoke();
 			EndOfFrame();
 		}
 
@@ -128,7 +122,6 @@ namespace UnityEngine
 			fixedTimeLeft = 0;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
-			QuitRequested = false;
 			PlayerPrefs.Reload();
 			Networking.NetworkTransport.Reset();
 		}

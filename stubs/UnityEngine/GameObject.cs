@@ -205,19 +205,6 @@ namespace UnityEngine
 			}
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null)
-				{
-					return c;
-				}
-			}
-			return default(T);
-		}
-
 		public static GameObject Find(string name)
 		{
 			string[] path = name.TrimStart('/').Split(new char[] { '/' }, 2);
@@ -237,11 +224,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return All.Find(go => go.tag == tag && go.activeInHierarchy);
 		}
 
 		public bool CompareTag(string tag)

@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Coroutine> routines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			Coroutine c = new Coroutine(routine, this);
@@ -18,62 +16,16 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine((IEnumerator)Find(GetType(), methodName).Invoke(this, null));
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			routines.Remove(routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			routines.RemoveAll(c => c.routine == routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			routines.Clear();
-		}
-
-		public void Invoke(string methodName, float time)
-		{
-			StartCoroutine(InvokeLater(methodName, time));
-		}
-
-		private IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Call(methodName);
-		}
-
 		internal override Component CloneComponent()
 		{
 			MonoBehaviour copy = (MonoBehaviour)base.CloneComponent();
 			copy.routines.Clear();
 			return copy;
 		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class YieldInstruction
 	{
-	}
-
-	public class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float seconds;
-
-		public WaitForSeconds(float seconds)
-		{
-			this.seconds = seconds;
-		}
 	}
 
 	public class WaitForEndOfFrame : YieldInstruction
@@ -84,7 +36,6 @@ namespace UnityEngine
 	{
 		internal readonly IEnumerator routine;
 		private readonly MonoBehaviour owner;
-		private float resumeAt;
 		private int steppedFrame = -1;
 		internal bool done;
 
@@ -97,7 +48,7 @@ namespace UnityEngine
 		/// <summary>Runs the routine to its next yield, unless what it waits for is not over.</summary>
 		internal void Step()
 		{
-			if (done || steppedFrame == Time.frameCount || Time.time < resumeAt || (routine.Current is Coroutine inner && !inner.done))
+			if (done || steppedFrame == Time.frameCount || (routine.Current is Coroutine inner && !inner.done))
 			{
 				return;
 			}
@@ -106,11 +57,6 @@ namespace UnityEngine
 			{
 				done = true;
 				owner.routines.Remove(this);
-				return;
-			}
-			if (routine.Current is WaitForSeconds w)
-			{
-				resumeAt = Time.time + w.seconds;
 			}
 		}
 	}

@@ -12,13 +12,6 @@ namespace UnityEngine
 
 		public virtual string name { get; set; }
 
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public static void Destroy(Object obj)
 		{
 			Destroy(obj, 0f);
@@ -30,18 +23,6 @@ namespace UnityEngine
 			{
 				EngineLoop.ScheduleDestroy(obj, Time.time + t);
 			}
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj != null)
-			{
-				obj.DestroyNow();
-			}
-		}
-
-		public static void DontDestroyOnLoad(Object obj)
-		{
 		}
 
 		internal virtual void DestroyNow()
@@ -171,19 +152,5 @@ namespace UnityEngine
 		{
 			return instanceId;
 		}
-	}
-
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
 	}
 }

@@ -41,10 +41,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) => Values.ContainsKey(key);
 
-		public static void DeleteKey(string key) => Values.Remove(key);
-
-		public static void DeleteAll() => Values.Clear();
-
 		public static void SetString(string key, string value) => Values[key] = value;
 
 		public static void SetInt(string key, int value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);

@@ -10,11 +10,6 @@ namespace UnityEngine
 			set { rnd = new System.Random(value); }
 		}
 
-		public static void InitState(int s)
-		{
-			seed = s;
-		}
-
 		public static float value => (float)rnd.NextDouble();
 
 		public static int Range(int min, int max) => max <= min ? min : rnd.Next(min, max);

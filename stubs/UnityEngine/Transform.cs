@@ -21,8 +21,6 @@ namespace UnityEngine
 			set { SetParent(value); }
 		}
 
-		public Transform root => parentTransform == null ? this : parentTransform.root;
-
 		public int childCount => Children.Count;
 
 		public void SetParent(Transform p)
@@ -77,32 +75,6 @@ namespace UnityEngine
 			return Find(n);
 		}
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-			{
-				if (t == p)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public int GetSiblingIndex()
-		{
-			return parentTransform == null ? 0 : parentTransform.Children.IndexOf(this);
-		}
-
-		public void SetAsLastSibling()
-		{
-			if (parentTransform != null)
-			{
-				parentTransform.Children.Remove(this);
-				parentTransform.Children.Add(this);
-			}
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return Children.ToArray().GetEnumerator();
@@ -124,23 +96,11 @@ namespace UnityEngine
 
 		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 localEulerAngles
 		{
 			get { return localRotation.eulerAngles; }
 			set { localRotation = Quaternion.Euler(value); }
 		}
-
-		public Vector3 forward => rotation * Vector3.forward;
-
-		public Vector3 right => rotation * Vector3.right;
-
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -154,29 +114,5 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
 		}
 
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(rotation) * d;
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			localRotation = localRotation * Quaternion.Euler(eulers);
-		}
-
-		public void Translate(Vector3 d)
-		{
-			localPosition += rotation * d;
-		}
-
-		public void LookAt(Vector3 target)
-		{
-			rotation = Quaternion.LookRotation(target - position);
-		}
 	}
 }
