@@ -12,7 +12,7 @@ public static partial class Scene
 {
 	public static readonly (string path, Type[] components)[] Table =
 	{
-		("Main Camera", new[] { typeof(Camera), typeof(AmplifyMotionEffect) }),
+		("Main Camera", new[] { typeof(Camera), typeof(AmplifyMotionEffect), typeof(AudioListener) }),
 		("World/Box", new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(AmplifyMotionObject) }),
 		("World/Crate", new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(AmplifyMotionObject) }),
 		("FX/TemporaryObject", new[] { typeof(TemporaryObject) }),
@@ -22,7 +22,6 @@ public static partial class Scene
 		("Windows/OptionsNetwork", new[] { typeof(NGuiWdwOptionsNetwork) }),
 		("GameManager", new[] { typeof(GUIWindowManager), typeof(GameManager), typeof(CustomInputs) }),
 		("XUi", new[] { typeof(XUi) }),
-		("Main Camera", new[] { typeof(AudioListener) }),
 		("BackgroundMusic", new[] { typeof(BackgroundMusicMono) }),
 		("Windows", new[] { typeof(NGUIWindowManager) }),
 		("Windows/TitleMenu/Panel1", new[] { typeof(UIPanel), typeof(NGuiPanelFade) }),

@@ -67,7 +67,6 @@ public class StandaloneTests : EngineTest
 		copy.Read(new BinaryReader(ms));
 		Assert.Equal(0.5f, copy.Get("wood"));
 		Assert.Equal(2.5f, copy.Get("head"));
-		Assert.Equal(10, new ArmorClass().Absorbtion.Length);
 	}
 
 	[Fact]

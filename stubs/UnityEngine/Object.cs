@@ -70,18 +70,8 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			foreach (GameObject go in GameObject.All)
-			{
-				if (go.activeInHierarchy)
-				{
-					Component c = go.GetComponent(type);
-					if (c != null)
-					{
-						return c;
-					}
-				}
-			}
-			return null;
+			Object[] found = FindObjectsOfType(type);
+			return found.Length > 0 ? found[0] : null;
 		}
 
 		/// <summary>The scene's root objects, in the order they were made.</summary>

@@ -1,4 +1,4 @@
-// NGUI stand-in: a panel, whose alpha fades every widget under it.
+// NGUI stand-in: a panel; it keeps the alpha its fade sets.
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
