@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,22 +14,19 @@ public class MonoGameOptionPanel : MonoBehaviour
 	protected void OnEnable()
 	{
 		ShowPage(currentPage);
-		foreach (Transform t in GetComponentsInChildren<Transform>(true))
+		foreach ((Transform t, EnumGamePrefs pref) in Options())
 		{
-			if (Enum.TryParse(t.name, out EnumGamePrefs pref))
+			if (t.GetComponent<UIInput>() != null)
 			{
-				if (t.GetComponent<UIInput>() != null)
-				{
-					t.GetComponent<UIInput>().value = GamePrefs.GetString(pref);
-				}
-				else if (t.GetComponent<UIPopupList>() != null)
-				{
-					t.GetComponent<UIPopupList>().value = GamePrefs.GetString(pref);
-				}
-				else if (t.GetComponent<UICheckbox>() != null)
-				{
-					t.GetComponent<UICheckbox>().isChecked = GamePrefs.GetBool(pref);
-				}
+				t.GetComponent<UIInput>().value = GamePrefs.GetString(pref);
+			}
+			else if (t.GetComponent<UIPopupList>() != null)
+			{
+				t.GetComponent<UIPopupList>().value = GamePrefs.GetString(pref);
+			}
+			else if (t.GetComponent<UICheckbox>() != null)
+			{
+				t.GetComponent<UICheckbox>().isChecked = GamePrefs.GetBool(pref);
 			}
 		}
 	}
@@ -41,22 +39,19 @@ public class MonoGameOptionPanel : MonoBehaviour
 
 	private void ReadOptions()
 	{
-		foreach (Transform t in GetComponentsInChildren<Transform>(true))
+		foreach ((Transform t, EnumGamePrefs pref) in Options())
 		{
-			if (Enum.TryParse(t.name, out EnumGamePrefs pref))
+			if (t.GetComponent<UIInput>() != null)
 			{
-				if (t.GetComponent<UIInput>() != null)
-				{
-					GamePrefs.SetObject(pref, t.GetComponent<UIInput>().value);
-				}
-				else if (t.GetComponent<UIPopupList>() != null)
-				{
-					GamePrefs.SetObject(pref, t.GetComponent<UIPopupList>().value);
-				}
-				else if (t.GetComponent<UICheckbox>() != null)
-				{
-					GamePrefs.SetObject(pref, t.GetComponent<UICheckbox>().isChecked);
-				}
+				GamePrefs.SetObject(pref, t.GetComponent<UIInput>().value);
+			}
+			else if (t.GetComponent<UIPopupList>() != null)
+			{
+				GamePrefs.SetObject(pref, t.GetComponent<UIPopupList>().value);
+			}
+			else if (t.GetComponent<UICheckbox>() != null)
+			{
+				GamePrefs.SetObject(pref, t.GetComponent<UICheckbox>().isChecked);
 			}
 		}
 	}
@@ -69,14 +64,23 @@ public class MonoGameOptionPanel : MonoBehaviour
 
 	public void ResetToDefaults()
 	{
+		foreach ((Transform _, EnumGamePrefs pref) in Options())
+		{
+			GamePrefs.SetObject(pref, GamePrefs.GetDefault(pref));
+		}
+		OnEnable();
+	}
+
+	/// <summary>The options: the children named after a pref.</summary>
+	private IEnumerable<(Transform, EnumGamePrefs)> Options()
+	{
 		foreach (Transform t in GetComponentsInChildren<Transform>(true))
 		{
 			if (Enum.TryParse(t.name, out EnumGamePrefs pref))
 			{
-				GamePrefs.SetObject(pref, GamePrefs.GetDefault(pref));
+				yield return (t, pref);
 			}
 		}
-		OnEnable();
 	}
 
 	public void PreviousPage()

@@ -149,18 +149,23 @@ public class Steam : SingletonMonoBehaviour<Steam>
 			/// <summary>Adds the server to the favourites, or with _history to the history.</summary>
 			public static void AddFavorite(GameServerInfo _info, bool _history)
 			{
-				List<(GameServerInfo info, ServerListSource source)> list = ReadFavorites();
-				ServerListSource source = _history ? ServerListSource.History : ServerListSource.Favorites;
-				list.RemoveAll(e => e.source == source && e.info.Equals(_info));
-				list.Add((_info, source));
-				WriteFavorites(list);
+				SetFavorite(_info, _history, true);
 			}
 
 			public static void RemoveFavorite(GameServerInfo _info, bool _history)
 			{
+				SetFavorite(_info, _history, false);
+			}
+
+			private static void SetFavorite(GameServerInfo _info, bool _history, bool _add)
+			{
 				List<(GameServerInfo info, ServerListSource source)> list = ReadFavorites();
 				ServerListSource source = _history ? ServerListSource.History : ServerListSource.Favorites;
 				list.RemoveAll(e => e.source == source && e.info.Equals(_info));
+				if (_add)
+				{
+					list.Add((_info, source));
+				}
 				WriteFavorites(list);
 			}
 
