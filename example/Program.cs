@@ -13,7 +13,8 @@ public static class Program
 	{
 		Console.OutputEncoding = Encoding.UTF8;
 		Scene.Build();
-		EngineLoop.Frame();
+		// The first frame starts the game manager, which opens the title menu; the second starts the menu's scripts.
+		EngineLoop.Frames(2);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -70,9 +70,16 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 		Log.Out("NET: received {0} bytes on channel {1}", new object[] { _size, _channel });
 	}
 
+	/// <summary>The server refused the password: the password window opens again with its wrong-password line, and a submit sends the new one.</summary>
 	public void Net_InvalidPassword()
 	{
 		SetState("InvalidPassword");
+		GameManager.Instance.windowManager.Open(EnumNGUIWindow.ServerPassword.ToString(), false, false);
+		NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.ServerPassword).GetComponent<NGuiWdwServerPassword>().SetPasswordWindow(true, string.Empty, delegate(string _password)
+		{
+			server.SavePassword(_password);
+			Connect(server);
+		}, delegate { });
 	}
 
 	private void OnConnectionFailed(string _reason)

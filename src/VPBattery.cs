@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The vehicle's battery: parts that draw power discharge it, per second; once empty it tells the lights.</summary>
+/// <summary>The vehicle's battery: parts that draw power discharge it, per second; it tells the lights when it holds charge and once it is empty.</summary>
 public class VPBattery : VehiclePart
 {
 	public enum Event
@@ -12,6 +12,17 @@ public class VPBattery : VehiclePart
 
 	public float charge = 100f;
 
+	private bool toldCharged;
+
+	public override void Update(float _dt)
+	{
+		if (charge > 0f && !toldCharged)
+		{
+			toldCharged = true;
+			TellLights(Event.PowerCharged);
+		}
+	}
+
 	public override void HandleEvent(VehiclePart _from, VehiclePart.Event _event, float _arg)
 	{
 		if (_event == VehiclePart.Event.DischargeBattery)
@@ -20,11 +31,17 @@ public class VPBattery : VehiclePart
 			charge = Mathf.Max(0f, charge - _arg * Time.deltaTime);
 			if (before > 0f && charge == 0f)
 			{
-				foreach (VehiclePart part in vehicle.parts)
-				{
-					(part as VPHeadlight)?.HandleEvent((VPHeadlight)part, Event.PowerDepleted);
-				}
+				toldCharged = false;
+				TellLights(Event.PowerDepleted);
 			}
+		}
+	}
+
+	private void TellLights(Event _event)
+	{
+		foreach (VehiclePart part in vehicle.parts)
+		{
+			(part as VPHeadlight)?.HandleEvent((VPHeadlight)part, _event);
 		}
 	}
 }

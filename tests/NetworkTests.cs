@@ -36,6 +36,7 @@ public class NetworkTests : EngineTest
 	[Fact]
 	public void ClientConnectsSendsPasswordAndHandsServerPackagesToConnectionManager()
 	{
+		Scene.Build();
 		int server = BindServer(27003);
 		ConnectionManager cm = ConnectionManager.Instance;
 		cm.Connect(Server("127.0.0.1", 27000));
@@ -157,13 +158,15 @@ public class ServerBrowserTests : EngineTest
 	}
 
 	[Fact]
-	public void ConnectAsksPasswordThenJoinsOwnServerTypedAddressIsKeptAndAntiCheatServerShowsPopup()
+	public void ConnectAsksPasswordAgainAfterAWrongOneThenJoinsOwnServerTypedAddressIsKeptAndAntiCheatServerShowsPopup()
 	{
 		Assert.Equal(NetworkConnectionError.NoError, Steam.Network.StartServers("secret"));
 		Run("server Cheat 127.0.0.1 26920 IsDedicated=true EACEnabled=true", "open ConnectToServer", "frames 10", $"doubleclick {Rows}Item0");
 		Assert.True(Scene.Find(W + "PanelLeft/pupNeedEAC").activeSelf);
 		Run($"click {W}PanelLeft/PanelTop/btnlstToolbar/Item2", "frames 15", $"click {Rows}Item0", $"click {W}PanelLeft/PanelBottom/btnConnect");
 		Assert.True(Scene.Find("Windows/ServerPassword").activeSelf);
+		Run("type Windows/ServerPassword/edtPassword wrong", "click Windows/ServerPassword/btnSubmit", "frames 2");
+		Assert.True(Scene.Find("Windows/ServerPassword/lblWrongPassword").activeInHierarchy);
 		Run("type Windows/ServerPassword/edtPassword secret", "click Windows/ServerPassword/btnSubmit", "frames 2");
 		ConnectionManager cm = ConnectionManager.Instance;
 		Assert.Equal(("Connected", "0:" + System.Environment.UserName), (cm.State, string.Join(" ", cm.Received.Select(r => r.channel + ":" + Encoding.UTF8.GetString(r.data)))));

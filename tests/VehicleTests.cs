@@ -33,13 +33,10 @@ public class VehicleTests : EngineTest
 	}
 
 	[Fact]
-	public void HeadlightLightsWhileOnAndPoweredAndDrawsFromTheBattery()
+	public void HeadlightLightsWhileOnAndPoweredByTheChargedBatteryAndDrawsFromIt()
 	{
 		headlight.HandleEvent(VPHeadlight.Event.Toggle);
-		EngineLoop.Frame();
-		Assert.False(light.activeSelf);
-		headlight.HandleEvent(headlight, VPBattery.Event.PowerCharged);
-		EngineLoop.Frames(60);
+		EngineLoop.Frames(61);
 		Assert.True(light.activeSelf);
 		Assert.Equal(2f, light.GetComponent<Light>().intensity);
 		Assert.Equal(100f - 6f * 61 / 60, entity.vehicle.FindPart<VPBattery>().charge, 3);
