@@ -90,6 +90,10 @@ public static class Program
 			case "slide":
 				target.GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
 				break;
+			case "put":
+			case "take":
+				CraftingCommands.Run(w[0], target, w[2].Split(' ', StringSplitOptions.RemoveEmptyEntries));
+				break;
 			case "move":
 				string[] v = w[2].Split(' ');
 				target.transform.position += new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), float.Parse(v[2], CultureInfo.InvariantCulture));
@@ -163,6 +167,12 @@ public static class Program
 				return "(no hits)";
 			case UILabel l:
 				return "\"" + l.text + "\"" + Alpha(l.alpha);
+			case UISprite sp when sp.spriteName != "":
+				return CraftingCommands.Describe(sp);
+			case EntityPlayer p:
+				return CraftingCommands.Describe(p);
+			case NGuiInvGrid g:
+				return "[" + g.GetType().Name + ", page " + (g.GetPage() + 1) + "]";
 			case UISprite sp:
 				return "sprite" + (sp.enabled ? "" : " (off)") + Alpha(sp.alpha) + Tint(sp.color);
 			case TweenColor tc:

@@ -198,6 +198,7 @@ public static partial class Scene
 	{
 		List<(string path, Type[] components)> rows = new List<(string, Type[])>(Table);
 		rows.AddRange(Actors());
+		rows.AddRange(CraftingTable);
 		foreach ((string path, Type[] _) in rows)
 		{
 			Make(path);
@@ -206,7 +207,7 @@ public static partial class Scene
 		{
 			Make(path).tag = tag;
 		}
-		foreach (string path in Inactive)
+		foreach (string path in Inactive.Concat(CraftingInactive))
 		{
 			Find(path).SetActive(false);
 		}
@@ -227,6 +228,7 @@ public static partial class Scene
 		SetUpMenus();
 		SetUpNetwork();
 		SetUpActors();
+		SetUpCrafting();
 	}
 
 	private static readonly string[] Bones =

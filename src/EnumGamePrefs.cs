@@ -41,5 +41,6 @@ public enum EnumGamePrefs
 	OptionsSSAO,
 	OptionsObjectBlur,
 	OptionsVsync,
+	CraftTimer,
 	Last
 }

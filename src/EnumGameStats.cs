@@ -1,5 +1,6 @@
 public enum EnumGameStats
 {
 	GameState,
+	CraftTimer,
 	Last
 }

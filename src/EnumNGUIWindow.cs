@@ -12,5 +12,7 @@ public enum EnumNGUIWindow
 	ServerPassword,
 	EditEntity,
 	Forge,
-	Crafting
+	Crafting,
+	Bag,
+	Toolbelt
 }

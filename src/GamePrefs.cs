@@ -64,6 +64,7 @@ public class GamePrefs
 		Default(EnumGamePrefs.OptionsSSAO, false);
 		Default(EnumGamePrefs.OptionsObjectBlur, true);
 		Default(EnumGamePrefs.OptionsVsync, 1);
+		Default(EnumGamePrefs.CraftTimer, 1);
 	}
 
 	private static void Default(EnumGamePrefs _pref, object _value)

@@ -5,6 +5,8 @@ public class UIGrid : MonoBehaviour
 {
 	public float cellHeight = 30f;
 
+	public int maxPerLine;
+
 	public void Reposition()
 	{
 		int i = 0;

@@ -20,6 +20,8 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
 	public string spriteName = "";
+
+	public float fillAmount;
 }
 
 public class UITexture : UIWidget

@@ -38,6 +38,9 @@ public class Steam : SingletonMonoBehaviour<Steam>
 
 		public static Action<string> DisconnectedFromServerEv = delegate { };
 
+		/// <summary>Raised once this program's own server has started.</summary>
+		public static Action ServerStartedEv = delegate { };
+
 		/// <summary>
 		/// Starts this program's own server with the given password: the server list reports it
 		/// (internet and LAN), and a transport host on its port + 3 answers clients.
@@ -59,6 +62,10 @@ public class Steam : SingletonMonoBehaviour<Steam>
 			NetworkTransport.RemoveHost(s.ownHost);
 			NetworkCommonUNET.InitNetwork(true);
 			s.ownHost = NetworkCommonUNET.UdpSocket;
+			if (s.ownHost >= 0)
+			{
+				ServerStartedEv();
+			}
 			return s.ownHost < 0 ? NetworkConnectionError.CreateSocketOrThreadFailure : NetworkConnectionError.NoError;
 		}
 

@@ -1,0 +1,4 @@
+/// <summary>What an item does when used.</summary>
+public class ItemAction
+{
+}
