@@ -145,8 +145,8 @@ public class NGuiInvGrid : MonoBehaviour
 
 	/// <summary>
 	/// The player drops a stack on a slot of the page shown: into an empty slot, onto a stack of
-	/// its kind up to the stack size, or in place of another stack, which is picked up. Returns
-	/// what the player holds afterwards.
+	/// its kind up to the stack size (the slot's stack is added again), or in place of another
+	/// stack, which is picked up. Returns what the player holds afterwards.
 	/// </summary>
 	public ItemStack DropItemStack(int _slot, ItemStack _itemStack)
 	{
@@ -161,7 +161,7 @@ public class NGuiInvGrid : MonoBehaviour
 			int n = Mathf.Clamp(ItemClass.GetForId(there.itemValue.type).Stacknumber.Value - there.count, 0, _itemStack.count);
 			there.count += n;
 			_itemStack.count -= n;
-			OnItemCountChanged(idx, there.count);
+			OnItemAdded(idx, there);
 			return _itemStack.IsEmpty() ? ItemStack.Empty.Clone() : _itemStack;
 		}
 		if (!there.IsEmpty())

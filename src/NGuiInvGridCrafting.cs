@@ -906,6 +906,8 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
         if (currentRecipeToCraft == null)
         {
             previewSprite.gameObject.SetActive(false);
+            previewSpriteFilled.gameObject.SetActive(false);
+            setRecipeName();
             previewSpritePercentage.fillAmount = 0;
             currentRecipeTimer = -1;
             isCrafting = false;
@@ -1368,7 +1370,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				var itemStack = items[j].Clone();
 				if(!itemStack.IsEmpty())
 				{
-					if(ItemClass.GetForId(repairedItem.type).RepairTools[i].Equals(ItemClass.GetForId(itemStack.itemValue.type).Name))
+					if(ItemClass.GetForId(repairedItem.type).RepairTools[i].Value.Equals(ItemClass.GetForId(itemStack.itemValue.type).Name))
 					{
 						repairFound = true;
 						break;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>The workbench's list of the recipes that the bag and toolbelt hold the ingredients of, one name a line in its label.</summary>
+/// <summary>The workbench's list of the recipes that the bag and toolbelt hold the ingredients of, their names in its label.</summary>
 public class NGuiListCraftableItems : MonoBehaviour
 {
 	public Transform InvGridBag;
@@ -29,7 +29,7 @@ public class NGuiListCraftableItems : MonoBehaviour
 				names.Add(Localization.Get(recipe.GetName()));
 			}
 		}
-		GetComponent<UILabel>().text = string.Join("\n", names);
+		GetComponent<UILabel>().text = string.Join(", ", names);
 	}
 
 	/// <summary>Marks the recipe crafted.</summary>

@@ -1,16 +1,30 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>A game in progress: the bag, toolbelt and workbench grids, driven through the host's commands.</summary>
 public class CraftingTests : EngineTest
 {
+	private readonly StringWriter log = new StringWriter();
+	private readonly TextWriter console = Console.Out;
+
+	private string Log => log.ToString();
+
 	public CraftingTests()
 	{
+		Console.SetOut(log);
 		GamePrefs.Instance.Load();
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
 		CraftingCommands.Hand = ItemStack.Empty.Clone();
 		Scene.Build();
 		EngineLoop.Frame();
+	}
+
+	public override void Dispose()
+	{
+		Console.SetOut(console);
+		base.Dispose();
 	}
 
 	private static void Run(params string[] lines)
@@ -57,5 +71,60 @@ public class CraftingTests : EngineTest
 		Assert.True(ticks >= 3 && GameManager.Instance.World == null);
 		Assert.Equal((int)GameState.Menu, GameStats.GetInt(EnumGameStats.GameState));
 		Assert.Equal("", Slot("Windows/Crafting/Grid", 4));
+	}
+
+	[Fact]
+	public void IngredientsInTheWorkbenchShowTheirRecipeAndAMixThatMakesNothingShowsNone()
+	{
+		StartGame();
+		Run("put Windows/Crafting/Grid 0 wood 5");
+		Assert.Equal(("plank", "20", "0:10", "plank"), (Text("Windows/Crafting/lblOutput"), Text("Windows/Crafting/lblCount"), Text("Windows/Crafting/lblTime"), Scene.Find("Windows/Crafting/sprPreview").GetComponent<UISprite>().spriteName));
+		Run("put Windows/Crafting/Grid 1 smallStone 1");
+		Assert.Equal(("", "0", "0:00"), (Text("Windows/Crafting/lblOutput"), Text("Windows/Crafting/lblCount"), Text("Windows/Crafting/lblTime")));
+		Assert.False(Scene.Find("Windows/Crafting/sprPreview").activeSelf || Scene.Find("Windows/Crafting/sprPreviewFilled").activeSelf);
+	}
+
+	[Fact]
+	public void CraftingTakesTheRecipesTimeGivesQualityFromTheSkillAndExperience()
+	{
+		StartGame();
+		Run("put Windows/Crafting/Grid 0 wood 2", "put Windows/Crafting/Grid 1 smallStone 3", "click Windows/Crafting/btnCraft", "frames 590");
+		Assert.Equal("", Slot("Windows/Bag/Grid", 6));
+		Run("frames 10");
+		Assert.Equal(("", "1 stoneAxe q15 wear 0/100"), (Slot("Windows/Crafting/Grid", 0), Slot("Windows/Bag/Grid", 6)));
+		Assert.Equal((10, 7), (Player.Experience, Player.Skills.list[0].Experience));
+	}
+
+	[Fact]
+	public void CraftTimerZeroCraftsAtOnceInStacksOfTheStackSize()
+	{
+		StartGame("0");
+		Run("put Windows/Crafting/Grid 0 wood 5", "click Windows/Crafting/btnCraft");
+		Assert.Equal(("10 plank", "10 plank"), (Slot("Windows/Bag/Grid", 6), Slot("Windows/Bag/Grid", 7)));
+	}
+
+	[Fact]
+	public void WithBagAndBeltFullTheOutputDropsAndTheTooltipSaysSo()
+	{
+		StartGame();
+		Run("put Windows/Crafting/Grid 0 wood 2", "click Windows/Crafting/btnCraft");
+		for (int i = 1; i < 16; i++)
+		{
+			Player.bag.SetItem(i, ItemClass.GetItem("ammo9mm"), 100);
+			Player.inventory.SetItem(i % 7, ItemClass.GetItem("ammo9mm"), 100);
+		}
+		Run("frames 125");
+		Assert.Equal(("Inventory full: plank", "1 wood"), (Text("Tooltip"), Slot("Windows/Crafting/Grid", 0)));
+		Assert.Contains("ItemDropServer: 4 plank", Log);
+	}
+
+	[Fact]
+	public void RepairTakesTheMaterialsTimeAndLowersTheWearNotBelowZero()
+	{
+		StartGame();
+		Run("take Windows/Toolbelt/Grid 0", "put Windows/Crafting/Grid 0 stoneAxe", "put Windows/Crafting/Grid 1 smallStone 3");
+		Assert.Equal("0:04", Text("Windows/Crafting/lblTime"));
+		Run("click Windows/Crafting/btnCraft", "frames 241");
+		Assert.Equal(("1 stoneAxe wear 0/100", "1 smallStone"), (Slot("Windows/Bag/Grid", 6), Slot("Windows/Crafting/Grid", 1)));
 	}
 }
