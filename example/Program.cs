@@ -80,6 +80,7 @@ public static class Program
 				target.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "hover":
+				target.SendMessage("OnHover", w.Length > 2 && w[2] == "on", SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("OnTooltip", w.Length > 2 && w[2] == "on", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "type":
@@ -89,6 +90,9 @@ public static class Program
 				break;
 			case "slide":
 				target.GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
+				break;
+			case "scroll":
+				target.SendMessage("OnScroll", float.Parse(w[2], CultureInfo.InvariantCulture), SendMessageOptions.DontRequireReceiver);
 				break;
 			case "move":
 				string[] v = w[2].Split(' ');
@@ -153,6 +157,8 @@ public static class Program
 				return "[motion camera: " + string.Join(", ", mc.m_motionObjectsSet) + "]";
 			case AmplifyMotionObject o:
 				return Graphics.DrawCalls.Exists(d => d.mesh == o.GetComponent<MeshFilter>().mesh) ? "moved (vectors drawn)" : "still";
+			case XUiViewEvents e:
+				return e.View.Size == default ? null : "size " + e.View.Size.x + "x" + e.View.Size.y;
 			case NGuiButtonOnClickHandler _:
 			case NGuiEventListener _:
 			case UILocalize _:

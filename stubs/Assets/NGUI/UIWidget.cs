@@ -24,4 +24,5 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
+	public Texture mainTexture;
 }

@@ -1,0 +1,1 @@
+public delegate void XUiEvent_OnPressEventHandler(XUiController _sender, System.EventArgs _e);
