@@ -8,6 +8,8 @@ public class UIInput : MonoBehaviour
 
 	public GameObject selectOnTab;
 
+	public bool isSelected;
+
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
