@@ -55,7 +55,8 @@ public class XUi : MonoBehaviour
 
 	/// <summary>
 	/// Makes the view of one element with its controller: each attribute goes to the view's
-	/// ParseAttribute, or becomes a binding when written {name}; a grid repeats its child element.
+	/// ParseAttribute, or, written {name}, becomes a binding of the nearest controller named by a
+	/// controller attribute; a grid repeats its child element.
 	/// </summary>
 	private static XUiController parseView(XElement _element, XUiController _parent, XUiWindowGroup _group)
 	{
@@ -78,6 +79,11 @@ public class XUi : MonoBehaviour
 		controller.ViewComponent = view;
 		view.Controller = controller;
 		_parent.children.Add(controller);
+		XUiController owner = controller;
+		while (owner.GetType() == typeof(XUiController) && owner.parent != null)
+		{
+			owner = owner.parent;
+		}
 		foreach (XAttribute attribute in _element.Attributes())
 		{
 			string name = attribute.Name.LocalName;
@@ -88,7 +94,7 @@ public class XUi : MonoBehaviour
 			}
 			if (value.StartsWith("{") && value.EndsWith("}"))
 			{
-				controller.bindings.Add(new BindingItem(value.Substring(1, value.Length - 2), view, name));
+				owner.bindings.Add(new BindingItem(value.Substring(1, value.Length - 2), view, name));
 			}
 			else
 			{

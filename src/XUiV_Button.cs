@@ -20,7 +20,10 @@ public class XUiV_Button : XUiV_Sprite
 		set
 		{
 			selected = value;
-			sprite.color = value ? Color.yellow : Color.white;
+			if (sprite != null)
+			{
+				sprite.color = value ? Color.yellow : Color.white;
+			}
 		}
 	}
 
@@ -28,5 +31,16 @@ public class XUiV_Button : XUiV_Sprite
 	{
 		base.createWidgets(_go);
 		_go.AddComponent<BoxCollider>();
+		Selected = selected;
+	}
+
+	public override bool ParseAttribute(string attribute, string value, XUiController _parent)
+	{
+		if (attribute == "selected")
+		{
+			Selected = bool.Parse(value);
+			return true;
+		}
+		return base.ParseAttribute(attribute, value, _parent);
 	}
 }

@@ -16,11 +16,17 @@ namespace UnityEngine
 
 		public Material[] sharedMaterials { get; set; } = new Material[0];
 
+		public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+
 		/// <summary>Seen by some camera in the last render (set by the render step).</summary>
 		public bool isVisible { get; internal set; }
 	}
 
 	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class SkinnedMeshRenderer : Renderer
 	{
 	}
 }
