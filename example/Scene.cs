@@ -201,6 +201,7 @@ public static partial class Scene
 	{
 		List<(string path, Type[] components)> rows = new List<(string, Type[])>(Table);
 		rows.AddRange(Actors());
+		rows.AddRange(CraftingTable);
 		foreach ((string path, Type[] _) in rows)
 		{
 			Make(path);
@@ -209,7 +210,7 @@ public static partial class Scene
 		{
 			Make(path).tag = tag;
 		}
-		foreach (string path in Inactive)
+		foreach (string path in Inactive.Concat(CraftingInactive))
 		{
 			Find(path).SetActive(false);
 		}
@@ -230,6 +231,7 @@ public static partial class Scene
 		SetUpMenus();
 		SetUpNetwork();
 		SetUpActors();
+		SetUpCrafting();
 	}
 
 	private static readonly string[] Bones =
