@@ -50,6 +50,11 @@ public static class Program
 			case "server":
 				Scene.RegisterServer(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..]);
 				return;
+			case "loot":
+			case "input":
+			case "mount":
+				XUiCommands.Run(w[0], line.Split(' ', StringSplitOptions.RemoveEmptyEntries)[1..]);
+				return;
 			case "key":
 				Event.current = new Event { type = EventType.KeyDown, keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true) };
 				EngineLoop.Frame();
@@ -174,7 +179,7 @@ public static class Program
 			case UILabel l:
 				return "\"" + l.text + "\"" + Alpha(l.alpha);
 			case UISprite sp when sp.spriteName != "":
-				return CraftingCommands.Describe(sp);
+				return CraftingCommands.Describe(sp) + Tint(sp.color);
 			case EntityPlayer p:
 				return CraftingCommands.Describe(p);
 			case NGuiInvGrid g:

@@ -25,6 +25,8 @@ public static partial class Scene
 		("XUi/StackPanels/Left", new Type[0]),
 		("XUi/StackPanels/Right", new Type[0]),
 		("XUi/Bottom", new Type[0]),
+		("XUi/Top", new Type[0]),
+		("UMA", new[] { typeof(UMA.UMAGenerator), typeof(UMA.SlotLibrary), typeof(UMA.OverlayLibrary), typeof(UMA.RaceLibrary) }),
 		("BackgroundMusic", new[] { typeof(BackgroundMusicMono) }),
 		("Windows", new[] { typeof(NGUIWindowManager) }),
 		("Windows/TitleMenu/Panel1", new[] { typeof(UIPanel), typeof(NGuiPanelFade) }),

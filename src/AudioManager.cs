@@ -9,4 +9,10 @@ public class AudioManager
 		Log.Out("Sound {0} at entity {1}", _sound, _entityId);
 		return ++lastId;
 	}
+
+	/// <summary>Plays a sound once at the entity, heard by all.</summary>
+	public void PlayOneShot(int _entityId, string _sound)
+	{
+		Log.Out("Sound {0} at entity {1}", _sound, _entityId);
+	}
 }

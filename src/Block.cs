@@ -7,6 +7,11 @@ public class Block
 
 	public int Weight;
 
+	public bool bUserHidden;
+
+	/// <summary>The first item type that is no block.</summary>
+	public static int ItemsStartHere => list.Length;
+
 	public static BlockValue GetBlockValue(string _name)
 	{
 		return new BlockValue { type = System.Array.FindIndex(list, b => b.Name == _name) };

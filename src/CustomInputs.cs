@@ -28,6 +28,11 @@ public class CustomInputs : SingletonMonoBehaviour<CustomInputs>
 
 	public readonly List<KeyBinding> Bindings = new List<KeyBinding>();
 
+	/// <summary>By control index: held this frame, and let go this frame.</summary>
+	public bool[] isInput = new bool[16];
+
+	public bool[] isInputUp = new bool[16];
+
 	private bool bKeyConfig;
 
 	private static string FilePath => Path.Combine(Application.persistentDataPath, "Controls.txt");

@@ -11,6 +11,18 @@ public class EntityPlayer : EntityAlive
 
 	public Skills Skills = new Skills();
 
+	public string EntityName;
+
+	public EntityStats Stats = new EntityStats();
+
+	/// <summary>The entity the player rides, or null.</summary>
+	public Entity AttachedToEntity;
+
+	public EModelUMA emodel;
+
+	/// <summary>What the player wears, by equipment slot.</summary>
+	public ItemStack[] equipment = ItemStack.CreateArray(4);
+
 	public int Level = 1;
 
 	public int Experience;

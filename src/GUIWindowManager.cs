@@ -68,6 +68,18 @@ public class GUIWindowManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>Closes every open window but _exceptThis.</summary>
+	public void CloseAllOpenWindows(GUIWindow _exceptThis)
+	{
+		foreach (GUIWindow window in openWindows.ToArray())
+		{
+			if (window != _exceptThis)
+			{
+				Close(window);
+			}
+		}
+	}
+
 	/// <summary>Centres every window on a screen of the given size.</summary>
 	public void RecenterAllWindows(int _width, int _height)
 	{

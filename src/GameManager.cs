@@ -11,6 +11,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
 	public World World;
 
+	/// <summary>The tile entities a player has open, by position; no other player may open them.</summary>
+	public readonly System.Collections.Generic.HashSet<Vector3i> lockedTileEntities = new System.Collections.Generic.HashSet<Vector3i>();
+
 	public GUIWindowManager windowManager;
 
 	public delegate void OnWorldChangedEvent(World _world);
@@ -47,6 +50,22 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.GameStarted);
 		windowManager.Close(EnumNGUIWindow.TitleMenu.ToString());
 		OnWorldChanged?.Invoke(World);
+	}
+
+	/// <summary>The player opens a loot container: it is locked for them, and the loot window shows it.</summary>
+	public void lootContainerOpened(TileEntityLootContainer _te)
+	{
+		lockedTileEntities.Add(_te.ToWorldPos());
+		XUiC_LootWindow lootWindow = (XUiC_LootWindow)XUi.Instance.FindWindowGroupByName("looting").GetChildByType<XUiC_LootWindow>();
+		lootWindow.SetTileEntityChest(LootContainer.lootList[_te.lootListIndex].Name, _te);
+		windowManager.Open("looting", false, false);
+		lootWindow.OpenContainer();
+	}
+
+	/// <summary>The server frees the tile entity at _pos for other players.</summary>
+	public void TEUnlockServer(int _clrIdx, Vector3i _pos, int _entityId)
+	{
+		lockedTileEntities.Remove(_pos);
 	}
 
 	/// <summary>The game ends when the player goes back to the title menu: no world, the menu state.</summary>

@@ -17,6 +17,17 @@ public class ItemClass
 
 	public DataItem<int> Stacknumber = new DataItem<int>(1);
 
+	public string localizedName;
+
+	/// <summary>The equipment slot the item is worn in, or -1.</summary>
+	public int EquipSlot = -1;
+
+	/// <summary>Armour values by kind (Concussive, Puncture, Radiation, Waterproof, Insulation, Fireproof).</summary>
+	public readonly System.Collections.Generic.Dictionary<string, float> Armor = new System.Collections.Generic.Dictionary<string, float>();
+
+	/// <summary>Kept out of the creative browser unless dev blocks are shown.</summary>
+	public DataItem<bool> UserHidden = new DataItem<bool>(false);
+
 	public int Weight;
 
 	public MaterialBlock MadeOfMaterial = new MaterialBlock();
@@ -54,6 +65,12 @@ public class ItemClass
 	{
 		ItemClass itemClass = System.Array.Find(list, c => c.Name == _name);
 		return itemClass == null ? ItemValue.None.Clone() : new ItemValue(itemClass.Id, false);
+	}
+
+	/// <summary>The metadata of a new item: a ranged weapon comes with a full magazine.</summary>
+	public int GetInitialMetadata(ItemValue _itemValue)
+	{
+		return Actions.Length > 0 && Actions[0] is ItemActionRanged ranged ? ranged.BulletsPerMagazine : 0;
 	}
 
 	public bool CanStack()

@@ -1,6 +1,8 @@
 /// <summary>A crafting skill of the player: its level and the experience toward the next, for the items it covers.</summary>
 public class Skill
 {
+	public int Id;
+
 	public string Name;
 
 	public int Level = 1;

@@ -3,7 +3,15 @@ using System.Collections.Generic;
 /// <summary>The player's skills; GetSkill finds the one that covers crafting an item.</summary>
 public class Skills
 {
+	/// <summary>Every skill of the game by its id.</summary>
+	public static readonly Dictionary<int, Skill> AllSkills = new Dictionary<int, Skill>();
+
 	public readonly List<Skill> list = new List<Skill>();
+
+	public List<Skill> GetAllSkills()
+	{
+		return list;
+	}
 
 	public Skill GetSkill(int _itemType, bool _bCreate)
 	{

@@ -19,6 +19,20 @@ public static class Utils
 		return float.Parse(_s, NumberStyles.Float, CultureInfo.InvariantCulture);
 	}
 
+	/// <summary>Puts the object and all below it on the layer; nothing for no object.</summary>
+	public static void SetLayerRecursively(UnityEngine.GameObject _go, int _layer)
+	{
+		if (_go == null)
+		{
+			return;
+		}
+		_go.layer = _layer;
+		foreach (UnityEngine.Transform child in _go.transform)
+		{
+			SetLayerRecursively(child.gameObject, _layer);
+		}
+	}
+
 	public static int FastMax(int _a, int _b)
 	{
 		return _a > _b ? _a : _b;

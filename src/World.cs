@@ -11,6 +11,8 @@ public class World
 	public World()
 	{
 		localPlayer = new GameObject("Player").AddComponent<EntityPlayer>();
+		new GameObject("Avatar").AddComponent<UMA.UMAData>().transform.SetParent(localPlayer.transform, false);
+		localPlayer.emodel = localPlayer.gameObject.AddComponent<EModelUMA>();
 		WorldStaticData.LoadPlayer(localPlayer);
 	}
 

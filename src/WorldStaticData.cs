@@ -15,8 +15,8 @@ public static class WorldStaticData
 		List<Block> blocks = new List<Block>();
 		foreach (XElement e in Load("blocks.xml").Elements("block"))
 		{
-			blocks.Add(new Block { Name = (string)e.Attribute("name"), Weight = (int?)e.Attribute("Weight") ?? 0 });
-			items.Add(new ItemClass { Id = items.Count, Name = blocks[blocks.Count - 1].Name });
+			blocks.Add(new Block { Name = (string)e.Attribute("name"), Weight = (int?)e.Attribute("Weight") ?? 0, bUserHidden = (bool?)e.Attribute("UserHidden") ?? false });
+			items.Add(new ItemClass { Id = items.Count, Name = blocks[blocks.Count - 1].Name, UserHidden = new DataItem<bool>(blocks[blocks.Count - 1].bUserHidden) });
 		}
 		foreach (XElement e in Load("items.xml").Elements("item"))
 		{
@@ -24,6 +24,7 @@ public static class WorldStaticData
 		}
 		Block.list = blocks.ToArray();
 		ItemClass.list = items.ToArray();
+		LootContainer.LoadLootContainers();
 		CraftingManager.ClearAllRecipes();
 		foreach (XElement e in Load("recipes.xml").Elements("recipe"))
 		{
@@ -58,6 +59,7 @@ public static class WorldStaticData
 			Part = (int?)_e.Attribute("Part") ?? -1,
 			CraftingSkillExp = (int?)_e.Attribute("CraftingSkillExp") ?? 0,
 			MaxUseTimes = (int?)_e.Attribute("DegradationMax") ?? 0,
+			UserHidden = new DataItem<bool>((bool?)_e.Attribute("UserHidden") ?? false),
 		};
 		item.MadeOfMaterial.ForgeCategory = (string)_e.Attribute("ForgeCategory");
 		if (_e.Attribute("RepairTools") != null)
@@ -68,6 +70,11 @@ public static class WorldStaticData
 		{
 			item.RepairAmount = new DataItem<int>((int)_e.Attribute("RepairAmount"));
 			item.RepairTime = new DataItem<float>((float)_e.Attribute("RepairTime"));
+		}
+		item.EquipSlot = (int?)_e.Attribute("EquipSlot") ?? -1;
+		foreach (XAttribute a in _e.Element("armor")?.Attributes() ?? new XAttribute[0])
+		{
+			item.Armor[a.Name.LocalName] = (float)a;
 		}
 		XElement ranged = _e.Element("ranged");
 		if (ranged != null)
@@ -86,16 +93,19 @@ public static class WorldStaticData
 		XElement e = Load("player.xml");
 		_player.entityId = _player.belongsPlayerId = (int)e.Attribute("entityId");
 		_player.Level = (int)e.Attribute("level");
+		_player.EntityName = (string)e.Attribute("name");
 		foreach (XElement s in e.Elements("skill"))
 		{
 			_player.Skills.list.Add(new Skill
 			{
+				Id = _player.Skills.list.Count,
 				Name = (string)s.Attribute("name"),
 				Level = (int)s.Attribute("level"),
 				Experience = (int)s.Attribute("exp"),
 				ExpToNextLevel = (int)s.Attribute("expToNextLevel"),
 				Items = ((string)s.Attribute("items")).Split(','),
 			});
+			Skills.AllSkills[_player.Skills.list.Count - 1] = _player.Skills.list[_player.Skills.list.Count - 1];
 		}
 		_player.bag = ReadSlots(e.Element("bag"));
 		_player.inventory = ReadSlots(e.Element("toolbelt"));

@@ -15,6 +15,8 @@ public class XUi : MonoBehaviour
 
 	public List<XUiWindowGroup> WindowGroups = new List<XUiWindowGroup>();
 
+	public XUiM_PlayerEquipment PlayerEquipment = new XUiM_PlayerEquipment();
+
 	protected void Awake()
 	{
 		Instance = this;

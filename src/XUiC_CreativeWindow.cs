@@ -126,7 +126,7 @@ public class XUiC_CreativeWindow : XUiController
         this.btnDevBlocks.OnPress += new XUiEvent_OnPressEventHandler(this.BtnDevBlocks_OnPress);
         this.btnDevBlocks.OnHover += new XUiEvent_OnHoverEventHandler(this.btnDevBlocks_OnHover);
 
-        this.stackPanel = (XUiC_CreativeStackGrid) this.Parent.GetChildByType<XUiC_CreativeStackGrid>();
+        this.stackPanel = (XUiC_CreativeStackGrid) this.parent.GetChildByType<XUiC_CreativeStackGrid>();
         foreach (XUiC_CreativeStack creativeStack in this.stackPanel.GetChildrenByType<XUiC_CreativeStack>())
           creativeStack.OnScroll += new XUiEvent_OnScrollEventHandler(this.Child_OnScroll);
 

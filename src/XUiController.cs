@@ -23,6 +23,8 @@ public class XUiController
 
 	public event XUiEvent_OnHoverEventHandler OnHover;
 
+	public event XUiEvent_OnScrollEventHandler OnScroll;
+
 	public virtual void Init()
 	{
 		for (int i = 0; i < children.Count; i++)
@@ -163,6 +165,14 @@ public class XUiController
 		if (OnHover != null)
 		{
 			OnHover(this, new OnHoverEventArgs(_isOver));
+		}
+	}
+
+	public void Scrolled(float _delta)
+	{
+		if (OnScroll != null)
+		{
+			OnScroll(this, new OnScrollEventArgs(_delta));
 		}
 	}
 }

@@ -14,4 +14,9 @@ public class XUiViewEvents : MonoBehaviour
 	{
 		View.Controller.Hovered(_isOver);
 	}
+
+	protected void OnScroll(float _delta)
+	{
+		View.Controller.Scrolled(_delta);
+	}
 }

@@ -1,0 +1,4 @@
+/// <summary>A buff on an entity.</summary>
+public class Buff
+{
+}

@@ -1,0 +1,1 @@
+public delegate void XUiEvent_SlotChangedEventHandler(int _slotNumber, ItemStack _stack);
