@@ -166,6 +166,8 @@ public static class Program
 				return "[motion camera: " + string.Join(", ", mc.m_motionObjectsSet) + "]";
 			case AmplifyMotionObject o:
 				return Graphics.DrawCalls.Exists(d => d.mesh == o.GetComponent<MeshFilter>().mesh) ? "moved (vectors drawn)" : "still";
+			case UMA.UMADynamicAvatar a:
+				return "[UMADynamicAvatar] turned " + a.transform.localEulerAngles.y.ToString("0.#", CultureInfo.InvariantCulture) + "°";
 			case XUiViewEvents e:
 				return e.View.Size == default ? null : "size " + e.View.Size.x + "x" + e.View.Size.y;
 			case NGuiButtonOnClickHandler _:

@@ -1,4 +1,4 @@
-// Render-texture preview stand-in: a camera object that renders a target into a texture; it records the target, its placement and its turns (nothing is drawn).
+// Render-texture preview stand-in: a camera object that renders a target into a texture; it places the target and turns it (nothing is drawn).
 using UnityEngine;
 
 public class RenderTextureSystem
@@ -8,8 +8,6 @@ public class RenderTextureSystem
 	public GameObject TargetGO;
 
 	public Texture RenderTex;
-
-	public float TargetRotation;
 
 	public void Create(string _name, GameObject _parent, Vector3 _cameraPos, Vector3 _targetPos, Vector2i _size, bool _orthographic, float _scale)
 	{
@@ -27,7 +25,10 @@ public class RenderTextureSystem
 
 	public void RotateTarget(float _degrees)
 	{
-		TargetRotation += _degrees;
+		if (TargetGO != null)
+		{
+			TargetGO.transform.localEulerAngles += new Vector3(0f, _degrees, 0f);
+		}
 	}
 
 	public void Cleanup()
