@@ -51,6 +51,11 @@ public static class Program
 			case "server":
 				Scene.RegisterServer(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..]);
 				return;
+			case "loot":
+			case "input":
+			case "mount":
+				XUiCommands.Run(w[0], line.Split(' ', StringSplitOptions.RemoveEmptyEntries)[1..]);
+				return;
 			case "key":
 				Event.current = new Event { type = EventType.KeyDown, keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true) };
 				EngineLoop.Frame();
@@ -81,6 +86,7 @@ public static class Program
 				target.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "hover":
+				target.SendMessage("OnHover", w.Length > 2 && w[2] == "on", SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("OnTooltip", w.Length > 2 && w[2] == "on", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "type":
@@ -90,6 +96,9 @@ public static class Program
 				break;
 			case "slide":
 				target.GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
+				break;
+			case "scroll":
+				target.SendMessage("OnScroll", float.Parse(w[2], CultureInfo.InvariantCulture), SendMessageOptions.DontRequireReceiver);
 				break;
 			case "put":
 			case "take":
@@ -158,6 +167,10 @@ public static class Program
 				return "[motion camera: " + string.Join(", ", mc.m_motionObjectsSet) + "]";
 			case AmplifyMotionObject o:
 				return Graphics.DrawCalls.Exists(d => d.mesh == o.GetComponent<MeshFilter>().mesh) ? "moved (vectors drawn)" : "still";
+			case UMA.UMADynamicAvatar a:
+				return "[UMADynamicAvatar] turned " + a.transform.localEulerAngles.y.ToString("0.#", CultureInfo.InvariantCulture) + "°";
+			case XUiViewEvents e:
+				return e.View.Size == default ? null : "size " + e.View.Size.x + "x" + e.View.Size.y;
 			case NGuiButtonOnClickHandler _:
 			case NGuiEventListener _:
 			case UILocalize _:
@@ -169,7 +182,7 @@ public static class Program
 			case UILabel l:
 				return "\"" + l.text + "\"" + Alpha(l.alpha);
 			case UISprite sp when sp.spriteName != "":
-				return CraftingCommands.Describe(sp);
+				return CraftingCommands.Describe(sp) + Tint(sp.color);
 			case EntityPlayer p:
 				return CraftingCommands.Describe(p);
 			case NGuiInvGrid g:

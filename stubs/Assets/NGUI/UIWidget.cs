@@ -26,4 +26,5 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
+	public Texture mainTexture;
 }
