@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.Text;
 using UnityEngine;
@@ -50,6 +52,27 @@ public static class Program
 			case "server":
 				Scene.RegisterServer(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..]);
 				return;
+			case "press":
+				GUI.Pressed = line.Substring(w[0].Length).Trim();
+				EngineLoop.Frame();
+				if (GUI.Pressed != null)
+				{
+					Console.WriteLine("no GUI button " + GUI.Pressed);
+					GUI.Pressed = null;
+				}
+				EngineLoop.Frame();
+				return;
+			case "profiler":
+				if (w.Length > 1 && w[1] == "save")
+				{
+					GameManager.Instance.SaveProfilerResults();
+				}
+				else
+				{
+					GameManager.Instance.bShowProfiler = w.Length < 2 || w[1] == "on";
+				}
+				EngineLoop.Frame();
+				return;
 			case "key":
 				Event.current = new Event { type = EventType.KeyDown, keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true) };
 				EngineLoop.Frame();
@@ -90,6 +113,10 @@ public static class Program
 			case "slide":
 				target.GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
 				break;
+			case "edit":
+				((GUIWindowEditEntity)GameManager.Instance.windowManager.GetWindow(EnumNGUIWindow.EditEntity.ToString())).SetEntity(target.GetComponent<Entity>());
+				GameManager.Instance.windowManager.Open(EnumNGUIWindow.EditEntity.ToString(), true, false);
+				break;
 			case "move":
 				string[] v = w[2].Split(' ');
 				target.transform.position += new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), float.Parse(v[2], CultureInfo.InvariantCulture));
@@ -108,6 +135,11 @@ public static class Program
 	/// <summary>Prints the screen under PATH (the whole scene without one): each object, its state and what it shows.</summary>
 	private static void Show(GameObject target, string path)
 	{
+		if (path == "GUI" || path == "Resources")
+		{
+			(path == "GUI" ? (Action)ShowGui : ShowResources)();
+			return;
+		}
 		if (path != null && target == null)
 		{
 			Console.WriteLine("no object " + path);
@@ -116,6 +148,42 @@ public static class Program
 		foreach (Transform root in target == null ? UnityEngine.Object.FindRoots() : new[] { target.transform })
 		{
 			Show(root, 0);
+		}
+		if (path == null)
+		{
+			ShowResources();
+			ShowGui();
+		}
+	}
+
+	/// <summary>Prints the assets loaded from each Resources folder the host lists, and textures' filtering where it is not the default.</summary>
+	private static void ShowResources()
+	{
+		foreach (string folder in Resources.Folders.Keys)
+		{
+			Console.WriteLine("Resources/" + folder + ": " + string.Join(", ", Array.ConvertAll(Resources.LoadAll(folder, typeof(Texture2D)),
+				a => a.name + (((Texture)a).filterMode == FilterMode.Bilinear ? "" : " (" + ((Texture)a).filterMode.ToString().ToLowerInvariant() + " filtering)"))));
+		}
+	}
+
+	/// <summary>
+	/// Prints the last frame's immediate-mode GUI: each open GUI window that drew controls, then the
+	/// controls outside windows; laid-out controls in order, placed ones a line a row (top to bottom,
+	/// left to right), in their colour where it is not white.
+	/// </summary>
+	private static void ShowGui()
+	{
+		foreach (IGrouping<string, GUI.Control> window in GUI.Controls.GroupBy(c => c.Window).OrderBy(g => g.Key == null))
+		{
+			Console.WriteLine(window.Key == null ? "GUI" : "GUI window " + window.Key);
+			foreach (IGrouping<float?, GUI.Control> row in window.OrderBy(c => c.Position?.y).ThenBy(c => c.Position?.x).GroupBy(c => c.Position?.y))
+			{
+				foreach (IEnumerable<GUI.Control> line in row.Key == null ? row.Select(c => new[] { c }).ToArray() : new[] { row.ToArray() })
+				{
+					Console.WriteLine(string.Concat(line.Select(c => "  " + (c.Kind == "button" ? "[" + c.Text + "]" : c.Kind == "toggle" ? (c.On ? "[x]" : "[ ]") + " \"" + c.Text + "\"" : "\"" + c.Text + "\"")
+						+ (c.Color == Color.black ? " black" : Tint(c.Color)))));
+				}
+			}
 		}
 	}
 

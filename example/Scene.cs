@@ -179,6 +179,16 @@ public static partial class Scene
 		("Windows/ServerPassword/edtPassword", Input),
 		("Windows/ServerPassword/btnSubmit", Button),
 		("Windows/ServerPassword/btnCancel", Button),
+		("HUD/FocusHealth/sprPerc", new[] { typeof(UISprite) }),
+		("HUD/FocusHealth/BG", new[] { typeof(UISprite) }),
+		("HUD/FocusHealth", new[] { typeof(NGuiFocusHealthGlobalOpacityChanged) }),
+		("Windows/EditEntity/lblEntityName", Label),
+		("Windows/EditEntity/sldYaw", Slider),
+		("Windows/EditEntity/lblYawDegree", Label),
+		("Windows/EditEntity/sldHealth", Slider),
+		("Windows/EditEntity/lblHealthValue", Label),
+		("Windows/EditEntity/btnDeleteEntity", Button),
+		("Windows/EditEntity/btnClose", Button),
 	};
 
 	/// <summary>Objects the scene holds switched off: the windows (until opened) and row templates.</summary>
@@ -187,6 +197,7 @@ public static partial class Scene
 		"Windows/OptionsNetwork", "Windows/TitleMenu", "Windows/TitleMenu/Panel2", "Windows/OptionsSelect", "Windows/OptionsAudio",
 		"Windows/OptionsControls", "Windows/OptionsControls/Controls/Control", "Windows/NewGame", "Windows/OptionsGraphics",
 		"Windows/ConnectToServer", "Windows/ConnectToServer/PanelLeft/pupNeedEAC", "Windows/ConnectToServer/PanelRight/ServerRow/Icons", "Windows/ServerPassword",
+		"Windows/EditEntity",
 	};
 
 	/// <summary>
@@ -227,6 +238,7 @@ public static partial class Scene
 		SetUpMenus();
 		SetUpNetwork();
 		SetUpActors();
+		SetUpHud();
 	}
 
 	private static readonly string[] Bones =

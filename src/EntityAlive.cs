@@ -3,6 +3,11 @@ public class EntityAlive : Entity
 {
 	public int Health = 100;
 
+	public int MaxHealth = 100;
+
+	/// <summary>The time of death, in world ticks.</summary>
+	public int deathTime;
+
 	public int walkType;
 
 	public bool Climbing;
@@ -30,6 +35,16 @@ public class EntityAlive : Entity
 	public bool IsInElevator()
 	{
 		return isInElevator;
+	}
+
+	public int GetMaxHealth()
+	{
+		return MaxHealth;
+	}
+
+	public void SetDeathTime(int _time)
+	{
+		deathTime = _time;
 	}
 
 	public bool IsDead()

@@ -44,4 +44,10 @@ public class GUIWindow
 	public virtual void Update()
 	{
 	}
+
+	/// <summary>A laid-out button with the caption; true in the frame it is pressed.</summary>
+	public bool GUILayoutButton(string _text)
+	{
+		return GUILayout.Button(_text);
+	}
 }

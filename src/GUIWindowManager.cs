@@ -88,9 +88,11 @@ public class GUIWindowManager : MonoBehaviour
 
 	protected void OnGUI()
 	{
-		foreach (GUIWindow window in openWindows.ToArray())
+		GUIWindow[] open = openWindows.ToArray();
+		for (int i = 0; i < open.Length; i++)
 		{
-			window.OnGUI(!IsInputLocked);
+			GUIWindow window = open[i];
+			GUI.Window(i, window.windowRect, _id => window.OnGUI(!IsInputLocked), window.id);
 		}
 	}
 }

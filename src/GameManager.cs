@@ -15,6 +15,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
 	private bool bPauseWindowEffects;
 
+	/// <summary>Debug: the profiler's table is drawn over the screen while set.</summary>
+	public bool bShowProfiler;
+
 	protected override void Awake()
 	{
 		base.Awake();
@@ -31,6 +34,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			}
 		}
 		windowManager.Add(new GUIWindowMessageBox());
+		windowManager.Add(new GUIWindowEditEntity());
+		windowManager.Add(new GUIWindowEditPlayer());
+		windowManager.Add(new GUIWindowEditTileEntity(this));
 		windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), false, true);
 	}
 
@@ -38,5 +44,21 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	public void SetPauseWindowEffects(bool _bOn)
 	{
 		bPauseWindowEffects = _bOn;
+	}
+
+	protected void OnGUI()
+	{
+		if (bShowProfiler)
+		{
+			ProfilerDisplay.DebugOnGUI();
+		}
+	}
+
+	/// <summary>Debug: writes the profiler's results (overall and the current slice) and the object counts to the temp folder.</summary>
+	public void SaveProfilerResults()
+	{
+		ProfilerResultsWriter.SaveProfilerOverallResults();
+		ProfilerResultsWriter.SaveProfilerCurrentResults();
+		ProfilerResultsWriter.SaveObjectCounts();
 	}
 }

@@ -20,6 +20,11 @@ public static class Log
 		Debug.LogError(Format(_format, _args));
 	}
 
+	public static void Exception(System.Exception _e)
+	{
+		Debug.LogException(_e);
+	}
+
 	private static string Format(string _format, object[] _args)
 	{
 		return _args == null || _args.Length == 0 ? _format : string.Format(_format, _args);

@@ -25,13 +25,13 @@ public static class ProfilerDisplay {
         DisplayLabel(new Rect(1020, 30, 60, 30), "Max");
         DisplayLabel(new Rect(1080, 30, 80, 30), "Count");
 
-        List<ProfilerSOLMEVIK.ProfilerEntry> allProfiles = ProfilerSOLMEVIK.GetProfilesReset();
-        List<ProfilerSOLMEVIK.ProfilerEntry> sortedList = allProfiles.OrderByDescending(x => x.MicroSec_Total).ToList();
-        long totalMicroSec = ProfilerSOLMEVIK.ElapsedMicrosecondsSinceReset;
+        List<ProfilerTFP.ProfilerEntry> allProfiles = ProfilerTFP.GetProfilesReset();
+        List<ProfilerTFP.ProfilerEntry> sortedList = allProfiles.OrderByDescending(x => x.MicroSec_Total).ToList();
+        long totalMicroSec = ProfilerTFP.ElapsedMicrosecondsSinceReset;
 
         float ypos = 60;
         for (int i = 0; i < sortedList.Count; i++) {
-            ProfilerSOLMEVIK.ProfilerEntry entry = sortedList[i];
+            ProfilerTFP.ProfilerEntry entry = sortedList[i];
             // Share of the time since reset, e.g. 1500 of 60000 µs gives 2.50%. Zero elapsed time
             // yields Infinity or NaN, not an exception.
             float perc = (float)entry.MicroSec_Total * 100.0f / (float)totalMicroSec;

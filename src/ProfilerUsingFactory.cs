@@ -1,19 +1,27 @@
 using System;
 
-/// <summary>Marks a profiled block with `using`; without a profiler build the block is not measured.</summary>
+/// <summary>Marks a profiled block with `using`: its time goes to the profiler under its name.</summary>
 public static class ProfilerUsingFactory
 {
-	private static readonly IDisposable none = new NoProfile();
-
 	public static IDisposable Profile(string _name)
 	{
-		return none;
+		return new Block(_name);
 	}
 
-	private class NoProfile : IDisposable
+	private class Block : IDisposable
 	{
+		private readonly string name;
+
+		private readonly MicroStopwatch sw = new MicroStopwatch(true);
+
+		public Block(string _name)
+		{
+			name = _name;
+		}
+
 		public void Dispose()
 		{
+			ProfilerTFP.Add(name, sw.ElapsedMicroseconds);
 		}
 	}
 }

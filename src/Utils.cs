@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Text;
+using UnityEngine;
 
 public static class Utils
 {
@@ -22,6 +24,17 @@ public static class Utils
 	public static int FastMax(int _a, int _b)
 	{
 		return _a > _b ? _a : _b;
+	}
+
+	public static float FastMax(float _a, float _b)
+	{
+		return _a > _b ? _a : _b;
+	}
+
+	/// <summary>The game's temporary folder (made if missing): Temp under the player's files.</summary>
+	public static string GetApplicationTempPath()
+	{
+		return Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Temp")).FullName;
 	}
 
 	public static int FastMin(int _a, int _b)

@@ -59,6 +59,7 @@ namespace UnityEngine
 				}
 			}
 			Camera.RenderFrame();
+			GUI.BeginFrame();
 			Each("OnGUI");
 			EndOfFrame();
 		}
@@ -124,6 +125,8 @@ namespace UnityEngine
 			Time.fixedDeltaTime = 0.02f;
 			PlayerPrefs.Reload();
 			Networking.NetworkTransport.Reset();
+			Resources.Unload();
+			GUI.Pressed = null;
 		}
 
 		/// <summary>Points the player's files at another folder (a test's own).</summary>

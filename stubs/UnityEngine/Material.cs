@@ -50,6 +50,29 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
+		public FilterMode filterMode = FilterMode.Bilinear;
+	}
+
+	public enum FilterMode
+	{
+		Point,
+		Bilinear,
+		Trilinear
+	}
+
+	public class Texture2D : Texture
+	{
+	}
+
+	/// <summary>A text file asset.</summary>
+	public class TextAsset : Object
+	{
+		public TextAsset(string text)
+		{
+			this.text = text;
+		}
+
+		public string text { get; }
 	}
 
 	public class RenderTexture : Texture

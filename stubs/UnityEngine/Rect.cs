@@ -18,6 +18,10 @@ namespace UnityEngine
 			this.height = height;
 		}
 
+		public Rect(Rect source) : this(source.x, source.y, source.width, source.height)
+		{
+		}
+
 		public float xMin => x;
 		public float yMin => y;
 		public float xMax => x + width;
