@@ -273,6 +273,7 @@ public static class Program
 
 	private static string Tint(Color c)
 	{
+		c.a = 1f;
 		return c == Color.white ? "" : c == Color.gray ? " gray" : c == Color.yellow ? " yellow" : " " + c;
 	}
 

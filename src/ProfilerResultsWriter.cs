@@ -236,6 +236,11 @@ public static class ProfilerResultsWriter
 		foreach (Assembly assemb in AppDomain.CurrentDomain.GetAssemblies())
 		{
 			string assembName = assemb.Location;
+			if (assembName.Length == 0)
+			{
+				// Assemblies made in memory (no file) have no name to write, and may not list their types.
+				continue;
+			}
 			assembName = assembName.Replace('\\', '/');
 			assembName = assembName.Substring(assembName.LastIndexOf('/') + 1);
 			assembName = assembName.Remove(assembName.LastIndexOf('.'));

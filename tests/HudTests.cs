@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The editor windows, the text dialogs, the HUD opacity and the profiler, driven through the host's commands on the scene the host builds.</summary>
+public class HudTests : EngineTest
+{
+	private readonly StringWriter log = new StringWriter();
+
+	private readonly TextWriter console = Console.Out;
+
+	public HudTests()
+	{
+		PlayerPrefs.SetInt("skin.index", 7);
+		Scene.Build();
+		EngineLoop.Frame();
+		Console.SetOut(log);
+	}
+
+	public override void Dispose()
+	{
+		Console.SetOut(console);
+		base.Dispose();
+	}
+
+	private static void Run(params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Program.Run(line);
+		}
+	}
+
+	private static string Text(string path) => Scene.Find(path).GetComponent<UILabel>().text;
+
+	private static string[] Drawn(string window) => GUI.Controls.Where(c => c.Window == window).Select(c => c.Kind + " " + c.Text).ToArray();
+
+	[Fact]
+	public void EntityEditorTurnsTheZombieSetsHealthNeverBelowOneAndDeletesIt()
+	{
+		EntityAlive zombie = Scene.Find("Zombie").GetComponent<EntityAlive>();
+		Run("edit Zombie");
+		Assert.Equal(("Zombie", "0.0", "100"), (Text("Windows/EditEntity/lblEntityName"), Text("Windows/EditEntity/lblYawDegree"), Text("Windows/EditEntity/lblHealthValue")));
+		Run("slide Windows/EditEntity/sldYaw 0.25", "slide Windows/EditEntity/sldHealth 0");
+		Assert.Equal((90f, "90.0", 1, "1"), (zombie.rotation.y, Text("Windows/EditEntity/lblYawDegree"), zombie.Health, Text("Windows/EditEntity/lblHealthValue")));
+		Run("click Windows/EditEntity/btnDeleteEntity");
+		Assert.Null(Scene.Find("Zombie"));
+		Assert.False(Scene.Find("Windows/EditEntity").activeSelf);
+	}
+
+	[Fact]
+	public void SkinIndexOutOfRangeFallsBackToTheFirstSkin()
+	{
+		Assert.Equal(new[] { FilterMode.Point, FilterMode.Bilinear, FilterMode.Bilinear }, Resources.LoadAll("Skins", typeof(Texture2D)).Select(t => ((Texture)t).filterMode));
+	}
+
+	[Fact]
+	public void TileEntityAndTextDialogsShowTheirTextAndOkClosesThem()
+	{
+		Run("open GUIWindowEditTileEntity", "open GUIWindowTextInfo");
+		Assert.Equal(new[] { "button 确定" }, Drawn("GUIWindowEditTileEntity"));
+		Assert.Equal(new[] { "label " + File.ReadAllText(Path.Combine(Application.dataPath, "Notes.txt")), "button 确定" }, Drawn("GUIWindowTextInfo"));
+		Run("press 确定", "press 确定");
+		Assert.Empty(GUI.Controls);
+		Assert.Contains("Notes read", log.ToString());
+	}
+
+	[Fact]
+	public void BackgroundOpacityOptionSetsTheHudSpritesAlpha()
+	{
+		Run("open OptionsGraphics", "slide Windows/OptionsGraphics/sldGOBackground 0.3", "click Windows/OptionsGraphics/btnApply");
+		Assert.Equal(new[] { 0.3f, 0.3f }, new[] { "sprPerc", "BG" }.Select(n => Scene.Find("HUD/FocusHealth/" + n).GetComponent<UISprite>().alpha));
+	}
+
+	[Fact]
+	public void ProfilerTableListsTheNetworkBlockSortedByTimeAndSaveWritesTheResultFiles()
+	{
+		Steam.Network.StartServers("");
+		Run("open ConnectToServer", "type Windows/ConnectToServer/PanelLeft/PanelBottom/edtIP 127.0.0.1", "click Windows/ConnectToServer/PanelLeft/PanelBottom/btnConnect", "frames 2");
+		using (ProfilerUsingFactory.Profile("Slow"))
+		{
+			System.Threading.Thread.Sleep(50);
+		}
+		Run("profiler on");
+		GUI.Control[] names = GUI.Controls.Where(c => c.Position?.x == 550 && c.Color == Color.white).Skip(1).ToArray();
+		Assert.Equal(new[] { "Name", "Slow", "NetRecvCallb" }, names.Select(c => c.Text).Take(3));
+		Run("profiler save");
+		string temp = Utils.GetApplicationTempPath();
+		Assert.Contains("NetRecvCallb |         1 |", File.ReadAllText(Directory.GetFiles(temp, "profiling_*_total.txt").Single()));
+		Assert.Contains(";Slow;1;", File.ReadAllText(Directory.GetFiles(temp, "profiling_*_sliced.csv").Single()));
+		Assert.Single(Directory.GetFiles(temp, "objectcount_*.csv"));
+	}
+}
