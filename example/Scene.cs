@@ -209,6 +209,7 @@ public static partial class Scene
 	{
 		List<(string path, Type[] components)> rows = new List<(string, Type[])>(Table);
 		rows.AddRange(Actors());
+		rows.AddRange(CraftingTable);
 		foreach ((string path, Type[] _) in rows)
 		{
 			Make(path);
@@ -217,7 +218,7 @@ public static partial class Scene
 		{
 			Make(path).tag = tag;
 		}
-		foreach (string path in Inactive)
+		foreach (string path in Inactive.Concat(CraftingInactive))
 		{
 			Find(path).SetActive(false);
 		}
@@ -239,6 +240,7 @@ public static partial class Scene
 		SetUpNetwork();
 		SetUpActors();
 		SetUpHud();
+		SetUpCrafting();
 	}
 
 	private static readonly string[] Bones =

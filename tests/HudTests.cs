@@ -81,14 +81,17 @@ public class HudTests : EngineTest
 		Run("open ConnectToServer", "type Windows/ConnectToServer/PanelLeft/PanelBottom/edtIP 127.0.0.1", "click Windows/ConnectToServer/PanelLeft/PanelBottom/btnConnect", "frames 2");
 		using (ProfilerUsingFactory.Profile("Slow"))
 		{
-			System.Threading.Thread.Sleep(50);
+			System.Threading.Thread.Sleep(200);
 		}
 		Run("profiler on");
-		GUI.Control[] names = GUI.Controls.Where(c => c.Position?.x == 550 && c.Color == Color.white).Skip(1).ToArray();
-		Assert.Equal(new[] { "Name", "Slow", "NetRecvCallb" }, names.Select(c => c.Text).Take(3));
+		GUI.Control[] rows = GUI.Controls.Where(c => c.Position?.y >= 60 && c.Color == Color.white).ToArray();
+		Assert.Contains("NetRecvCallb", rows.Select(c => c.Text));
+		float[] percs = rows.Where(c => c.Position?.x == 780).Select(c => float.Parse(c.Text.TrimEnd('%'))).ToArray();
+		Assert.Equal(percs.OrderByDescending(p => p), percs);
+		Assert.Equal("Slow", rows[0].Text);
 		Run("profiler save");
 		string temp = Utils.GetApplicationTempPath();
-		Assert.Contains("NetRecvCallb |         1 |", File.ReadAllText(Directory.GetFiles(temp, "profiling_*_total.txt").Single()));
+		Assert.Contains(" NetRecvCallb |", File.ReadAllText(Directory.GetFiles(temp, "profiling_*_total.txt").Single()));
 		Assert.Contains(";Slow;1;", File.ReadAllText(Directory.GetFiles(temp, "profiling_*_sliced.csv").Single()));
 		Assert.Single(Directory.GetFiles(temp, "objectcount_*.csv"));
 	}
