@@ -50,6 +50,12 @@ public static class Program
 			case "server":
 				Scene.RegisterServer(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..]);
 				return;
+			case "cell":
+			case "chunk":
+			case "sockethub":
+			case "pick":
+				WorldCommands.Run(w[0], line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..]);
+				return;
 			case "key":
 				Event.current = new Event { type = EventType.KeyDown, keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true) };
 				EngineLoop.Frame();

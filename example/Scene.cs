@@ -81,6 +81,7 @@ public static partial class Scene
 		("Windows/NewGame/GameOptionsPanel", new[] { typeof(MonoGameOptionPanel) }),
 		("Windows/NewGame/GameOptionsPanel/Page1/GameMode", new[] { typeof(UIPopupList), typeof(BoxCollider) }),
 		("Windows/NewGame/GameOptionsPanel/Page1/ServerPassword", new[] { typeof(UIInput), typeof(GameOptionRecursiveInputMono), typeof(BoxCollider) }),
+		("Windows/NewGame/GameOptionsPanel/Page1/WorldGenSeed", new[] { typeof(UIInput), typeof(GameOptionRecursiveInputMono), typeof(BoxCollider) }),
 		("Windows/NewGame/GameOptionsPanel/Page2/ServerPort", new[] { typeof(UIInput), typeof(GameOptionRecursiveInputMono), typeof(BoxCollider) }),
 		("Windows/OptionsGraphics", new[] { typeof(NGuiWdwOptionsGraphics) }),
 		("Windows/OptionsGraphics/btnOk", Button),

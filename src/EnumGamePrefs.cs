@@ -5,6 +5,7 @@ public enum EnumGamePrefs
 	GameMode,
 	ServerPassword,
 	ServerPort,
+	WorldGenSeed,
 	OptionsOverallAudioVolumeLevel,
 	OptionsAmbientVolumeLevel,
 	OptionsMusicVolumeLevel,

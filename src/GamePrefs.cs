@@ -28,6 +28,7 @@ public class GamePrefs
 		Default(EnumGamePrefs.GameMode, "GameModeSurvival");
 		Default(EnumGamePrefs.ServerPassword, "");
 		Default(EnumGamePrefs.ServerPort, 25000);
+		Default(EnumGamePrefs.WorldGenSeed, "12345");
 		Default(EnumGamePrefs.OptionsOverallAudioVolumeLevel, 1f);
 		Default(EnumGamePrefs.OptionsAmbientVolumeLevel, 1f);
 		Default(EnumGamePrefs.OptionsMusicVolumeLevel, 0.6f);

@@ -65,7 +65,7 @@ public class HGHubLayout : HGAbstract
 
             if (lotInfo.PrefabName != null)
             {
-                Prefab prefab = RWGRules.Instance.AllPrefabs[lotInfo.PrefabName];
+                Prefab prefab = RWGRules.Instance.AllPrefabs[lotInfo.PrefabName].Clone();
                 int prefabRotCount = prefab.rotationToFaceNorth + lotInfo.RotationFromNorth;
                 for (int j = 0; j < prefabRotCount; j++)
                 {

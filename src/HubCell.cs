@@ -499,7 +499,7 @@ public class HubCell
 			string name2 = randomPrefab.Name;
 			if (num3 == 0)
 			{
-				return;
+				break;
 			}
 			Lot lot = new Lot();
 			Vector2 vector = mayNotBeOnPathPoints[i];

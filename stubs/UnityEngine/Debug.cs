@@ -20,6 +20,11 @@ namespace UnityEngine
 			Console.WriteLine("Error: " + message);
 		}
 
+		/// <summary>A line in the scene view: nothing is drawn.</summary>
+		public static void DrawLine(Vector3 start, Vector3 end, Color color)
+		{
+		}
+
 		public static void LogException(Exception e)
 		{
 			Console.WriteLine("Exception: " + e);

@@ -16,6 +16,11 @@ namespace UnityEngine
 
 		public static Vector2 zero => new Vector2(0, 0);
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
+		public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
+
+		public void Normalize() => this = normalized;
+
+		public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);

@@ -1,0 +1,12 @@
+// Voronoi library stand-in: the graph's edges and its finite vertices (corners).
+using DalviRix.Data;
+
+namespace DalviRix.Mathematics
+{
+	public class VoronoiGraph
+	{
+		public HashSet<VoronoiEdge> Edges = new HashSet<VoronoiEdge>();
+
+		public HashSet<Vector> Corners = new HashSet<Vector>();
+	}
+}

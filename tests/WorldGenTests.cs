@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.Linq;
+using RWG;
+using UnityEngine;
+using Xunit;
+
+public class WorldGenTests
+{
+	private static HubCell Cell(string seed, int x, int y)
+	{
+		RandomWorldGenerator.StartNewGame(seed, Vector3.zero);
+		return RandomWorldGenerator.Instance.GetBiomeCell(new Vector2i(x, y));
+	}
+
+	private static string Describe(HubCell c)
+	{
+		return string.Join(" ", c.GetExitPoints()) + "|" + string.Join(" ", c.Paths.SelectMany(p => p.Points).Select(p => p.Point + "@" + p.Height))
+			+ "|" + string.Join(" ", (c.HubGenerator?.GetLots() ?? new HubCell.Lot[0]).Select(l => l.PrefabName + l.Area));
+	}
+
+	[Fact]
+	public void CellLayoutFollowsTheSeed()
+	{
+		HubCell c = Cell("777", 0, 0);
+		string first = Describe(c);
+		Assert.True(c.GetEdgeMidpointsAndCornerPoints().Distinct().Count() >= 6);
+		Assert.NotEmpty(c.GetExitPoints());
+		Assert.IsType<HGTown>(c.HubGenerator);
+		// One highway from each exit, starting at it.
+		Assert.Equal(c.GetExitPoints().Select(e => new Vector2(e.x, e.y)), c.Paths.Where(p => p.GetType() == typeof(PathHighway)).Select(p => p.Points[0].Point));
+		Assert.Equal(first, Describe(Cell("777", 0, 0)));
+		Assert.NotEqual(first, Describe(Cell("778", 0, 0)));
+	}
+
+	[Fact]
+	public void HubFromLayout()
+	{
+		HubCell cell = Cell("777", 0, 0);
+		HubLayout layout = RWGRules.Instance.HubLayouts["town_cross"];
+		HGHubLayout hub = new HGHubLayout(cell, new Vector2(1000, 1000), 0, new System.Random(1), HubCell.TownshipType.Town, layout);
+		hub.Init();
+		float street = hub.Height - (TerrainFromBiomeCellData.BaseHeight - 1);
+		Assert.Equal(2, hub.paths.Count);
+		Assert.All(hub.paths.SelectMany(p => p.Points), p => Assert.Equal(street, p.Height));
+		Assert.Equal(new[] { new Vector3(920, street, 1000), new Vector3(1080, street, 1000), new Vector3(1000, street, 920), new Vector3(1000, street, 1080) }, hub.hubExitPoints);
+		// house_02 (12 x 10, a quarter turn to face north) fills its 24 x 24 lot's road side: moved up by 24 - 12.
+		Assert.Contains(hub.lots, l => l.PrefabName == "house_02" && l.Area == new Rect(1036, 1020, 10, 12));
+		Assert.Contains(hub.lots, l => l.PrefabName == "store_01" && l.Area == new Rect(1008, 1008, 20, 24));
+		Assert.All(hub.lots, l => Assert.Equal(l.Type.ToString(), RWGRules.Instance.AllPrefabs[l.PrefabName].prefabType));
+		HGHubLayout again = new HGHubLayout(cell, new Vector2(1000, 1000), 0, new System.Random(1), HubCell.TownshipType.Town, layout);
+		again.Init();
+		Assert.Equal(hub.lots.Select(l => l.Area), again.lots.Select(l => l.Area));
+	}
+
+	[Fact]
+	public void SocketHubTakesTheHubRule()
+	{
+		HubCell cell = Cell("777", 0, 0);
+		cell.HubRule = RWGRules.Instance.CurrentRuleset.CellRules[0].HubRules[1];
+		HGSockets hub = new HGSockets(cell, HubCell.TownshipType.City, 0, new Vector2(10, 20), 0, new System.Random(5));
+		hub.Init();
+		Assert.InRange(hub.hubSizeInCityBlocks.x, 3, 5);
+		Assert.InRange(hub.hubSizeInCityBlocks.y, 3, 5);
+		Assert.Equal((12, 1), (hub.pathWidth, hub.pathMaterial.type));
+		Assert.Equal(new Rect(10, 20, 198, 198), hub.BoundingBox);
+	}
+
+	[Fact]
+	public void PrefabPickKeepsTheRules()
+	{
+		Cell("777", 0, 0);
+		PrefabSpawnRule town = RWGRules.Instance.PrefabSpawnRules["town_lots"];
+		town.ResetPrefabCounters();
+		Vector2 pos = new Vector2(3, 4);
+		Assert.Equal("store_01", town.GetRandomPrefab(pos, HubCell.TownshipType.Town, HubCell.LotType.Commercial).Name);
+		Assert.Equal("store_01", town.GetRandomPrefab(pos, HubCell.TownshipType.Town, HubCell.LotType.Commercial).Name);
+		Assert.Null(town.GetRandomPrefab(pos, HubCell.TownshipType.Town, HubCell.LotType.Commercial));
+		Assert.Null(town.GetRandomPrefab(pos, HubCell.TownshipType.Wilderness, HubCell.LotType.Residential));
+		Assert.Equal("house_02", town.GetRandomPrefab(pos, HubCell.TownshipType.Town, HubCell.LotType.Residential, "", new Vector2(11, 13)).Name);
+		Assert.Equal(new[] { 0, 1, 2 }, town.prefabs.Select(p => p.SpawnedCount));
+		town.ResetPrefabCounters();
+		Assert.All(town.prefabs, p => Assert.Equal(0, p.SpawnedCount));
+		PrefabSpawnRule wild = RWGRules.Instance.PrefabSpawnRules["wilderness"];
+		wild.ResetPrefabCounters();
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.NotEqual("cabin_01", wild.GetRandomPrefab(new Vector2(i, 0), HubCell.TownshipType.Wilderness, HubCell.LotType.Any, "desert").Name);
+		}
+		Assert.Null(wild.GetRandomPrefab(pos, HubCell.TownshipType.Wilderness, HubCell.LotType.Any, "desert"));
+		wild.ResetPrefabCounters();
+	}
+
+	[Fact]
+	public void PathsNormalsAndTrimming()
+	{
+		HubCell cell = Cell("777", 0, 0);
+		List<PathAbstract> paths = new List<PathAbstract>();
+		HubGenerationHelper.CreatePathFromTo(Vector2.zero, new Vector2(0, 0), new Vector2(100, 0), 4, new BlockValue(2), PathType.Highway, ref paths, cell, 10);
+		HubGenerationHelper.CreatePathFromTo(Vector2.zero, new Vector2(0, 0), new Vector2(100, 0), 4, new BlockValue(2), PathType.Highway, ref paths, cell, 10);
+		Assert.Single(paths);
+		PathAbstract street = paths[0];
+		Assert.All(street.Points, p => Assert.Equal(new Vector2(1, 0), p.Normal));
+		float trim = 0f, height = 30f, add = 0f;
+		Assert.True(street.CalculateTrimming(new Vector2(50, 3), ref trim, ref height, ref add, true));
+		Assert.Equal(9f, height);
+		height = 30f;
+		Assert.False(street.CalculateTrimming(new Vector2(50, 68), ref trim, ref height, ref add, true));
+		Assert.InRange(height, 9.5f, 29.5f);
+		height = 30f;
+		Assert.False(street.CalculateTrimming(new Vector2(50, 300), ref trim, ref height, ref add, true));
+		Assert.Equal(30f, height);
+		// A footpath's distance is always far away, so it never shapes the terrain.
+		PathFoot foot = new PathFoot(new Vector2(0, 0), new Vector2(100, 0), cell, new BlockValue(3), 2, 10f, 10f);
+		Assert.False(foot.CalculateTrimming(foot.Points[5].Point, ref trim, ref height, ref add, true));
+		Assert.Equal(30f, height);
+	}
+
+	[Fact]
+	public void PerChunkQueries()
+	{
+		HubCell cell = Cell("777", 0, 0);
+		HubCell.Lot lot = cell.HubGenerator.GetLots().First();
+		Vector2 centre = lot.Area.center;
+		cell.CalculateChunkDetails(new Chunk { X = (int)centre.x / 16, Z = (int)centre.y / 16 });
+		Assert.Contains(lot, cell.GetLots());
+		Assert.Equal(0f, cell.GetDistanceFromLot(centre, out bool onLot, out bool onPrefab));
+		Assert.True(onLot && onPrefab);
+		Assert.Equal((1, lot), (cell.GetBlockValueOnLot(centre, out HubCell.Lot found).type, found));
+		PathPoint street = cell.HubGenerator.GetPaths().First().Points[3];
+		cell.CalculateChunkDetails(new Chunk { X = (int)street.Point.x / 16, Z = (int)street.Point.y / 16 });
+		HubCell.PathInfo info = cell.GetPathInfoFromPoint(street.Point + new Vector2(0, 1));
+		Assert.True(info.isOnPath);
+		Assert.IsType<PathStreet>(info.path);
+		cell.CalculateChunkDetails(new Chunk { X = -500, Z = -500 });
+		Assert.Empty(cell.GetLots());
+		Assert.Empty(cell.currentCaves);
+	}
+
+	[Fact]
+	public void WildernessCountersAreResetAfterACell()
+	{
+		Cell("777", 0, 0);
+		for (int x = -3; x <= 3; x++)
+		{
+			RandomWorldGenerator.Instance.GetBiomeCell(new Vector2i(x, 2));
+			Assert.All(RWGRules.Instance.PrefabSpawnRules["wilderness"].prefabs, p => Assert.Equal(0, p.SpawnedCount));
+		}
+	}
+}
