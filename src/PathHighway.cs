@@ -87,16 +87,9 @@ public class PathHighway : PathAbstract
 		generatePointHeights();
 	}
 
-	/// <summary>Moves each inner point sideways by up to the distance, to one side or the other.</summary>
+	/// <summary>A highway keeps its curve; a footpath moves its points sideways.</summary>
 	protected virtual void jigglePath(float offsetDist)
 	{
-		System.Random random = new System.Random(parent.GetUniqueIntInRange(0, int.MaxValue));
-		for (int i = 1; i < Points.Count - 1; i++)
-		{
-			PathPoint point = Points[i];
-			point.Point += RandomWorldGenerator.XUtils.GetLineNormalRight(point.Normal) * (float)((random.NextDouble() * 2.0 - 1.0) * offsetDist);
-			Points[i] = point;
-		}
 	}
 
 	/// <summary>
