@@ -79,6 +79,12 @@ public static class Program
 				}
 				EngineLoop.Frame();
 				return;
+			case "cell":
+			case "chunk":
+			case "sockethub":
+			case "pick":
+				WorldCommands.Run(w[0], line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..]);
+				return;
 			case "key":
 				Event.current = new Event { type = EventType.KeyDown, keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true) };
 				EngineLoop.Frame();
