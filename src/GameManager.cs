@@ -43,10 +43,11 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		Steam.Network.ServerStartedEv -= StartGame;
 	}
 
-	/// <summary>Once the own server runs (New Game's Start), the game starts: the world with the local player, and the in-game state.</summary>
+	/// <summary>Once the own server runs (New Game's Start), the game starts: the world with the local player, the world generator's cells around them, and the in-game state.</summary>
 	private void StartGame()
 	{
 		World = new World();
+		RandomWorldGenerator.StartNewGame(GamePrefs.GetString(EnumGamePrefs.WorldGenSeed), World.GetLocalPlayer().GetPosition());
 		GameTimer.Instance.ticks = 0;
 		CraftingManager.AlreadyCraftedList.Clear();
 		GameStats.Set(EnumGameStats.CraftTimer, GamePrefs.GetInt(EnumGamePrefs.CraftTimer));

@@ -94,9 +94,6 @@ public class NGuiWdwNewGame : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
                 messageBox.message = string.Empty + err;
                 windowManager.Open(messageBox, true, false);
             }
-            if (err == NetworkConnectionError.NoError) {
-                RandomWorldGenerator.StartNewGame(GamePrefs.GetString(EnumGamePrefs.WorldGenSeed), Vector3.zero);
-            }
         } else {
             if( _t == btnBack ) {
                 
