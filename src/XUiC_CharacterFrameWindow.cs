@@ -197,6 +197,8 @@ public class XUiC_CharacterFrameWindow : XUiController
         modelData = obj;
         if (m_playerPreviewTexture.ParentGO != null)
         {
+            // The avatar of the last update goes, so the preview shows one.
+            UnityEngine.Object.Destroy(baseCharacter2);
             createPreviewCharacter(obj);
             baseCharacter2.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
             baseCharacter2.transform.localPosition = Vector3.zero;

@@ -111,7 +111,9 @@ public class XUiTests : EngineTest
 		Run("hover " + Sheet + "previewFrame on");
 		Assert.True(preview.GetComponent<UMA.UMADynamicAvatar>() != null && preview.localEulerAngles.y > 180f);
 		XUiC_DragAndDropWindow.CurrentStack = Stack("leatherJacket");
-		Run("click " + Sheet + "previewFrame", "close character", "open character", "frames 1");
+		Run("click " + Sheet + "previewFrame", "frames 1");
+		Assert.Equal(1, Scene.Find("playerpreview").transform.childCount);
+		Run("close character", "open character", "frames 1");
 		Assert.Equal(("8", "10", "4"), (Text(Sheet + "lblConcussive"), Text(Sheet + "lblInsulation"), Text(Sheet + "lblWeight")));
 		Assert.True(XUiC_DragAndDropWindow.CurrentStack.IsEmpty());
 	}
