@@ -13,7 +13,7 @@ public class XUiC_DragAndDropWindow : XUiController
 			currentStack = value;
 			if (instance != null)
 			{
-				((XUiV_Label)instance.ViewComponent).Text = value.IsEmpty() ? "" : value.count + " " + ItemClass.GetForId(value.itemValue.type).Name;
+				((XUiV_Label)instance.ViewComponent).Text = XUiC_ItemStack.GetLabel(value);
 			}
 		}
 	}

@@ -16,12 +16,18 @@ public class XUiC_ItemStack : XUiController
 		set
 		{
 			itemStack = value;
-			((XUiV_Label)ViewComponent).Text = value.IsEmpty() ? "" : value.count + " " + ItemClass.GetForId(value.itemValue.type).Name;
+			((XUiV_Label)ViewComponent).Text = GetLabel(value);
 			if (SlotChangedEvent != null)
 			{
 				SlotChangedEvent(SlotNumber, value);
 			}
 		}
+	}
+
+	/// <summary>What a slot shows of a stack: its count and item name, nothing when empty.</summary>
+	public static string GetLabel(ItemStack _stack)
+	{
+		return _stack.IsEmpty() ? "" : _stack.count + " " + ItemClass.GetForId(_stack.itemValue.type).Name;
 	}
 
 	public override void Init()
