@@ -73,6 +73,10 @@ public static class Program
 				}
 				EngineLoop.Frame();
 				return;
+			case "stat":
+			case "buff":
+				HudCommands.Run(w);
+				return;
 			case "key":
 				Event.current = new Event { type = EventType.KeyDown, keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true) };
 				EngineLoop.Frame();
@@ -103,6 +107,7 @@ public static class Program
 				target.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "hover":
+				target.SendMessage("OnHover", w.Length > 2 && w[2] == "on", SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("OnTooltip", w.Length > 2 && w[2] == "on", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "type":
@@ -242,7 +247,9 @@ public static class Program
 			case NGuiInvGrid g:
 				return "[" + g.GetType().Name + ", page " + (g.GetPage() + 1) + "]";
 			case UISprite sp:
-				return "sprite" + (sp.enabled ? "" : " (off)") + Alpha(sp.alpha) + Tint(sp.color);
+				return "sprite" + (sp.enabled ? "" : " (off)") + (sp.fillAmount > 0f ? " filled " + sp.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "") + (sp.height > 0 ? " height " + sp.height : "") + Alpha(sp.alpha) + Tint(sp.color);
+			case NguiBuffIcon bi:
+				return "[buff " + bi.buff?.Name + "]";
 			case TweenColor tc:
 				return tc.enabled && tc.style == UITweener.Style.PingPong ? "pulsing" : null;
 			case UITexture tx:

@@ -189,6 +189,21 @@ public static partial class Scene
 		("Windows/EditEntity/lblHealthValue", Label),
 		("Windows/EditEntity/btnDeleteEntity", Button),
 		("Windows/EditEntity/btnClose", Button),
+		("HUD/LifeStats/Stamina", new[] { typeof(UISprite) }),
+		("HUD/LifeStats/StaminaBacking", new[] { typeof(UISprite) }),
+		("HUD/LifeStats/StaminaBackingGlow", new[] { typeof(UISprite) }),
+		("HUD/LifeStats/Health", new[] { typeof(UISprite) }),
+		("HUD/LifeStats/HealthBacking", new[] { typeof(UISprite) }),
+		("HUD/LifeStats/HealthBackingGlow", new[] { typeof(UISprite) }),
+		("HUD/LifeStats/Food", new[] { typeof(UISprite) }),
+		("HUD/LifeStats/Water", new[] { typeof(UISprite) }),
+		("HUD/LifeStats", new[] { typeof(NGuiLifeStats) }),
+		("HUD/Buffs/Template/BuffBg", new[] { typeof(UISprite) }),
+		("HUD/Buffs/Template/Icon", new[] { typeof(UISprite), typeof(NguiBuffIcon), typeof(BoxCollider) }),
+		("HUD/Buffs", new[] { typeof(NGuiHudBuffIcons) }),
+		("HUD/InfoPopup/Window/lblHeader", Label),
+		("HUD/InfoPopup/Window/lblContent", Label),
+		("HUD/InfoPopup", new[] { typeof(NGuiWdwInfoPopup) }),
 	};
 
 	/// <summary>Objects the scene holds switched off: the windows (until opened) and row templates.</summary>
@@ -198,6 +213,7 @@ public static partial class Scene
 		"Windows/OptionsControls", "Windows/OptionsControls/Controls/Control", "Windows/NewGame", "Windows/OptionsGraphics",
 		"Windows/ConnectToServer", "Windows/ConnectToServer/PanelLeft/pupNeedEAC", "Windows/ConnectToServer/PanelRight/ServerRow/Icons", "Windows/ServerPassword",
 		"Windows/EditEntity",
+		"HUD/LifeStats", "HUD/Buffs/Template", "HUD/InfoPopup/Window",
 	};
 
 	/// <summary>

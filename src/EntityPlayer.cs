@@ -15,6 +15,43 @@ public class EntityPlayer : EntityAlive
 
 	public int Experience;
 
+	public EntityStats Stats = new EntityStats();
+
+	public float Stamina
+	{
+		get
+		{
+			return Stats.Stamina.Value;
+		}
+	}
+
+	public Stat foodStat
+	{
+		get
+		{
+			return Stats.Food;
+		}
+	}
+
+	public Stat drinkStat
+	{
+		get
+		{
+			return Stats.Water;
+		}
+	}
+
+	public float GetMaxStamina()
+	{
+		return Stats.Stamina.Max;
+	}
+
+	/// <summary>Plays a sound that only the local player hears.</summary>
+	public void PlayLocalOneShot(string _sound)
+	{
+		PlayOneShot(_sound);
+	}
+
 	public int GetLevel()
 	{
 		return Level;

@@ -28,6 +28,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		base.Awake();
 		windowManager = GetComponent<GUIWindowManager>();
 		WorldStaticData.Init();
+		BuffManager.Load();
 	}
 
 	protected void OnEnable()

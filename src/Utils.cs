@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -35,6 +36,16 @@ public static class Utils
 	public static string GetApplicationTempPath()
 	{
 		return Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Temp")).FullName;
+	}
+
+	public static bool IsNullOrEmpty(ICollection _c)
+	{
+		return _c == null || _c.Count == 0;
+	}
+
+	public static bool IsNullOrEmpty(string _s)
+	{
+		return string.IsNullOrEmpty(_s);
 	}
 
 	public static int FastMin(int _a, int _b)

@@ -13,6 +13,8 @@ public class HudTests : EngineTest
 
 	public HudTests()
 	{
+		GamePrefs.Instance.Load();
+		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
 		PlayerPrefs.SetInt("skin.index", 7);
 		Scene.Build();
 		EngineLoop.Frame();
@@ -94,5 +96,32 @@ public class HudTests : EngineTest
 		Assert.Contains(" NetRecvCallb |", File.ReadAllText(Directory.GetFiles(temp, "profiling_*_total.txt").Single()));
 		Assert.Contains(";Slow;1;", File.ReadAllText(Directory.GetFiles(temp, "profiling_*_sliced.csv").Single()));
 		Assert.Single(Directory.GetFiles(temp, "objectcount_*.csv"));
+	}
+
+	private static UISprite Bar(string name) => Scene.Find("HUD/LifeStats/" + name).GetComponent<UISprite>();
+
+	[Fact]
+	public void LifeBarsFollowThePlayersStatsAndTheWellnessBarShrinksGlowsAndSounds()
+	{
+		Run("open NewGame", "click Windows/NewGame/btnStart", "frames 600");
+		Assert.Equal(new[] { 1.01f, 1.01f, 1.01f, 1.01f }, new[] { "Food", "Water", "Stamina", "Health" }.Select(n => (float)Math.Round(Bar(n).fillAmount, 3)));
+		Assert.Equal((256, 0f), (Bar("Health").height, Bar("StaminaBackingGlow").alpha));
+		Run("stat Food 50", "stat Wellness 50");
+		Assert.Contains("Player plays Misc/wellness_decrease", log.ToString());
+		Run("frames 30");
+		Assert.True(Bar("StaminaBackingGlow").alpha > 0.9f);
+		Run("frames 570");
+		Assert.Equal((0.505f, 135, 135), ((float)Math.Round(Bar("Food").fillAmount, 3), Bar("Health").height, Bar("StaminaBacking").height));
+	}
+
+	[Fact]
+	public void BuffIconShowsItsTextOnHoverThenFadesAndGoes()
+	{
+		Run("open NewGame", "click Windows/NewGame/btnStart", "buff wellFed", "frames 60", "hover HUD/Buffs/Buff0/Icon on");
+		Assert.Equal("饱食", Text("HUD/InfoPopup/Window/lblHeader"));
+		Assert.Equal("持续: 120 秒\n剩余: 119 秒\n[e9db68]状态[-]\n生命: [e9db68]1每 10 秒 60 秒点.[-]\n[e9db68]时间剩余: 59 秒[-]\n耐力: 增加 [e9db68]10%.[-]\n吃得很饱。\n", Text("HUD/InfoPopup/Window/lblContent"));
+		Run("frames 1200");
+		Assert.Null(Scene.Find("HUD/Buffs/Buff0/Icon"));
+		Assert.False(Scene.Find("HUD/InfoPopup/Window").activeSelf);
 	}
 }

@@ -5,6 +5,8 @@ public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
 
+	public int height;
+
 	public float alpha
 	{
 		get { return color.a; }

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+
+/// <summary>An entity's stats and the buffs it has.</summary>
+public class EntityStats
+{
+	public Stat Health = new Stat(100f, 100f);
+
+	public Stat Stamina = new Stat(100f, 100f);
+
+	public Stat Gassiness = new Stat(0f, 100f);
+
+	public Stat Sickness = new Stat(0f, 100f);
+
+	public Stat SpeedModifier = new Stat(1f, 1f);
+
+	public Stat Wellness = new Stat(100f, 100f);
+
+	public Stat CoreTemp = new Stat(70f, 130f);
+
+	public Stat Food = new Stat(100f, 100f);
+
+	public Stat Water = new Stat(100f, 100f);
+
+	public readonly List<Buff> Buffs = new List<Buff>();
+
+	public void AddBuff(Buff _buff)
+	{
+		Buffs.Add(_buff);
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>The kinds of stat modifier.</summary>
+public enum EnumStatModifierClassId
+{
+	StatModifierValueOT,
+	StatModifierSetValue,
+	StatModifierModifyValue,
+	StatModifierMulValue,
+	StatModifierMax
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>The HUD's buff icons: for each buff the local player gets, a copy of the child Template (BuffBg and Icon) shows it; the icon fades away by itself.</summary>
+public class NGuiHudBuffIcons : MonoBehaviour
+{
+	private GameObject template;
+
+	private EntityPlayer player;
+
+	private int buffsShown;
+
+	protected void Awake()
+	{
+		template = transform.Find("Template").gameObject;
+	}
+
+	protected void Update()
+	{
+		EntityPlayer localPlayer = GameManager.Instance.World != null ? GameManager.Instance.World.GetLocalPlayer() : null;
+		if (localPlayer != player)
+		{
+			player = localPlayer;
+			buffsShown = 0;
+		}
+		for (; player != null && buffsShown < player.Stats.Buffs.Count; buffsShown++)
+		{
+			GameObject slot = Instantiate(template);
+			slot.name = "Buff" + buffsShown;
+			slot.transform.SetParent(transform, false);
+			slot.transform.Find("Icon").GetComponent<NguiBuffIcon>().buff = player.Stats.Buffs[buffsShown];
+			slot.SetActive(true);
+		}
+	}
+}
