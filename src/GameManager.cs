@@ -23,11 +23,15 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
 	private bool bPauseWindowEffects;
 
+	/// <summary>Debug: the profiler's table is drawn over the screen while set.</summary>
+	public bool bShowProfiler;
+
 	protected override void Awake()
 	{
 		base.Awake();
 		windowManager = GetComponent<GUIWindowManager>();
 		WorldStaticData.Init();
+		BuffManager.Load();
 	}
 
 	protected void OnEnable()
@@ -111,6 +115,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			}
 		}
 		windowManager.Add(new GUIWindowMessageBox());
+		windowManager.Add(new GUIWindowEditEntity());
+		windowManager.Add(new GUIWindowEditPlayer());
+		windowManager.Add(new GUIWindowEditTileEntity(this));
 		windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), false, true);
 	}
 
@@ -118,5 +125,21 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	public void SetPauseWindowEffects(bool _bOn)
 	{
 		bPauseWindowEffects = _bOn;
+	}
+
+	protected void OnGUI()
+	{
+		if (bShowProfiler)
+		{
+			ProfilerDisplay.DebugOnGUI();
+		}
+	}
+
+	/// <summary>Debug: writes the profiler's results (overall and the current slice) and the object counts to the temp folder.</summary>
+	public void SaveProfilerResults()
+	{
+		ProfilerResultsWriter.SaveProfilerOverallResults();
+		ProfilerResultsWriter.SaveProfilerCurrentResults();
+		ProfilerResultsWriter.SaveObjectCounts();
 	}
 }

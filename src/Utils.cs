@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
 using System.Globalization;
+using System.IO;
 using System.Text;
+using UnityEngine;
 
 public static class Utils
 {
@@ -36,6 +39,27 @@ public static class Utils
 	public static int FastMax(int _a, int _b)
 	{
 		return _a > _b ? _a : _b;
+	}
+
+	public static float FastMax(float _a, float _b)
+	{
+		return _a > _b ? _a : _b;
+	}
+
+	/// <summary>The game's temporary folder (made if missing): Temp under the player's files.</summary>
+	public static string GetApplicationTempPath()
+	{
+		return Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Temp")).FullName;
+	}
+
+	public static bool IsNullOrEmpty(ICollection _c)
+	{
+		return _c == null || _c.Count == 0;
+	}
+
+	public static bool IsNullOrEmpty(string _s)
+	{
+		return string.IsNullOrEmpty(_s);
 	}
 
 	public static int FastMin(int _a, int _b)
