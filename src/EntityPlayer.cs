@@ -13,8 +13,6 @@ public class EntityPlayer : EntityAlive
 
 	public string EntityName;
 
-	public EntityStats Stats = new EntityStats();
-
 	/// <summary>The entity the player rides, or null.</summary>
 	public Entity AttachedToEntity;
 
@@ -26,6 +24,43 @@ public class EntityPlayer : EntityAlive
 	public int Level = 1;
 
 	public int Experience;
+
+	public EntityStats Stats = new EntityStats();
+
+	public float Stamina
+	{
+		get
+		{
+			return Stats.Stamina.Value;
+		}
+	}
+
+	public Stat foodStat
+	{
+		get
+		{
+			return Stats.Food;
+		}
+	}
+
+	public Stat drinkStat
+	{
+		get
+		{
+			return Stats.Water;
+		}
+	}
+
+	public float GetMaxStamina()
+	{
+		return Stats.Stamina.Max;
+	}
+
+	/// <summary>Plays a sound that only the local player hears.</summary>
+	public void PlayLocalOneShot(string _sound)
+	{
+		PlayOneShot(_sound);
+	}
 
 	public int GetLevel()
 	{
