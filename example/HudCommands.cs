@@ -17,6 +17,11 @@ public static class HudCommands
 			Console.WriteLine("no game in progress");
 			return;
 		}
+		if (w.Length < 2)
+		{
+			Console.WriteLine("usage: stat NAME VALUE / buff ID");
+			return;
+		}
 		if (w[0] == "buff")
 		{
 			Buff buff = BuffManager.Create(w[1], player.Stats);
@@ -26,6 +31,11 @@ public static class HudCommands
 				return;
 			}
 			player.Stats.AddBuff(buff);
+		}
+		else if (w.Length < 3 || (w[1] != "Health" && typeof(EntityStats).GetField(w[1]) == null))
+		{
+			Console.WriteLine("usage: stat NAME VALUE (NAME: Health, Stamina, Food, Water, Wellness, Gassiness, Sickness, SpeedModifier, CoreTemp)");
+			return;
 		}
 		else if (w[1] == "Health")
 		{

@@ -119,6 +119,11 @@ public static class Program
 				target.GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
 				break;
 			case "edit":
+				if (target.GetComponent<Entity>() == null)
+				{
+					Console.WriteLine("no entity at " + w[1]);
+					return;
+				}
 				((GUIWindowEditEntity)GameManager.Instance.windowManager.GetWindow(EnumNGUIWindow.EditEntity.ToString())).SetEntity(target.GetComponent<Entity>());
 				GameManager.Instance.windowManager.Open(EnumNGUIWindow.EditEntity.ToString(), true, false);
 				break;
