@@ -49,8 +49,8 @@ public class GUIWindowEditEntity : GUIWindowNGUI, INGuiButtonOnClick
         if (entity is EntityAlive)
         {
             EntityAlive ea = _e as EntityAlive;
-            // The step count follows max health, so the slider moves in near-whole health points.
-            slider_healthBar.numberOfSteps = ea.GetMaxHealth();
+            // One step per health point from 0 to max health, so the slider moves in whole health points.
+            slider_healthBar.numberOfSteps = ea.GetMaxHealth() + 1;
             slider_healthBar.value = (float)ea.Health / (float)ea.GetMaxHealth();
         }
         else

@@ -28,8 +28,8 @@ public class GUIWindowEditPlayer : GUIWindow
             skin_index = UnityEngine.Random.Range(0, m_SkinList.Length); 
         }
         
-        // A saved index may point past the loaded skins, so it falls back to the first one.
-        if (skin_index >= m_SkinList.Length)
+        // A saved index may point outside the loaded skins, so it falls back to the first one.
+        if (skin_index < 0 || skin_index >= m_SkinList.Length)
 		{            
 			skin_index = 0;
 		}

@@ -59,6 +59,27 @@ public class HudTests : EngineTest
 	}
 
 	[Fact]
+	public void NegativeSavedSkinIndexIsOutOfRangeToo()
+	{
+		PlayerPrefs.SetInt("skin.index", -1);
+		PlayerPrefs.Save();
+		EngineLoop.Reset();
+		Scene.Build();
+		EngineLoop.Frame();
+		Assert.Equal(FilterMode.Point, ((Texture)Resources.LoadAll("Skins", typeof(Texture2D))[0]).filterMode);
+	}
+
+	[Fact]
+	public void OpeningTheEntityEditorKeepsTheEntitysHealth()
+	{
+		EntityAlive zombie = Scene.Find("Zombie").GetComponent<EntityAlive>();
+		zombie.MaxHealth = 200;
+		zombie.Health = 101;
+		Run("edit Zombie");
+		Assert.Equal((101, "101"), (zombie.Health, Text("Windows/EditEntity/lblHealthValue")));
+	}
+
+	[Fact]
 	public void TileEntityAndTextDialogsShowTheirTextAndOkClosesThem()
 	{
 		Run("open GUIWindowEditTileEntity", "open GUIWindowTextInfo");
