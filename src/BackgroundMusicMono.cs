@@ -72,9 +72,8 @@ public class BackgroundMusicMono : SingletonMonoBehaviour<BackgroundMusicMono> {
 		}
 		else if (currentState == BackgroundMusicState.FadeOut)
 		{
-			// No lower bound: bgvol keeps dropping in the menu, e.g. from 0.3 it reaches zero
-			// after 12 seconds.
-			bgvol -= 0.025f * Time.deltaTime;
+			// Stops at zero, e.g. from 0.3 after 12 seconds.
+			bgvol = Mathf.Max(0f, bgvol - 0.025f * Time.deltaTime);
 		}
 		
 		GetComponent<AudioSource>().volume = GamePrefs.GetFloat(EnumGamePrefs.OptionsMusicVolumeLevel) * bgvol;

@@ -205,7 +205,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 	{
         base.OnItemRemoved(_idx);
 
-        if (breakDownType == BreakdownType.Part)
+        if (breakDownType != BreakdownType.None)
         {
 
             uiInvGridCraftedItem.ClearItemStack();

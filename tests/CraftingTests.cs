@@ -127,4 +127,35 @@ public class CraftingTests : EngineTest
 		Run("click Windows/Crafting/btnCraft", "frames 241");
 		Assert.Equal(("1 stoneAxe wear 0/100", "1 smallStone"), (Slot("Windows/Bag/Grid", 6), Slot("Windows/Crafting/Grid", 1)));
 	}
+
+	[Fact]
+	public void ScrapBreaksItemsDownByWeightInTheTimeTheCodeComputes()
+	{
+		StartGame();
+		Run("take Windows/Bag/Grid 2", "put Windows/Crafting/Grid 4 canEmpty");
+		Assert.Equal(("scrapIron", "6", "0:06"), (Text("Windows/Crafting/lblOutput"), Text("Windows/Crafting/lblCount"), Text("Windows/Crafting/lblTime")));
+		Run("click Windows/Crafting/btnCraft", "frames 361");
+		Assert.Equal(("", "6 scrapIron"), (Slot("Windows/Crafting/Grid", 4), Slot("Windows/Bag/Grid", 2)));
+	}
+
+	[Fact]
+	public void AnItemInTheOutputSlotBreaksIntoItsPartsOrItsScrapRecipesIngredients()
+	{
+		StartGame("0");
+		Run("take Windows/Bag/Grid 3", "put Windows/Crafting/Grid 3 pistolBarrel", "take Windows/Bag/Grid 4", "put Windows/Crafting/Grid 4 pistolReceiver");
+		Run("take Windows/Bag/Grid 5", "put Windows/Crafting/Grid 5 pistolGrip");
+		Run("click Windows/Crafting/btnCraft", "take Windows/Bag/Grid 3", "put Windows/Crafting/Output 0 pistol");
+		Assert.Equal(("1 pistolBarrel", "1 pistolReceiver", "1 pistolGrip"), (Slot("Windows/Crafting/Grid", 0), Slot("Windows/Crafting/Grid", 1), Slot("Windows/Crafting/Grid", 2)));
+		Run("take Windows/Crafting/Grid 0", "put Windows/Bag/Grid 3 pistolBarrel", "take Windows/Crafting/Output 0");
+		Assert.True(CraftingCommands.Hand.IsEmpty());
+		Run("take Windows/Toolbelt/Grid 0", "put Windows/Crafting/Output 0 stoneAxe", "take Windows/Crafting/Grid 0");
+		Assert.Equal(("3 smallStone", ""), (CraftingCommands.Hand.ToString(), Slot("Windows/Crafting/Output", 0)));
+	}
+
+	[Fact]
+	public void MusicFadedOutInALongMenuComesBackSoonInAGame()
+	{
+		Run("frames 2000", "open NewGame", "click Windows/NewGame/btnStart", "frames 60");
+		Assert.True(Scene.Find("BackgroundMusic").GetComponent<AudioSource>().volume > 0.05f);
+	}
 }
