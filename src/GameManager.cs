@@ -49,13 +49,17 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		OnWorldChanged?.Invoke(World);
 	}
 
-	/// <summary>The game ends when the player goes back to the title menu: no world, the menu state.</summary>
+	/// <summary>The game ends when the player goes back to the title menu: no world, the menu state, the in-game windows closed.</summary>
 	private void EndGame()
 	{
 		World.Cleanup();
 		World = null;
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
 		OnWorldChanged?.Invoke(null);
+		foreach (EnumNGUIWindow window in new[] { EnumNGUIWindow.Crafting, EnumNGUIWindow.Bag, EnumNGUIWindow.Toolbelt })
+		{
+			windowManager.Close(window.ToString());
+		}
 	}
 
 	protected void Update()

@@ -151,7 +151,7 @@ public class NGuiInvGrid : MonoBehaviour
 	public ItemStack DropItemStack(int _slot, ItemStack _itemStack)
 	{
 		int idx = page * col * row + _slot;
-		if (!IsDropEnabled() || idx >= items.Length)
+		if (!IsDropEnabled() || _slot >= col * row || idx >= items.Length)
 		{
 			return _itemStack;
 		}
@@ -178,7 +178,7 @@ public class NGuiInvGrid : MonoBehaviour
 	public ItemStack PickUpItemStack(int _slot)
 	{
 		int idx = page * col * row + _slot;
-		if (!IsDragEnabled() || idx >= items.Length || items[idx].IsEmpty())
+		if (!IsDragEnabled() || _slot >= col * row || idx >= items.Length || items[idx].IsEmpty())
 		{
 			return ItemStack.Empty.Clone();
 		}
