@@ -91,6 +91,9 @@ public static class Program
 			case "slide":
 				target.GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
 				break;
+			case "scroll":
+				target.SendMessage("OnScroll", float.Parse(w[2], CultureInfo.InvariantCulture), SendMessageOptions.DontRequireReceiver);
+				break;
 			case "move":
 				string[] v = w[2].Split(' ');
 				target.transform.position += new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), float.Parse(v[2], CultureInfo.InvariantCulture));

@@ -31,6 +31,8 @@ public static partial class Scene
 		("Windows/TitleMenu/Panel1/btnNext", new[] { typeof(UIButton), typeof(NGuiSwitchToNextPanel), typeof(BoxCollider) }),
 		("Windows/TitleMenu/Panel2", new[] { typeof(UIPanel), typeof(NGuiPanelFade) }),
 		("Windows/TitleMenu/Panel2/btnBack", new[] { typeof(UIButton), typeof(NGuiSwitchToNextPanel), typeof(BoxCollider) }),
+		("Windows/TitleMenu/Panel2/lstProfiles", new[] { typeof(NGuiListProfiles) }),
+		("Windows/TitleMenu/Panel2/sbProfiles", new[] { typeof(UIScrollBar) }),
 		("Windows/OptionsSelect", new Type[0]),
 		("Windows/OptionsAudio", new[] { typeof(NGuiWdwOptionsAudio) }),
 		("Windows/OptionsAudio/btnOk", Button),

@@ -21,6 +21,7 @@ public static partial class Scene
 		Find("Windows/TitleMenu/Panel1/lblTitle").GetComponent<UILocalize>().key = "lblTitle";
 		Find("Windows/TitleMenu/Panel1/lblLanguage").GetComponent<UILocalize>().key = "lblLanguage";
 		Switch("Windows/TitleMenu/Panel1/btnNext", "Windows/TitleMenu/Panel1", "Windows/TitleMenu/Panel2");
+		Find("Windows/TitleMenu/Panel2/lstProfiles").GetComponent<NGuiList>().ScrollBar = Find("Windows/TitleMenu/Panel2/sbProfiles").transform;
 		Switch("Windows/TitleMenu/Panel2/btnBack", "Windows/TitleMenu/Panel2", "Windows/TitleMenu/Panel1");
 		Wire("Windows/OptionsControls/sldMouseSensitivity", "Windows/OptionsControls", "OnSliderMouseSensitivityChange");
 		Find("Windows/OptionsGraphics/lblChunkViewDistance").GetComponent<UILabel>().text = "lblChunkViewDistance";

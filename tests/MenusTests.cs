@@ -195,4 +195,25 @@ public class MenusTests : EngineTest
 		Assert.Contains("OptionsViewDistance=11", SavedPrefs);
 		Assert.Contains("OptionsFieldOfView=50", SavedPrefs);
 	}
+
+	[Fact]
+	public void ProfileListShowsTheSavedProfilesWithTheCurrentOneSelectedRowsSelectOnClickAndTheWheelScrolls()
+	{
+		Directory.CreateDirectory(UserData);
+		using (FileStream fs = File.Create(Path.Combine(UserData, "Profiles.sdf")))
+		{
+			SDF.SdfWriter.Write(fs, new System.Collections.Generic.Dictionary<string, SDF.SdfTag>
+			{
+				{ "selectedProfile", new SDF.SdfString("selectedProfile", "Bob") },
+				{ "profile.Ann", new SDF.SdfBool("profile.Ann", true) },
+				{ "profile.Bob", new SDF.SdfBool("profile.Bob", true) },
+			});
+		}
+		const string L = "Windows/TitleMenu/Panel2/lstProfiles/";
+		Run("click Windows/TitleMenu/Panel1/btnNext", "frames 1");
+		Assert.Equal(("Ann", "> Bob"), (Text(L + "Item0"), Text(L + "Item1")));
+		Run($"click {L}Item0", $"scroll {L}Item1 0.1");
+		Assert.Equal(("> Ann", "Bob"), (Text(L + "Item0"), Text(L + "Item1")));
+		Assert.Equal(0.4f, Get<UIScrollBar>("Windows/TitleMenu/Panel2/sbProfiles").value, 3);
+	}
 }

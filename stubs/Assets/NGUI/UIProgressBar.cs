@@ -55,3 +55,7 @@ public class UIProgressBar : MonoBehaviour
 public class UISlider : UIProgressBar
 {
 }
+
+public class UIScrollBar : UISlider
+{
+}
