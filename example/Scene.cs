@@ -200,6 +200,7 @@ public static partial class Scene
 	{
 		List<(string path, Type[] components)> rows = new List<(string, Type[])>(Table);
 		rows.AddRange(Actors());
+		rows.AddRange(CraftingTable);
 		foreach ((string path, Type[] _) in rows)
 		{
 			Make(path);
@@ -208,7 +209,7 @@ public static partial class Scene
 		{
 			Make(path).tag = tag;
 		}
-		foreach (string path in Inactive)
+		foreach (string path in Inactive.Concat(CraftingInactive))
 		{
 			Find(path).SetActive(false);
 		}
@@ -229,6 +230,7 @@ public static partial class Scene
 		SetUpMenus();
 		SetUpNetwork();
 		SetUpActors();
+		SetUpCrafting();
 	}
 
 	private static readonly string[] Bones =
