@@ -27,7 +27,9 @@ public static class CraftingCommands
 			int count = args.Length > 2 ? int.Parse(args[2], CultureInfo.InvariantCulture) : fromHand ? Hand.count : 1;
 			ItemStack drop = fromHand ? new ItemStack(Hand.itemValue.Clone(), Math.Min(count, Hand.count)) : new ItemStack(itemValue, count);
 			Hand.count -= fromHand ? drop.count : 0;
+			NGuiDragAndDropItemRoot.item = new NGuiDragAndDropItemRoot(drop);
 			ItemStack back = grid.DropItemStack(slot, drop);
+			NGuiDragAndDropItemRoot.item = null;
 			if (!back.IsEmpty())
 			{
 				back.count += Hand.IsEmpty() || Hand.itemValue.type != back.itemValue.type ? 0 : Hand.count;

@@ -201,6 +201,7 @@ public static partial class Scene
 		List<(string path, Type[] components)> rows = new List<(string, Type[])>(Table);
 		rows.AddRange(Actors());
 		rows.AddRange(CraftingTable);
+		rows.AddRange(ForgeTable);
 		foreach ((string path, Type[] _) in rows)
 		{
 			Make(path);
@@ -209,7 +210,7 @@ public static partial class Scene
 		{
 			Make(path).tag = tag;
 		}
-		foreach (string path in Inactive.Concat(CraftingInactive))
+		foreach (string path in Inactive.Concat(CraftingInactive).Concat(ForgeInactive))
 		{
 			Find(path).SetActive(false);
 		}
@@ -231,6 +232,7 @@ public static partial class Scene
 		SetUpNetwork();
 		SetUpActors();
 		SetUpCrafting();
+		SetUpForge();
 	}
 
 	private static readonly string[] Bones =

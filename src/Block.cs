@@ -7,6 +7,9 @@ public class Block
 
 	public int Weight;
 
+	/// <summary>What the block does when the player activates it ("Forge", "Campfire"); null for nothing.</summary>
+	public string Class;
+
 	public static BlockValue GetBlockValue(string _name)
 	{
 		return new BlockValue { type = System.Array.FindIndex(list, b => b.Name == _name) };

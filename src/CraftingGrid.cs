@@ -73,6 +73,12 @@ public class CraftingGrid
 		}
 	}
 
+	/// <summary>The column and row of a slot.</summary>
+	public Vector2i IdxToGridPos(int _idx)
+	{
+		return new Vector2i(_idx % col, _idx / col);
+	}
+
 	public static int CountOf(ItemStack[] _items, int _type)
 	{
 		int n = 0;

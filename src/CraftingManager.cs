@@ -49,4 +49,27 @@ public static class CraftingManager
 	{
 		return recipes.Find(r => r.scrapable && r.itemValueType == _itemValue.type);
 	}
+
+	/// <summary>The recipes of the item of that name.</summary>
+	public static Recipe[] GetRecipes(string _itemName)
+	{
+		return recipes.FindAll(r => r.GetName() == _itemName).ToArray();
+	}
+
+	public static Recipe[] GetAllRecipes()
+	{
+		return recipes.ToArray();
+	}
+
+	/// <summary>Removes the recipes made at no crafting area.</summary>
+	public static void ClearAllGeneralRecipes()
+	{
+		recipes.RemoveAll(r => string.IsNullOrEmpty(r.craftingArea));
+	}
+
+	/// <summary>Removes the recipes made at the crafting area with the tool.</summary>
+	public static void ClearCraftAreaRecipes(string _craftingArea, ItemValue _tool)
+	{
+		recipes.RemoveAll(r => r.craftingArea == _craftingArea && r.craftingToolType == _tool.type);
+	}
 }

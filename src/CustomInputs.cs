@@ -44,6 +44,7 @@ public class CustomInputs : SingletonMonoBehaviour<CustomInputs>
 		Bindings.Add(new KeyBinding("inpRun", KeyCode.LeftShift, KeyCode.None));
 		Bindings.Add(new KeyBinding("inpActivate", KeyCode.E, KeyCode.None));
 		Bindings.Add(new KeyBinding("inpInventory", KeyCode.Tab, KeyCode.I));
+		Bindings.Add(new KeyBinding("inpToggle", KeyCode.F, KeyCode.None));
 		if (File.Exists(FilePath))
 		{
 			foreach (string line in File.ReadAllLines(FilePath))

@@ -26,6 +26,12 @@ public class EntityPlayer : EntityAlive
 		Log.Out("{0} gains {1} experience: {2}", name, _exp, Experience);
 	}
 
+	/// <summary>Plays a sound once at the player, heard only here; returns the sound's id.</summary>
+	public int PlayLocalOneShot(string _sound)
+	{
+		return GameManager.Instance.World.audioManager.PlayLocalOneShot(entityId, _sound);
+	}
+
 	public Vector3 GetPosition()
 	{
 		return transform.position;

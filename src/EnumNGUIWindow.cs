@@ -14,5 +14,9 @@ public enum EnumNGUIWindow
 	Forge,
 	Crafting,
 	Bag,
-	Toolbelt
+	Toolbelt,
+	Campfire,
+	CampfireRecipeEditor,
+	RecipeEditor,
+	ContextMenu
 }

@@ -68,6 +68,19 @@ public class GUIWindowManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>Opens the bag and the toolbelt beside a window that fills them.</summary>
+	public void OpenBag(bool _bModal)
+	{
+		Open(EnumNGUIWindow.Bag.ToString(), _bModal, false);
+		Open(EnumNGUIWindow.Toolbelt.ToString(), _bModal, false);
+	}
+
+	public void CloseBag()
+	{
+		Close(EnumNGUIWindow.Bag.ToString());
+		Close(EnumNGUIWindow.Toolbelt.ToString());
+	}
+
 	/// <summary>Centres every window on a screen of the given size.</summary>
 	public void RecenterAllWindows(int _width, int _height)
 	{

@@ -70,6 +70,23 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		}
 	}
 
+	/// <summary>
+	/// The player asks the server for the tile entity at the position, to use it alone; the server
+	/// here is this program's own and grants it, and the forge's window opens on it.
+	/// </summary>
+	public void TELockServer(int _clrIdx, Vector3i _pos, int _entityId)
+	{
+		GUIWindowForge window = (GUIWindowForge)windowManager.GetWindow(GUIWindowForge.ID);
+		window.SetTileEntityForge((TileEntityForge)World.GetTileEntity(_clrIdx, _pos));
+		windowManager.Open(window, false, false);
+	}
+
+	/// <summary>Frees the tile entity at the position for other players.</summary>
+	public void TEUnlockServer(int _clrIdx, Vector3i _pos, int _entityId)
+	{
+		Log.Out("TEUnlockServer: {0} by entity {1}", _pos, _entityId);
+	}
+
 	/// <summary>Shows the text in the tooltip.</summary>
 	public void ShowTooltip(string _text)
 	{
@@ -92,6 +109,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			}
 		}
 		windowManager.Add(new GUIWindowMessageBox());
+		windowManager.Add(new GUIWindowForge(this));
 		windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), false, true);
 	}
 

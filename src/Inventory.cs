@@ -5,6 +5,9 @@ public class Inventory
 {
 	public ItemClass holdingItem;
 
+	/// <summary>The slot of the item held (of a toolbelt).</summary>
+	public int holdingItemIdx;
+
 	private readonly ItemStack[] slots;
 
 	private readonly List<IInventoryChangedListener> listeners = new List<IInventoryChangedListener>();

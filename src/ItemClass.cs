@@ -44,6 +44,12 @@ public class ItemClass
 
 	public Color IconTint = Color.white;
 
+	/// <summary>For a mould: the item it casts in a forge.</summary>
+	public ItemClass MoldTarget;
+
+	/// <summary>Seconds one of the item burns in a forge; 0 for no fuel.</summary>
+	public int FuelValue;
+
 	public static ItemClass GetForId(int _id)
 	{
 		return _id >= 0 && _id < list.Length ? list[_id] : null;
@@ -54,6 +60,30 @@ public class ItemClass
 	{
 		ItemClass itemClass = System.Array.Find(list, c => c.Name == _name);
 		return itemClass == null ? ItemValue.None.Clone() : new ItemValue(itemClass.Id, false);
+	}
+
+	public static int GetFuelValue(ItemValue _itemValue)
+	{
+		return GetForId(_itemValue.type).FuelValue;
+	}
+
+	/// <summary>The item's icon: the sprite named after the item.</summary>
+	public string GetIconName()
+	{
+		return Name;
+	}
+
+	/// <summary>Whether the item is switched on; the state is kept in the item itself.</summary>
+	public bool IsActivated(ItemValue _itemValue)
+	{
+		return _itemValue.Activated;
+	}
+
+	/// <summary>Switches the item on or off: _itemValue becomes a copy in that state.</summary>
+	public void SetActivated(ref ItemValue _itemValue, bool _bActivated)
+	{
+		_itemValue = _itemValue.Clone();
+		_itemValue.Activated = _bActivated;
 	}
 
 	public bool CanStack()

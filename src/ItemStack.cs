@@ -60,6 +60,14 @@ public class ItemStack
 		return copy;
 	}
 
+	/// <summary>Copies of _len stacks from _start on.</summary>
+	public static ItemStack[] Clone(ItemStack[] _stacks, int _start, int _len)
+	{
+		ItemStack[] part = new ItemStack[_len];
+		System.Array.Copy(_stacks, _start, part, 0, _len);
+		return Clone(part);
+	}
+
 	public static ItemStack[] CreateArray(int _size)
 	{
 		ItemStack[] stacks = new ItemStack[_size];

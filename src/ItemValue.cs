@@ -19,6 +19,9 @@ public class ItemValue
 
 	public byte SelectedAmmoTypeIndex;
 
+	/// <summary>Whether the item is switched on (an item that toggles).</summary>
+	public bool Activated;
+
 	public ItemValue[] Parts = new ItemValue[0];
 
 	public ItemValue[] Attachments = new ItemValue[0];
@@ -75,6 +78,6 @@ public class ItemValue
 	public override string ToString()
 	{
 		ItemClass itemClass = ItemClass.GetForId(type);
-		return (itemClass == null ? type.ToString() : itemClass.Name) + (Quality > 0 ? " q" + Quality : "") + (MaxUseTimes > 0 ? " wear " + UseTimes + "/" + MaxUseTimes : "");
+		return (itemClass == null ? type.ToString() : itemClass.Name) + (Quality > 0 ? " q" + Quality : "") + (MaxUseTimes > 0 ? " wear " + UseTimes + "/" + MaxUseTimes : "") + (Activated ? " on" : "");
 	}
 }

@@ -16,6 +16,9 @@ public class NGuiInvGrid : MonoBehaviour
 
 	public UIGrid uiGrid;
 
+	/// <summary>Whether a stack dropped on another kind's stack takes its place (else the drop is refused).</summary>
+	public bool IsExchangeable = true;
+
 	protected ItemStack[] items;
 
 	private readonly List<IInvGridChangedListener> listeners = new List<IInvGridChangedListener>();
@@ -138,6 +141,18 @@ public class NGuiInvGrid : MonoBehaviour
 		return true;
 	}
 
+	/// <summary>Whether a right-click picks up one item of a slot (else half of it).</summary>
+	public virtual bool IsRMBPickupSingleItem()
+	{
+		return false;
+	}
+
+	/// <summary>Whether the slots hold more than an item's stack size.</summary>
+	public virtual bool IgnoreStackLimits()
+	{
+		return false;
+	}
+
 	public virtual bool CanSplitStack()
 	{
 		return true;
@@ -163,6 +178,10 @@ public class NGuiInvGrid : MonoBehaviour
 			_itemStack.count -= n;
 			OnItemCountChanged(idx, there.count);
 			return _itemStack.IsEmpty() ? ItemStack.Empty.Clone() : _itemStack;
+		}
+		if (!there.IsEmpty() && !IsExchangeable)
+		{
+			return _itemStack;
 		}
 		if (!there.IsEmpty())
 		{
@@ -195,5 +214,29 @@ public class NGuiInvGrid : MonoBehaviour
 	public static bool TransferItemStackToBagAndBeltNoUpdate(NGuiInvGrid _bag, NGuiInvGrid _belt, ref ItemStack _itemStack)
 	{
 		return Inventory.AddToSlots(_bag.items, _itemStack) || Inventory.AddToSlots(_belt.items, _itemStack);
+	}
+
+	/// <summary>Moves the stack into the given bag and belt stacks (where null: the grids' own), without showing them; true when all went in.</summary>
+	public static bool TransferItemStackToBagAndBeltNoUpdate(NGuiInvGrid _bag, NGuiInvGrid _belt, ref ItemStack _itemStack, ItemStack[] _bagItems, ItemStack[] _beltItems)
+	{
+		return Inventory.AddToSlots(_bagItems ?? _bag.items, _itemStack) || Inventory.AddToSlots(_beltItems ?? _belt.items, _itemStack);
+	}
+
+	/// <summary>Adds the whole stack to the slots (onto stacks of its kind, then into empty ones), or nothing if it does not fit.</summary>
+	public bool AddItemStackAllOrNone(ItemStack _itemStack)
+	{
+		ItemStack[] copy = ItemStack.Clone(items);
+		if (!Inventory.AddToSlots(copy, _itemStack.Clone()))
+		{
+			return false;
+		}
+		System.Array.Copy(copy, items, items.Length);
+		return true;
+	}
+
+	/// <summary>Adds what fits of the stack to the slots, without showing them.</summary>
+	public void AddItemStackNoUpdate(ItemStack _itemStack)
+	{
+		Inventory.AddToSlots(items, _itemStack);
 	}
 }

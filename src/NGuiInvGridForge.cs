@@ -347,21 +347,21 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
             case EnumForgeGridType.Fuel:
                 if (m_Forge.GetMold().IsEmpty())
                 {
-                    gameManager.ShowTooltip("ttForgeMoldRequired");
+                    gameManager.ShowTooltip(Localization.Get("ttForgeMoldRequired"));
                 }
                 else if (m_Forge.GetMetalForgedSoFar(0uL) + m_Forge.GetCurrentMetalInForge(0uL) + m_Forge.GetInputWeight() < m_Forge.GetOutputWeight())
                 {
-                    gameManager.ShowTooltip("ttForgeMetalRequired");
+                    gameManager.ShowTooltip(Localization.Get("ttForgeMetalRequired"));
                 }
                 break;
             case EnumForgeGridType.Input:
                 if (m_Forge.GetFuelLeft(0uL) + m_Forge.GetFuelInStorage() == 0)
                 {
-                    gameManager.ShowTooltip("ttForgeFuelRequired");
+                    gameManager.ShowTooltip(Localization.Get("ttForgeFuelRequired"));
                 }
                 else if (m_Forge.GetMold().IsEmpty())
                 {
-                    gameManager.ShowTooltip("ttForgeMoldRequired");
+                    gameManager.ShowTooltip(Localization.Get("ttForgeMoldRequired"));
                 }
                 // The placement sound plays even when a warning tooltip is shown.
                 m_World.GetLocalPlayer().PlayLocalOneShot("Forge/forge_place_metal");
@@ -369,11 +369,11 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
             case EnumForgeGridType.Mold:
                 if (m_Forge.GetFuelLeft(0uL) + m_Forge.GetFuelInStorage() == 0)
                 {
-                    gameManager.ShowTooltip("ttForgeFuelRequired");
+                    gameManager.ShowTooltip(Localization.Get("ttForgeFuelRequired"));
                 }
                 else if (m_Forge.GetMetalForgedSoFar(0uL) + m_Forge.GetCurrentMetalInForge(0uL) + m_Forge.GetInputWeight() == 0 || m_Forge.GetMetalForgedSoFar(0uL) + m_Forge.GetCurrentMetalInForge(0uL) + m_Forge.GetInputWeight() < m_Forge.GetOutputWeight())
                 {
-                    gameManager.ShowTooltip("ttForgeMetalRequired");
+                    gameManager.ShowTooltip(Localization.Get("ttForgeMetalRequired"));
                 }
                 int num = m_World.GetLocalPlayer().PlayLocalOneShot("Forge/forge_place_mold");
                 break;

@@ -27,6 +27,9 @@ public class Recipe
 
 	public int craftingToolType;
 
+	/// <summary>Shown as a tooltip when the recipe is picked; null for none.</summary>
+	public string tooltip;
+
 	public string GetName()
 	{
 		return ItemClass.GetForId(itemValueType).GetItemName();
@@ -66,5 +69,24 @@ public class Recipe
 			made++;
 		}
 		return made;
+	}
+
+	/// <summary>Whether the counted items (by item) hold every ingredient.</summary>
+	public bool CanBeCraftedWith(Dictionary<ItemValue, int> _items)
+	{
+		return ingredients.TrueForAll(i => _items.TryGetValue(i.itemValue, out int n) && n >= i.count);
+	}
+
+	/// <summary>How often the stacks hold the ingredients.</summary>
+	public int CanCraft(ItemStack[] _itemStacks)
+	{
+		return RemoveRecipeFromItemStack(ItemStack.Clone(_itemStacks), -1);
+	}
+
+	/// <summary>Whether the other recipe makes the same count of the same item in the same place with the same tool; with _bIngredients also of the same ingredients.</summary>
+	public bool Equals(Recipe _other, bool _bIngredients)
+	{
+		return _other != null && _other.itemValueType == itemValueType && _other.count == count && _other.craftingArea == craftingArea && _other.craftingToolType == craftingToolType
+			&& (!_bIngredients || (_other.ingredients.Count == ingredients.Count && ingredients.TrueForAll(i => _other.ingredients.Contains(i))));
 	}
 }

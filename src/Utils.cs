@@ -19,6 +19,17 @@ public static class Utils
 		return float.Parse(_s, NumberStyles.Float, CultureInfo.InvariantCulture);
 	}
 
+	public static bool TryParseFloat(string _s, out float _result)
+	{
+		return float.TryParse(_s, NumberStyles.Float, CultureInfo.InvariantCulture, out _result);
+	}
+
+	/// <summary>A folder of the game's own (Data/Config...), under where the game lies.</summary>
+	public static string GetGameDir(string _dir)
+	{
+		return System.IO.Path.Combine(UnityEngine.Application.dataPath, _dir);
+	}
+
 	public static int FastMax(int _a, int _b)
 	{
 		return _a > _b ? _a : _b;

@@ -15,7 +15,7 @@ public static class WorldStaticData
 		List<Block> blocks = new List<Block>();
 		foreach (XElement e in Load("blocks.xml").Elements("block"))
 		{
-			blocks.Add(new Block { Name = (string)e.Attribute("name"), Weight = (int?)e.Attribute("Weight") ?? 0 });
+			blocks.Add(new Block { Name = (string)e.Attribute("name"), Weight = (int?)e.Attribute("Weight") ?? 0, Class = (string)e.Attribute("class") });
 			items.Add(new ItemClass { Id = items.Count, Name = blocks[blocks.Count - 1].Name });
 		}
 		foreach (XElement e in Load("items.xml").Elements("item"))
@@ -24,6 +24,13 @@ public static class WorldStaticData
 		}
 		Block.list = blocks.ToArray();
 		ItemClass.list = items.ToArray();
+		foreach (XElement e in Load("items.xml").Elements("item"))
+		{
+			if (e.Attribute("MoldTarget") != null)
+			{
+				ItemClass.GetForId(ItemClass.GetItem((string)e.Attribute("name")).type).MoldTarget = ItemClass.GetForId(ItemClass.GetItem((string)e.Attribute("MoldTarget")).type);
+			}
+		}
 		CraftingManager.ClearAllRecipes();
 		foreach (XElement e in Load("recipes.xml").Elements("recipe"))
 		{
@@ -36,6 +43,8 @@ public static class WorldStaticData
 				unlockExpGain = (int?)e.Attribute("unlockExpGain") ?? 0,
 				wildcardForgeCategory = (bool?)e.Attribute("wildcardForgeCategory") ?? false,
 				scrapable = (bool?)e.Attribute("scrapable") ?? false,
+				craftingArea = (string)e.Attribute("craftingArea") ?? string.Empty,
+				craftingToolType = ItemClass.GetItem((string)e.Attribute("craftingTool")).type,
 			};
 			foreach (XElement i in e.Elements("ingredient"))
 			{
@@ -47,18 +56,17 @@ public static class WorldStaticData
 
 	private static ItemClass ReadItem(XElement _e, int _id)
 	{
-		ItemClass item = new ItemClass
-		{
-			Id = _id,
-			Name = (string)_e.Attribute("name"),
-			Stacknumber = new DataItem<int>((int?)_e.Attribute("Stacknumber") ?? 1),
-			Weight = (int?)_e.Attribute("Weight") ?? 0,
-			HasQuality = (bool?)_e.Attribute("HasQuality") ?? false,
-			HasParts = (bool?)_e.Attribute("HasParts") ?? false,
-			Part = (int?)_e.Attribute("Part") ?? -1,
-			CraftingSkillExp = (int?)_e.Attribute("CraftingSkillExp") ?? 0,
-			MaxUseTimes = (int?)_e.Attribute("DegradationMax") ?? 0,
-		};
+		ItemClass item = _e.Attribute("class") == null ? new ItemClass() : (ItemClass)System.Activator.CreateInstance(System.Type.GetType("ItemClass" + (string)_e.Attribute("class")));
+		item.Id = _id;
+		item.Name = (string)_e.Attribute("name");
+		item.Stacknumber = new DataItem<int>((int?)_e.Attribute("Stacknumber") ?? 1);
+		item.Weight = (int?)_e.Attribute("Weight") ?? 0;
+		item.HasQuality = (bool?)_e.Attribute("HasQuality") ?? false;
+		item.HasParts = (bool?)_e.Attribute("HasParts") ?? false;
+		item.Part = (int?)_e.Attribute("Part") ?? -1;
+		item.CraftingSkillExp = (int?)_e.Attribute("CraftingSkillExp") ?? 0;
+		item.MaxUseTimes = (int?)_e.Attribute("DegradationMax") ?? 0;
+		item.FuelValue = (int?)_e.Attribute("FuelValue") ?? 0;
 		item.MadeOfMaterial.ForgeCategory = (string)_e.Attribute("ForgeCategory");
 		if (_e.Attribute("RepairTools") != null)
 		{
@@ -99,6 +107,16 @@ public static class WorldStaticData
 		}
 		_player.bag = ReadSlots(e.Element("bag"));
 		_player.inventory = ReadSlots(e.Element("toolbelt"));
+	}
+
+	/// <summary>Places a new world's blocks, as world.xml says.</summary>
+	public static void LoadBlocks(World _world)
+	{
+		foreach (XElement e in Load("world.xml").Elements("block"))
+		{
+			int[] p = System.Array.ConvertAll(((string)e.Attribute("pos")).Split(','), int.Parse);
+			_world.SetBlock(new Vector3i(p[0], p[1], p[2]), Block.GetBlockValue((string)e.Attribute("name")));
+		}
 	}
 
 	private static Inventory ReadSlots(XElement _e)

@@ -51,6 +51,12 @@ public static class Localization
 		return key != null && mDictionary.TryGetValue(key, out string[] vals) && mLanguageIndex < vals.Length && vals[mLanguageIndex] != "" ? vals[mLanguageIndex] : key;
 	}
 
+	public static bool Exists(string key)
+	{
+		Load();
+		return mDictionary.ContainsKey(key);
+	}
+
 	private static void Load()
 	{
 		if (mDictionary != null)
