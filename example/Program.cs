@@ -98,6 +98,9 @@ public static class Program
 			case "take":
 				CraftingCommands.Run(w[0], target, w[2].Split(' ', StringSplitOptions.RemoveEmptyEntries));
 				break;
+			case "menu":
+				NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.ContextMenu).GetComponent<NGUIItemContextMenuManager>().Open(target.GetComponent<NGuiInvGrid>(), int.Parse(w[2], CultureInfo.InvariantCulture));
+				break;
 			case "move":
 				string[] v = w[2].Split(' ');
 				target.transform.position += new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), float.Parse(v[2], CultureInfo.InvariantCulture));

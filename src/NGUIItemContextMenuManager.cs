@@ -10,10 +10,16 @@ public class NGUIItemContextMenuManager : MonoBehaviour
 
 	private int idx;
 
-	public void Open(NGuiInvGrid _grid, int _idx)
+	/// <summary>The player right-clicks a slot of the page the grid shows: a stack that the grid lets split opens the menu.</summary>
+	public void Open(NGuiInvGrid _grid, int _slot)
 	{
+		int i = _grid.GetPage() * _grid.col * _grid.row + _slot;
+		if (!_grid.CanSplitStack() || i >= _grid.GetItemStack().Length || _grid.GetItemStack()[i].IsEmpty())
+		{
+			return;
+		}
 		grid = _grid;
-		idx = _idx;
+		idx = i;
 		NGUIWindowManager.Instance.Open(EnumNGUIWindow.ContextMenu);
 		GetComponentInChildren<ContextMenuLevel>().Open(this);
 	}

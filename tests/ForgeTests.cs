@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -75,5 +76,57 @@ public class ForgeTests : EngineTest
 		Assert.Equal("1 flashlight on", Slot("Windows/Toolbelt/Grid", 0));
 		Run("take Windows/Toolbelt/Grid 0", "put Windows/Toolbelt/Grid 2 flashlight", "key F");
 		Assert.Equal("1 flashlight on", Slot("Windows/Toolbelt/Grid", 2));
+	}
+
+	/// <summary>Runs the lines, then reads the recipes again as the next start does, and puts the first recipes.xml back.</summary>
+	private static Recipe SaveAndRestart(string recipe, params string[] lines)
+	{
+		string path = Utils.GetGameDir("Data/Config") + "/recipes.xml";
+		string saved = File.ReadAllText(path);
+		try
+		{
+			Run(lines);
+			WorldStaticData.Init();
+			return CraftingManager.GetRecipes(recipe)[0];
+		}
+		finally
+		{
+			File.WriteAllText(path, saved);
+			WorldStaticData.Init();
+		}
+	}
+
+	[Fact]
+	public void TheCampfireEditorListsTheUtensilsRecipesLaysOutItsGridAndSavesATimeThatIsNoNumberAsZero()
+	{
+		Run("open CampfireRecipeEditor", "put Windows/CampfireRecipeEditor/Utensil 0 stick", "frames 2");
+		Assert.Equal(1, Scene.Find("Windows/CampfireRecipeEditor/Grid/GridPanel/UIGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+		Run("take Windows/CampfireRecipeEditor/Utensil 0", "put Windows/CampfireRecipeEditor/Utensil 0 cookingGrill", "frames 2");
+		Assert.Equal(4, Scene.Find("Windows/CampfireRecipeEditor/Grid/GridPanel/UIGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+		Assert.Equal(("<new item>", "bakedPotato", "grilledMeat"), (Text("Windows/CampfireRecipeEditor/List/Item0"), Text("Windows/CampfireRecipeEditor/List/Item1"), Text("Windows/CampfireRecipeEditor/List/Item2")));
+		Recipe r = SaveAndRestart("bakedPotato", "click Windows/CampfireRecipeEditor/List/Item1", "put Windows/CampfireRecipeEditor/Grid 1 rawMeat",
+			"type Windows/CampfireRecipeEditor/edtCraftTime soon", "click Windows/CampfireRecipeEditor/btnSave");
+		Assert.Equal((0f, 2, "cookingGrill"), (r.craftingTime, r.ingredients.Count, ItemClass.GetForId(r.craftingToolType).Name));
+	}
+
+	[Fact]
+	public void TheRecipeEditorMakesANewGeneralRecipeWithItsTimeAndExperienceThatTheNextStartReads()
+	{
+		Run("open RecipeEditor");
+		Assert.Equal(("<new item>", "pistol"), (Text("Windows/RecipeEditor/List/Item0"), Text("Windows/RecipeEditor/List/Item1")));
+		Recipe r = SaveAndRestart("stick", "click Windows/RecipeEditor/List/Item0", "put Windows/RecipeEditor/Output 0 stick 2", "put Windows/RecipeEditor/Grid 0 wood 1",
+			"type Windows/RecipeEditor/edtCraftTime 3", "type Windows/RecipeEditor/edtLearnExp 15", "type Windows/RecipeEditor/edtCraftExp x", "click Windows/RecipeEditor/btnSave");
+		Assert.Equal((2, 3f, 15, 0, "wood"), (r.count, r.craftingTime, r.unlockExpGain, r.craftExpGain, ItemClass.GetForId(r.ingredients[0].itemValue.type).Name));
+	}
+
+	[Fact]
+	public void TheSplitMenuOnAStackOfNOffersOneToNMinusOneFromTheHalfIsOffForOneAndPutsThePartInAFreeSlot()
+	{
+		Run("open Bag", "menu Windows/Bag/Grid 1");
+		Assert.Equal(("1..11", "6"), (Text("Windows/ContextMenu/Split/Item0"), Scene.Find("Windows/ContextMenu/Split/Item0").GetComponent<UIInput>().value));
+		Run("type Windows/ContextMenu/Split/Item0 20", "click Windows/ContextMenu/Split/Item1");
+		Assert.Equal(("1 smallStone", "11 smallStone", 11), (Slot("Windows/Bag/Grid", 1), Slot("Windows/Bag/Grid", 6), GameManager.Instance.World.GetLocalPlayer().bag.GetItem(6).count));
+		Run("menu Windows/Bag/Grid 1");
+		Assert.False(Scene.Find("Windows/ContextMenu/Split/Item1").GetComponent<Collider>().enabled);
 	}
 }
