@@ -56,7 +56,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		World = null;
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
 		OnWorldChanged?.Invoke(null);
-		foreach (EnumNGUIWindow window in new[] { EnumNGUIWindow.Crafting, EnumNGUIWindow.Bag, EnumNGUIWindow.Toolbelt })
+		foreach (EnumNGUIWindow window in new[] { EnumNGUIWindow.Crafting, EnumNGUIWindow.Bag, EnumNGUIWindow.Toolbelt, EnumNGUIWindow.Campfire })
 		{
 			windowManager.Close(window.ToString());
 		}
