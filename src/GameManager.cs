@@ -52,6 +52,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	/// <summary>The game ends when the player goes back to the title menu: no world, the menu state, the in-game windows closed.</summary>
 	private void EndGame()
 	{
+		windowManager.Close(GUIWindowForge.ID);
 		World.Cleanup();
 		World = null;
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
