@@ -36,6 +36,8 @@ public static partial class Scene
 		("Windows/TitleMenu/Panel1/btnNext", new[] { typeof(UIButton), typeof(NGuiSwitchToNextPanel), typeof(BoxCollider) }),
 		("Windows/TitleMenu/Panel2", new[] { typeof(UIPanel), typeof(NGuiPanelFade) }),
 		("Windows/TitleMenu/Panel2/btnBack", new[] { typeof(UIButton), typeof(NGuiSwitchToNextPanel), typeof(BoxCollider) }),
+		("Windows/TitleMenu/Panel2/lstProfiles", new[] { typeof(NGuiListProfiles) }),
+		("Windows/TitleMenu/Panel2/sbProfiles", new[] { typeof(UIScrollBar) }),
 		("Windows/OptionsSelect", new Type[0]),
 		("Windows/OptionsAudio", new[] { typeof(NGuiWdwOptionsAudio) }),
 		("Windows/OptionsAudio/btnOk", Button),
@@ -232,6 +234,7 @@ public static partial class Scene
 		List<(string path, Type[] components)> rows = new List<(string, Type[])>(Table);
 		rows.AddRange(Actors());
 		rows.AddRange(CraftingTable);
+		rows.AddRange(ForgeTable);
 		foreach ((string path, Type[] _) in rows)
 		{
 			Make(path);
@@ -240,7 +243,7 @@ public static partial class Scene
 		{
 			Make(path).tag = tag;
 		}
-		foreach (string path in Inactive.Concat(CraftingInactive))
+		foreach (string path in Inactive.Concat(CraftingInactive).Concat(ForgeInactive))
 		{
 			Find(path).SetActive(false);
 		}
@@ -263,6 +266,7 @@ public static partial class Scene
 		SetUpActors();
 		SetUpHud();
 		SetUpCrafting();
+		SetUpForge();
 	}
 
 	private static readonly string[] Bones =

@@ -12,6 +12,9 @@ public class Block
 	/// <summary>The first item type that is no block.</summary>
 	public static int ItemsStartHere => list.Length;
 
+	/// <summary>What the block does when the player activates it ("Forge", "Campfire"); null for nothing.</summary>
+	public string Class;
+
 	public static BlockValue GetBlockValue(string _name)
 	{
 		return new BlockValue { type = System.Array.FindIndex(list, b => b.Name == _name) };

@@ -56,12 +56,6 @@ public class EntityPlayer : EntityAlive
 		return Stats.Stamina.Max;
 	}
 
-	/// <summary>Plays a sound that only the local player hears.</summary>
-	public void PlayLocalOneShot(string _sound)
-	{
-		PlayOneShot(_sound);
-	}
-
 	public int GetLevel()
 	{
 		return Level;
@@ -71,6 +65,12 @@ public class EntityPlayer : EntityAlive
 	{
 		Experience += _exp;
 		Log.Out("{0} gains {1} experience: {2}", name, _exp, Experience);
+	}
+
+	/// <summary>Plays a sound once at the player, heard only here; returns the sound's id.</summary>
+	public int PlayLocalOneShot(string _sound)
+	{
+		return GameManager.Instance.World.audioManager.PlayLocalOneShot(entityId, _sound);
 	}
 
 	public Vector3 GetPosition()

@@ -71,16 +71,18 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	public void TEUnlockServer(int _clrIdx, Vector3i _pos, int _entityId)
 	{
 		lockedTileEntities.Remove(_pos);
+		Log.Out("TEUnlockServer: {0} by entity {1}", _pos, _entityId);
 	}
 
 	/// <summary>The game ends when the player goes back to the title menu: no world, the menu state, the in-game windows closed.</summary>
 	private void EndGame()
 	{
+		windowManager.Close(GUIWindowForge.ID);
 		World.Cleanup();
 		World = null;
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
 		OnWorldChanged?.Invoke(null);
-		foreach (EnumNGUIWindow window in new[] { EnumNGUIWindow.Crafting, EnumNGUIWindow.Bag, EnumNGUIWindow.Toolbelt })
+		foreach (EnumNGUIWindow window in new[] { EnumNGUIWindow.Crafting, EnumNGUIWindow.Bag, EnumNGUIWindow.Toolbelt, EnumNGUIWindow.Campfire })
 		{
 			windowManager.Close(window.ToString());
 		}
@@ -96,6 +98,18 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		{
 			GameTimer.Instance.Advance(Time.deltaTime);
 		}
+	}
+
+	/// <summary>
+	/// The player asks the server for the tile entity at the position, to use it alone; the server
+	/// here is this program's own and grants it, and the forge's window opens on it.
+	/// </summary>
+	public void TELockServer(int _clrIdx, Vector3i _pos, int _entityId)
+	{
+		lockedTileEntities.Add(_pos);
+		GUIWindowForge window = (GUIWindowForge)windowManager.GetWindow(GUIWindowForge.ID);
+		window.SetTileEntityForge((TileEntityForge)World.GetTileEntity(_clrIdx, _pos));
+		windowManager.Open(window, false, false);
 	}
 
 	/// <summary>Shows the text in the tooltip.</summary>
@@ -123,6 +137,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		windowManager.Add(new GUIWindowEditEntity());
 		windowManager.Add(new GUIWindowEditPlayer());
 		windowManager.Add(new GUIWindowEditTileEntity(this));
+		windowManager.Add(new GUIWindowForge(this));
 		windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), false, true);
 	}
 

@@ -128,7 +128,7 @@ public class HudTests : EngineTest
 		Assert.Equal(new[] { 1.01f, 1.01f, 1.01f, 1.01f }, new[] { "Food", "Water", "Stamina", "Health" }.Select(n => (float)Math.Round(Bar(n).fillAmount, 3)));
 		Assert.Equal((256, 0f), (Bar("Health").height, Bar("StaminaBackingGlow").alpha));
 		Run("stat Food 50", "stat Wellness 50");
-		Assert.Contains("Player plays Misc/wellness_decrease", log.ToString());
+		Assert.Contains("Sound Misc/wellness_decrease", log.ToString());
 		Run("frames 30");
 		Assert.True(Bar("StaminaBackingGlow").alpha > 0.9f);
 		Run("frames 570");

@@ -69,9 +69,9 @@ public class XUiTests : EngineTest
 		StartGame();
 		Run("open creative");
 		Assert.True(Active("XUi/StackPanels/Left/backpack"));
-		Assert.Equal(("全部", "共 16 个", "1 stone"), (Text(Creative + "headerName"), Text(Creative + "resultCount"), Text(Creative + "grid/stack0")));
+		Assert.Equal(("全部", "共 28 个", "1 stone"), (Text(Creative + "headerName"), Text(Creative + "resultCount"), Text(Creative + "grid/stack0")));
 		Run("click " + Creative + "blocks", "click " + Creative + "devblocks");
-		Assert.Equal(("全部方块", "共 5 个"), (Text(Creative + "headerName"), Text(Creative + "resultCount")));
+		Assert.Equal(("全部方块", "共 7 个"), (Text(Creative + "headerName"), Text(Creative + "resultCount")));
 		Run("click " + Creative + "items", "scroll " + Creative + "grid/stack0 -1");
 		Assert.Equal(("2", "1 pistol"), (Text(Creative + "pageNumber"), Text(Creative + "grid/stack0")));
 		Run("type " + Creative + "searchInput 5");
