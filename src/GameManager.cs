@@ -76,6 +76,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	/// <summary>The game ends when the player goes back to the title menu: no world, the menu state, the in-game windows closed.</summary>
 	private void EndGame()
 	{
+		foreach (XUiWindowGroup group in XUi.Instance.WindowGroups)
+		{
+			windowManager.Close(group);
+		}
 		World.Cleanup();
 		World = null;
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);

@@ -150,6 +150,8 @@ public class XUiTests : EngineTest
 		Assert.Contains(Controller<XUiC_ActiveBuffWindow>("buffs"), Player.Stats.buffChangedDelegates);
 		Run("close buffs");
 		Assert.Empty(Player.Stats.buffChangedDelegates);
+		Run("open buffs", "open TitleMenu", "close buffs");
+		Assert.False(Active("XUi/StackPanels/Right/buffs"));
 	}
 
 	[Fact]
