@@ -7,6 +7,11 @@ public static class XUiCommands
 	public static bool Run(string command, string[] args)
 	{
 		EntityPlayer player = XUiM_Player.GetPlayer(-1);
+		if (player == null && command != "input")
+		{
+			System.Console.WriteLine("no game in progress");
+			return true;
+		}
 		switch (command)
 		{
 			case "loot":
