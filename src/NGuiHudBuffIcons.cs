@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The HUD's buff icons: for each buff the local player gets, a copy of the child Template (BuffBg and Icon) shows it; the icon fades away by itself.</summary>
+/// <summary>The HUD's buff icons: for each buff the local player gets, a copy of the child Template (BuffBg and Icon) shows it; the icon fades away by itself; a game's icons go with its player.</summary>
 public class NGuiHudBuffIcons : MonoBehaviour
 {
 	private GameObject template;
@@ -21,6 +21,13 @@ public class NGuiHudBuffIcons : MonoBehaviour
 		{
 			player = localPlayer;
 			buffsShown = 0;
+			foreach (Transform slot in transform)
+			{
+				if (slot.gameObject != template)
+				{
+					Destroy(slot.gameObject);
+				}
+			}
 		}
 		for (; player != null && buffsShown < player.Stats.Buffs.Count; buffsShown++)
 		{

@@ -144,5 +144,7 @@ public class HudTests : EngineTest
 		Run("frames 1200");
 		Assert.Null(Scene.Find("HUD/Buffs/Buff0/Icon"));
 		Assert.False(Scene.Find("HUD/InfoPopup/Window").activeSelf);
+		Run("open TitleMenu", "open NewGame", "click Windows/NewGame/btnStart", "buff wellFed", "hover HUD/Buffs/Buff0/Icon on");
+		Assert.True(Scene.Find("HUD/InfoPopup/Window").activeSelf);
 	}
 }
