@@ -78,6 +78,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	private void EndGame()
 	{
 		windowManager.Close(GUIWindowForge.ID);
+		foreach (XUiWindowGroup group in XUi.Instance.WindowGroups)
+		{
+			windowManager.Close(group);
+		}
 		World.Cleanup();
 		World = null;
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
