@@ -50,6 +50,11 @@ public static class Program
 			case "server":
 				Scene.RegisterServer(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..]);
 				return;
+			case "noise":
+			case "cave":
+			case "chunk":
+				WorldGenCommands.Run(w[0], line.Split(' ', StringSplitOptions.RemoveEmptyEntries)[1..]);
+				return;
 			case "key":
 				Event.current = new Event { type = EventType.KeyDown, keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true) };
 				EngineLoop.Frame();

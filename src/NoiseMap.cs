@@ -21,7 +21,7 @@ public class NoiseMap : TGMAbstract
 			this.seed = _seed;
 			int seed = Mathf.Abs(this.seed);
 		
-			LibNoise.FastNoise noise = new LibNoise.FastNoise();
+			LibNoise.FastNoise noise = new LibNoise.FastNoise(seed);
 			noise.Frequency = 0.1f;
 			this.mod = noise;
 		}
