@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Text;
+using UnityEngine;
 
 /// <summary>
 /// The commands that stand in for the world generator's calls into the terrain, noise and cave
@@ -16,8 +17,68 @@ public static class WorldGenCommands
 			case "noise":
 				Noise(Int(args, 0, 0), Int(args, 1, 0), Int(args, 2, 0), Int(args, 3, 4));
 				return true;
+			case "cave":
+				Cave(new Vector3(Int(args, 0, 0), Int(args, 1, 40), Int(args, 2, 0)), Int(args, 3, 4), Int(args, 4, 8), args.Length > 5 ? args[5] : "air");
+				return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Builds a tunnel from a point as the cell's caves are built, cuts out every block of its box as
+	/// the terrain does, then prints its points (every tenth), the cut-out at the start, a middle
+	/// point, a point beside it and one below it, and the decoration positions along it.
+	/// </summary>
+	private static void Cave(Vector3 start, int radius, int jiggle, string material)
+	{
+		TunnelCave cave = new TunnelCave(start, null);
+		cave.SetupDefaults(Block.GetBlockValue(material), jiggle, radius);
+		Rect3D box = cave.BoundingBox;
+		Console.WriteLine("tunnel of " + cave.Points.Count + " points, box x " + F(box.xMin) + ".." + F(box.xMax) + " y " + F(box.yMin) + ".." + F(box.yMax) + " z " + F(box.zMin) + ".." + F(box.zMax));
+		for (int i = 0; i < cave.Points.Count; i += 10)
+		{
+			Console.WriteLine("  point " + i + " " + cave.Points[i].Point + " radius " + F(Mathf.Sqrt(cave.Points[i].RadiusSqr)));
+		}
+		int cut = 0, water = 0;
+		for (int x = Mathf.FloorToInt(box.xMin); x <= box.xMax; x++)
+		{
+			for (int y = Mathf.Max(0, Mathf.FloorToInt(box.yMin)); y <= box.yMax; y++)
+			{
+				for (int z = Mathf.FloorToInt(box.zMin); z <= box.zMax; z++)
+				{
+					if (Cutout(cave, new Vector3(x, y, z), out BlockValue bv, out sbyte _))
+					{
+						cut++;
+						water += bv.type != 0 && Block.list[bv.type].blockMaterial.IsLiquid ? 1 : 0;
+					}
+				}
+			}
+		}
+		Console.WriteLine("cut " + cut + " blocks, " + water + " of them water");
+		Vector3 mid = cave.Points[cave.Points.Count / 2].Point;
+		foreach (Vector3 p in new[] { start, mid, mid + new Vector3(radius * 3, 0, 0), mid - new Vector3(0, radius * 3, 0) })
+		{
+			Vector3 b = new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z));
+			Console.WriteLine("  cutout " + b + ": " + (Cutout(cave, b, out BlockValue bv, out sbyte density) ? (bv.type == 0 ? "air" : Block.list[bv.type].GetBlockName()) + ", density " + density : "outside"));
+		}
+		for (int i = 0; i < cave.Points.Count; i += 30)
+		{
+			Vector3 p = cave.Points[i].Point;
+			Console.WriteLine("  decorations at (" + (int)p.x + ", " + (int)p.z + "): y " + string.Join(" ", cave.GetDecorationPositions((int)p.x, (int)p.z)));
+		}
+	}
+
+	private static bool Cutout(CaveAbstract cave, Vector3 p, out BlockValue bv, out sbyte density)
+	{
+		float fullHeight = 0f;
+		bv = BlockValue.Air;
+		density = MarchingCubes.DensityTerrain;
+		return cave.CalculateCutout(p, ref fullHeight, 0f, ref bv, ref density);
+	}
+
+	private static string F(float f)
+	{
+		return f.ToString("0.#", CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>Seeds a noise map and prints an 8 by 8 grid of its values from (x, z), step apart.</summary>

@@ -1,12 +1,10 @@
-// LibNoise stand-in: seeded gradient (Perlin) noise, six octaves summed, values about -1..1.
+// LibNoise stand-in: seeded gradient (Perlin) noise, octaves summed at half the amplitude each (six by default).
 using System;
 
 namespace LibNoise
 {
 	public class FastNoise : IModule
 	{
-		private const int Octaves = 6;
-
 		private const double Lacunarity = 2.0;
 
 		private const double Persistence = 0.5;
@@ -14,6 +12,8 @@ namespace LibNoise
 		private readonly int[] perm = new int[512];
 
 		public double Frequency { get; set; } = 1.0;
+
+		public int OctaveCount { get; set; } = 6;
 
 		public FastNoise(int seed)
 		{
@@ -41,7 +41,7 @@ namespace LibNoise
 			x *= Frequency;
 			y *= Frequency;
 			z *= Frequency;
-			for (int o = 0; o < Octaves; o++)
+			for (int o = 0; o < OctaveCount; o++)
 			{
 				value += Gradient(x, y, z) * amplitude;
 				x *= Lacunarity;

@@ -1,0 +1,71 @@
+/// <summary>A 16 by 256 by 16 column of the world at chunk position X, Z: its blocks, densities, heights and biomes.</summary>
+public class Chunk
+{
+	public int X;
+
+	public int Z;
+
+	private readonly BlockValue[] blocks = new BlockValue[16 * 256 * 16];
+
+	private readonly sbyte[] densities = new sbyte[16 * 256 * 16];
+
+	private readonly byte[] terrainHeights = new byte[256];
+
+	private readonly byte[] heights = new byte[256];
+
+	private readonly byte[] biomeIds = new byte[256];
+
+	private static int Index(int _x, int _y, int _z) => (_y * 16 + _z) * 16 + _x;
+
+	public Vector3i GetWorldPos()
+	{
+		return new Vector3i(X * 16, 0, Z * 16);
+	}
+
+	public int GetBlockWorldPosX(int _x) => X * 16 + _x;
+
+	public int GetBlockWorldPosZ(int _z) => Z * 16 + _z;
+
+	/// <summary>A block position in this chunk as a world position.</summary>
+	public Vector3i ToWorldPos(Vector3i _localPos) => _localPos + GetWorldPos();
+
+	public BlockValue GetBlock(int _x, int _y, int _z) => blocks[Index(_x, _y, _z)];
+
+	/// <summary>Sets a block as the world does; returns the block that was there.</summary>
+	public BlockValue SetBlock(World _world, int _x, int _y, int _z, BlockValue _blockValue)
+	{
+		return SetBlockRaw(_x, _y, _z, _blockValue);
+	}
+
+	/// <summary>Sets a block; returns the block that was there.</summary>
+	public BlockValue SetBlockRaw(int _x, int _y, int _z, BlockValue _blockValue)
+	{
+		BlockValue old = blocks[Index(_x, _y, _z)];
+		blocks[Index(_x, _y, _z)] = _blockValue;
+		return old;
+	}
+
+	public sbyte GetDensity(int _x, int _y, int _z) => densities[Index(_x, _y, _z)];
+
+	/// <summary>Sets a density; returns the one that was there.</summary>
+	public sbyte SetDensity(int _x, int _y, int _z, sbyte _density)
+	{
+		sbyte old = densities[Index(_x, _y, _z)];
+		densities[Index(_x, _y, _z)] = _density;
+		return old;
+	}
+
+	public byte GetTerrainHeight(int _x, int _z) => terrainHeights[_x + _z * 16];
+
+	public void SetTerrainHeight(int _x, int _z, byte _height) => terrainHeights[_x + _z * 16] = _height;
+
+	public byte GetHeight(int _x, int _z) => heights[_x + _z * 16];
+
+	public void SetHeight(int _x, int _z, byte _height) => heights[_x + _z * 16] = _height;
+
+	public byte GetBiomeId(int _x, int _z) => biomeIds[_x + _z * 16];
+
+	public void SetBiomeId(int _x, int _z, byte _biomeId) => biomeIds[_x + _z * 16] = _biomeId;
+
+	public override string ToString() => "Chunk(" + X + ", " + Z + ")";
+}
