@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class WorldGenTests
+public class WorldGenTerrainTests
 {
 	private static float[] Field(int seed)
 	{

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
+
+/// <summary>A biome: its id and name.</summary>
+public class BiomeDefinition
+{
+	public byte m_Id;
+
+	public string m_sBiomeName;
+
+	public List<BiomeLayer> m_Layers = new List<BiomeLayer>();
+
+	public List<BiomeDefinition> subbiomes = new List<BiomeDefinition>();
+
+	public int TotalLayerDepth;
+
+	public TGMAbstract m_Terrain;
+
+	/// <summary>
+	/// Reads the biome's ground from its element: each &lt;layer depth block&gt; from the top down,
+	/// with its &lt;resource block prob [tier] [caves]&gt; entries.
+	/// </summary>
+	public void ReadLayers(XmlElement _biome)
+	{
+		foreach (XmlElement e in _biome.GetElementsByTagName("layer"))
+		{
+			BiomeLayer layer = new BiomeLayer
+			{
+				m_Depth = int.Parse(e.GetAttribute("depth"), CultureInfo.InvariantCulture),
+				m_Block = new BiomeBlockDecoration { m_BlockValue = Block.GetBlockValue(e.GetAttribute("block")) },
+				MaxResourceProb = new float[3],
+				m_Resources = new[] { new List<BiomeBlockDecoration>(), new List<BiomeBlockDecoration>(), new List<BiomeBlockDecoration>() },
+				SumResourceProbs = new[] { new List<float>(), new List<float>(), new List<float>() }
+			};
+			foreach (XmlElement r in e.GetElementsByTagName("resource"))
+			{
+				int tier = r.HasAttribute("tier") ? int.Parse(r.GetAttribute("tier"), CultureInfo.InvariantCulture) : 0;
+				BiomeBlockDecoration resource = new BiomeBlockDecoration
+				{
+					m_BlockValue = Block.GetBlockValue(r.GetAttribute("block")),
+					m_Prob = float.Parse(r.GetAttribute("prob"), CultureInfo.InvariantCulture),
+					m_resourceGeneration = r.GetAttribute("caves") == "only" ? BiomeBlockDecoration.ResourceGeneration.CavesOnly : BiomeBlockDecoration.ResourceGeneration.Normal
+				};
+				layer.m_Resources[tier].Add(resource);
+				layer.MaxResourceProb[tier] += resource.m_Prob;
+				layer.SumResourceProbs[tier].Add(layer.MaxResourceProb[tier]);
+			}
+			m_Layers.Add(layer);
+			TotalLayerDepth += layer.m_Depth > 0 ? layer.m_Depth : 0;
+		}
+	}
+}
