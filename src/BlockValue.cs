@@ -1,4 +1,4 @@
-/// <summary>A block as stored in the world: its type.</summary>
+/// <summary>A block in the world: its type, an index into Block.list.</summary>
 public struct BlockValue
 {
 	public static readonly BlockValue Air = new BlockValue(0u);

@@ -5,6 +5,11 @@ using Xunit;
 
 public class WorldGenTerrainTests
 {
+	public WorldGenTerrainTests()
+	{
+		WorldStaticData.Init();
+	}
+
 	private static float[] Field(int seed)
 	{
 		NoiseMap map = new NoiseMap();

@@ -1,0 +1,7 @@
+/// <summary>What an item or block is made of: the metal it melts to in a forge (its forge category), if any; whether it is a liquid.</summary>
+public class MaterialBlock
+{
+	public string ForgeCategory;
+
+	public bool IsLiquid;
+}
