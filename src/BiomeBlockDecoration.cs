@@ -13,5 +13,7 @@ public class BiomeBlockDecoration
 
 	public float m_Prob;
 
+	public int randomRotateMax;
+
 	public ResourceGeneration m_resourceGeneration;
 }

@@ -17,12 +17,30 @@ public class BiomeDefinition
 
 	public TGMAbstract m_Terrain;
 
+	public List<BiomePrefabDecoration> m_DecoPrefabs = new List<BiomePrefabDecoration>();
+
+	public List<BiomeBlockDecoration> m_DecoBlocks = new List<BiomeBlockDecoration>();
+
 	/// <summary>
-	/// Reads the biome's ground from its element: each &lt;layer depth block&gt; from the top down,
-	/// with its &lt;resource block prob [tier] [caves]&gt; entries.
+	/// Reads the biome's ground and decoration from its element: each &lt;layer depth block&gt; from
+	/// the top down, with its &lt;resource block prob [tier] [caves]&gt; entries, then the
+	/// &lt;decoration block prob [rotate]&gt; and &lt;prefab name prob&gt; entries.
 	/// </summary>
 	public void ReadLayers(XmlElement _biome)
 	{
+		foreach (XmlElement e in _biome.GetElementsByTagName("decoration"))
+		{
+			m_DecoBlocks.Add(new BiomeBlockDecoration
+			{
+				m_BlockValue = Block.GetBlockValue(e.GetAttribute("block")),
+				m_Prob = float.Parse(e.GetAttribute("prob"), CultureInfo.InvariantCulture),
+				randomRotateMax = e.HasAttribute("rotate") ? int.Parse(e.GetAttribute("rotate"), CultureInfo.InvariantCulture) : 0
+			});
+		}
+		foreach (XmlElement e in _biome.GetElementsByTagName("prefab"))
+		{
+			m_DecoPrefabs.Add(new BiomePrefabDecoration { m_sPrefabName = e.GetAttribute("name"), m_Prob = float.Parse(e.GetAttribute("prob"), CultureInfo.InvariantCulture) });
+		}
 		foreach (XmlElement e in _biome.GetElementsByTagName("layer"))
 		{
 			BiomeLayer layer = new BiomeLayer

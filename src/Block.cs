@@ -11,6 +11,14 @@ public class Block
 
 	public MaterialBlock blockMaterial = new MaterialBlock();
 
+	public bool CanDecorateOnSlopes;
+
+	public bool IsTerrainDecoration;
+
+	public int BigDecorationRadius;
+
+	public int SmallDecorationRadius;
+
 	public static BlockValue GetBlockValue(string _name)
 	{
 		return new BlockValue { type = System.Array.FindIndex(list, b => b.Name == _name) };
@@ -24,6 +32,12 @@ public class Block
 	public int GetWeight()
 	{
 		return Weight;
+	}
+
+	/// <summary>The block as it is placed in the world (as given: no block here changes on placing).</summary>
+	public BlockValue OnBlockPlaced(World _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, System.Random _random)
+	{
+		return _blockValue;
 	}
 
 	public string GetBlockName()

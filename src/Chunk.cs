@@ -1,4 +1,10 @@
-/// <summary>A 16 by 256 by 16 column of the world at chunk position X, Z: its blocks, densities, heights and biomes.</summary>
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A 16 by 256 by 16 column of the world at chunk position X, Z: its blocks, densities, heights,
+/// biomes, where decorations may go and the entity spawners placed in it.
+/// </summary>
 public class Chunk
 {
 	public int X;
@@ -14,6 +20,10 @@ public class Chunk
 	private readonly byte[] heights = new byte[256];
 
 	private readonly byte[] biomeIds = new byte[256];
+
+	private readonly EnumDecoAllowed[] decoAllowed = new EnumDecoAllowed[256];
+
+	private readonly List<EntitySpawner> entitySpawners = new List<EntitySpawner>();
 
 	private static int Index(int _x, int _y, int _z) => (_y * 16 + _z) * 16 + _x;
 
@@ -66,6 +76,20 @@ public class Chunk
 	public byte GetBiomeId(int _x, int _z) => biomeIds[_x + _z * 16];
 
 	public void SetBiomeId(int _x, int _z, byte _biomeId) => biomeIds[_x + _z * 16] = _biomeId;
+
+	/// <summary>The terrain's normal at a column, from the terrain heights beside it (in this chunk).</summary>
+	public Vector3 GetTerrainNormal(int _x, int _z)
+	{
+		float dx = GetTerrainHeight(Mathf.Max(_x - 1, 0), _z) - GetTerrainHeight(Mathf.Min(_x + 1, 15), _z);
+		float dz = GetTerrainHeight(_x, Mathf.Max(_z - 1, 0)) - GetTerrainHeight(_x, Mathf.Min(_z + 1, 15));
+		return new Vector3(dx, 2f, dz).normalized;
+	}
+
+	public EnumDecoAllowed GetDecoAllowedAt(int _x, int _z) => decoAllowed[_x + _z * 16];
+
+	public void SetDecoAllowedAt(int _x, int _z, EnumDecoAllowed _decoAllowed) => decoAllowed[_x + _z * 16] = _decoAllowed;
+
+	public List<EntitySpawner> GetEntitySpawners() => entitySpawners;
 
 	public override string ToString() => "Chunk(" + X + ", " + Z + ")";
 }

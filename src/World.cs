@@ -7,6 +7,14 @@ public class World
 
 	private readonly EntityPlayer localPlayer;
 
+	public int Seed;
+
+	public bool bEditorMode;
+
+	public ChunkCache ChunkCache = new ChunkCache();
+
+	public WorldBiomes Biomes = new WorldBiomes();
+
 	/// <summary>A new world with the local player in it, made as Data/Config/player.xml describes.</summary>
 	public World()
 	{
@@ -28,5 +36,24 @@ public class World
 	public void Cleanup()
 	{
 		Object.Destroy(localPlayer.gameObject);
+	}
+
+	/// <summary>The block at a world position; air where no chunk is made.</summary>
+	public BlockValue GetBlock(Vector3i _pos)
+	{
+		Chunk chunk = ChunkCache.GetChunkSync(_pos.x >> 4, _pos.z >> 4);
+		return chunk == null || _pos.y < 0 || _pos.y > 255 ? BlockValue.Air : chunk.GetBlock(toBlockXZ(_pos.x), _pos.y, toBlockXZ(_pos.z));
+	}
+
+	/// <summary>A world x or z inside its chunk.</summary>
+	public static int toBlockXZ(int _v)
+	{
+		return _v & 15;
+	}
+
+	/// <summary>A world position inside its chunk.</summary>
+	public static Vector3i toBlock(int _x, int _y, int _z)
+	{
+		return new Vector3i(_x & 15, _y, _z & 15);
 	}
 }

@@ -16,8 +16,7 @@ public static class WorldStaticData
 		foreach (XElement e in Load("blocks.xml").Elements("block"))
 		{
 			blocks.Add(new Block { Name = (string)e.Attribute("name"), Weight = (int?)e.Attribute("Weight") ?? 0 });
-			blocks[blocks.Count - 1].shape.terrain = (string)e.Attribute("shape") == "terrain";
-			blocks[blocks.Count - 1].blockMaterial.IsLiquid = (string)e.Attribute("material") == "liquid";
+			ReadBlockData(blocks[blocks.Count - 1], e);
 			items.Add(new ItemClass { Id = items.Count, Name = blocks[blocks.Count - 1].Name });
 		}
 		foreach (XElement e in Load("items.xml").Elements("item"))
@@ -45,6 +44,20 @@ public static class WorldStaticData
 			}
 			CraftingManager.AddRecipe(recipe);
 		}
+	}
+
+	/// <summary>A block's world data: shape (terrain), material (liquid, plant), fertile, slopes, terrainDecoration, bigRadius, smallRadius, omitSnapUp.</summary>
+	private static void ReadBlockData(Block _block, XElement _e)
+	{
+		_block.shape.terrain = (string)_e.Attribute("shape") == "terrain";
+		_block.blockMaterial.IsLiquid = (string)_e.Attribute("material") == "liquid";
+		_block.blockMaterial.IsPlant = (string)_e.Attribute("material") == "plant";
+		_block.blockMaterial.FertileLevel = (int?)_e.Attribute("fertile") ?? 0;
+		_block.CanDecorateOnSlopes = (bool?)_e.Attribute("slopes") ?? false;
+		_block.IsTerrainDecoration = (bool?)_e.Attribute("terrainDecoration") ?? false;
+		_block.BigDecorationRadius = (int?)_e.Attribute("bigRadius") ?? 0;
+		_block.SmallDecorationRadius = (int?)_e.Attribute("smallRadius") ?? 0;
+		_block.shape.IsOmitTerrainSnappingUp = (bool?)_e.Attribute("omitSnapUp") ?? false;
 	}
 
 	private static ItemClass ReadItem(XElement _e, int _id)
