@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -25,13 +27,19 @@ public static class WorldGenCommands
 	}
 
 	/// <summary>
-	/// Builds a tunnel from a point as the cell's caves are built, cuts out every block of its box as
+	/// Builds a tunnel from a point in the cell there, as the cell's caves are built, cuts out every block of its box as
 	/// the terrain does, then prints its points (every tenth), the cut-out at the start, a middle
 	/// point, a point beside it and one below it, and the decoration positions along it.
 	/// </summary>
 	private static void Cave(Vector3 start, int radius, int jiggle, string material)
 	{
-		TunnelCave cave = new TunnelCave(start, null);
+		RandomWorldGenerator rwg = RandomWorldGenerator.Instance;
+		if (rwg == null)
+		{
+			Console.WriteLine("no world: start a new game first");
+			return;
+		}
+		TunnelCave cave = new TunnelCave(start, rwg.GetBiomeCellByWorldPos((int)start.x, (int)start.z));
 		cave.SetupDefaults(Block.GetBlockValue(material), jiggle, radius);
 		Rect3D box = cave.BoundingBox;
 		Console.WriteLine("tunnel of " + cave.Points.Count + " points, box x " + F(box.xMin) + ".." + F(box.xMax) + " y " + F(box.yMin) + ".." + F(box.yMax) + " z " + F(box.zMin) + ".." + F(box.zMax));
@@ -66,6 +74,61 @@ public static class WorldGenCommands
 			Vector3 p = cave.Points[i].Point;
 			Console.WriteLine("  decorations at (" + (int)p.x + ", " + (int)p.z + "): y " + string.Join(" ", cave.GetDecorationPositions((int)p.x, (int)p.z)));
 		}
+	}
+
+	/// <summary>
+	/// Prints a chunk as the world made it: each row of columns (terrain height and the top block's
+	/// first letter, * where a cave is cut), the biomes, top blocks, ores and caves counted, and the
+	/// column at (x, z) from the top down with the densities at its surface.
+	/// </summary>
+	public static void PrintChunk(Chunk chunk, int x, int z)
+	{
+		Dictionary<string, int> biomes = new Dictionary<string, int>(), tops = new Dictionary<string, int>(), blocks = new Dictionary<string, int>();
+		int caves = 0;
+		Console.WriteLine("  " + chunk + " as made (height and top block a column, * where a cave is cut):");
+		for (int j = 0; j < 16; j++)
+		{
+			StringBuilder sb = new StringBuilder("    z " + chunk.GetBlockWorldPosZ(j) + ":");
+			for (int i = 0; i < 16; i++)
+			{
+				int h = chunk.GetTerrainHeight(i, j);
+				string top = Block.list[chunk.GetBlock(i, h, j).type].GetBlockName();
+				Count(biomes, Array.Find(RandomWorldGenerator.Instance.BiomeDefinitions, b => b.m_Id == chunk.GetBiomeId(i, j)).m_sBiomeName);
+				Count(tops, top);
+				int cut = 0;
+				for (int y = 1; y < h; y++)
+				{
+					BlockValue bv = chunk.GetBlock(i, y, j);
+					cut += bv.type == 0 ? 1 : 0;
+					Count(blocks, Block.list[bv.type].GetBlockName());
+				}
+				caves += cut;
+				sb.Append(' ').Append(h).Append(top[0]).Append(cut > 0 ? "*" : "");
+			}
+			Console.WriteLine(sb);
+		}
+		Console.WriteLine("  biomes " + Counts(biomes) + "; top blocks " + Counts(tops) + "; below them " + Counts(blocks) + "; caves cut " + caves + " blocks");
+		int lx = World.toBlockXZ(x), lz = World.toBlockXZ(z), top0 = chunk.GetTerrainHeight(lx, lz);
+		StringBuilder col = new StringBuilder("  column " + x + " " + z + " from the top:");
+		for (int y = top0, from = top0; y >= 0; y--)
+		{
+			if (y == 0 || chunk.GetBlock(lx, y - 1, lz).type != chunk.GetBlock(lx, y, lz).type)
+			{
+				col.Append(' ').Append(from == y ? "" + y : from + "-" + y).Append(' ').Append(Block.list[chunk.GetBlock(lx, y, lz).type].GetBlockName()).Append(',');
+				from = y - 1;
+			}
+		}
+		Console.WriteLine(col.ToString().TrimEnd(',') + "; density " + chunk.GetDensity(lx, top0 + 1, lz) + " above the top, " + chunk.GetDensity(lx, top0, lz) + " at it, " + chunk.GetDensity(lx, top0 - 1, lz) + " below");
+	}
+
+	private static void Count(Dictionary<string, int> counts, string key)
+	{
+		counts[key] = counts.TryGetValue(key, out int n) ? n + 1 : 1;
+	}
+
+	private static string Counts(Dictionary<string, int> counts)
+	{
+		return string.Join(", ", counts.OrderByDescending(c => c.Value).Select(c => c.Key + " " + c.Value));
 	}
 
 	private static bool Cutout(CaveAbstract cave, Vector3 p, out BlockValue bv, out sbyte density)

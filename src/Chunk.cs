@@ -15,6 +15,12 @@ public class Chunk
 
 	private readonly sbyte[] densities = new sbyte[16 * 256 * 16];
 
+	/// <summary>A new chunk is all air.</summary>
+	public Chunk()
+	{
+		System.Array.Fill(densities, MarchingCubes.DensityAir);
+	}
+
 	private readonly byte[] terrainHeights = new byte[256];
 
 	private readonly byte[] heights = new byte[256];

@@ -214,7 +214,7 @@ public class TerrainFromBiomeCellData : TerrainGeneratorWithBiomeResource
                     fillMax = biomeDefinition.m_Layers [0].m_FillUpTo;
 
                 // Fill area below terrain
-                if (biomeDefinition.m_Layers.Count > 0 && fillMax > 0)
+                if (biomeDefinition.m_Layers.Count > 0 && fillMax > 0 && _y <= fillMax)
                 {
                     BlockValue fillBlock = biomeDefinition.m_Layers [0].m_Block.m_BlockValue;
                     sbyte groundDensity = Block.list [fillBlock.type].shape.IsTerrain () ? (sbyte)-1 : MarchingCubes.DensityAir;

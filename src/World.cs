@@ -15,6 +15,8 @@ public class World
 
 	public WorldBiomes Biomes = new WorldBiomes();
 
+	private ChunkProviderGenerateWorld chunkProvider;
+
 	/// <summary>A new world with the local player in it, made as Data/Config/player.xml describes.</summary>
 	public World()
 	{
@@ -36,6 +38,13 @@ public class World
 	public void Cleanup()
 	{
 		Object.Destroy(localPlayer.gameObject);
+	}
+
+	/// <summary>The chunk at the chunk position, made by the world generator's chunk provider the first time it is asked for.</summary>
+	public Chunk GetChunkSync(int _x, int _z)
+	{
+		chunkProvider ??= new ChunkProviderGenerateWorld(this, RandomWorldGenerator.Instance);
+		return chunkProvider.GetChunk(_x, _z);
 	}
 
 	/// <summary>The block at a world position; air where no chunk is made.</summary>

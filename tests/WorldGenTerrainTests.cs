@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class WorldGenTerrainTests
+public class WorldGenTerrainTests : EngineTest
 {
 	public WorldGenTerrainTests()
 	{
@@ -30,6 +30,7 @@ public class WorldGenTerrainTests
 	[Fact]
 	public void CaveTunnelWalksSmoothsWidensAndCutsOut()
 	{
+		RandomWorldGenerator.Instance = new RandomWorldGenerator(1);
 		TunnelCave cave = new TunnelCave(new Vector3(0, 20, 0), null);
 		cave.SetupDefaults(BlockValue.Air, 8, 4);
 		List<PathPoint3D> p = cave.Points;
@@ -58,5 +59,44 @@ public class WorldGenTerrainTests
 		bv = Block.GetBlockValue("stone");
 		density = MarchingCubes.DensityTerrain;
 		return cave.CalculateCutout(point, ref height, 0f, ref bv, ref density);
+	}
+
+	[Fact]
+	public void ChunkColumnsGetBiomeLayersDensitiesAndCaves()
+	{
+		RandomWorldGenerator.StartNewGame("777", Vector3.zero);
+		RandomWorldGenerator rwg = RandomWorldGenerator.Instance;
+		// A cave of the cells about the origin (where their caves lie differs run to run: the cells seed by string hashes).
+		HubCell home = new[] { 0, 1, 2, 3 }.Select(g => rwg.GetBiomeCell(new Vector2i(g % 2, g / 2))).First(c => Enumerable.Range(0, 361).Any(i =>
+		{
+			c.CalculateChunkDetails(new Chunk { X = (int)c.CenterInWorld.x / 16 - 36 + i % 19 * 4, Z = (int)c.CenterInWorld.y / 16 - 36 + i / 19 * 4 });
+			return c.currentCaves.Count > 0;
+		}));
+		Vector3 centre = home.currentCaves[0].Center3D;
+		Chunk chunk = new World().GetChunkSync(Mathf.FloorToInt(centre.x / 16), Mathf.FloorToInt(centre.z / 16));
+		int cut = 0;
+		for (int i = 0; i < 256; i++)
+		{
+			int x = i % 16, z = i / 16, wx = chunk.GetBlockWorldPosX(x), wz = chunk.GetBlockWorldPosZ(z), h = chunk.GetTerrainHeight(x, z);
+			BiomeDefinition biome = rwg.biomeProvider.GetBiomeAt(wx, wz, out _);
+			HubCell cell = rwg.GetBiomeCellByWorldPos(wx, wz);
+			cell.CalculateChunkDetails(chunk);
+			Assert.Equal(biome.m_Id, chunk.GetBiomeId(x, z));
+			// Above the top: air, its density positive (or -1 where the surface lies within 1/128 below it).
+			Assert.True(chunk.GetBlock(x, h + 1, z).type == 0 && (chunk.GetDensity(x, h + 1, z) > 0 || chunk.GetDensity(x, h + 1, z) == -1));
+			Assert.Equal(Block.GetBlockValue("bedrock"), chunk.GetBlock(x, 1, z));
+			for (int y = 5; y <= h; y++)
+			{
+				bool cave = cell.currentCaves.Any(c => (c.Center3D - new Vector3(wx, y, wz)).sqrMagnitude <= c.RadiusSquare) && TerrainFromBiomeCellData.caveGenerationMap.GetValue(wx, y, wz) > CaveMap.Threshold;
+				Assert.Equal(cave, chunk.GetBlock(x, y, z).type == 0);
+				Assert.Equal(cave, chunk.GetDensity(x, y, z) > 0);
+				cut += cave ? 1 : 0;
+			}
+			if (chunk.GetBlock(x, h, z).type != 0)
+			{
+				Assert.Equal(biome.m_Layers[0].m_Block.m_BlockValue, chunk.GetBlock(x, h, z));
+			}
+		}
+		Assert.True(cut > 0);
 	}
 }

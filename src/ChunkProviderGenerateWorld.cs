@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Makes the world's chunks from the world generator's cells: a chunk's terrain by the terrain
+/// generator, then, with the terrain of its +X, +Z and +XZ neighbours made, its decoration.
+/// </summary>
+public class ChunkProviderGenerateWorld
+{
+	private readonly World world;
+
+	private readonly TerrainFromBiomeCellData terrainGenerator = new TerrainFromBiomeCellData();
+
+	private readonly HashSet<Vector2i> decorated = new HashSet<Vector2i>();
+
+	public ChunkProviderGenerateWorld(World _world, RandomWorldGenerator _rwg)
+	{
+		world = _world;
+		world.Seed = _rwg.Seed;
+		terrainGenerator.Init(_world, _rwg.biomeProvider, _rwg.Seed);
+	}
+
+	/// <summary>The chunk at the chunk position, its terrain made and decorated.</summary>
+	public Chunk GetChunk(int _x, int _z)
+	{
+		Chunk chunk = getTerrain(_x, _z);
+		if (decorated.Add(new Vector2i(_x, _z)))
+		{
+			getTerrain(_x + 1, _z);
+			getTerrain(_x, _z + 1);
+			getTerrain(_x + 1, _z + 1);
+		}
+		return chunk;
+	}
+
+	private Chunk getTerrain(int _x, int _z)
+	{
+		Chunk chunk = world.ChunkCache.GetChunkSync(_x, _z);
+		if (chunk == null)
+		{
+			chunk = new Chunk { X = _x, Z = _z };
+			terrainGenerator.GenerateTerrain(world, chunk, Utils.RandomFromSeedOnPos(_x, _z, world.Seed));
+			world.ChunkCache.AddChunkSync(chunk);
+		}
+		return chunk;
+	}
+}
