@@ -83,9 +83,9 @@ public static class WorldGenCommands
 	/// </summary>
 	public static void PrintChunk(Chunk chunk, int x, int z)
 	{
-		Dictionary<string, int> biomes = new Dictionary<string, int>(), tops = new Dictionary<string, int>(), blocks = new Dictionary<string, int>();
+		Dictionary<string, int> biomes = new Dictionary<string, int>(), tops = new Dictionary<string, int>(), blocks = new Dictionary<string, int>(), placed = new Dictionary<string, int>();
 		int caves = 0;
-		Console.WriteLine("  " + chunk + " as made (height and top block a column, * where a cave is cut):");
+		Console.WriteLine("  " + chunk + " as made (height and top block a column, * where a cave is cut, + where something was placed on it):");
 		for (int j = 0; j < 16; j++)
 		{
 			StringBuilder sb = new StringBuilder("    z " + chunk.GetBlockWorldPosZ(j) + ":");
@@ -93,7 +93,7 @@ public static class WorldGenCommands
 			{
 				int h = chunk.GetTerrainHeight(i, j);
 				string top = Block.list[chunk.GetBlock(i, h, j).type].GetBlockName();
-				Count(biomes, Array.Find(RandomWorldGenerator.Instance.BiomeDefinitions, b => b.m_Id == chunk.GetBiomeId(i, j)).m_sBiomeName);
+				Count(biomes, RandomWorldGenerator.Instance.BiomeDefinitions[chunk.GetBiomeId(i, j)].m_sBiomeName);
 				Count(tops, top);
 				int cut = 0;
 				for (int y = 1; y < h; y++)
@@ -103,11 +103,22 @@ public static class WorldGenCommands
 					Count(blocks, Block.list[bv.type].GetBlockName());
 				}
 				caves += cut;
-				sb.Append(' ').Append(h).Append(top[0]).Append(cut > 0 ? "*" : "");
+				int onTop = 0;
+				for (int y = 1; y < 256; y++)
+				{
+					Block b = Block.list[chunk.GetBlock(i, y, j).type];
+					if (chunk.GetBlock(i, y, j).type != 0 && (y > h || !b.shape.IsTerrain() && !b.blockMaterial.IsLiquid))
+					{
+						Count(placed, b.GetBlockName());
+						onTop += y > h ? 1 : 0;
+					}
+				}
+				sb.Append(' ').Append(h).Append(top[0]).Append(cut > 0 ? "*" : "").Append(onTop > 0 ? "+" : "");
 			}
 			Console.WriteLine(sb);
 		}
 		Console.WriteLine("  biomes " + Counts(biomes) + "; top blocks " + Counts(tops) + "; below them " + Counts(blocks) + "; caves cut " + caves + " blocks");
+		Console.WriteLine("  placed (on the ground, on cave floors and ceilings): " + Counts(placed) + "; entity spawners: " + string.Join(", ", chunk.GetEntitySpawners().Select(s => s.entityClass + " at " + s.position + (s.bCaveSpawn ? " (cave)" : ""))));
 		int lx = World.toBlockXZ(x), lz = World.toBlockXZ(z), top0 = chunk.GetTerrainHeight(lx, lz);
 		StringBuilder col = new StringBuilder("  column " + x + " " + z + " from the top:");
 		for (int y = top0, from = top0; y >= 0; y--)

@@ -8,6 +8,9 @@ public class BiomeGeneratorFromBiomeCellData : IBiomeProvider
 {
 	private int seed;
 
+	/// <summary>The biomes with ground layers; the others (the cave floor and ceiling) are not on the surface.</summary>
+	private BiomeDefinition[] surfaceBiomes;
+
 	public BiomeGeneratorFromBiomeCellData(int _seed)
 	{
 		seed = _seed;
@@ -22,7 +25,8 @@ public class BiomeGeneratorFromBiomeCellData : IBiomeProvider
 	{
 		_height = GetFullHeightAt(_x, _z);
 		Vector2i gridPos = RandomWorldGenerator.Instance.GetGridPosFromWorldPos(new Vector2(_x, _z));
-		BiomeDefinition[] biomes = RandomWorldGenerator.Instance.BiomeDefinitions;
+		surfaceBiomes ??= RWG.RWGRules.Instance.Biomes.FindAll(b => b.m_Layers.Count > 0).ToArray();
+		BiomeDefinition[] biomes = surfaceBiomes;
 		return biomes[(int)((uint)hash(gridPos.x, gridPos.y, 3) % (uint)biomes.Length)];
 	}
 

@@ -10,6 +10,8 @@ public class ChunkProviderGenerateWorld
 
 	private readonly TerrainFromBiomeCellData terrainGenerator = new TerrainFromBiomeCellData();
 
+	private readonly IWorldDecorator decorator;
+
 	private readonly HashSet<Vector2i> decorated = new HashSet<Vector2i>();
 
 	public ChunkProviderGenerateWorld(World _world, RandomWorldGenerator _rwg)
@@ -17,6 +19,7 @@ public class ChunkProviderGenerateWorld
 		world = _world;
 		world.Seed = _rwg.Seed;
 		terrainGenerator.Init(_world, _rwg.biomeProvider, _rwg.Seed);
+		decorator = new WorldDecoratorFromBiomeCellData(_rwg.biomeProvider, new DynamicPrefabDecorator());
 	}
 
 	/// <summary>The chunk at the chunk position, its terrain made and decorated.</summary>
@@ -25,9 +28,7 @@ public class ChunkProviderGenerateWorld
 		Chunk chunk = getTerrain(_x, _z);
 		if (decorated.Add(new Vector2i(_x, _z)))
 		{
-			getTerrain(_x + 1, _z);
-			getTerrain(_x, _z + 1);
-			getTerrain(_x + 1, _z + 1);
+			decorator.DecorateChunkOverlapping(world, chunk, getTerrain(_x + 1, _z), getTerrain(_x, _z + 1), getTerrain(_x + 1, _z + 1), world.Seed);
 		}
 		return chunk;
 	}

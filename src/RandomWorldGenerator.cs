@@ -61,6 +61,7 @@ public class RandomWorldGenerator
 
 	public BiomeGeneratorFromBiomeCellData biomeProvider;
 
+	/// <summary>The biomes by id.</summary>
 	public BiomeDefinition[] BiomeDefinitions;
 
 	private Dictionary<Vector2i, HubCell> cells = new Dictionary<Vector2i, HubCell>();
@@ -71,7 +72,11 @@ public class RandomWorldGenerator
 	{
 		Seed = _seed;
 		biomeProvider = new BiomeGeneratorFromBiomeCellData(_seed);
-		BiomeDefinitions = RWGRules.Instance.Biomes.ToArray();
+		BiomeDefinitions = new BiomeDefinition[256];
+		foreach (BiomeDefinition biome in RWGRules.Instance.Biomes)
+		{
+			BiomeDefinitions[biome.m_Id] = biome;
+		}
 	}
 
 	/// <summary>
@@ -172,6 +177,12 @@ public class RandomWorldGenerator
 			}
 		}
 		return result;
+	}
+
+	/// <summary>The cell that holds the world column; with _generate it is made if it was not yet, else null then.</summary>
+	public HubCell GetBiomeCellByWorldPos(int _seed, float _x, float _z, bool _generate)
+	{
+		return GetBiomeCellByCenterOffset(GetBiomeOffset(GetGridPosFromWorldPos(new Vector2(_x, _z))), _generate);
 	}
 
 	/// <summary>The cell that holds the world column, made if it was not yet.</summary>

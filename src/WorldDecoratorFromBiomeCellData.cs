@@ -253,7 +253,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 	private void DecorateRaw(World world, Chunk _chunk, Chunk cXp1Z, Chunk cXZp1, Chunk cXp1Zp1, int blockX, int blockZ, int x, int z, BiomeDefinition biomeDefinition, HubCell cell)
 	{
 		Chunk chunk = _chunk;
-		int num = chunk.GetTerrainHeight(x, z);
+		// The first block above the ground: the terrain height is the top solid block.
+		int num = chunk.GetTerrainHeight(x, z) + 1;
 		List<int> list = new List<int>();
 		List<byte> list2 = new List<byte>();
 		if (cell.currentCaves.Count > 0)
@@ -361,7 +362,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 				Block block8 = Block.list[block7.type];
 				if (decoAllowedAt != EnumDecoAllowed.OnlySloped || block8.CanDecorateOnSlopes)
 				{
-					if (!block8.blockMaterial.IsPlant || Block.list[chunk.GetBlock(x, num, z).type].blockMaterial.FertileLevel != 0)
+					if (!block8.blockMaterial.IsPlant || Block.list[chunk.GetBlock(x, num - 1, z).type].blockMaterial.FertileLevel != 0)
 					{
 						if (this.anyWarsRnd.NextDouble() < (double)biomeDefinition.m_DecoBlocks[k].m_Prob)
 						{

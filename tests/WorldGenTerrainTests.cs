@@ -73,7 +73,10 @@ public class WorldGenTerrainTests : EngineTest
 			return c.currentCaves.Count > 0;
 		}));
 		Vector3 centre = home.currentCaves[0].Center3D;
-		Chunk chunk = new World().GetChunkSync(Mathf.FloorToInt(centre.x / 16), Mathf.FloorToInt(centre.z / 16));
+		TerrainFromBiomeCellData terrain = new TerrainFromBiomeCellData();
+		terrain.Init(null, rwg.biomeProvider, rwg.Seed);
+		Chunk chunk = new Chunk { X = Mathf.FloorToInt(centre.x / 16), Z = Mathf.FloorToInt(centre.z / 16) };
+		terrain.GenerateTerrain(null, chunk, new System.Random(0));
 		int cut = 0;
 		for (int i = 0; i < 256; i++)
 		{
@@ -98,5 +101,23 @@ public class WorldGenTerrainTests : EngineTest
 			}
 		}
 		Assert.True(cut > 0);
+	}
+
+	[Fact]
+	public void ChunkDecorationPlacesOnTheGroundAndKeepsRoomAroundTrees()
+	{
+		RandomWorldGenerator.StartNewGame("777", Vector3.zero);
+		Chunk chunk = new World().GetChunkSync(-38, 18);
+		Assert.Equal("pine_forest", RandomWorldGenerator.Instance.BiomeDefinitions[chunk.GetBiomeId(0, 0)].m_sBiomeName);
+		BlockValue tree = Block.GetBlockValue("treePine");
+		List<(int x, int z, BlockValue b)> placed = Enumerable.Range(0, 256).Select(i => (x: i % 16, z: i / 16)).Select(c => (c.x, c.z, b: chunk.GetBlock(c.x, chunk.GetTerrainHeight(c.x, c.z) + 1, c.z))).Where(c => c.b.type != 0).ToList();
+		Assert.Contains(placed, c => c.b.Equals(Block.GetBlockValue("grassTuft")));
+		Assert.Contains(placed, c => c.b.Equals(tree));
+		foreach ((int x, int z, BlockValue b) t in placed.Where(c => c.b.Equals(tree)))
+		{
+			Assert.Equal(EnumDecoAllowed.NoBigNoSmall, chunk.GetDecoAllowedAt(t.x, t.z));
+			Assert.DoesNotContain(placed, c => c.b.Equals(tree) && (c.x, c.z) != (t.x, t.z) && Mathf.Abs(c.x - t.x) <= 1 && Mathf.Abs(c.z - t.z) <= 1);
+			Assert.Equal(Block.GetBlockValue("grass"), chunk.GetBlock(t.x, chunk.GetTerrainHeight(t.x, t.z), t.z));
+		}
 	}
 }

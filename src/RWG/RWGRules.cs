@@ -51,6 +51,13 @@ namespace RWG
 			{
 				int[] size = Ints(e.GetAttribute("size"));
 				AllPrefabs.Add(e.GetAttribute("name"), new Prefab(new Vector3i(size[0], size[1], size[2]), e.GetAttribute("type"), Int(e, "rotationToFaceNorth"), List(e, "townships"), List(e, "biomes"), List(e, "disallowedBiomes")));
+				// What a decoration prefab lays down: its block, its height offset and an entity spawner.
+				Prefab prefab = AllPrefabs[e.GetAttribute("name")];
+				prefab.block = Block.GetBlockValue(e.GetAttribute("block"));
+				prefab.yOffset = Int(e, "yOffset");
+				prefab.StaticSpawnerClass = e.GetAttribute("spawner");
+				prefab.StaticSpawnerTrigger = Int(e, "spawnerTrigger");
+				prefab.StaticSpawnerSize = e.HasAttribute("spawnerSize") ? new Vector3i(Ints(e.GetAttribute("spawnerSize"))[0], Ints(e.GetAttribute("spawnerSize"))[1], Ints(e.GetAttribute("spawnerSize"))[2]) : new Vector3i(0, 0, 0);
 			}
 			foreach (XmlElement e in doc.SelectNodes("rwgmixer/prefab_spawn_rules/prefab_spawn_rule"))
 			{
