@@ -28,8 +28,8 @@ public static class WorldGenCommands
 
 	/// <summary>
 	/// Builds a tunnel from a point in the cell there, as the cell's caves are built, cuts out every block of its box as
-	/// the terrain does, then prints its points (every tenth), the cut-out at the start, a middle
-	/// point, a point beside it and one below it, and the decoration positions along it.
+	/// the terrain does, then prints its points (every tenth), the decoration positions along it, and the
+	/// cut-out at the start, a middle point, a point beside it and one below it.
 	/// </summary>
 	private static void Cave(Vector3 start, int radius, int jiggle, string material)
 	{
@@ -63,16 +63,16 @@ public static class WorldGenCommands
 			}
 		}
 		Console.WriteLine("cut " + cut + " blocks, " + water + " of them water");
+		for (int i = 0; i < cave.Points.Count; i += 30)
+		{
+			Vector3 p = cave.Points[i].Point;
+			Console.WriteLine("  decorations at (" + (int)p.x + ", " + (int)p.z + "): y " + string.Join(" ", cave.GetDecorationPositions((int)p.x, (int)p.z)));
+		}
 		Vector3 mid = cave.Points[cave.Points.Count / 2].Point;
 		foreach (Vector3 p in new[] { start, mid, mid + new Vector3(radius * 3, 0, 0), mid - new Vector3(0, radius * 3, 0) })
 		{
 			Vector3 b = new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z));
 			Console.WriteLine("  cutout " + b + ": " + (Cutout(cave, b, out BlockValue bv, out sbyte density) ? (bv.type == 0 ? "air" : Block.list[bv.type].GetBlockName()) + ", density " + density : "outside"));
-		}
-		for (int i = 0; i < cave.Points.Count; i += 30)
-		{
-			Vector3 p = cave.Points[i].Point;
-			Console.WriteLine("  decorations at (" + (int)p.x + ", " + (int)p.z + "): y " + string.Join(" ", cave.GetDecorationPositions((int)p.x, (int)p.z)));
 		}
 	}
 
