@@ -79,6 +79,10 @@ public static class Program
 				}
 				EngineLoop.Frame();
 				return;
+			case "noise":
+			case "cave":
+				WorldGenCommands.Run(w[0], line.Split(' ', StringSplitOptions.RemoveEmptyEntries)[1..]);
+				return;
 			case "cell":
 			case "chunk":
 			case "sockethub":

@@ -111,6 +111,7 @@ public static class WorldCommands
 		string before = I(height);
 		bool onPath = c.AdjustPathTrimming(point, ref trim, ref height, ref add, true);
 		Console.WriteLine("  terrain height " + before + " -> " + I(height) + (onPath ? " (on path)" : ""));
+		WorldGenCommands.PrintChunk(GameManager.Instance.World.GetChunkSync(chunk.X, chunk.Z), x, z);
 	}
 
 	private static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);

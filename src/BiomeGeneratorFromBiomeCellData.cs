@@ -4,9 +4,12 @@ using UnityEngine;
 /// Terrain heights and biomes of the generated world: a smooth seeded height field (below 0 is
 /// water), and each point takes the biome of the cell it lies in.
 /// </summary>
-public class BiomeGeneratorFromBiomeCellData
+public class BiomeGeneratorFromBiomeCellData : IBiomeProvider
 {
 	private int seed;
+
+	/// <summary>The biomes with ground layers; the others (the cave floor and ceiling) are not on the surface.</summary>
+	private BiomeDefinition[] surfaceBiomes;
 
 	public BiomeGeneratorFromBiomeCellData(int _seed)
 	{
@@ -22,8 +25,15 @@ public class BiomeGeneratorFromBiomeCellData
 	{
 		_height = GetFullHeightAt(_x, _z);
 		Vector2i gridPos = RandomWorldGenerator.Instance.GetGridPosFromWorldPos(new Vector2(_x, _z));
-		BiomeDefinition[] biomes = RandomWorldGenerator.Instance.BiomeDefinitions;
+		surfaceBiomes ??= RWG.RWGRules.Instance.Biomes.FindAll(b => b.m_Layers.Count > 0).ToArray();
+		BiomeDefinition[] biomes = surfaceBiomes;
 		return biomes[(int)((uint)hash(gridPos.x, gridPos.y, 3) % (uint)biomes.Length)];
+	}
+
+	/// <summary>The biome's sub-biome at a point: -1 for none (the biomes here have none), else one a 16-block patch.</summary>
+	public int GetSubBiomeIdxAt(BiomeDefinition _bd, int _x, int _y, int _z, float _intensity)
+	{
+		return _bd.subbiomes.Count == 0 ? -1 : (int)((uint)hash(_x >> 4, _z >> 4, 4) % (uint)_bd.subbiomes.Count);
 	}
 
 	/// <summary>Value noise in -1..1: seeded random values at whole coordinates, smoothly blended between.</summary>

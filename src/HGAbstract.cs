@@ -65,4 +65,13 @@ public abstract class HGAbstract
 	{
 		return hubExitPoints;
 	}
+
+	/// <summary>Levels the ground to the hub's height inside its box, blending back to the height given over 128 blocks around it.</summary>
+	public void SetModifiedTerrainHeight(ref float _fullHeight, int _x, int _z)
+	{
+		float dx = Mathf.Max(Mathf.Max(BoundingBox.xMin - _x, _x - BoundingBox.xMax), 0f);
+		float dz = Mathf.Max(Mathf.Max(BoundingBox.yMin - _z, _z - BoundingBox.yMax), 0f);
+		float t = Mathf.Clamp01(Mathf.Sqrt(dx * dx + dz * dz) / 128f);
+		_fullHeight = Mathf.Lerp(Height - TerrainFromBiomeCellData.BaseHeight, _fullHeight, t * t * (3f - 2f * t));
+	}
 }

@@ -3,10 +3,12 @@ using System.IO;
 using System.Xml.Linq;
 using UnityEngine;
 
-/// <summary>A kind of loot container, read from Data/Config/loot.xml: its name, grid size, close sound and the items it holds.</summary>
+/// <summary>A kind of loot container, read from Data/Config/loot.xml: its name, grid size, close sound and the items it holds; lootPlaceholderMap turns a placeholder block into a container.</summary>
 public class LootContainer
 {
 	public static LootContainer[] lootList = new LootContainer[0];
+
+	public static LootPlaceholderMap lootPlaceholderMap = new LootPlaceholderMap();
 
 	public string Name;
 

@@ -27,6 +27,11 @@ public class RandomWorldGenerator
 			return GetLineNormalRight((_to - new Vector2(_from.x, _from.z)).normalized);
 		}
 
+		public static float DistanceSqr(Vector3 _a, Vector3 _b)
+		{
+			return (_a - _b).sqrMagnitude;
+		}
+
 		public static float DistSqr(Vector2 _a, Vector2 _b)
 		{
 			return (_a.x - _b.x) * (_a.x - _b.x) + (_a.y - _b.y) * (_a.y - _b.y);
@@ -47,10 +52,16 @@ public class RandomWorldGenerator
 
 	public static RandomWorldGenerator Instance;
 
+	/// <summary>World units to a terrain module's units.</summary>
+	public static float TerrainDetailSpacing = 1f;
+
+	public Bezier Bezier = new Bezier();
+
 	public int Seed;
 
 	public BiomeGeneratorFromBiomeCellData biomeProvider;
 
+	/// <summary>The biomes by id.</summary>
 	public BiomeDefinition[] BiomeDefinitions;
 
 	private Dictionary<Vector2i, HubCell> cells = new Dictionary<Vector2i, HubCell>();
@@ -61,7 +72,11 @@ public class RandomWorldGenerator
 	{
 		Seed = _seed;
 		biomeProvider = new BiomeGeneratorFromBiomeCellData(_seed);
-		BiomeDefinitions = RWGRules.Instance.Biomes.ToArray();
+		BiomeDefinitions = new BiomeDefinition[256];
+		foreach (BiomeDefinition biome in RWGRules.Instance.Biomes)
+		{
+			BiomeDefinitions[biome.m_Id] = biome;
+		}
 	}
 
 	/// <summary>
@@ -162,5 +177,17 @@ public class RandomWorldGenerator
 			}
 		}
 		return result;
+	}
+
+	/// <summary>The cell that holds the world column; with _generate it is made if it was not yet, else null then.</summary>
+	public HubCell GetBiomeCellByWorldPos(int _seed, float _x, float _z, bool _generate)
+	{
+		return GetBiomeCellByCenterOffset(GetBiomeOffset(GetGridPosFromWorldPos(new Vector2(_x, _z))), _generate);
+	}
+
+	/// <summary>The cell that holds the world column, made if it was not yet.</summary>
+	public HubCell GetBiomeCellByWorldPos(int _x, int _z)
+	{
+		return GetBiomeCell(GetGridPosFromWorldPos(new Vector2(_x, _z)));
 	}
 }

@@ -6,6 +6,11 @@ using Xunit;
 
 public class WorldGenTests
 {
+	public WorldGenTests()
+	{
+		WorldStaticData.Init();
+	}
+
 	private static HubCell Cell(string seed, int x, int y)
 	{
 		RandomWorldGenerator.Instance = new RandomWorldGenerator(int.Parse(seed));
