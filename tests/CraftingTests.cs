@@ -27,24 +27,6 @@ public class CraftingTests : EngineTest
 		base.Dispose();
 	}
 
-	private static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line);
-		}
-	}
-
-	private static string Slot(string grid, int i)
-	{
-		return Scene.Find(grid + "/GridPanel/UIGrid/Slot" + i).GetComponent<UILabel>().text;
-	}
-
-	private static string Text(string path)
-	{
-		return Scene.Find(path).GetComponent<UILabel>().text;
-	}
-
 	private static EntityPlayer Player => GameManager.Instance.World.GetLocalPlayer();
 
 	private static void StartGame(string craftTimer = "1")

@@ -16,6 +16,26 @@ public abstract class EngineTest : IDisposable
 		EngineLoop.SetUserDataPath(UserData);
 	}
 
+	/// <summary>Types each line into the host, as the start reads them.</summary>
+	protected static void Run(params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Program.Run(line);
+		}
+	}
+
+	protected static string Text(string path)
+	{
+		return Scene.Find(path).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>What slot i of an inventory grid's page shows.</summary>
+	protected static string Slot(string grid, int i)
+	{
+		return Text(grid + "/GridPanel/UIGrid/Slot" + i);
+	}
+
 	public virtual void Dispose()
 	{
 		EngineLoop.Reset();

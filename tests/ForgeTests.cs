@@ -16,24 +16,6 @@ public class ForgeTests : EngineTest
 		Run("open NewGame", "click Windows/NewGame/btnStart");
 	}
 
-	private static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line);
-		}
-	}
-
-	private static string Slot(string grid, int i)
-	{
-		return Scene.Find(grid + "/GridPanel/UIGrid/Slot" + i).GetComponent<UILabel>().text;
-	}
-
-	private static string Text(string path)
-	{
-		return Scene.Find(path).GetComponent<UILabel>().text;
-	}
-
 	[Fact]
 	public void TheForgeInFrontOfThePlayerBurnsFuelAndCastsMetalInItsMouldTakingOnlyWhatEachGridAllows()
 	{

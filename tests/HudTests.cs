@@ -27,16 +27,6 @@ public class HudTests : EngineTest
 		base.Dispose();
 	}
 
-	private static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line);
-		}
-	}
-
-	private static string Text(string path) => Scene.Find(path).GetComponent<UILabel>().text;
-
 	private static string[] Drawn(string window) => GUI.Controls.Where(c => c.Window == window).Select(c => c.Kind + " " + c.Text).ToArray();
 
 	[Fact]

@@ -25,22 +25,9 @@ public class MenusTests : EngineTest
 		StartHost();
 	}
 
-	private static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line);
-		}
-	}
-
 	private static T Get<T>(string path)
 	{
 		return Scene.Find(path).GetComponent<T>();
-	}
-
-	private static string Text(string path)
-	{
-		return Get<UILabel>(path).text;
 	}
 
 	private string SavedPrefs => File.ReadAllText(Path.Combine(UserData, "GamePrefs.txt"));

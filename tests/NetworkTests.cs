@@ -89,19 +89,6 @@ public class ServerBrowserTests : EngineTest
 		EngineLoop.Frame();
 	}
 
-	private static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line);
-		}
-	}
-
-	private static string Text(string path)
-	{
-		return Scene.Find(path).GetComponent<UILabel>().text;
-	}
-
 	private static string[] ShownRows()
 	{
 		return Enumerable.Range(0, 22).Select(i => Scene.Find(Rows + "Item" + i)).Where(go => go.activeSelf).Select(go => go.GetComponent<UILabel>().text).ToArray();

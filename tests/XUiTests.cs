@@ -12,14 +12,6 @@ public class XUiTests : EngineTest
 		EngineLoop.Frame();
 	}
 
-	private static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Program.Run(line);
-		}
-	}
-
 	private static void StartGame()
 	{
 		Run("open NewGame", "click Windows/NewGame/btnStart");
@@ -29,11 +21,6 @@ public class XUiTests : EngineTest
 	private static T Get<T>(string path)
 	{
 		return Scene.Find(path).GetComponent<T>();
-	}
-
-	private static string Text(string path)
-	{
-		return Get<UILabel>(path).text;
 	}
 
 	private static bool Active(string path)
