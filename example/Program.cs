@@ -266,7 +266,7 @@ public static class Program
 			case Collider _:
 				return "(no hits)";
 			case UILabel l:
-				return "\"" + l.text + "\"" + Alpha(l.alpha);
+				return "\"" + l.text + "\"" + Alpha(l.alpha) + Tint(l.color);
 			case UISprite sp when sp.spriteName != "":
 				return CraftingCommands.Describe(sp) + Tint(sp.color);
 			case EntityPlayer p:
@@ -318,7 +318,7 @@ public static class Program
 	private static string Tint(Color c)
 	{
 		c.a = 1f;
-		return c == Color.white ? "" : c == Color.gray ? " gray" : c == Color.yellow ? " yellow" : " " + c;
+		return c == Color.white ? "" : c == Color.gray ? " gray" : c == Color.yellow ? " yellow" : c == Color.green ? " green" : " " + c;
 	}
 
 	private static string Alpha(float a)
