@@ -90,6 +90,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		{
 			windowManager.Close(window.ToString());
 		}
+		NGUIWindowManager.Instance.Close(EnumNGUIWindow.ContextMenu);
 	}
 
 	protected void Update()

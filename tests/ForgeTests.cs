@@ -128,5 +128,7 @@ public class ForgeTests : EngineTest
 		Assert.Equal(("1 smallStone", "11 smallStone", 11), (Slot("Windows/Bag/Grid", 1), Slot("Windows/Bag/Grid", 6), GameManager.Instance.World.GetLocalPlayer().bag.GetItem(6).count));
 		Run("menu Windows/Bag/Grid 1");
 		Assert.False(Scene.Find("Windows/ContextMenu/Split/Item1").GetComponent<Collider>().enabled);
+		Run("open TitleMenu");
+		Assert.False(Scene.Find("Windows/ContextMenu").activeSelf);
 	}
 }
