@@ -67,6 +67,8 @@ public class ForgeTests : EngineTest
 		Run("click Windows/Campfire/List/Item1");
 		Assert.Equal(("1 rawMeat", "2 rawMeat"), (Slot("Windows/Campfire/Grid", 0), Slot("Windows/Bag/Grid", 6)));
 		Assert.Equal("grilledMeat", Scene.Find("Windows/Campfire/Grid").GetComponent<NGuiInvGridCampfire>().GetCraftableRecipe().GetName());
+		Run("open TitleMenu");
+		Assert.Equal(("", ""), (Slot("Windows/Campfire/Grid", 0), Slot("Windows/Campfire/Utensil", 0)));
 	}
 
 	[Fact]
