@@ -49,6 +49,8 @@ public class ForgeTests : EngineTest
 		Run("click Windows/Campfire/List/Item1");
 		Assert.Equal(("1 rawMeat", "2 rawMeat"), (Slot("Windows/Campfire/Grid", 0), Slot("Windows/Bag/Grid", 6)));
 		Assert.Equal("grilledMeat", Scene.Find("Windows/Campfire/Grid").GetComponent<NGuiInvGridCampfire>().GetCraftableRecipe().GetName());
+		Run("open TitleMenu");
+		Assert.Equal(("", ""), (Slot("Windows/Campfire/Grid", 0), Slot("Windows/Campfire/Utensil", 0)));
 	}
 
 	[Fact]
@@ -110,5 +112,7 @@ public class ForgeTests : EngineTest
 		Assert.Equal(("1 smallStone", "11 smallStone", 11), (Slot("Windows/Bag/Grid", 1), Slot("Windows/Bag/Grid", 6), GameManager.Instance.World.GetLocalPlayer().bag.GetItem(6).count));
 		Run("menu Windows/Bag/Grid 1");
 		Assert.False(Scene.Find("Windows/ContextMenu/Split/Item1").GetComponent<Collider>().enabled);
+		Run("open TitleMenu");
+		Assert.False(Scene.Find("Windows/ContextMenu").activeSelf);
 	}
 }
