@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The HUD's buff icons: for each buff the local player gets, a copy of the child Template (BuffBg and Icon) shows it; the icon fades away by itself; a game's icons go with its player.</summary>
+/// <summary>The HUD's buff icons: for each buff the local player gets, a copy of the child Template (BuffBg and Icon) shows it; the icon fades away by itself; a game's icons go with its player, at once when the world changes.</summary>
 public class NGuiHudBuffIcons : MonoBehaviour
 {
 	private GameObject template;
@@ -14,6 +14,11 @@ public class NGuiHudBuffIcons : MonoBehaviour
 		template = transform.Find("Template").gameObject;
 	}
 
+	protected void Start()
+	{
+		GameManager.Instance.OnWorldChanged += _world => Update();
+	}
+
 	protected void Update()
 	{
 		EntityPlayer localPlayer = GameManager.Instance.World != null ? GameManager.Instance.World.GetLocalPlayer() : null;
@@ -25,6 +30,7 @@ public class NGuiHudBuffIcons : MonoBehaviour
 			{
 				if (slot.gameObject != template)
 				{
+					slot.gameObject.SetActive(false);
 					Destroy(slot.gameObject);
 				}
 			}

@@ -136,5 +136,7 @@ public class HudTests : EngineTest
 		Assert.False(Scene.Find("HUD/InfoPopup/Window").activeSelf);
 		Run("open TitleMenu", "open NewGame", "click Windows/NewGame/btnStart", "buff wellFed", "hover HUD/Buffs/Buff0/Icon on");
 		Assert.True(Scene.Find("HUD/InfoPopup/Window").activeSelf);
+		Run("open TitleMenu");
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 }
