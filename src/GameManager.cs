@@ -74,7 +74,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		Log.Out("TEUnlockServer: {0} by entity {1}", _pos, _entityId);
 	}
 
-	/// <summary>The game ends when the player goes back to the title menu: no world, the menu state, the in-game windows closed.</summary>
+	/// <summary>The game ends when the player goes back to the title menu: no world (nor its generator), the menu state, the in-game windows closed.</summary>
 	private void EndGame()
 	{
 		windowManager.Close(GUIWindowForge.ID);
@@ -84,6 +84,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		}
 		World.Cleanup();
 		World = null;
+		RandomWorldGenerator.Instance = null;
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
 		OnWorldChanged?.Invoke(null);
 		foreach (EnumNGUIWindow window in new[] { EnumNGUIWindow.Crafting, EnumNGUIWindow.Bag, EnumNGUIWindow.Toolbelt, EnumNGUIWindow.Campfire })

@@ -50,7 +50,7 @@ public class CraftingTests : EngineTest
 		Assert.Equal("20 wood", Slot("Windows/Bag/Grid", 0));
 		ulong ticks = GameTimer.Instance.ticks;
 		Run("open TitleMenu", "frames 1");
-		Assert.True(ticks >= 3 && GameManager.Instance.World == null);
+		Assert.True(ticks >= 3 && GameManager.Instance.World == null && RandomWorldGenerator.Instance == null);
 		Assert.Equal((int)GameState.Menu, GameStats.GetInt(EnumGameStats.GameState));
 		Assert.Equal("", Slot("Windows/Crafting/Grid", 4));
 	}
