@@ -29,12 +29,12 @@ public static class CraftingCommands
 			Hand.count -= fromHand ? drop.count : 0;
 			NGuiDragAndDropItemRoot.item = new NGuiDragAndDropItemRoot(drop);
 			ItemStack back = grid.DropItemStack(slot, drop);
-			NGuiDragAndDropItemRoot.item = null;
 			if (!back.IsEmpty())
 			{
 				back.count += Hand.IsEmpty() || Hand.itemValue.type != back.itemValue.type ? 0 : Hand.count;
 				Hand = back;
 			}
+			NGuiDragAndDropItemRoot.item = Hand.IsEmpty() ? null : new NGuiDragAndDropItemRoot(Hand);
 		}
 		Console.WriteLine("hand: " + (Hand.IsEmpty() ? "empty" : Hand.ToString()));
 	}

@@ -160,8 +160,9 @@ public class NGuiInvGrid : MonoBehaviour
 
 	/// <summary>
 	/// The player drops a stack on a slot of the page shown: into an empty slot, onto a stack of
-	/// its kind up to the stack size (the slot's stack is added again), or in place of another
-	/// stack, which is picked up. Returns what the player holds afterwards.
+	/// its kind up to the stack size unless the grid ignores stack limits (the slot's stack is
+	/// added again), or in place of another stack, which is picked up. Returns what the player
+	/// holds afterwards, which an accepted drop leaves in the drag-and-drop root.
 	/// </summary>
 	public ItemStack DropItemStack(int _slot, ItemStack _itemStack)
 	{
@@ -173,16 +174,18 @@ public class NGuiInvGrid : MonoBehaviour
 		ItemStack there = items[idx];
 		if (!there.IsEmpty() && there.CanStackWith(_itemStack))
 		{
-			int n = Mathf.Clamp(ItemClass.GetForId(there.itemValue.type).Stacknumber.Value - there.count, 0, _itemStack.count);
+			int n = IgnoreStackLimits() ? _itemStack.count : Mathf.Clamp(ItemClass.GetForId(there.itemValue.type).Stacknumber.Value - there.count, 0, _itemStack.count);
 			there.count += n;
 			_itemStack.count -= n;
+			ItemStack rest = hold(_itemStack.IsEmpty() ? ItemStack.Empty.Clone() : _itemStack);
 			OnItemAdded(idx, there);
-			return _itemStack.IsEmpty() ? ItemStack.Empty.Clone() : _itemStack;
+			return rest;
 		}
 		if (!there.IsEmpty() && !IsExchangeable)
 		{
 			return _itemStack;
 		}
+		hold(there);
 		if (!there.IsEmpty())
 		{
 			items[idx] = ItemStack.Empty.Clone();
@@ -201,10 +204,17 @@ public class NGuiInvGrid : MonoBehaviour
 		{
 			return ItemStack.Empty.Clone();
 		}
-		ItemStack taken = items[idx];
+		ItemStack taken = hold(items[idx]);
 		items[idx] = ItemStack.Empty.Clone();
 		OnItemRemoved(idx);
 		return taken;
+	}
+
+	/// <summary>The stack is now in the player's hand: the drag-and-drop root holds it (none when it is empty).</summary>
+	private static ItemStack hold(ItemStack _stack)
+	{
+		NGuiDragAndDropItemRoot.item = _stack.IsEmpty() ? null : new NGuiDragAndDropItemRoot(_stack);
+		return _stack;
 	}
 
 	/// <summary>

@@ -159,6 +159,7 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
                 else
                 {
                     m_SelectedRecipe.ingredients.Add(itemstack);
+                    x_idx++;
                 }
             }
 

@@ -4,14 +4,14 @@ using System.IO;
 using System.Xml.Linq;
 using UnityEngine;
 
-/// <summary>The XUi root; it holds the opacities of the background and foreground of all windows.</summary>
+/// <summary>The XUi root; it holds the opacities of the background and foreground of all windows, from the saved options at start.</summary>
 public class XUi : MonoBehaviour
 {
 	public static XUi Instance;
 
-	public float BackgroundGlobalOpacity = 1f;
+	public float BackgroundGlobalOpacity;
 
-	public float ForegroundGlobalOpacity = 1f;
+	public float ForegroundGlobalOpacity;
 
 	public List<XUiWindowGroup> WindowGroups = new List<XUiWindowGroup>();
 
@@ -20,6 +20,8 @@ public class XUi : MonoBehaviour
 	protected void Awake()
 	{
 		Instance = this;
+		BackgroundGlobalOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsBackgroundGlobalOpacity);
+		ForegroundGlobalOpacity = GamePrefs.GetFloat(EnumGamePrefs.OptionsForegroundGlobalOpacity);
 	}
 
 	/// <summary>Reads the window groups of Data/Config/XUi and hands them to the window manager, closed.</summary>

@@ -17,6 +17,7 @@ public class CraftingTests : EngineTest
 		GamePrefs.Instance.Load();
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
 		CraftingCommands.Hand = ItemStack.Empty.Clone();
+		NGuiDragAndDropItemRoot.item = null;
 		Scene.Build();
 		EngineLoop.Frame();
 	}

@@ -11,6 +11,7 @@ public class ForgeTests : EngineTest
 		GamePrefs.Instance.Load();
 		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
 		CraftingCommands.Hand = ItemStack.Empty.Clone();
+		NGuiDragAndDropItemRoot.item = null;
 		Scene.Build();
 		EngineLoop.Frame();
 		Run("open NewGame", "click Windows/NewGame/btnStart");
@@ -28,6 +29,9 @@ public class ForgeTests : EngineTest
 			(Text("Windows/Forge/lblFuel"), Text("Windows/Forge/lblInput"), Text("Windows/Forge/lblMetalType"), Text("Windows/Forge/lblMoldCapacity"), Text("Windows/Forge/lblMoldTime")));
 		Run("frames 240");
 		Assert.Equal(("1 forgedIron", "1 scrapIron"), (Slot("Windows/Forge/InvOutput", 0), Slot("Windows/Forge/InvInput", 0)));
+		// The input ignores stack limits.
+		Run("put Windows/Forge/InvInput 0 scrapIron 100", "put Windows/Forge/InvInput 0 scrapIron 30");
+		Assert.Equal(("131 scrapIron", true), (Slot("Windows/Forge/InvInput", 0), CraftingCommands.Hand.IsEmpty()));
 		Run("take Windows/Forge/InvMold 0");
 		Assert.Equal(("", ""), (Slot("Windows/Forge/InvInput", 0), Slot("Windows/Forge/InvOutput", 0)));
 		TileEntityForge forge = (TileEntityForge)GameManager.Instance.World.GetTileEntity(0, new Vector3i(0, 0, 1));
@@ -49,6 +53,13 @@ public class ForgeTests : EngineTest
 		Run("click Windows/Campfire/List/Item1");
 		Assert.Equal(("1 rawMeat", "2 rawMeat"), (Slot("Windows/Campfire/Grid", 0), Slot("Windows/Bag/Grid", 6)));
 		Assert.Equal("grilledMeat", Scene.Find("Windows/Campfire/Grid").GetComponent<NGuiInvGridCampfire>().GetCraftableRecipe().GetName());
+		// The stack in the player's hand counts, once: a held potato still bakes, and 4 rawMeat do not make a recipe that needs 5.
+		Run("take Windows/Bag/Grid 7");
+		Assert.Equal("bakedPotato", Text("Windows/Campfire/List/Item0"));
+		Run("put Windows/Bag/Grid 7 potato");
+		CraftingManager.GetRecipes("grilledMeat")[0].ingredients[0].count = 5;
+		Run("put Windows/Toolbelt/Grid 1 rawMeat 1");
+		Assert.False(Scene.Find("Windows/Campfire/List/Item1").activeSelf);
 		Run("open TitleMenu");
 		Assert.Equal(("", ""), (Slot("Windows/Campfire/Grid", 0), Slot("Windows/Campfire/Utensil", 0)));
 	}
@@ -99,8 +110,8 @@ public class ForgeTests : EngineTest
 		Run("open RecipeEditor");
 		Assert.Equal(("<new item>", "pistol"), (Text("Windows/RecipeEditor/List/Item0"), Text("Windows/RecipeEditor/List/Item1")));
 		Recipe r = SaveAndRestart("stick", "click Windows/RecipeEditor/List/Item0", "put Windows/RecipeEditor/Output 0 stick 2", "put Windows/RecipeEditor/Grid 0 wood 1",
-			"type Windows/RecipeEditor/edtCraftTime 3", "type Windows/RecipeEditor/edtLearnExp 15", "type Windows/RecipeEditor/edtCraftExp x", "click Windows/RecipeEditor/btnSave");
-		Assert.Equal((2, 3f, 15, 0, "wood"), (r.count, r.craftingTime, r.unlockExpGain, r.craftExpGain, ItemClass.GetForId(r.ingredients[0].itemValue.type).Name));
+			"put Windows/RecipeEditor/Grid 1 smallStone 1", "type Windows/RecipeEditor/edtCraftTime 3", "type Windows/RecipeEditor/edtLearnExp 15", "type Windows/RecipeEditor/edtCraftExp x", "click Windows/RecipeEditor/btnSave");
+		Assert.Equal((2, 3f, 15, 0, "wood smallStone"), (r.count, r.craftingTime, r.unlockExpGain, r.craftExpGain, string.Join(" ", r.ingredients.Select(i => ItemClass.GetForId(i.itemValue.type).Name))));
 	}
 
 	[Fact]

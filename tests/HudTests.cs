@@ -83,7 +83,13 @@ public class HudTests : EngineTest
 	[Fact]
 	public void BackgroundOpacityOptionSetsTheHudSpritesAlpha()
 	{
-		Run("open OptionsGraphics", "slide Windows/OptionsGraphics/sldGOBackground 0.3", "click Windows/OptionsGraphics/btnApply");
+		Run("open OptionsGraphics", "slide Windows/OptionsGraphics/sldGOBackground 0.3", "click Windows/OptionsGraphics/btnOk");
+		Assert.Equal(new[] { 0.3f, 0.3f }, new[] { "sprPerc", "BG" }.Select(n => Scene.Find("HUD/FocusHealth/" + n).GetComponent<UISprite>().alpha));
+		// The next start takes the saved opacity without the options window.
+		EngineLoop.Reset();
+		GamePrefs.Instance.Load();
+		Scene.Build();
+		EngineLoop.Frame();
 		Assert.Equal(new[] { 0.3f, 0.3f }, new[] { "sprPerc", "BG" }.Select(n => Scene.Find("HUD/FocusHealth/" + n).GetComponent<UISprite>().alpha));
 	}
 

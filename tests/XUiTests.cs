@@ -75,14 +75,21 @@ public class XUiTests : EngineTest
 	public void LootWindowSizesToTheContainerAndTheCloseInputSavesAndFreesIt()
 	{
 		StartGame();
-		TileEntityLootContainer te = new TileEntityLootContainer(0, new Vector2i(5, 3), new[] { Stack("wood") });
+		ItemStack[] items = ItemStack.CreateArray(15);
+		items[0] = Stack("wood");
+		TileEntityLootContainer te = new TileEntityLootContainer(0, new Vector2i(5, 3), items);
 		GameManager.Instance.lootContainerOpened(te);
 		const string Loot = "XUi/StackPanels/Right/looting";
 		Assert.Equal((new Vector2i(375, 268), new Vector2i(378, 43), new Vector2i(378, 228)), (Get<XUiViewEvents>(Loot).View.Size, Get<XUiViewEvents>(Loot + "/header").View.Size, Get<XUiViewEvents>(Loot + "/gridBackground").View.Size));
-		Assert.Equal(("木箱", "1 wood", true, true), (Text(Loot + "/header/lootName"), Text(Loot + "/grid/slot0"), Active(Loot + "/header/takeAllIcon"), te.bUserAccessing));
+		Assert.Equal(("木箱", "1 wood", true, true, true), (Text(Loot + "/header/lootName"), Text(Loot + "/grid/slot0"), Active(Loot + "/header/takeAllIcon"), Active(Loot + "/grid/slot14"), te.bUserAccessing));
+		// Taking a stack takes it out of the container's items, and marks the container modified.
+		Run("click " + Loot + "/grid/slot0");
+		Assert.Equal((true, true, "1 wood"), (items[0].IsEmpty(), te.bModified, XUiC_DragAndDropWindow.CurrentStack.ToString()));
+		Run("click " + Loot + "/grid/slot0");
 		Run("loot 1");
-		Assert.False(Active(Loot + "/header/takeAllLabel"));
+		Assert.Equal((false, true, false), (Active(Loot + "/header/takeAllLabel"), Active(Loot + "/grid/slot3"), Active(Loot + "/grid/slot4")));
 		GameManager.Instance.lootContainerOpened(te);
+		Assert.Equal("1 wood", Text(Loot + "/grid/slot0"));
 		Run("input 12 down", "input 12 up");
 		Assert.Equal((false, true, false, 0), (Active(Loot), te.bModified, te.bUserAccessing, GameManager.Instance.lockedTileEntities.Count));
 	}
