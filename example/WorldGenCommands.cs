@@ -14,16 +14,24 @@ public static class WorldGenCommands
 	/// <summary>Runs one command; false if the verb is not one of these.</summary>
 	public static bool Run(string verb, string[] args)
 	{
-		switch (verb)
+		if (verb != "noise" && verb != "cave")
 		{
-			case "noise":
-				Noise(Int(args, 0, 0), Int(args, 1, 0), Int(args, 2, 0), Int(args, 3, 4));
-				return true;
-			case "cave":
-				Cave(new Vector3(Int(args, 0, 0), Int(args, 1, 40), Int(args, 2, 0)), Int(args, 3, 4), Int(args, 4, 8), args.Length > 5 ? args[5] : "air");
-				return true;
+			return false;
 		}
-		return false;
+		RandomWorldGenerator rwg = RandomWorldGenerator.Instance;
+		if (rwg == null)
+		{
+			Console.WriteLine("no world: start a new game first");
+		}
+		else if (verb == "noise")
+		{
+			Noise(rwg, Int(args, 0, 0), Int(args, 1, 0), Int(args, 2, 4));
+		}
+		else
+		{
+			Cave(rwg, new Vector3(Int(args, 0, 0), Int(args, 1, 40), Int(args, 2, 0)), Int(args, 3, 4), Int(args, 4, 8), args.Length > 5 ? args[5] : "air");
+		}
+		return true;
 	}
 
 	/// <summary>
@@ -31,14 +39,8 @@ public static class WorldGenCommands
 	/// the terrain does, then prints its points (every tenth), the decoration positions along it, and the
 	/// cut-out at the start, a middle point, a point beside it and one below it.
 	/// </summary>
-	private static void Cave(Vector3 start, int radius, int jiggle, string material)
+	private static void Cave(RandomWorldGenerator rwg, Vector3 start, int radius, int jiggle, string material)
 	{
-		RandomWorldGenerator rwg = RandomWorldGenerator.Instance;
-		if (rwg == null)
-		{
-			Console.WriteLine("no world: start a new game first");
-			return;
-		}
 		TunnelCave cave = new TunnelCave(start, rwg.GetBiomeCellByWorldPos((int)start.x, (int)start.z));
 		cave.SetupDefaults(Block.GetBlockValue(material), jiggle, radius);
 		Rect3D box = cave.BoundingBox;
@@ -79,7 +81,7 @@ public static class WorldGenCommands
 	/// <summary>
 	/// Prints a chunk as the world made it: each row of columns (terrain height and the top block's
 	/// first letter, * where a cave is cut), the biomes, top blocks, ores and caves counted, and the
-	/// column at (x, z) from the top down with the densities at its surface.
+	/// column at (x, z) from the top down with the densities at its surface and its terrain normal.
 	/// </summary>
 	public static void PrintChunk(Chunk chunk, int x, int z)
 	{
@@ -129,7 +131,8 @@ public static class WorldGenCommands
 				from = y - 1;
 			}
 		}
-		Console.WriteLine(col.ToString().TrimEnd(',') + "; density " + chunk.GetDensity(lx, top0 + 1, lz) + " above the top, " + chunk.GetDensity(lx, top0, lz) + " at it, " + chunk.GetDensity(lx, top0 - 1, lz) + " below");
+		Vector3 normal = chunk.GetTerrainNormal(lx, lz);
+		Console.WriteLine(col.ToString().TrimEnd(',') + "; density " + chunk.GetDensity(lx, top0 + 1, lz) + " above the top, " + chunk.GetDensity(lx, top0, lz) + " at it, " + chunk.GetDensity(lx, top0 - 1, lz) + " below; normal (" + normal.x.ToString("0.000", CultureInfo.InvariantCulture) + ", " + normal.y.ToString("0.000", CultureInfo.InvariantCulture) + ", " + normal.z.ToString("0.000", CultureInfo.InvariantCulture) + ")");
 	}
 
 	private static void Count(Dictionary<string, int> counts, string key)
@@ -155,25 +158,25 @@ public static class WorldGenCommands
 		return f.ToString("0.#", CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>Seeds a noise map and prints an 8 by 8 grid of its values from (x, z), step apart.</summary>
-	private static void Noise(int seed, int x, int z, int step)
+	/// <summary>Prints an 8 by 8 grid of the values of the world's biome terrain module from (x, z), step apart.</summary>
+	private static void Noise(RandomWorldGenerator rwg, int x, int z, int step)
 	{
-		NoiseMap map = new NoiseMap();
-		map.SetSeed(seed);
+		BiomeDefinition biome = rwg.BiomeDefinitions.First(b => b?.m_Terrain != null);
+		TGMAbstract map = biome.m_Terrain;
 		float min = 1f, max = 0f;
 		for (int j = 0; j < 8; j++)
 		{
 			StringBuilder sb = new StringBuilder();
 			for (int i = 0; i < 8; i++)
 			{
-				float v = map.GetValue(x + i * step, z + j * step);
+				float v = map.GetValue(x + i * step, z + j * step, 0f);
 				min = Math.Min(min, v);
 				max = Math.Max(max, v);
 				sb.Append(v.ToString("0.00", CultureInfo.InvariantCulture)).Append(' ');
 			}
 			Console.WriteLine(sb.ToString().TrimEnd());
 		}
-		Console.WriteLine("seed " + seed + ": min " + min.ToString("0.00", CultureInfo.InvariantCulture) + " max " + max.ToString("0.00", CultureInfo.InvariantCulture));
+		Console.WriteLine(biome.m_sBiomeName + " " + map.GetType().Name + ", world seed " + rwg.Seed + ": min " + min.ToString("0.00", CultureInfo.InvariantCulture) + " max " + max.ToString("0.00", CultureInfo.InvariantCulture));
 	}
 
 	private static int Int(string[] args, int i, int fallback)

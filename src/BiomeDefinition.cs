@@ -13,8 +13,10 @@ public class BiomeDefinition
 
 	public List<BiomeDefinition> subbiomes = new List<BiomeDefinition>();
 
+	/// <summary>The layers' depths summed, the rest layer's -1 among them: the rest layer is the terrain height less this, so the layers reach y 0.</summary>
 	public int TotalLayerDepth;
 
+	/// <summary>The biome's own terrain module, seeded with the world seed by the game's world generator; null where it has none.</summary>
 	public TGMAbstract m_Terrain;
 
 	public List<BiomePrefabDecoration> m_DecoPrefabs = new List<BiomePrefabDecoration>();
@@ -22,12 +24,17 @@ public class BiomeDefinition
 	public List<BiomeBlockDecoration> m_DecoBlocks = new List<BiomeBlockDecoration>();
 
 	/// <summary>
-	/// Reads the biome's ground and decoration from its element: each &lt;layer depth block&gt; from
+	/// Reads the biome's terrain module (its terrain attribute names the class, where it has its
+	/// own), ground and decoration from its element: each &lt;layer depth block&gt; from
 	/// the top down, with its &lt;resource block prob [tier] [caves]&gt; entries, then the
 	/// &lt;decoration block prob [rotate]&gt; and &lt;prefab name prob&gt; entries.
 	/// </summary>
 	public void ReadLayers(XmlElement _biome)
 	{
+		if (_biome.HasAttribute("terrain"))
+		{
+			m_Terrain = (TGMAbstract)System.Activator.CreateInstance(typeof(TGMAbstract).Assembly.GetType(_biome.GetAttribute("terrain"), true));
+		}
 		foreach (XmlElement e in _biome.GetElementsByTagName("decoration"))
 		{
 			m_DecoBlocks.Add(new BiomeBlockDecoration
@@ -65,7 +72,7 @@ public class BiomeDefinition
 				layer.SumResourceProbs[tier].Add(layer.MaxResourceProb[tier]);
 			}
 			m_Layers.Add(layer);
-			TotalLayerDepth += layer.m_Depth > 0 ? layer.m_Depth : 0;
+			TotalLayerDepth += layer.m_Depth;
 		}
 	}
 }

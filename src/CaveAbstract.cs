@@ -347,7 +347,7 @@ public abstract class CaveAbstract
 
         var pointA = Points[0];
         // this should provide enough variance
-        System.Random rng = new System.Random(pointA.Point.ToString().GetHashCode() + pathMaterial.type.GetHashCode());
+        System.Random rng = new System.Random(Utils.GetStableHashCode(pointA.Point.ToString()) + pathMaterial.type.GetHashCode());
 
         for (int i = 1; i < subdivisions; i++) {
             double doubleX = rng.NextDouble()*2 - 1;
@@ -455,7 +455,7 @@ public abstract class CaveAbstract
 
         var pathPoint = Points[0];
         // this should provide enough variance
-        System.Random rng = new System.Random(pathPoint.Point.ToString().GetHashCode());
+        System.Random rng = new System.Random(Utils.GetStableHashCode(pathPoint.Point.ToString()));
 
         for(int i = 0; i < Points.Count; i++)
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A 16 by 256 by 16 column of the world at chunk position X, Z: its blocks, densities, heights,
-/// biomes, where decorations may go and the entity spawners placed in it.
+/// terrain normals, biomes, where decorations may go and the entity spawners placed in it.
 /// </summary>
 public class Chunk
 {
@@ -24,6 +24,8 @@ public class Chunk
 	private readonly byte[] terrainHeights = new byte[256];
 
 	private readonly byte[] heights = new byte[256];
+
+	private readonly Vector3[] terrainNormals = new Vector3[256];
 
 	private readonly byte[] biomeIds = new byte[256];
 
@@ -83,13 +85,10 @@ public class Chunk
 
 	public void SetBiomeId(int _x, int _z, byte _biomeId) => biomeIds[_x + _z * 16] = _biomeId;
 
-	/// <summary>The terrain's normal at a column, from the terrain heights beside it (in this chunk).</summary>
-	public Vector3 GetTerrainNormal(int _x, int _z)
-	{
-		float dx = GetTerrainHeight(Mathf.Max(_x - 1, 0), _z) - GetTerrainHeight(Mathf.Min(_x + 1, 15), _z);
-		float dz = GetTerrainHeight(_x, Mathf.Max(_z - 1, 0)) - GetTerrainHeight(_x, Mathf.Min(_z + 1, 15));
-		return new Vector3(dx, 2f, dz).normalized;
-	}
+	/// <summary>The terrain's normal at a column, as the terrain generator gave it.</summary>
+	public Vector3 GetTerrainNormal(int _x, int _z) => terrainNormals[_x + _z * 16];
+
+	public void SetTerrainNormal(int _x, int _z, Vector3 _normal) => terrainNormals[_x + _z * 16] = _normal;
 
 	public EnumDecoAllowed GetDecoAllowedAt(int _x, int _z) => decoAllowed[_x + _z * 16];
 

@@ -1,14 +1,16 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Makes the world's chunks from the world generator's cells: a chunk's terrain by the terrain
-/// generator, then, with the terrain of its +X, +Z and +XZ neighbours made, its decoration.
+/// Makes the world's chunks from the world generator's cells: a chunk's terrain and its normals
+/// by the terrain generator, then, with the terrain of its +X, +Z and +XZ neighbours made, its decoration.
 /// </summary>
 public class ChunkProviderGenerateWorld
 {
 	private readonly World world;
 
 	private readonly TerrainFromBiomeCellData terrainGenerator = new TerrainFromBiomeCellData();
+
+	private readonly IBiomeProvider biomeProvider;
 
 	private readonly IWorldDecorator decorator;
 
@@ -18,7 +20,8 @@ public class ChunkProviderGenerateWorld
 	{
 		world = _world;
 		world.Seed = _rwg.Seed;
-		terrainGenerator.Init(_world, _rwg.biomeProvider, _rwg.Seed);
+		biomeProvider = _rwg.biomeProvider;
+		terrainGenerator.Init(_world, biomeProvider, _rwg.Seed);
 		decorator = new WorldDecoratorFromBiomeCellData(_rwg.biomeProvider, new DynamicPrefabDecorator());
 	}
 
@@ -40,6 +43,12 @@ public class ChunkProviderGenerateWorld
 		{
 			chunk = new Chunk { X = _x, Z = _z };
 			terrainGenerator.GenerateTerrain(world, chunk, Utils.RandomFromSeedOnPos(_x, _z, world.Seed));
+			for (int i = 0; i < 256; i++)
+			{
+				int x = chunk.GetBlockWorldPosX(i % 16), z = chunk.GetBlockWorldPosZ(i / 16);
+				BiomeDefinition biome = biomeProvider.GetBiomeAt(x, z, out float intensity);
+				chunk.SetTerrainNormal(i % 16, i / 16, terrainGenerator.GetTerrainNormalAt(x, z, biome, intensity));
+			}
 			world.ChunkCache.AddChunkSync(chunk);
 		}
 		return chunk;

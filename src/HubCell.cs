@@ -216,7 +216,7 @@ public class HubCell
 		GridPos = _gridPos;
 		Center = default(BiomeCenter);
 		Center.Point = RandomWorldGenerator.Instance.GetBiomeOffset(GridPos);
-		seed += new Vector2(GridPos.x, GridPos.y).ToString().GetHashCode();
+		seed += Utils.GetStableHashCode(new Vector2(GridPos.x, GridPos.y).ToString());
 		HubRandom = new System.Random(seed);
 		Ruleset Ruleset = RWGRules.Instance.CurrentRuleset;
 		if (Ruleset == null)
@@ -1000,8 +1000,8 @@ public class HubCell
 			for (int j = num3; j < num5; j += num)
 			{
 				Vector2 vector = CenterInWorld * i * j;
-				float num6 = (float)new System.Random(vector.ToString().GetHashCode()).NextDouble() * 0.8f * (float)num;
-				float num7 = (float)new System.Random((CenterInWorld * i * j * 2.5f).ToString().GetHashCode()).NextDouble() * 0.8f * (float)num;
+				float num6 = (float)new System.Random(Utils.GetStableHashCode(vector.ToString())).NextDouble() * 0.8f * (float)num;
+				float num7 = (float)new System.Random(Utils.GetStableHashCode((CenterInWorld * i * j * 2.5f).ToString())).NextDouble() * 0.8f * (float)num;
 				Vector2 vector2 = new Vector2(i + num6, j + num7);
 				if (RandomWorldGenerator.Instance.GetGridPosFromWorldPos(vector2) != GridPos)
 				{
@@ -1039,7 +1039,7 @@ public class HubCell
 		}
 		if (MayNotBeOnPathPoints.Count > 0)
 		{
-			RandomWorldGenerator.XUtils.Shuffle(seed + Center.Point.ToString().GetHashCode(), ref MayNotBeOnPathPoints);
+			RandomWorldGenerator.XUtils.Shuffle(seed + Utils.GetStableHashCode(Center.Point.ToString()), ref MayNotBeOnPathPoints);
 		}
 	}
 
@@ -1428,7 +1428,7 @@ public class HubCell
 
 	public float GetUniqueFloat()
 	{
-		int hashCode = Center.Point.ToString().GetHashCode();
+		int hashCode = Utils.GetStableHashCode(Center.Point.ToString());
 		System.Random random = new System.Random(seed + hashCode);
 		return (float)random.NextDouble();
 	}
@@ -1440,21 +1440,21 @@ public class HubCell
 
 	public int GetUniqueIntInRange(int min, int max, int modifier)
 	{
-		int hashCode = Center.Point.ToString().GetHashCode();
+		int hashCode = Utils.GetStableHashCode(Center.Point.ToString());
 		System.Random random = new System.Random(seed + hashCode + min + max);
 		return random.Next(min, max);
 	}
 
 	public int GetRandomInt(int min, int max, int modifier)
 	{
-		int hashCode = Center.Point.ToString().GetHashCode();
+		int hashCode = Utils.GetStableHashCode(Center.Point.ToString());
 		System.Random random = new System.Random(seed + hashCode + modifier);
 		return random.Next(min, max);
 	}
 
 	public float GetUniqueFloat(int offset)
 	{
-		int hashCode = Center.Point.ToString().GetHashCode();
+		int hashCode = Utils.GetStableHashCode(Center.Point.ToString());
 		System.Random random = new System.Random(seed + hashCode + offset);
 		return (float)random.NextDouble();
 	}

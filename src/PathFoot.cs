@@ -28,7 +28,7 @@ public class PathFoot : PathHighway
 		BiomeGeneratorFromBiomeCellData provider = RandomWorldGenerator.Instance.biomeProvider;
 		newPoints.Add(this.Points[0]);
 		PathPoint firstPoint = this.Points[0];
-		System.Random rand = new System.Random(firstPoint.Point.ToString().GetHashCode());
+		System.Random rand = new System.Random(Utils.GetStableHashCode(firstPoint.Point.ToString()));
 		float offset = offsetDist * 2f;
 		{
 			int i = 1;

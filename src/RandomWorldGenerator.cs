@@ -76,6 +76,7 @@ public class RandomWorldGenerator
 		foreach (BiomeDefinition biome in RWGRules.Instance.Biomes)
 		{
 			BiomeDefinitions[biome.m_Id] = biome;
+			biome.m_Terrain?.SetSeed(_seed);
 		}
 	}
 
@@ -88,10 +89,7 @@ public class RandomWorldGenerator
 		int seed;
 		if (!int.TryParse(_worldSeed, out seed))
 		{
-			foreach (char c in _worldSeed)
-			{
-				seed = seed * 31 + c;
-			}
+			seed = Utils.GetStableHashCode(_worldSeed);
 		}
 		Instance = new RandomWorldGenerator(seed);
 		Instance.GenerateCellsAround(_playerPos);

@@ -83,6 +83,17 @@ public static class Utils
 		return _v < _min ? _min : _v > _max ? _max : _v;
 	}
 
+	/// <summary>A string's hash, the same in every run (the runtime's own string hash is drawn anew in each process).</summary>
+	public static int GetStableHashCode(string _s)
+	{
+		int hash = 0;
+		foreach (char c in _s)
+		{
+			hash = hash * 31 + c;
+		}
+		return hash;
+	}
+
 	/// <summary>A random generator seeded by a position and a seed, the same each time for them.</summary>
 	public static System.Random RandomFromSeedOnPos(int _x, int _z, int _seed)
 	{

@@ -25,6 +25,16 @@ public abstract class EngineTest : IDisposable
 		}
 	}
 
+	/// <summary>Builds the scene and starts a new game with the world seed, as New Game's Start does; returns its world.</summary>
+	protected static World StartGame(string worldSeed)
+	{
+		GamePrefs.Instance.Load();
+		Scene.Build();
+		EngineLoop.Frame();
+		Run("open NewGame", "type Windows/NewGame/GameOptionsPanel/Page1/WorldGenSeed " + worldSeed, "click Windows/NewGame/btnStart");
+		return GameManager.Instance.World;
+	}
+
 	protected static string Text(string path)
 	{
 		return Scene.Find(path).GetComponent<UILabel>().text;

@@ -10,21 +10,23 @@ public class WorldGenTerrainTests : EngineTest
 		WorldStaticData.Init();
 	}
 
-	private static float[] Field(int seed)
+	/// <summary>The field of the world's biome terrain module (the desert's NoiseMap) in a game of the seed.</summary>
+	private static float[] Field(string seed)
 	{
-		NoiseMap map = new NoiseMap();
-		map.SetSeed(seed);
-		return Enumerable.Range(0, 400).Select(i => map.GetValue(i % 20 * 3.7f, i / 20 * 3.7f)).ToArray();
+		StartGame(seed);
+		TGMAbstract map = RandomWorldGenerator.Instance.BiomeDefinitions[3].m_Terrain;
+		Assert.IsType<NoiseMap>(map);
+		return Enumerable.Range(0, 400).Select(i => map.GetValue(i % 20 * 3.7f, i / 20 * 3.7f, 0f)).ToArray();
 	}
 
 	[Fact]
-	public void NoiseIsInUnitRangeAndFollowsTheSeed()
+	public void NoiseIsInUnitRangeAndFollowsTheWorldSeed()
 	{
-		float[] a = Field(7);
+		float[] a = Field("7");
 		Assert.All(a, v => Assert.InRange(v, 0f, 1f));
 		Assert.Contains(a, v => v > 0.2f);
-		Assert.Equal(a, Field(7));
-		Assert.NotEqual(a, Field(8));
+		Assert.Equal(a, Field("7"));
+		Assert.NotEqual(a, Field("8"));
 	}
 
 	[Fact]
@@ -62,21 +64,11 @@ public class WorldGenTerrainTests : EngineTest
 	}
 
 	[Fact]
-	public void ChunkColumnsGetBiomeLayersDensitiesAndCaves()
+	public void ChunkColumnsGetBiomeLayersDensitiesCavesAndTheirBiomesNormals()
 	{
-		RandomWorldGenerator.StartNewGame("777", Vector3.zero);
+		// Chunk 41 63 of seed 777 lies in the desert of cell 0 0 and holds one of its caves.
+		Chunk chunk = StartGame("777").GetChunkSync(41, 63);
 		RandomWorldGenerator rwg = RandomWorldGenerator.Instance;
-		// A cave of the cells about the origin (where their caves lie differs run to run: the cells seed by string hashes).
-		HubCell home = new[] { 0, 1, 2, 3 }.Select(g => rwg.GetBiomeCell(new Vector2i(g % 2, g / 2))).First(c => Enumerable.Range(0, 361).Any(i =>
-		{
-			c.CalculateChunkDetails(new Chunk { X = (int)c.CenterInWorld.x / 16 - 36 + i % 19 * 4, Z = (int)c.CenterInWorld.y / 16 - 36 + i / 19 * 4 });
-			return c.currentCaves.Count > 0;
-		}));
-		Vector3 centre = home.currentCaves[0].Center3D;
-		TerrainFromBiomeCellData terrain = new TerrainFromBiomeCellData();
-		terrain.Init(null, rwg.biomeProvider, rwg.Seed);
-		Chunk chunk = new Chunk { X = Mathf.FloorToInt(centre.x / 16), Z = Mathf.FloorToInt(centre.z / 16) };
-		terrain.GenerateTerrain(null, chunk, new System.Random(0));
 		int cut = 0;
 		for (int i = 0; i < 256; i++)
 		{
@@ -84,14 +76,15 @@ public class WorldGenTerrainTests : EngineTest
 			BiomeDefinition biome = rwg.biomeProvider.GetBiomeAt(wx, wz, out _);
 			HubCell cell = rwg.GetBiomeCellByWorldPos(wx, wz);
 			cell.CalculateChunkDetails(chunk);
-			Assert.Equal(biome.m_Id, chunk.GetBiomeId(x, z));
-			// Above the top: air, its density positive (or -1 where the surface lies within 1/128 below it).
-			Assert.True(chunk.GetBlock(x, h + 1, z).type == 0 && (chunk.GetDensity(x, h + 1, z) > 0 || chunk.GetDensity(x, h + 1, z) == -1));
-			Assert.Equal(Block.GetBlockValue("bedrock"), chunk.GetBlock(x, 1, z));
+			Assert.Equal(("desert", biome.m_Id), (biome.m_sBiomeName, chunk.GetBiomeId(x, z)));
+			Assert.Equal(biome.m_Terrain.GetNormal(wx, wz, 0f), chunk.GetTerrainNormal(x, z));
+			// Above the top: no ground, its density positive (or -1 where the surface lies within 1/128 below it).
+			Assert.True(!Block.list[chunk.GetBlock(x, h + 1, z).type].shape.IsTerrain() && (chunk.GetDensity(x, h + 1, z) > 0 || chunk.GetDensity(x, h + 1, z) == -1));
+			Assert.Equal(Block.GetBlockValue("bedrock"), chunk.GetBlock(x, 0, z));
 			for (int y = 5; y <= h; y++)
 			{
 				bool cave = cell.currentCaves.Any(c => (c.Center3D - new Vector3(wx, y, wz)).sqrMagnitude <= c.RadiusSquare) && TerrainFromBiomeCellData.caveGenerationMap.GetValue(wx, y, wz) > CaveMap.Threshold;
-				Assert.Equal(cave, chunk.GetBlock(x, y, z).type == 0);
+				Assert.Equal(cave, !Block.list[chunk.GetBlock(x, y, z).type].shape.IsTerrain());
 				Assert.Equal(cave, chunk.GetDensity(x, y, z) > 0);
 				cut += cave ? 1 : 0;
 			}
@@ -101,6 +94,7 @@ public class WorldGenTerrainTests : EngineTest
 			}
 		}
 		Assert.True(cut > 0);
+		Assert.Contains(Enumerable.Range(0, 256), i => chunk.GetTerrainNormal(i % 16, i / 16).y < 0.99f);
 	}
 
 	[Fact]

@@ -4,7 +4,7 @@ using RWG;
 using UnityEngine;
 using Xunit;
 
-public class WorldGenTests
+public class WorldGenTests : EngineTest
 {
 	public WorldGenTests()
 	{
@@ -26,9 +26,12 @@ public class WorldGenTests
 	[Fact]
 	public void CellLayoutFollowsTheSeed()
 	{
-		RandomWorldGenerator.StartNewGame("777", Vector3.zero);
+		StartGame("777");
 		HubCell c = RandomWorldGenerator.Instance.GetBiomeCell(new Vector2i(0, 0));
 		string first = Describe(c);
+		// The wilderness lots are seeded by string hashes, the same in every run.
+		c.CalculateChunkDetails(new Chunk { X = 51, Z = 65 });
+		Assert.Equal("ruin_01 Wilderness (x:821.64, y:1052.92, width:8.00, height:8.00)", string.Join(" ", c.GetLots().Select(l => l.PrefabName + " " + l.Township + " " + l.Area)));
 		Assert.True(c.GetEdgeMidpointsAndCornerPoints().Distinct().Count() >= 6);
 		Assert.NotEmpty(c.GetExitPoints());
 		Assert.IsType<HGTown>(c.HubGenerator);
@@ -41,21 +44,19 @@ public class WorldGenTests
 	[Fact]
 	public void HubFromLayout()
 	{
-		HubCell cell = Cell("777", 0, 0);
-		HubLayout layout = RWGRules.Instance.HubLayouts["town_cross"];
-		HGHubLayout hub = new HGHubLayout(cell, new Vector2(1000, 1000), 0, new System.Random(1), HubCell.TownshipType.Town, layout);
-		hub.Init();
+		StartGame("777");
+		// Cell 0 -1 of this seed has a hub of the town_cross layout.
+		HGHubLayout hub = Assert.IsType<HGHubLayout>(RandomWorldGenerator.Instance.GetBiomeCell(new Vector2i(0, -1)).HubGenerator);
+		Vector2 at = hub.position;
 		float street = hub.Height - (TerrainFromBiomeCellData.BaseHeight - 1);
 		Assert.Equal(2, hub.paths.Count);
 		Assert.All(hub.paths.SelectMany(p => p.Points), p => Assert.Equal(street, p.Height));
-		Assert.Equal(new[] { new Vector3(920, street, 1000), new Vector3(1080, street, 1000), new Vector3(1000, street, 920), new Vector3(1000, street, 1080) }, hub.hubExitPoints);
+		Assert.Equal(new[] { new Vector3(at.x - 80, street, at.y), new Vector3(at.x + 80, street, at.y), new Vector3(at.x, street, at.y - 80), new Vector3(at.x, street, at.y + 80) }, hub.hubExitPoints);
 		// house_02 (12 x 10, a quarter turn to face north) fills its 24 x 24 lot's road side: moved up by 24 - 12.
-		Assert.Contains(hub.lots, l => l.PrefabName == "house_02" && l.Area == new Rect(1036, 1020, 10, 12));
-		Assert.Contains(hub.lots, l => l.PrefabName == "store_01" && l.Area == new Rect(1008, 1008, 20, 24));
+		Assert.Contains(hub.lots, l => l.PrefabName == "house_02" && l.Area == new Rect(at.x + 36, at.y + 20, 10, 12));
+		Assert.Contains(hub.lots, l => l.PrefabName == "store_01" && l.Area == new Rect(at.x + 8, at.y + 8, 20, 24));
 		Assert.All(hub.lots, l => Assert.Equal(l.Type.ToString(), RWGRules.Instance.AllPrefabs[l.PrefabName].prefabType));
-		HGHubLayout again = new HGHubLayout(cell, new Vector2(1000, 1000), 0, new System.Random(1), HubCell.TownshipType.Town, layout);
-		again.Init();
-		Assert.Equal(hub.lots.Select(l => l.Area), again.lots.Select(l => l.Area));
+		Assert.Equal(hub.lots.Select(l => l.Area), Cell("777", 0, -1).HubGenerator.GetLots().Select(l => l.Area));
 	}
 
 	[Fact]

@@ -30,7 +30,7 @@ namespace RWG
 
         public PrefabInfo GetRandomPrefab(Vector2 pos, HubCell.TownshipType township = HubCell.TownshipType.Any, HubCell.LotType lotType = HubCell.LotType.Any, string biomeName = "", Vector2 lotSize = default(Vector2))
         {
-            System.Random rand = new System.Random(RandomWorldGenerator.Instance.Seed + pos.ToString().GetHashCode());
+            System.Random rand = new System.Random(RandomWorldGenerator.Instance.Seed + Utils.GetStableHashCode(pos.ToString()));
 
             if (!FilteredList)
             {
@@ -82,7 +82,7 @@ namespace RWG
 
             float cum = 0.0f;
 
-            RandomWorldGenerator.XUtils.Shuffle(RandomWorldGenerator.Instance.Seed + pos.ToString().GetHashCode(), ref prefabList);
+            RandomWorldGenerator.XUtils.Shuffle(RandomWorldGenerator.Instance.Seed + Utils.GetStableHashCode(pos.ToString()), ref prefabList);
             for (int i = 0; i < prefabList.Count; i++)
             {
                 cum += prefabList[i].Prob;

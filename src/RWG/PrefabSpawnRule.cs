@@ -19,7 +19,7 @@ namespace RWG
 
         public PrefabInfo GetRandomPrefab(Vector2 pos, HubCell.TownshipType township = HubCell.TownshipType.Any, HubCell.LotType lotType = HubCell.LotType.Any, string biomeName = "", Vector2 lotSize = default(Vector2))
         {
-            System.Random rand = new System.Random(RandomWorldGenerator.Instance.Seed + pos.ToString().GetHashCode());
+            System.Random rand = new System.Random(RandomWorldGenerator.Instance.Seed + Utils.GetStableHashCode(pos.ToString()));
 
             List<PrefabInfo> prefabList = prefabs.Where((PrefabInfo x) =>
                 x.SpawnedCount < x.MaxCount &&
@@ -60,7 +60,7 @@ namespace RWG
             ).OrderByDescending((PrefabInfo x) => x.MinCount).ThenBy((PrefabInfo x) => x.Prob).ToList();
 
             float cum = 0.0f;
-            RandomWorldGenerator.XUtils.Shuffle(RandomWorldGenerator.Instance.Seed + pos.ToString().GetHashCode(), ref prefabList);
+            RandomWorldGenerator.XUtils.Shuffle(RandomWorldGenerator.Instance.Seed + Utils.GetStableHashCode(pos.ToString()), ref prefabList);
 
             float sample = (float)rand.NextDouble();
 
