@@ -14,12 +14,7 @@ public class CraftingTests : EngineTest
 	public CraftingTests()
 	{
 		Console.SetOut(log);
-		GamePrefs.Instance.Load();
-		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
-		CraftingCommands.Hand = ItemStack.Empty.Clone();
-		NGuiDragAndDropItemRoot.item = null;
-		Scene.Build();
-		EngineLoop.Frame();
+		NewStart();
 	}
 
 	public override void Dispose()

@@ -25,12 +25,21 @@ public abstract class EngineTest : IDisposable
 		}
 	}
 
-	/// <summary>Builds the scene and starts a new game with the world seed, as New Game's Start does; returns its world.</summary>
-	protected static World StartGame(string worldSeed)
+	/// <summary>A new start of the program: the saved settings read again, the menu state, empty hands, the scene built and its first frame run.</summary>
+	protected static void NewStart()
 	{
 		GamePrefs.Instance.Load();
+		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
+		CraftingCommands.Hand = ItemStack.Empty.Clone();
+		NGuiDragAndDropItemRoot.item = null;
 		Scene.Build();
 		EngineLoop.Frame();
+	}
+
+	/// <summary>A new start, then a new game with the world seed, as New Game's Start does; returns its world.</summary>
+	protected static World StartGame(string worldSeed)
+	{
+		NewStart();
 		Run("open NewGame", "type Windows/NewGame/GameOptionsPanel/Page1/WorldGenSeed " + worldSeed, "click Windows/NewGame/btnStart");
 		return GameManager.Instance.World;
 	}

@@ -8,12 +8,7 @@ public class ForgeTests : EngineTest
 {
 	public ForgeTests()
 	{
-		GamePrefs.Instance.Load();
-		GameStats.Set(EnumGameStats.GameState, (int)GameState.Menu);
-		CraftingCommands.Hand = ItemStack.Empty.Clone();
-		NGuiDragAndDropItemRoot.item = null;
-		Scene.Build();
-		EngineLoop.Frame();
+		NewStart();
 		Run("open NewGame", "click Windows/NewGame/btnStart");
 	}
 
