@@ -281,6 +281,7 @@ public class AvatarZombieController : AvatarBipedController, IOnAnimatorIKCallba
 		this.currentBaseState = this.anim.GetCurrentAnimatorStateInfo(0);
 		this.currentOverrideLayer = this.anim.GetCurrentAnimatorStateInfo(1);
 		this.currentFullBodyOverlayLayer = this.anim.GetCurrentAnimatorStateInfo(3);
+		this.currentAdditiveLayer = this.anim.GetCurrentAnimatorStateInfo(2);
 	}
 
 	protected override void LateUpdate()

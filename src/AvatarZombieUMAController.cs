@@ -160,6 +160,7 @@ public class AvatarZombieUMAController : AvatarBipedController
         currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
         currentOverrideLayer = anim.GetCurrentAnimatorStateInfo(1);
         currentFullBodyOverlayLayer = anim.GetCurrentAnimatorStateInfo(3);
+        currentAdditiveLayer = anim.GetCurrentAnimatorStateInfo(2);
     }
 
     public override void SwitchModelAndView(string _modelName, bool _bFPV, bool _bMale)

@@ -13,8 +13,11 @@ public class FPS
 
     public bool Update(){
         reStart -= UnityEngine.Time.deltaTime;
-        fps += UnityEngine.Time.timeScale/UnityEngine.Time.deltaTime;
-        fix++;
+        // A paused frame (no time passed) has no rate to add.
+        if(UnityEngine.Time.deltaTime > 0f){
+            fps += UnityEngine.Time.timeScale/UnityEngine.Time.deltaTime;
+            fix++;
+        }
         if(reStart <= 0){
             Counter = fps/fix;
             reStart = restartTime;

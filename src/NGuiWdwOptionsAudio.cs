@@ -213,6 +213,8 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 		else if (_t == btnApply)
 		{
 			save();
+			// The applied values are the new baseline that Cancel goes back to.
+			OnEnable();
 		}
 		else if (_t == btnDefaults)
 		{

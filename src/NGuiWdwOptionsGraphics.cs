@@ -425,7 +425,8 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		}
 		for (int num6 = 0; num6 < this.aSGraphicsQuality.Length; num6++)
 		{
-			if (this.aSGraphicsQuality[num6].Equals(this.popGraphicsQuality.value))
+			// A setting changed by hand has made the quality custom (4), which stays over the preset the popup still shows.
+			if (this.aSGraphicsQuality[num6].Equals(this.popGraphicsQuality.value) && GamePrefs.GetInt(EnumGamePrefs.OptionsGraphicsQuality) != 4)
 			{
 				GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, num6);
 				break;

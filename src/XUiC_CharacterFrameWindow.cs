@@ -83,7 +83,6 @@ public class XUiC_CharacterFrameWindow : XUiController
         slotLibrary = UnityEngine.Object.FindObjectOfType<SlotLibrary>();
         overlayLibrary = UnityEngine.Object.FindObjectOfType<OverlayLibrary>();
         raceLibrary = UnityEngine.Object.FindObjectOfType<RaceLibrary>();
-        XUiM_PlayerEquipment.HandleRefreshEquipment += HandleRefreshEquipment;
     }
 
     private void CharacterPreview_OnHover(XUiController uiControllerBase, OnHoverEventArgs e)
@@ -141,6 +140,7 @@ public class XUiC_CharacterFrameWindow : XUiController
     public override void OnOpen()
     {
         base.OnOpen();
+        XUiM_PlayerEquipment.HandleRefreshEquipment += HandleRefreshEquipment;
         bNeedReload = true;
         doPreview = true;
         if (generator == null)
@@ -161,7 +161,11 @@ public class XUiC_CharacterFrameWindow : XUiController
     {
         base.OnClose();
         m_playerPreviewTexture.Cleanup();
-        (player.emodel as EModelUMA).RemoveOnCharacterUpdatedListener(this);
+        if (player != null && player.emodel is EModelUMA)
+        {
+            (player.emodel as EModelUMA).RemoveOnCharacterUpdatedListener(this);
+        }
+        XUiM_PlayerEquipment.HandleRefreshEquipment -= HandleRefreshEquipment;
     }
 
     public void MakePreview()

@@ -35,6 +35,12 @@ public class XUiC_Paging : XUiController
 		}
 	}
 
+	/// <summary>Back to the first page.</summary>
+	public void Reset()
+	{
+		setPage(0);
+	}
+
 	private void setPage(int _page)
 	{
 		currentPageNumber = _page;

@@ -55,6 +55,9 @@ public class XUiC_SkillList : XUiController
 		// Lowercased here and in SkillAllowed, so matching ignores case; an empty filter matches
 		// every skill.
 		this.filter = this._filter.Text.ToLower();
+		// A new filter starts again from the first page, whose last page follows the filtered count.
+		this._paging.LastPageNumber = Math.Max(0, (this._skillsCache.Count(this.SkillAllowed) - 1) / this.entries.Length);
+		this._paging.Reset();
 		this.RefreshSkills(this.entries.Length * this._paging.CurrentPageNumber);
 	}
 
@@ -90,7 +93,7 @@ public class XUiC_SkillList : XUiController
 		for (int i = 0; i < this.entries.Length; i++) {
 			XUiC_SkillEntry entry = (XUiC_SkillEntry)this.entries[i];
 			if (i < this.entries.Length && i + _startEntryIdx < skills.Count) {
-				if (Skills.AllSkills.ContainsKey(skills[i].Id)) {
+				if (Skills.AllSkills.ContainsKey(skills[i + _startEntryIdx].Id)) {
 					if (this.SelectedEntry == null && i == 0) {
 						this.SelectedEntry = entry;
 					}
@@ -125,8 +128,8 @@ public class XUiC_SkillList : XUiController
 	{
 		base.OnOpen();
 		this._skillsCache = XUiM_Player.GetPlayer(-1).Skills.GetAllSkills();
-		// Integer division; e.g. 25 skills over 10 entries gives 2.
-		this._paging.LastPageNumber = this._skillsCache.Count / this.entries.Length;
+		// Pages of the filtered skills; e.g. 25 skills over 10 entries give pages 0 to 2, 20 give 0 to 1.
+		this._paging.LastPageNumber = Math.Max(0, (this._skillsCache.Count(this.SkillAllowed) - 1) / this.entries.Length);
 		this.RefreshSkills(this.entries.Length * this._paging.CurrentPageNumber);
 	}
 

@@ -34,7 +34,7 @@ public class StandaloneTests : EngineTest
 		Assert.Equal(2.5f, read["f"].Value);
 		Assert.Equal(true, read["b"].Value);
 		Assert.Equal("héllo", read["s"].Value);
-		Assert.Equal(SdfTagType.String, read["bin"].TagType);
+		Assert.Equal((SdfTagType.Binary, (object)"raw"), (read["bin"].TagType, read["bin"].Value));
 		Assert.Equal(new byte[] { 1, 2, 255 }, read["bytes"].Value);
 
 		using (FileStream fs = File.Open(path, FileMode.Open))

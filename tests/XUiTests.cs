@@ -97,6 +97,7 @@ public class XUiTests : EngineTest
 	[Fact]
 	public void CharacterSheetShowsThePlayerTurnsThePreviewAndEquipsTheDraggedItem()
 	{
+		Run("open character", "close character");
 		StartGame();
 		Run("open character", "frames 2");
 		const string Sheet = "XUi/StackPanels/Left/character/";
@@ -134,6 +135,8 @@ public class XUiTests : EngineTest
 		Assert.Equal(("2", "toolCrafting", "toolCrafting"), (Text(List + "paging/pageNumber"), Text(List + "list/entry1/name"), Text("XUi/StackPanels/Right/skillInfo/name")));
 		Run("click " + List + "paging/pageDown", "type " + List + "filter SC");
 		Assert.Equal(("scavenging", ""), (Text(List + "list/entry0/name"), Text(List + "list/entry1/name")));
+		Run("type " + List + "filter a", "click " + List + "paging/pageUp", "type " + List + "filter sc");
+		Assert.Equal(("1", "scavenging"), (Text(List + "paging/pageNumber"), Text(List + "list/entry0/name")));
 	}
 
 	[Fact]

@@ -26,7 +26,7 @@ namespace AmplifyMotion
 		internal override void Initialize()
 		{
 			MeshFilter meshFilter = m_obj.GetComponent<MeshFilter>();
-			if( meshFilter == null || meshFilter.mesh == null )
+			if( meshFilter == null || meshFilter.sharedMesh == null )
 			{
 				Debug.LogError( "[AmplifyMotion] Invalid MeshFilter/Mesh in object " + m_obj.name );
 				m_error = true;
@@ -35,7 +35,7 @@ namespace AmplifyMotion
 
 			base.Initialize();
 
-			m_sharedMesh = meshFilter.mesh;
+			m_sharedMesh = meshFilter.sharedMesh;
 
 			m_materials = m_meshRenderer.sharedMaterials;
 			m_isMaterialOpaque = new bool[ m_materials.Length ];

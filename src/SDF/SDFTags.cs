@@ -80,8 +80,8 @@ namespace SDF {
                     else if (tagType == SdfTagType.Binary)
                     {
                         short sLength = br.ReadInt16();
-                        SdfString sString = new SdfString(name, br.ReadString());
-                        tags.Add(name, sString);
+                        SdfBinary sBinary = new SdfBinary(name, Utils.FromBase64(br.ReadString()));
+                        tags.Add(name, sBinary);
                     }
                     else if (tagType == SdfTagType.Bool)
                     {

@@ -8,6 +8,8 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; }
+
+		public Mesh sharedMesh { get => mesh; set => mesh = value; }
 	}
 
 	public class Renderer : Component
