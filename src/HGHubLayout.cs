@@ -63,7 +63,7 @@ public class HGHubLayout : HGAbstract
                 newLot.Area = new Rect(lotBottomLeft.x, lotBottomLeft.y, lotInfo.Size.x, lotInfo.Size.y);
             }
 
-            if (lotInfo.PrefabName != null)
+            if (lotInfo.PrefabName != null && lotInfo.PrefabName.Length > 0)
             {
                 Prefab prefab = RWGRules.Instance.AllPrefabs[lotInfo.PrefabName].Clone();
                 int prefabRotCount = prefab.rotationToFaceNorth + lotInfo.RotationFromNorth;

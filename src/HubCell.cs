@@ -339,7 +339,8 @@ public class HubCell
 		}
 		int num = (int)Mathf.Min(CellRule.CavesMinMax.x, CellRule.CavesMinMax.y);
 		int max = (int)Mathf.Max(CellRule.CavesMinMax.x, CellRule.CavesMinMax.y);
-		List<Vector2> mayNotBeOnPathPoints = GetMayNotBeOnPathPoints();
+		// A copy to walk: the points taken are removed from the cell's list as it goes.
+		List<Vector2> mayNotBeOnPathPoints = new List<Vector2>(GetMayNotBeOnPathPoints());
 		int num2 = Mathf.Clamp(GetUniqueIntInRange(num, max), 0, mayNotBeOnPathPoints.Count);
 		for (int i = 0; i < mayNotBeOnPathPoints.Count; i++)
 		{
@@ -479,7 +480,8 @@ public class HubCell
 		int num = (int)Mathf.Min(WildernessRule.SpawnMinMax.x, WildernessRule.SpawnMinMax.y);
 		int num2 = (int)Mathf.Max(WildernessRule.SpawnMinMax.x, WildernessRule.SpawnMinMax.y);
 		BiomeGeneratorFromBiomeCellData biomeProvider = RandomWorldGenerator.Instance.biomeProvider;
-		List<Vector2> mayNotBeOnPathPoints = GetMayNotBeOnPathPoints();
+		// A copy to walk: the points taken are removed from the cell's list as it goes.
+		List<Vector2> mayNotBeOnPathPoints = new List<Vector2>(GetMayNotBeOnPathPoints());
 		int num3 = Mathf.Clamp(GetUniqueIntInRange(num, num2), 0, mayNotBeOnPathPoints.Count);
 		PrefabSpawnRule randomPrefabSpawnRule = WildernessRule.GetRandomPrefabSpawnRule(CenterInWorld);
 		if (randomPrefabSpawnRule == null)
@@ -659,7 +661,7 @@ public class HubCell
 			{
 				item.RoadMidPoint = item.PointA;
 			}
-			else if ((item.MidPoint.x > item.PointA.x && item.MidPoint.x > item.PointB.x) || (item.MidPoint.y < item.PointA.y && item.MidPoint.x > item.PointB.x))
+			else if ((item.MidPoint.x > item.PointA.x && item.MidPoint.x > item.PointB.x) || (item.MidPoint.y > item.PointA.y && item.MidPoint.y > item.PointB.y))
 			{
 				item.RoadMidPoint = item.PointB;
 			}
@@ -782,7 +784,7 @@ public class HubCell
 			for (int n = 0; n < m_lAllCaves.Count; n++)
 			{
 				CaveBounds caveBounds = m_lAllCaves[n];
-				rect = new Rect(caveBounds.Center2D, new Vector2(m_lAllCaves[n].Radius * 2f, m_lAllCaves[n].Radius * 2f));
+				rect = new Rect(caveBounds.Center2D - new Vector2(m_lAllCaves[n].Radius, m_lAllCaves[n].Radius), new Vector2(m_lAllCaves[n].Radius * 2f, m_lAllCaves[n].Radius * 2f));
 				UnityEngine.Debug.DrawLine(new Vector3(rect.xMin, m_lAllCaves[n].Center3D.y, rect.yMax), new Vector3(rect.xMax, m_lAllCaves[n].Center3D.y, rect.yMax), Color.black);
 				UnityEngine.Debug.DrawLine(new Vector3(rect.xMax, m_lAllCaves[n].Center3D.y, rect.yMax), new Vector3(rect.xMax, m_lAllCaves[n].Center3D.y, rect.yMin), Color.black);
 				UnityEngine.Debug.DrawLine(new Vector3(rect.xMax, m_lAllCaves[n].Center3D.y, rect.yMin), new Vector3(rect.xMin, m_lAllCaves[n].Center3D.y, rect.yMin), Color.black);
@@ -1230,7 +1232,7 @@ public class HubCell
 						result.pointIsOnPointA = true;
 						result.pointIsOnPointB = false;
 					}
-					if (num2 > pathPoint2.RadiusSqr)
+					if (DistanceSqr(pathPoint2.Point, point) < num2)
 					{
 						num2 = DistanceSqr(pathPoint2.Point, point);
 						result.pointIsOnPointA = false;
@@ -1472,9 +1474,12 @@ public class HubCell
 		{
 			float num2 = point.x - corners[i].ToVector2().x * RWGRules.Instance.CurrentRuleset.CellSize;
 			float num3 = point.y - corners[i].ToVector2().y * RWGRules.Instance.CurrentRuleset.CellSize;
-			num += Mathf.Atan2(num3, num2) * 57.29578f;
+			float num4 = point.x - corners[(i + 1) % corners.Length].ToVector2().x * RWGRules.Instance.CurrentRuleset.CellSize;
+			float num5 = point.y - corners[(i + 1) % corners.Length].ToVector2().y * RWGRules.Instance.CurrentRuleset.CellSize;
+			num += Mathf.DeltaAngle(Mathf.Atan2(num3, num2) * 57.29578f, Mathf.Atan2(num5, num4) * 57.29578f);
 		}
-		if (num == 360f)
+		// The turns from corner to corner add up to a whole turn around a point inside, and to none outside.
+		if (Mathf.Abs(num) > 180f)
 		{
 			return true;
 		}

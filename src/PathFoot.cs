@@ -134,7 +134,7 @@ public class PathFoot : PathHighway
 			{
 				// The blend weight is 0 at the path edge and grows with distance, clamped to 1. At
 				// 0 the result is the path height; at 1 it is the original terrain height.
-				trimAmount = (dist - base.RadiusSqr) / (trimDistSqr - base.RadiusSqr);
+				trimAmount = (dist - base.RadiusSqr) / trimDistSqr;
 				trimAmount = Mathf.Clamp(trimAmount, 0f, 1f);
 				// If pointOnLineNormDist is NaN this value is NaN too, and it is replaced below.
 				float terrainHeightReference = A.Height + pointOnLineNormDist * (B.Height - A.Height) - 1f;

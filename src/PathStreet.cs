@@ -53,7 +53,7 @@ public class PathStreet : PathHighway
 		{
 			if (calculateTrimming)
 			{
-				trimAmount = Mathf.Clamp((dist - RadiusSqr) / (trimDistSqr - RadiusSqr), 0f, 1f);
+				trimAmount = Mathf.Clamp((dist - RadiusSqr) / trimDistSqr, 0f, 1f);
 				// Two square roots give the fourth root, so the blend climbs steeply near the
 				// edge. A weight of 0.0625 becomes 0.5.
 				trimAmount = Mathf.Sqrt(trimAmount);

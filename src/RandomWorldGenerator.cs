@@ -37,9 +37,10 @@ public class RandomWorldGenerator
 			return (_a.x - _b.x) * (_a.x - _b.x) + (_a.y - _b.y) * (_a.y - _b.y);
 		}
 
+		/// <summary>Shuffles with a stream of its own drawn from the seed: the prefab picks then sample a System.Random of the same seed, whose draws must not be the shuffle's.</summary>
 		public static void Shuffle<T>(int _seed, ref List<T> _list)
 		{
-			System.Random random = new System.Random(_seed);
+			System.Random random = new System.Random(new System.Random(_seed).Next());
 			for (int i = _list.Count - 1; i > 0; i--)
 			{
 				int j = random.Next(i + 1);

@@ -140,6 +140,11 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 										if (!block2.Equals(Block.GetBlockValue("water")))
 										{
 											Prefab prefab = this.prefabDecorator.GetPrefab(biomePrefabDecoration.m_sPrefabName);
+											if (prefab == null)
+											{
+												Log.Error("Prefab with name '" + biomePrefabDecoration.m_sPrefabName + "' not found!");
+												break;
+											}
 											prefab.CopyBlocksIntoChunk(world, _chunk, new Vector3i(num, num5, num2), this.anyWarsRnd, true);
 											if (prefab.StaticSpawnerTrigger > 0)
 											{
@@ -390,18 +395,18 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 										else if (num8 >= 16 && num9 < 16)
 										{
 											chunk2 = cXp1Z;
-											num8 = 0;
+											num8 -= 16;
 										}
 										else if (num8 < 16 && num9 >= 16)
 										{
 											chunk2 = cXZp1;
-											num9 = 0;
+											num9 -= 16;
 										}
 										else
 										{
 											chunk2 = cXp1Zp1;
-											num8 = 0;
-											num9 = 0;
+											num8 -= 16;
+											num9 -= 16;
 										}
 										EnumDecoAllowed decoAllowedAt2 = chunk2.GetDecoAllowedAt(num8, num9);
 										if (l < -smallDecorationRadius || l > smallDecorationRadius || m < -smallDecorationRadius || m > smallDecorationRadius)
@@ -417,8 +422,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 											flag = false;
 											break;
 										}
-										int num10 = num5 + x + num7 + l;
-										int num11 = num6 + z + num7 + m;
+										int num10 = num5 + num7 + l;
+										int num11 = num6 + num7 + m;
 										float num12;
 										BiomeDefinition biomeAt = this.biomeProvider.GetBiomeAt(num10, num11, out num12);
 										int subBiomeIdxAt = this.biomeProvider.GetSubBiomeIdxAt(biomeAt, num10, chunk2.GetTerrainHeight(num8, num9), num11, num12);

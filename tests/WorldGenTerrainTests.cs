@@ -66,8 +66,8 @@ public class WorldGenTerrainTests : EngineTest
 	[Fact]
 	public void ChunkColumnsGetBiomeLayersDensitiesCavesAndTheirBiomesNormals()
 	{
-		// Chunk 41 63 of seed 777 lies in the desert of cell 0 0 and holds one of its caves.
-		Chunk chunk = StartGame("777").GetChunkSync(41, 63);
+		// Chunk 61 26 of seed 777 lies in the desert of cell 0 0 and holds one of its caves.
+		Chunk chunk = StartGame("777").GetChunkSync(61, 26);
 		RandomWorldGenerator rwg = RandomWorldGenerator.Instance;
 		int cut = 0;
 		for (int i = 0; i < 256; i++)

@@ -30,8 +30,8 @@ public class WorldGenTests : EngineTest
 		HubCell c = RandomWorldGenerator.Instance.GetBiomeCell(new Vector2i(0, 0));
 		string first = Describe(c);
 		// The wilderness lots are seeded by string hashes, the same in every run.
-		c.CalculateChunkDetails(new Chunk { X = 51, Z = 65 });
-		Assert.Equal("ruin_01 Wilderness (x:821.64, y:1052.92, width:8.00, height:8.00)", string.Join(" ", c.GetLots().Select(l => l.PrefabName + " " + l.Township + " " + l.Area)));
+		c.CalculateChunkDetails(new Chunk { X = 53, Z = 88 });
+		Assert.Equal("ruin_01 Wilderness (x:851.16, y:1419.40, width:8.00, height:8.00)", string.Join(" ", c.GetLots().Select(l => l.PrefabName + " " + l.Township + " " + l.Area)));
 		Assert.True(c.GetEdgeMidpointsAndCornerPoints().Distinct().Count() >= 6);
 		Assert.NotEmpty(c.GetExitPoints());
 		Assert.IsType<HGTown>(c.HubGenerator);
@@ -57,6 +57,22 @@ public class WorldGenTests : EngineTest
 		Assert.Contains(hub.lots, l => l.PrefabName == "store_01" && l.Area == new Rect(at.x + 8, at.y + 8, 20, 24));
 		Assert.All(hub.lots, l => Assert.Equal(l.Type.ToString(), RWGRules.Instance.AllPrefabs[l.PrefabName].prefabType));
 		Assert.Equal(hub.lots.Select(l => l.Area), Cell("777", 0, -1).HubGenerator.GetLots().Select(l => l.Area));
+		// A lot whose prefab name is empty rolls one, as a lot without a name does.
+		HubLayout layout = RWGRules.Instance.HubLayouts["town_cross"];
+		int named = layout.Lots.FindIndex(l => l.PrefabName == "house_02");
+		HubLayout.LotInfo lot = layout.Lots[named], empty = lot;
+		empty.PrefabName = "";
+		layout.Lots[named] = empty;
+		try
+		{
+			HubCell.Lot[] lots = Cell("777", 0, -1).HubGenerator.GetLots().ToArray();
+			Assert.Equal(6, lots.Length);
+			Assert.All(lots, l => Assert.Equal(l.Type.ToString(), RWGRules.Instance.AllPrefabs[l.PrefabName].prefabType));
+		}
+		finally
+		{
+			layout.Lots[named] = lot;
+		}
 	}
 
 	[Fact]
@@ -95,6 +111,24 @@ public class WorldGenTests : EngineTest
 		}
 		Assert.Null(wild.GetRandomPrefab(pos, HubCell.TownshipType.Wilderness, HubCell.LotType.Any, "desert"));
 		wild.ResetPrefabCounters();
+		// The picks follow the weights: with house_01 at 0, each residential lot gets house_02, by the rule and through city_lots' town_lots entry.
+		PrefabSpawnRule city = RWGRules.Instance.PrefabSpawnRules["city_lots"];
+		town.prefabs[0].Prob = 0f;
+		try
+		{
+			for (int i = 0; i < 8; i++)
+			{
+				town.ResetPrefabCounters();
+				Assert.Equal("house_02", town.GetRandomPrefab(new Vector2(i, 9), HubCell.TownshipType.Town, HubCell.LotType.Residential).Name);
+				Assert.Equal("house_02", city.GetRandomPrefab(new Vector2(i, 9), HubCell.TownshipType.Any, HubCell.LotType.Residential).Name);
+			}
+		}
+		finally
+		{
+			town.prefabs[0].Prob = 1f;
+			town.ResetPrefabCounters();
+			city.ResetPrefabCounters();
+		}
 	}
 
 	[Fact]
@@ -112,7 +146,8 @@ public class WorldGenTests : EngineTest
 		Assert.Equal(9f, height);
 		height = 30f;
 		Assert.False(street.CalculateTrimming(new Vector2(50, 68), ref trim, ref height, ref add, true));
-		Assert.InRange(height, 9.5f, 29.5f);
+		// 68 beside a street of radius 4: the blend band (from 4² to 4² + 128²) is 128² wide, so the weight is 68² - 4² over 128², a fourth root.
+		Assert.Equal(24.293f, height, 3);
 		height = 30f;
 		Assert.False(street.CalculateTrimming(new Vector2(50, 300), ref trim, ref height, ref add, true));
 		Assert.Equal(30f, height);
@@ -140,6 +175,9 @@ public class WorldGenTests : EngineTest
 		cell.CalculateChunkDetails(new Chunk { X = -500, Z = -500 });
 		Assert.Empty(cell.GetLots());
 		Assert.Empty(cell.currentCaves);
+		// A point inside a shape of corners (in cells) is in it, one beside it is not.
+		DalviRix.Mathematics.Vector[] square = new[] { Vector2.zero, new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) }.Select(v => new DalviRix.Mathematics.Vector(v)).ToArray();
+		Assert.Equal((true, false), (cell.IsPointInsideShape(square, new Vector2(600, 500)), cell.IsPointInsideShape(square, new Vector2(1800, 500))));
 	}
 
 	[Fact]

@@ -94,9 +94,16 @@ namespace RWG
             }
 
             float sample = (float)rand.NextDouble();
+            float acc = 0.0f;
 
             for (int i = 0; i < prefabList.Count; i++)
             {
+                // Weighted by Prob: the first prefab whose share reaches the sample, or one after it.
+                acc += prefabList[i].Prob / cum;
+                if (sample >= acc)
+                {
+                    continue;
+                }
                 PrefabInfo result = prefabList[i].GetRandomPrefab(pos, township, lotType, biomeName, lotSize);
 
                 if (result != null)

@@ -91,6 +91,12 @@ namespace RWG
                 }
                 else
                 {
+                    // Weighted by Prob: the first prefab whose share reaches the sample, or one after it.
+                    acc += prefabList[i].Prob / cum;
+                    if (sample >= acc)
+                    {
+                        continue;
+                    }
                     var res = prefabList[i].GetRandomPrefab(pos, township, lotType, biomeName, lotSize);
                     if (res != null)
                     {

@@ -29,5 +29,6 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
 		public static float PingPong(float t, float length) => length - Abs(Repeat(t, length * 2f) - length);
+		public static float DeltaAngle(float current, float target) => Repeat(target - current + 180f, 360f) - 180f;
 	}
 }
