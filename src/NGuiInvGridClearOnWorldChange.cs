@@ -7,6 +7,11 @@ public class NGuiInvGridClearOnWorldChange : MonoBehaviour
         GameManager.Instance.OnWorldChanged += new GameManager.OnWorldChangedEvent(OnWorldChanged);
     }
 
+    protected void OnDestroy()
+    {
+        GameManager.Instance.OnWorldChanged -= new GameManager.OnWorldChangedEvent(OnWorldChanged);
+    }
+
     private void OnWorldChanged(World _world)
     {
         if (_world != null)

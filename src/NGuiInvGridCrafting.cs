@@ -1050,7 +1050,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 				{
 					itemName = itemClass.GetLocalizedItemName();
 				}
-                gameManager.ShowTooltip(string.Format(Localization.Get("ttInventoryFull"), ItemClass.GetForId(_itemStack.itemValue.type).Name));
+                gameManager.ShowTooltip(string.Format(Localization.Get("ttInventoryFull"), itemName));
 			}
 			return false;
 		}

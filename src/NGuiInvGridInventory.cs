@@ -17,6 +17,14 @@ public class NGuiInvGridInventory : NGuiInvGrid, IInventoryChangedListener
         attachedInventory.AddChangeListener(this);
     }
 
+    protected void OnDestroy()
+    {
+        if (attachedInventory != null)
+        {
+            attachedInventory.RemoveChangeListener(this);
+        }
+    }
+
     public override void OnItemAdded(int _idx, ItemStack _itemStack)
     {
         base.OnItemAdded(_idx, _itemStack);

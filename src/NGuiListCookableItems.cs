@@ -213,6 +213,12 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
             if (itemStackRef.IsEmpty() == false)
             {
                 bool b = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(invGridBag, invGridQuickAccess, ref itemStackRef, null, null);
+                if (!b)
+                {
+                    // What the bag and quick access cannot take falls to the ground, so it is not lost with the grid.
+                    EntityPlayer player = gameManager.World.GetLocalPlayer();
+                    gameManager.ItemDropServer(itemStackRef.Clone(), player.GetPosition(), Vector3.zero, player.entityId, 60f);
+                }
             }
         }
         invGridCampfire.ClearItemStack();

@@ -173,7 +173,8 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
             float result = 0;
             bool success = Utils.TryParseFloat(m_UIInputCraftTime.value, out result);
 
-            m_SelectedRecipe.craftingTime = result;
+            if (success)
+                m_SelectedRecipe.craftingTime = result;
         }
     }
 
@@ -237,6 +238,10 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
 
         if (_invGrid == m_InvGridUtensilGrid)
         {
+            // The selected recipe keeps its edits and is let go: the grids and the list now belong to the new utensil.
+            UpdateRecipe();
+            m_SelectedRecipe = null;
+            m_SelectedIndex = -1;
             m_InvGridCraftingGrid.ClearItemStack();
             m_InvGridCraftedItemGrid.ClearItemStack();
             
@@ -277,7 +282,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
 
                 m_SelectedRecipe = _recipe;
 
-                m_UILabelOutput.text = Localization.Get(this.content[m_SelectedIndex].text);
+                m_UILabelOutput.text = Localization.Get(ItemClass.GetForId(itemstack.itemValue.type).Name);
 
                 _recipe.itemValueType = itemstack.itemValue.type;
                 _recipe.count = itemstack.count;
@@ -427,10 +432,10 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
 
         bool bRes = RecipesFromXml.SaveRecipes(Utils.GetGameDir("Data/Config") + "/recipes.xml");
 
-        // reset UI colors
+        // reset UI colors, once saved
         foreach (NGuiListItem item in m_Items)
         {
-            if (item.userData != null)
+            if (bRes && item.userData != null)
             {
                 item.color = Color.white;
                 item.uiLabel.color = item.color;

@@ -112,7 +112,7 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
                 item.text = ((Recipe)item.userData).GetName();
         }
                       
-        if (m_Items[0].userData != null)
+        if (m_Items.Count == 0 || m_Items[0].userData != null)
             m_Items.Insert(0, new NGuiListItem(cNewText, Color.yellow));
 
         m_Items.Sort(delegate(NGuiListItem firstItem, NGuiListItem secondItem) { return firstItem.text.CompareTo(secondItem.text); } );
@@ -207,6 +207,9 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 
         if (_idx < 0 || _idx >= content.Length)
             return;
+
+        // update old recipe
+        UpdateRecipe();
 
         m_SelectedIndex = _idx;
         m_SelectedRecipe = (Recipe)content[m_SelectedIndex].userData;
@@ -363,10 +366,10 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
 
         bool bRes = RecipesFromXml.SaveRecipes(Utils.GetGameDir("Data/Config") + "/recipes.xml");
 
-        // reset UI colors
+        // reset UI colors, once saved
         foreach (NGuiListItem item in m_Items)
         {
-            if (item.userData != null)
+            if (bRes && item.userData != null)
             {
                 item.color = Color.white;
                 item.uiLabel.color = item.color;

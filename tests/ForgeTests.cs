@@ -55,6 +55,22 @@ public class ForgeTests : EngineTest
 		CraftingManager.GetRecipes("grilledMeat")[0].ingredients[0].count = 5;
 		Run("put Windows/Toolbelt/Grid 1 rawMeat 1");
 		Assert.False(Scene.Find("Windows/Campfire/List/Item1").activeSelf);
+		// With bag and toolbelt full, picking another recipe drops the campfire's rawMeat instead of losing it.
+		EntityPlayer player = GameManager.Instance.World.GetLocalPlayer();
+		for (int i = 0; i < 16; i++)
+		{
+			if (i != 7)
+			{
+				player.bag.SetItem(i, ItemClass.GetItem("ammo9mm"), 100);
+			}
+			player.inventory.SetItem(i % 7, ItemClass.GetItem("ammo9mm"), 100);
+		}
+		StringWriter log = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(log);
+		Run("click Windows/Campfire/List/Item0");
+		System.Console.SetOut(console);
+		Assert.Contains("ItemDropServer: 1 rawMeat", log.ToString());
 		Run("open TitleMenu");
 		Assert.Equal(("", ""), (Slot("Windows/Campfire/Grid", 0), Slot("Windows/Campfire/Utensil", 0)));
 	}
@@ -87,16 +103,20 @@ public class ForgeTests : EngineTest
 	}
 
 	[Fact]
-	public void TheCampfireEditorListsTheUtensilsRecipesLaysOutItsGridAndSavesATimeThatIsNoNumberAsZero()
+	public void TheCampfireEditorListsTheUtensilsRecipesLaysOutItsGridAndKeepsTheTimeWhenTheFieldIsNoNumber()
 	{
 		Run("open CampfireRecipeEditor", "put Windows/CampfireRecipeEditor/Utensil 0 stick", "frames 2");
 		Assert.Equal(1, Scene.Find("Windows/CampfireRecipeEditor/Grid/GridPanel/UIGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
 		Run("take Windows/CampfireRecipeEditor/Utensil 0", "put Windows/CampfireRecipeEditor/Utensil 0 cookingGrill", "frames 2");
 		Assert.Equal(4, Scene.Find("Windows/CampfireRecipeEditor/Grid/GridPanel/UIGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
 		Assert.Equal(("<new item>", "bakedPotato", "grilledMeat"), (Text("Windows/CampfireRecipeEditor/List/Item0"), Text("Windows/CampfireRecipeEditor/List/Item1"), Text("Windows/CampfireRecipeEditor/List/Item2")));
+		// A recipe selected before the utensil changes keeps its ingredients when one of the new utensil's recipes is picked.
+		Run("click Windows/CampfireRecipeEditor/List/Item1", "take Windows/CampfireRecipeEditor/Utensil 0", "frames 2", "click Windows/CampfireRecipeEditor/List/Item1");
+		Assert.Equal((1, "cookingGrill"), (CraftingManager.GetRecipes("bakedPotato")[0].ingredients.Count, ItemClass.GetForId(CraftingManager.GetRecipes("bakedPotato")[0].craftingToolType).Name));
+		Run("put Windows/CampfireRecipeEditor/Utensil 0 cookingGrill", "frames 2");
 		Recipe r = SaveAndRestart("bakedPotato", "click Windows/CampfireRecipeEditor/List/Item1", "put Windows/CampfireRecipeEditor/Grid 1 rawMeat",
 			"type Windows/CampfireRecipeEditor/edtCraftTime soon", "click Windows/CampfireRecipeEditor/btnSave");
-		Assert.Equal((0f, 2, "cookingGrill"), (r.craftingTime, r.ingredients.Count, ItemClass.GetForId(r.craftingToolType).Name));
+		Assert.Equal((30f, 2, "cookingGrill"), (r.craftingTime, r.ingredients.Count, ItemClass.GetForId(r.craftingToolType).Name));
 	}
 
 	[Fact]
@@ -105,8 +125,17 @@ public class ForgeTests : EngineTest
 		Run("open RecipeEditor");
 		Assert.Equal(("<new item>", "pistol"), (Text("Windows/RecipeEditor/List/Item0"), Text("Windows/RecipeEditor/List/Item1")));
 		Recipe r = SaveAndRestart("stick", "click Windows/RecipeEditor/List/Item0", "put Windows/RecipeEditor/Output 0 stick 2", "put Windows/RecipeEditor/Grid 0 wood 1",
-			"put Windows/RecipeEditor/Grid 1 smallStone 1", "type Windows/RecipeEditor/edtCraftTime 3", "type Windows/RecipeEditor/edtLearnExp 15", "type Windows/RecipeEditor/edtCraftExp x", "click Windows/RecipeEditor/btnSave");
-		Assert.Equal((2, 3f, 15, 0, "wood smallStone"), (r.count, r.craftingTime, r.unlockExpGain, r.craftExpGain, string.Join(" ", r.ingredients.Select(i => ItemClass.GetForId(i.itemValue.type).Name))));
+			"put Windows/RecipeEditor/Grid 1 smallStone 1", "type Windows/RecipeEditor/edtCraftTime 3", "type Windows/RecipeEditor/edtLearnExp 15", "type Windows/RecipeEditor/edtCraftExp x",
+			"click Windows/RecipeEditor/List/Item1", "click Windows/RecipeEditor/btnSave");
+		// The new recipe's edits are written back when pistol is picked: its grid, its times, and the craft experience it was shown with (1).
+		Assert.Equal((2, 3f, 15, 1, "wood smallStone"), (r.count, r.craftingTime, r.unlockExpGain, r.craftExpGain, string.Join(" ", r.ingredients.Select(i => ItemClass.GetForId(i.itemValue.type).Name))));
+		// With no general recipes the editor opens on a new one.
+		EngineLoop.Reset();
+		NewStart();
+		CraftingManager.ClearAllGeneralRecipes();
+		Run("open RecipeEditor");
+		WorldStaticData.Init();
+		Assert.Equal("<new item>", Text("Windows/RecipeEditor/List/Item0"));
 	}
 
 	[Fact]
