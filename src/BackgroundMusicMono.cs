@@ -5,7 +5,7 @@ public class BackgroundMusicMono : SingletonMonoBehaviour<BackgroundMusicMono> {
 	public AudioClip backgroundMusicClip;
 
 	private BackgroundMusicState currentState;
-	private bool bRplaying = false;
+	private bool bPlaying = false;
 	private float bgvol = 0f;
 
 	//	Use this for initialization
