@@ -40,7 +40,7 @@ public class NetworkClientUNET : INetworkClient
 		// is kept.
 		if (!this.isConnected)
 		{
-			bool gotSocket = NetworkCommonUNET.InitNetwork(false);
+			NetworkCommonUNET.InitNetwork(false);
 			byte errorByte;
 			// The server listens on its game port plus 3 (see InitNetwork), so the client adds the
 			// same offset.
@@ -72,7 +72,7 @@ public class NetworkClientUNET : INetworkClient
 		if (this.connectionId >= 0)
 		{
 			byte errorByte;
-			bool success = NetworkTransport.Disconnect(NetworkCommonUNET.UdpSocket, this.connectionId, out errorByte);
+			NetworkTransport.Disconnect(NetworkCommonUNET.UdpSocket, this.connectionId, out errorByte);
 			NetworkError error = NetworkCommonUNET.GetNetError(errorByte);
 			switch (error)
 			{
@@ -97,7 +97,7 @@ public class NetworkClientUNET : INetworkClient
 	{
 		byte errorByte;
 		// _channel indexes Channels directly and must be 0 to 2.
-		bool success = NetworkTransport.Send(NetworkCommonUNET.UdpSocket, this.connectionId, NetworkCommonUNET.Channels[_channel], _data, _data.Length, out errorByte);
+		NetworkTransport.Send(NetworkCommonUNET.UdpSocket, this.connectionId, NetworkCommonUNET.Channels[_channel], _data, _data.Length, out errorByte);
 		NetworkError error = NetworkCommonUNET.GetNetError(errorByte);
 		if (error != NetworkError.Ok)
 		{
@@ -232,7 +232,7 @@ public class NetworkClientUNET : INetworkClient
 		if (!string.IsNullOrEmpty(this.password))
 		{
 			array = new byte[Encoding.UTF8.GetByteCount(this.password)];
-			int bytes = Encoding.UTF8.GetBytes(this.password, 0, this.password.Length, array, 0);
+			Encoding.UTF8.GetBytes(this.password, 0, this.password.Length, array, 0);
 		}
 		else
 		{
@@ -240,7 +240,7 @@ public class NetworkClientUNET : INetworkClient
 			array = new byte[1];
 		}
 		byte b;
-		bool success = NetworkTransport.Send(NetworkCommonUNET.UdpSocket, this.connectionId, NetworkCommonUNET.GetChannelId(NetworkCommonUNET.EUnetChannels.AUTHENTICATION), array, array.Length, out b);
+		NetworkTransport.Send(NetworkCommonUNET.UdpSocket, this.connectionId, NetworkCommonUNET.GetChannelId(NetworkCommonUNET.EUnetChannels.AUTHENTICATION), array, array.Length, out b);
 		NetworkError error = NetworkCommonUNET.GetNetError(b);
 		if (error != NetworkError.Ok)
 		{

@@ -57,7 +57,7 @@ public class NetworkCommonUNET
 	{
 		if (NetworkCommonUNET.UdpSocket >= 0)
 		{
-			bool success = NetworkTransport.RemoveHost(NetworkCommonUNET.UdpSocket);
+			NetworkTransport.RemoveHost(NetworkCommonUNET.UdpSocket);
 			NetworkCommonUNET.UdpSocket = -1;
 		}
 		NetworkTransport.Shutdown();
