@@ -124,9 +124,9 @@ public class NetworkClientUNET : INetworkClient
 			int receivedConnectionId;
 			int channel;
 			int size;
-			byte b;
-			NetworkEventType networkEventType = NetworkTransport.ReceiveFromHost(NetworkCommonUNET.UdpSocket, out receivedConnectionId, out channel, this.receiveBuffer, ReceiveBufferSize, out size, out b);
-			NetworkError error = NetworkCommonUNET.GetNetError(b);
+			byte errorByte;
+			NetworkEventType networkEventType = NetworkTransport.ReceiveFromHost(NetworkCommonUNET.UdpSocket, out receivedConnectionId, out channel, this.receiveBuffer, ReceiveBufferSize, out size, out errorByte);
+			NetworkError error = NetworkCommonUNET.GetNetError(errorByte);
 			if (networkEventType == NetworkEventType.Nothing)
 			{
 				break;
@@ -195,8 +195,7 @@ public class NetworkClientUNET : INetworkClient
 			Log.Out("NET: UNET: Received package with zero size");
 			return;
 		}
-		NetworkCommonUNET.EUnetChannels channelById = NetworkCommonUNET.GetChannelById(channelId);
-		switch (channelById)
+		switch (NetworkCommonUNET.GetChannelById(channelId))
 		{
 		case NetworkCommonUNET.EUnetChannels.NETPACKAGE_CHANNEL0:
 		case NetworkCommonUNET.EUnetChannels.NETPACKAGE_CHANNEL1:
@@ -228,20 +227,20 @@ public class NetworkClientUNET : INetworkClient
 	
 	private void SendPassword()
 	{
-		byte[] array;
+		byte[] passwordBytes;
 		if (!string.IsNullOrEmpty(this.password))
 		{
-			array = new byte[Encoding.UTF8.GetByteCount(this.password)];
-			Encoding.UTF8.GetBytes(this.password, 0, this.password.Length, array, 0);
+			passwordBytes = new byte[Encoding.UTF8.GetByteCount(this.password)];
+			Encoding.UTF8.GetBytes(this.password, 0, this.password.Length, passwordBytes, 0);
 		}
 		else
 		{
 			// With no password a single zero byte is sent, so the auth packet is never empty.
-			array = new byte[1];
+			passwordBytes = new byte[1];
 		}
-		byte b;
-		NetworkTransport.Send(NetworkCommonUNET.UdpSocket, this.connectionId, NetworkCommonUNET.GetChannelId(NetworkCommonUNET.EUnetChannels.AUTHENTICATION), array, array.Length, out b);
-		NetworkError error = NetworkCommonUNET.GetNetError(b);
+		byte errorByte;
+		NetworkTransport.Send(NetworkCommonUNET.UdpSocket, this.connectionId, NetworkCommonUNET.GetChannelId(NetworkCommonUNET.EUnetChannels.AUTHENTICATION), passwordBytes, passwordBytes.Length, out errorByte);
+		NetworkError error = NetworkCommonUNET.GetNetError(errorByte);
 		if (error != NetworkError.Ok)
 		{
 			Log.Error("NET: UNET: Could not send auth package to server ({0})", new object[]
@@ -255,11 +254,11 @@ public class NetworkClientUNET : INetworkClient
 	{
 		// One connection per data channel; index i matches NETPACKAGE_CHANNEL0 and
 		// NETPACKAGE_CHANNEL1.
-		INetConnection[] array = new INetConnection[2];
+		INetConnection[] connections = new INetConnection[2];
 		for (int i = 0; i < 2; i++)
 		{
-			array[i] = new NetConnectionRPC(i, null, this);
+			connections[i] = new NetConnectionRPC(i, null, this);
 		}
-		SingletonMonoBehaviour<ConnectionManager>.Instance.SetConnectionToServer(array);
+		SingletonMonoBehaviour<ConnectionManager>.Instance.SetConnectionToServer(connections);
 	}
 }
