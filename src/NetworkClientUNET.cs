@@ -14,7 +14,7 @@ public class NetworkClientUNET : INetworkClient
 	
 	private int connectionId = -1;
 
-	private byte[] receiveBuffer = new byte[32768];
+	private byte[] receiveBuffer = new byte[ReceiveBufferSize];
 	
 	public NetworkClientUNET()
 	{

@@ -5,7 +5,7 @@ public class NetworkCommonUNET
 	/// <summary>
 	/// Indexed by EUnetChannels, so the array length must equal COUNT.
 	/// </summary>
-	public static int[] Channels = new int[3];
+	public static int[] Channels = new int[(int)NetworkCommonUNET.EUnetChannels.COUNT];
 
 	private static int udpSocket = -1;
 
@@ -71,7 +71,7 @@ public class NetworkCommonUNET
 	
 	public static NetworkCommonUNET.EUnetChannels GetChannelById(int _channelId)
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)NetworkCommonUNET.EUnetChannels.COUNT; i++)
 		{
 			if (NetworkCommonUNET.Channels[i] == _channelId)
 			{
