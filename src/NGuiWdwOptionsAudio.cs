@@ -35,43 +35,43 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 	protected void Awake()
 	{
 		windowManager = (UnityEngine.Object.FindObjectOfType(typeof(GUIWindowManager)) as GUIWindowManager);
-		Transform transform = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.OptionsAudio);
-		btnOk = transform.Find("btnOk").transform;
+		Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.OptionsAudio);
+		btnOk = window.Find("btnOk").transform;
 		if (btnOk != null)
 		{
 			btnOk.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 		}
-		btnCancel = transform.Find("btnCancel").transform;
+		btnCancel = window.Find("btnCancel").transform;
 		if (btnCancel != null)
 		{
 			btnCancel.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 		}
-		btnApply = transform.Find("btnApply").transform;
+		btnApply = window.Find("btnApply").transform;
 		if (btnApply != null)
 		{
 			btnApply.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 		}
-		btnDefaults = transform.Find("btnDefaults").transform;
+		btnDefaults = window.Find("btnDefaults").transform;
 		if (btnDefaults != null)
 		{
 			btnDefaults.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
 		}
-		lblOveralValue = transform.Find("lblOveralValue").GetComponent<UILabel>();
-		lblAmbienceValue = transform.Find("lblAmbienceValue").GetComponent<UILabel>();
-		lblMusicValue = transform.Find("lblMusicValue").GetComponent<UILabel>();
-		lblMicValue = transform.Find("lblMicValue").GetComponent<UILabel>();
-		lblVoiceValue = transform.Find("lblVoiceValue").GetComponent<UILabel>();
-		sldOverallVol = transform.Find("sldOverallVol").GetComponent<UISlider>();
+		lblOveralValue = window.Find("lblOveralValue").GetComponent<UILabel>();
+		lblAmbienceValue = window.Find("lblAmbienceValue").GetComponent<UILabel>();
+		lblMusicValue = window.Find("lblMusicValue").GetComponent<UILabel>();
+		lblMicValue = window.Find("lblMicValue").GetComponent<UILabel>();
+		lblVoiceValue = window.Find("lblVoiceValue").GetComponent<UILabel>();
+		sldOverallVol = window.Find("sldOverallVol").GetComponent<UISlider>();
 		sldOverallVol.numberOfSteps = 0;
-		sldAmbienceVol = transform.Find("sldAmbienceVol").GetComponent<UISlider>();
+		sldAmbienceVol = window.Find("sldAmbienceVol").GetComponent<UISlider>();
 		sldAmbienceVol.numberOfSteps = 0;
-		sldMusicVol = transform.Find("sldMusicVol").GetComponent<UISlider>();
+		sldMusicVol = window.Find("sldMusicVol").GetComponent<UISlider>();
 		sldMusicVol.numberOfSteps = 0;
-		sldMicVol = transform.Find("sldMicVol").GetComponent<UISlider>();
+		sldMicVol = window.Find("sldMicVol").GetComponent<UISlider>();
 		sldMicVol.numberOfSteps = 0;
-		sldVoiceVol = transform.Find("sldVoiceVol").GetComponent<UISlider>();
+		sldVoiceVol = window.Find("sldVoiceVol").GetComponent<UISlider>();
 		sldVoiceVol.numberOfSteps = 0;
-		cbxEnableVoiceChat = transform.Find("cbxEnableVoiceChat").GetComponent<UICheckbox>();
+		cbxEnableVoiceChat = window.Find("cbxEnableVoiceChat").GetComponent<UICheckbox>();
 		EventDelegate.Add(sldOverallVol.onChange, new EventDelegate.Callback(OnSliderOverallAudioChange));
 		EventDelegate.Add(sldAmbienceVol.onChange, new EventDelegate.Callback(OnSliderAmbientAudioChange));
 		EventDelegate.Add(sldMusicVol.onChange, new EventDelegate.Callback(OnSliderMusicAudioChange));
@@ -82,11 +82,11 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 
 	protected void OnDestroy()
 	{
-		bool flag = EventDelegate.Remove(this.sldOverallVol.onChange, new EventDelegate.Callback(this.OnSliderOverallAudioChange));
-		bool flag2 = EventDelegate.Remove(this.sldAmbienceVol.onChange, new EventDelegate.Callback(this.OnSliderAmbientAudioChange));
-		bool flag3 = EventDelegate.Remove(this.sldMusicVol.onChange, new EventDelegate.Callback(this.OnSliderMusicAudioChange));
-		bool flag4 = EventDelegate.Remove(this.sldMicVol.onChange, new EventDelegate.Callback(this.OnSliderMicAudioChange));
-		bool flag5 = EventDelegate.Remove(this.sldVoiceVol.onChange, new EventDelegate.Callback(this.OnSliderVoiceAudioChange));
+		EventDelegate.Remove(this.sldOverallVol.onChange, new EventDelegate.Callback(this.OnSliderOverallAudioChange));
+		EventDelegate.Remove(this.sldAmbienceVol.onChange, new EventDelegate.Callback(this.OnSliderAmbientAudioChange));
+		EventDelegate.Remove(this.sldMusicVol.onChange, new EventDelegate.Callback(this.OnSliderMusicAudioChange));
+		EventDelegate.Remove(this.sldMicVol.onChange, new EventDelegate.Callback(this.OnSliderMicAudioChange));
+		EventDelegate.Remove(this.sldVoiceVol.onChange, new EventDelegate.Callback(this.OnSliderVoiceAudioChange));
 		this.cbxEnableVoiceChat.onStateChange -= new UICheckbox.OnStateChange(this.OnVoiceChatEnableChange);
 	}
 
@@ -98,8 +98,8 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 		this.micVol = (this.micVolSaved = GamePrefs.GetFloat(EnumGamePrefs.OptionsMicVolumeLevel));
 		this.voiceVol = (this.voiceVolSaved = GamePrefs.GetFloat(EnumGamePrefs.OptionsVoiceVolumeLevel));
 		bVoiceChatEnabled = (bVoiceChatEnabledSaved = GamePrefs.GetBool(EnumGamePrefs.OptionsVoiceChatEnabled));
-		bool flag = GameManager.Instance.World == null;
-		float alpha = (!flag) ? 0.35f : 1f;
+		bool noWorld = GameManager.Instance.World == null;
+		float alpha = (!noWorld) ? 0.35f : 1f;
 		RefreshVals();
 		sldOverallVol.value = this.overallVol;
 		sldAmbienceVol.value = this.ambienceVol;
@@ -107,12 +107,12 @@ public class NGuiWdwOptionsAudio : MonoBehaviour, INGuiButtonOnClick
 		sldMicVol.value = this.micVol;
 		sldVoiceVol.value = this.voiceVol;
 		cbxEnableVoiceChat.isChecked = bVoiceChatEnabled;
-		sldMicVol.transform.GetComponent<BoxCollider>().enabled = flag;
-		sldMicVol.thumb.GetComponent<UISprite>().enabled = flag;
-		sldVoiceVol.transform.GetComponent<BoxCollider>().enabled = flag;
-		sldVoiceVol.thumb.GetComponent<UISprite>().enabled = flag;
-		cbxEnableVoiceChat.transform.GetComponent<BoxCollider>().enabled = flag;
-		cbxEnableVoiceChat.enabled = flag;
+		sldMicVol.transform.GetComponent<BoxCollider>().enabled = noWorld;
+		sldMicVol.thumb.GetComponent<UISprite>().enabled = noWorld;
+		sldVoiceVol.transform.GetComponent<BoxCollider>().enabled = noWorld;
+		sldVoiceVol.thumb.GetComponent<UISprite>().enabled = noWorld;
+		cbxEnableVoiceChat.transform.GetComponent<BoxCollider>().enabled = noWorld;
+		cbxEnableVoiceChat.enabled = noWorld;
 		sldMicVol.alpha = alpha;
 		sldVoiceVol.alpha = alpha;
 		cbxEnableVoiceChat.transform.FindChild("Checkmark").GetComponent<UISprite>().alpha = alpha;
