@@ -19,12 +19,12 @@ public partial class NGuiWdwOptionsControls : MonoBehaviour, INGuiButtonOnClick
 	private UICheckbox cbControllerSupport;
 
 	//state for input value
-	private int lastKeyCode;
+	private int lastBindingIndex;
 	private bool isInput = false;
 	private bool repositionControls = false;
 	private Transform controlGrid;
 	private float tempSliderMouseSense = 0.0f;
-	//contains gameobject to keycode reference
+	//contains gameobject to binding index reference
 	private Dictionary<Transform, int> btns = new Dictionary<Transform, int>();
 	//true for primary buttons
 	private bool isPrimaryButtonSet = true;
@@ -40,7 +40,7 @@ public partial class NGuiWdwOptionsControls : MonoBehaviour, INGuiButtonOnClick
 		Transform windowT = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.OptionsControls);
 		repositionControls = false;
 		isInput = false;
-		lastKeyCode = -1;
+		lastBindingIndex = -1;
 
 		SetUpClickHandler("btnOk", ref btnOk);
 		SetUpClickHandler("btnApply", ref btnApply);
@@ -63,19 +63,19 @@ public partial class NGuiWdwOptionsControls : MonoBehaviour, INGuiButtonOnClick
 	}
 
 	/// <summary>
-	/// Each GUI event is forwarded while waiting; only ControlOnSet clears isInput and lastKeyCode
+	/// Each GUI event is forwarded while waiting; only ControlOnSet clears isInput and lastBindingIndex
 	/// to end the wait.
 	/// </summary>
 	protected void OnGUI()
 	{
 		//isInput is true when the control buttons have been pressed, we want the next key entered to be new control key
-		if (isInput && lastKeyCode > -1)
+		if (isInput && lastBindingIndex > -1)
 		{
 			//call custom inputs to set the new control key
 			if (isPrimaryButtonSet)
-				CustomInputs.Instance.SetControlPrimary(Event.current.keyCode, lastKeyCode);
+				CustomInputs.Instance.SetControlPrimary(Event.current.keyCode, lastBindingIndex);
 			else
-				CustomInputs.Instance.SetControlSecondary(Event.current.keyCode, lastKeyCode);
+				CustomInputs.Instance.SetControlSecondary(Event.current.keyCode, lastBindingIndex);
 		}
 	}
 
@@ -166,7 +166,7 @@ public partial class NGuiWdwOptionsControls : MonoBehaviour, INGuiButtonOnClick
 	{
 		CreateControlEntries();
 		isInput = false;
-		lastKeyCode = -1;
+		lastBindingIndex = -1;
 		repositionControls = true;
 	}
 
@@ -191,7 +191,7 @@ public partial class NGuiWdwOptionsControls : MonoBehaviour, INGuiButtonOnClick
 		{
 			// Resets stored options, reloads them into the widgets through OnEnable, then applies
 			// so the defaults are saved at once.
-			bool bRes = GameOptionsManager.ResetGameOptions(GameOptionsManager.ResetType.Controls);
+			GameOptionsManager.ResetGameOptions(GameOptionsManager.ResetType.Controls);
 			OnEnable();
 			applyChanges();
 		}
@@ -211,7 +211,7 @@ public partial class NGuiWdwOptionsControls : MonoBehaviour, INGuiButtonOnClick
 		{
 			// Any other button must sit under a row registered in btns; its key index is captured,
 			// and the next key press binds to it.
-			lastKeyCode = btns[_t.parent];
+			lastBindingIndex = btns[_t.parent];
 			_t.parent.FindChild("lblValue").GetComponent<UILabel>().text = Localization.Get("lblPressBtn");
 			_t.parent.FindChild("Highlight").gameObject.SetActive(true);
 
