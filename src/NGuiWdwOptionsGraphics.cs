@@ -61,15 +61,15 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.cbxSSAO.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsSSAO);
 		this.cbxObjectBlur.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsObjectBlur);
 		this.popVsync.value = this.aSVsync[(GamePrefs.GetInt(EnumGamePrefs.OptionsVsync) >= this.aSVsync.Length) ? 0 : GamePrefs.GetInt(EnumGamePrefs.OptionsVsync)];
-		bool flag = GameManager.Instance.World == null;
-		float alpha = (!flag) ? 0.35f : 1f;
-		this.sldChunkViewDistance.transform.GetComponent<BoxCollider>().enabled = flag;
-		this.sldChunkViewDistance.thumb.GetComponent<UISprite>().enabled = flag;
+		bool noWorld = GameManager.Instance.World == null;
+		float alpha = (!noWorld) ? 0.35f : 1f;
+		this.sldChunkViewDistance.transform.GetComponent<BoxCollider>().enabled = noWorld;
+		this.sldChunkViewDistance.thumb.GetComponent<UISprite>().enabled = noWorld;
 		this.sldChunkViewDistance.alpha = alpha;
 		this.lblChunkViewDistance.alpha = alpha;
 		this.lblViewDistance.alpha = alpha;
-		this.lblChunkViewDistance.text = ((!flag) ? ("*" + this.sLblChunkViewDistanceText) : this.sLblChunkViewDistanceText);
-		this.lblSettingsAvailability.gameObject.SetActive(!flag);
+		this.lblChunkViewDistance.text = ((!noWorld) ? ("*" + this.sLblChunkViewDistanceText) : this.sLblChunkViewDistanceText);
+		this.lblSettingsAvailability.gameObject.SetActive(!noWorld);
 		GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, Array.IndexOf(this.aSGraphicsQuality, this.popGraphicsQuality.value));
 	}
 	protected void Awake()
@@ -115,9 +115,9 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.sldGOForeground = window.Find("sldGOForeground").GetComponent<UISlider>();
 		this.lblLODValue = window.Find("lblLODValue").GetComponent<UILabel>();
 		this.sldLODDistance = window.Find("sldLODDistance").GetComponent<UISlider>();
-		Transform transform = window.Find("HUDOptionsGroup");
-		this.lblHudOpacityValue = transform.Find("lblHudOpacityValue").GetComponent<UILabel>();
-		this.sldHudOpacity = transform.Find("sldHudOpacity").GetComponent<UISlider>();
+		Transform hudOptionsGroup = window.Find("HUDOptionsGroup");
+		this.lblHudOpacityValue = hudOptionsGroup.Find("lblHudOpacityValue").GetComponent<UILabel>();
+		this.sldHudOpacity = hudOptionsGroup.Find("sldHudOpacity").GetComponent<UISlider>();
 		this.popResolution = window.Find("popResolution").GetComponent<UIPopupList>();
 		this.popVsync = window.Find("popVsync").GetComponent<UIPopupList>();
 		this.popAA = window.Find("popAA").GetComponent<UIPopupList>();
@@ -129,7 +129,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.popMotionBlur = window.Find("popMotionBlur").GetComponent<UIPopupList>();
 		this.popTonemapping = window.Find("popTonemapping").GetComponent<UIPopupList>();
 		this.popWaterQuality = window.Find("popWaterQuality").GetComponent<UIPopupList>();
-		this.popHudSize = transform.Find("popHudSize").GetComponent<UIPopupList>();
+		this.popHudSize = hudOptionsGroup.Find("popHudSize").GetComponent<UIPopupList>();
 		this.popGraphicsQuality = window.Find("popGraphicsQuality").GetComponent<UIPopupList>();
 		EventDelegate.Add(this.popGraphicsQuality.onChange, () => { if (UIPopupList.isOpen) this.NGuiButtonOnClick(this.btnGraphicsQualityPopupList); });
 		this.cbxFullscreen = window.Find("cbxFullscreen").GetComponent<UICheckbox>();
@@ -140,8 +140,8 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.cbxSSAO = window.Find("cbxSSAO").GetComponent<UICheckbox>();
 		this.cbxObjectBlur = window.Find("cbxObjectBlur").GetComponent<UICheckbox>();
 		this.cbxReflectedShadows = window.Find("cbxReflectedShadows").GetComponent<UICheckbox>();
-		this.cbxShowCrosshair = transform.Find("cbxShowCrosshair").GetComponent<UICheckbox>();
-		this.cbxShowCompass = transform.Find("cbxShowCompass").GetComponent<UICheckbox>();
+		this.cbxShowCrosshair = hudOptionsGroup.Find("cbxShowCrosshair").GetComponent<UICheckbox>();
+		this.cbxShowCompass = hudOptionsGroup.Find("cbxShowCompass").GetComponent<UICheckbox>();
 		this.popResolution.items.Clear();
 		for (int i = Screen.resolutions.Length - 1; i >= 0; i--)
 		{
@@ -157,44 +157,44 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 			this.popVsync.items.Add(item);
 		}
 		this.popAA.items.Clear();
-		foreach (string item2 in this.aSOnOff)
+		foreach (string item in this.aSOnOff)
 		{
-			this.popAA.items.Add(item2);
+			this.popAA.items.Add(item);
 		}
 		this.popShadows.items.Clear();
-		foreach (string item3 in this.aSShadowQuality)
+		foreach (string item in this.aSShadowQuality)
 		{
-			this.popShadows.items.Add(item3);
+			this.popShadows.items.Add(item);
 		}
 		this.popTextureQuality.items.Clear();
-		foreach (string item4 in this.aSTextureQuality)
+		foreach (string item in this.aSTextureQuality)
 		{
-			this.popTextureQuality.items.Add(item4);
+			this.popTextureQuality.items.Add(item);
 		}
-		Transform transform2 = window.Find("lblTextureQuality32BitWarning");
-		if (transform2)
+		Transform warningLabel = window.Find("lblTextureQuality32BitWarning");
+		if (warningLabel)
 		{
-			this.lblTextureQuality32BitWarning = transform2.GetComponent<UILabel>();
+			this.lblTextureQuality32BitWarning = warningLabel.GetComponent<UILabel>();
 		}
 		this.popReflectionQuality.items.Clear();
-		foreach (string item5 in this.aSReflectionQuality)
+		foreach (string item in this.aSReflectionQuality)
 		{
-			this.popReflectionQuality.items.Add(item5);
+			this.popReflectionQuality.items.Add(item);
 		}
 		this.popTreeQuality.items.Clear();
-		foreach (string item6 in this.aSTreeQuality)
+		foreach (string item in this.aSTreeQuality)
 		{
-			this.popTreeQuality.items.Add(item6);
+			this.popTreeQuality.items.Add(item);
 		}
 		this.popGrassDistance.items.Clear();
-		foreach (string item7 in this.aSGrassDistance)
+		foreach (string item in this.aSGrassDistance)
 		{
-			this.popGrassDistance.items.Add(item7);
+			this.popGrassDistance.items.Add(item);
 		}
 		this.popMotionBlur.items.Clear();
-		foreach (string item8 in this.aSMotionBlur)
+		foreach (string item in this.aSMotionBlur)
 		{
-			this.popMotionBlur.items.Add(item8);
+			this.popMotionBlur.items.Add(item);
 		}
 		this.popTonemapping.items.Clear();
 		for (int j = 0; j < ColorCorrection_Favale.GetNumEffects(); j++)
@@ -202,19 +202,19 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 			this.popTonemapping.items.Add(ColorCorrection_Favale.GetEffectName(j));
 		}
 		this.popGraphicsQuality.items.Clear();
-		foreach (string item9 in this.aSGraphicsQuality)
+		foreach (string item in this.aSGraphicsQuality)
 		{
-			this.popGraphicsQuality.items.Add(item9);
+			this.popGraphicsQuality.items.Add(item);
 		}
 		this.popWaterQuality.items.Clear();
-		foreach (string item10 in this.aSWaterQuality)
+		foreach (string item in this.aSWaterQuality)
 		{
-			this.popWaterQuality.items.Add(item10);
+			this.popWaterQuality.items.Add(item);
 		}
 		this.popHudSize.items.Clear();
-		foreach (string item11 in this.aSHudSize)
+		foreach (string item in this.aSHudSize)
 		{
-			this.popHudSize.items.Add(item11);
+			this.popHudSize.items.Add(item);
 		}
 	}
 	public void OnViewDistValueChanged()
@@ -327,16 +327,16 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		string text = this.popResolution.value;
 		if (!string.IsNullOrEmpty(text))
 		{
-			string[] array = this.popResolution.value.Split(new char[]
+			string[] widthAndHeight = this.popResolution.value.Split(new char[]
 			{
 				'x'
 			});
-			int num = int.Parse(array[0].Trim());
-			int num2 = int.Parse(array[1].Trim());
-			PlayerPrefs.SetInt("Screenmanager Resolution Width", num);
-			PlayerPrefs.SetInt("Screenmanager Resolution Height", num2);
-			Screen.SetResolution(num, num2, this.cbxFullscreen.isChecked);
-			this.windowManager.RecenterAllWindows(num, num2);
+			int width = int.Parse(widthAndHeight[0].Trim());
+			int height = int.Parse(widthAndHeight[1].Trim());
+			PlayerPrefs.SetInt("Screenmanager Resolution Width", width);
+			PlayerPrefs.SetInt("Screenmanager Resolution Height", height);
+			Screen.SetResolution(width, height, this.cbxFullscreen.isChecked);
+			this.windowManager.RecenterAllWindows(width, height);
 			PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", (!this.cbxFullscreen.isChecked) ? 0 : 1);
 		}
 		for (int i = 0; i < this.aSVsync.Length; i++)
@@ -391,19 +391,19 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 				break;
 			}
 		}
-		for (int num3 = 0; num3 < this.aSGrassDistance.Length; num3++)
+		for (int i = 0; i < this.aSGrassDistance.Length; i++)
 		{
-			if (this.aSGrassDistance[num3].Equals(this.popGrassDistance.value))
+			if (this.aSGrassDistance[i].Equals(this.popGrassDistance.value))
 			{
-				GamePrefs.Set(EnumGamePrefs.OptionsGrassDistance, num3);
+				GamePrefs.Set(EnumGamePrefs.OptionsGrassDistance, i);
 				break;
 			}
 		}
-		for (int num4 = 0; num4 < this.aSMotionBlur.Length; num4++)
+		for (int i = 0; i < this.aSMotionBlur.Length; i++)
 		{
-			if (this.aSMotionBlur[num4].Equals(this.popMotionBlur.value))
+			if (this.aSMotionBlur[i].Equals(this.popMotionBlur.value))
 			{
-				GamePrefs.Set(EnumGamePrefs.OptionsMotionBlur, num4);
+				GamePrefs.Set(EnumGamePrefs.OptionsMotionBlur, i);
 				break;
 			}
 		}
@@ -415,29 +415,29 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 				component.SetQualityLevel(GamePrefs.GetInt(EnumGamePrefs.OptionsMotionBlur));
 			}
 		}
-		for (int num5 = 0; num5 < ColorCorrection_Favale.GetNumEffects(); num5++)
+		for (int i = 0; i < ColorCorrection_Favale.GetNumEffects(); i++)
 		{
-			if (ColorCorrection_Favale.GetEffectName(num5).Equals(this.popTonemapping.value))
+			if (ColorCorrection_Favale.GetEffectName(i).Equals(this.popTonemapping.value))
 			{
-				GamePrefs.Set(EnumGamePrefs.OptionsTonemapping, num5);
+				GamePrefs.Set(EnumGamePrefs.OptionsTonemapping, i);
 				break;
 			}
 		}
-		for (int num6 = 0; num6 < this.aSGraphicsQuality.Length; num6++)
+		for (int i = 0; i < this.aSGraphicsQuality.Length; i++)
 		{
 			// A setting changed by hand has made the quality custom (4), which stays over the preset the popup still shows.
-			if (this.aSGraphicsQuality[num6].Equals(this.popGraphicsQuality.value) && GamePrefs.GetInt(EnumGamePrefs.OptionsGraphicsQuality) != 4)
+			if (this.aSGraphicsQuality[i].Equals(this.popGraphicsQuality.value) && GamePrefs.GetInt(EnumGamePrefs.OptionsGraphicsQuality) != 4)
 			{
-				GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, num6);
+				GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, i);
 				break;
 			}
 		}
-		for (int num7 = 0; num7 < this.aSWaterQuality.Length; num7++)
+		for (int i = 0; i < this.aSWaterQuality.Length; i++)
 		{
-			if (this.aSWaterQuality[num7].Equals(this.popWaterQuality.value))
+			if (this.aSWaterQuality[i].Equals(this.popWaterQuality.value))
 			{
-				GamePrefs.Set(EnumGamePrefs.OptionsWaterQuality, num7);
-				MeshDescription.SetWaterQuality(null, num7);
+				GamePrefs.Set(EnumGamePrefs.OptionsWaterQuality, i);
+				MeshDescription.SetWaterQuality(null, i);
 				break;
 			}
 		}
@@ -448,11 +448,11 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		GamePrefs.Set(EnumGamePrefs.OptionsDOF, this.cbxDOF.isChecked);
 		GamePrefs.Set(EnumGamePrefs.OptionsReflectedShadows, this.cbxReflectedShadows.isChecked);
 		GamePrefs.Set(EnumGamePrefs.OptionsSunShafts, this.cbxSunShafts.isChecked);
-		for (int num8 = 0; num8 < this.aSHudSize.Length; num8++)
+		for (int i = 0; i < this.aSHudSize.Length; i++)
 		{
-			if (this.aSHudSize[num8].Equals(this.popHudSize.value))
+			if (this.aSHudSize[i].Equals(this.popHudSize.value))
 			{
-				GamePrefs.Set(EnumGamePrefs.OptionsHudSize, num8);
+				GamePrefs.Set(EnumGamePrefs.OptionsHudSize, i);
 				break;
 			}
 		}
