@@ -220,8 +220,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 	public void OnViewDistValueChanged()
 	{
 		GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
-		float value = UIProgressBar.current.value;
-		this.OnSliderViewDistanceChange(value);
+		this.OnSliderViewDistanceChange(UIProgressBar.current.value);
 	}
 	public void OnCustomValueChanged()
 	{
@@ -229,30 +228,25 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 	}
 	public void OnGlobalOpacityBackgroundChanged()
 	{
-		float value = UIProgressBar.current.value;
-		this.OnGlobalOpacityBackgroundChange(value);
+		this.OnGlobalOpacityBackgroundChange(UIProgressBar.current.value);
 	}
 	public void OnGlobalOpacityForegroundChanged()
 	{
-		float value = UIProgressBar.current.value;
-		this.OnGlobalOpacityForegroundChange(value);
+		this.OnGlobalOpacityForegroundChange(UIProgressBar.current.value);
 	}
 	public void OnLODDistValueChanged()
 	{
 		GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
-		float value = UIProgressBar.current.value;
-		this.OnSliderLODDistChange(value);
+		this.OnSliderLODDistChange(UIProgressBar.current.value);
 	}
 	public void OnHudOpacityValueChanged()
 	{
-		float value = UIProgressBar.current.value;
-		this.OnSliderHudOpacityChange(value);
+		this.OnSliderHudOpacityChange(UIProgressBar.current.value);
 	}
 	public void OnFOVValueChanged()
 	{
 		GamePrefs.Set(EnumGamePrefs.OptionsGraphicsQuality, 4);
-		float value = UIProgressBar.current.value;
-		this.OnSliderFOVChange(value);
+		this.OnSliderFOVChange(UIProgressBar.current.value);
 	}
 	protected void OnSliderViewDistanceChange(float _v)
 	{
@@ -377,9 +371,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 			if (this.aSReflectionQuality[m].Equals(this.popReflectionQuality.value))
 			{
 				GamePrefs.Set(EnumGamePrefs.OptionsReflectionQuality, m);
-				int @int = GamePrefs.GetInt(EnumGamePrefs.OptionsReflectionQuality);
-				bool flag = GamePrefs.GetBool(EnumGamePrefs.OptionsReflectedShadows);
-				PlayerReflectionProbe.SetReflectionSettings(@int, flag);
+				PlayerReflectionProbe.SetReflectionSettings(GamePrefs.GetInt(EnumGamePrefs.OptionsReflectionQuality), GamePrefs.GetBool(EnumGamePrefs.OptionsReflectedShadows));
 				break;
 			}
 		}
@@ -489,7 +481,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		}
 		else if (_t == this.btnDefaults)
 		{
-			bool flag = GameOptionsManager.ResetGameOptions(GameOptionsManager.ResetType.Graphics);
+			GameOptionsManager.ResetGameOptions(GameOptionsManager.ResetType.Graphics);
 			this.OnEnable();
 			this.ApplySettings();
 		}
