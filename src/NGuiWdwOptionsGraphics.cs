@@ -62,7 +62,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
 		this.cbxObjectBlur.isChecked = GamePrefs.GetBool(EnumGamePrefs.OptionsObjectBlur);
 		this.popVsync.value = this.aSVsync[(GamePrefs.GetInt(EnumGamePrefs.OptionsVsync) >= this.aSVsync.Length) ? 0 : GamePrefs.GetInt(EnumGamePrefs.OptionsVsync)];
 		bool noWorld = GameManager.Instance.World == null;
-		float alpha = (!noWorld) ? 0.35f : 1f;
+		float alpha = (!noWorld) ? cDisabledTransparency : 1f;
 		this.sldChunkViewDistance.transform.GetComponent<BoxCollider>().enabled = noWorld;
 		this.sldChunkViewDistance.thumb.GetComponent<UISprite>().enabled = noWorld;
 		this.sldChunkViewDistance.alpha = alpha;
