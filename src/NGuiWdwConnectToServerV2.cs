@@ -327,12 +327,12 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             // new server found
             
             NGUIServerItemAction action = new NGUIServerItemAction(_gameServerInfo);
-            NGuiAction selectAction = action.SetSelectActionDelegate(delegate(bool selected) {
+            action.SetSelectActionDelegate(delegate(bool selected) {
                 if (selected)
                     setCurrentServerInfo(_gameServerInfo);
             });
 
-            NGuiAction doubleClickAction = action.SetDoubleClickActionDelegate(delegate {
+            action.SetDoubleClickActionDelegate(delegate {
                 setCurrentServerInfo(_gameServerInfo);
                 OnConnectButtonClick();
             });
@@ -572,10 +572,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             clearSelectedServer();
         }
 
-        int result = -1;
-        bool success = int.TryParse(NGUIPortInput.value, out result);
-        bool enable = NGUIIPInput.value.Length > 0 && result > 0 && result < 65533;
-        NGUIConnectButton.enabled = enable;
+        int port = -1;
+        int.TryParse(NGUIPortInput.value, out port);
+        NGUIConnectButton.enabled = NGUIIPInput.value.Length > 0 && port > 0 && port < 65533;
     }
 
     private void OnFavoriteButtonClick()
@@ -1129,7 +1128,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         }
         else
         {
-            bool removeResult = NGUIServerFilters.Remove("GameHost");
+            NGUIServerFilters.Remove("GameHost");
         }
 
         pageOffset = 0;
