@@ -48,7 +48,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
     private int pageOffset;
     private int currentPage;
 
-    private bool bRefreshRightActionList;
+    private bool bRefreshLeftActionList;
     private float lastUpdateTime;
 
     private UIInput NGUIIPInput;
@@ -353,7 +353,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             if (NGUIToolbarActionList.SelectedIdx == (int)EnumServerLists.Standard)
             {
                 setNumPages();
-                bRefreshRightActionList = true;
+                bRefreshLeftActionList = true;
             }
 	    }
 
@@ -363,7 +363,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             if (NGUIToolbarActionList.SelectedIdx == (int)EnumServerLists.Modded)
             {
                 setNumPages();
-                bRefreshRightActionList = true;
+                bRefreshLeftActionList = true;
             }
 	    }
 
@@ -373,7 +373,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             if (NGUIToolbarActionList.SelectedIdx == (int)EnumServerLists.Peer)
             {
                 setNumPages();
-                bRefreshRightActionList = true;
+                bRefreshLeftActionList = true;
             }
 	    }
 
@@ -383,7 +383,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             if (NGUIToolbarActionList.SelectedIdx == (int)EnumServerLists.Friends)
             {
                 setNumPages();
-                bRefreshRightActionList = true;
+                bRefreshLeftActionList = true;
             }
 	    }
 
@@ -393,7 +393,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             if (NGUIToolbarActionList.SelectedIdx == (int)EnumServerLists.History)
             {
                 setNumPages();
-                bRefreshRightActionList = true;
+                bRefreshLeftActionList = true;
             }
 	    }
 
@@ -403,7 +403,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             if (NGUIToolbarActionList.SelectedIdx == (int)EnumServerLists.LAN)
             {
                 setNumPages();
-                bRefreshRightActionList = true;
+                bRefreshLeftActionList = true;
             }
 	    }
     }
@@ -461,7 +461,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         NGUIPageActionList.Select(0);
         setNumPages();
 
-        refreshRightActionList();
+        refreshLeftActionList();
     }
 
     private void clearFilters()
@@ -527,7 +527,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
             pageOffset = Utils.FastMax(0, Utils.FastMin(pageOffset, endPage - 4));
         
             setNumPages();
-            refreshRightActionList();
+            refreshLeftActionList();
         }
     }
 
@@ -761,7 +761,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         pageOffset = 0;
         NGUIPageActionList.Select(0);
         setNumPages();
-        refreshRightActionList();
+        refreshLeftActionList();
     }
 
     private void setListCounts()
@@ -829,7 +829,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         sortColumn = (int)_sortColumn;
         pageOffset = 0;
         NGUIPageActionList.Select(0);
-        refreshRightActionList();
+        refreshLeftActionList();
     }
 
     private void setSelectedServerPropertiesFromGameServerInfo(GameServerInfo _serverInfo)
@@ -884,9 +884,9 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         NGUIRightActionList.Reposition();
     }
 
-    private void refreshRightActionList()
+    private void refreshLeftActionList()
     {
-        bRefreshRightActionList = true;
+        bRefreshLeftActionList = true;
     }
 
     protected void Update()
@@ -903,12 +903,12 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
 
     protected void OnGUI()
     {
-        if (bRefreshRightActionList)
+        if (bRefreshLeftActionList)
         {
             if ((Time.realtimeSinceStartup - lastUpdateTime) > 0.2)
             {
                 lastUpdateTime = Time.realtimeSinceStartup;
-                bRefreshRightActionList = false;
+                bRefreshLeftActionList = false;
 
                 int currentIndex = currentPage * ROW_COUNT;
 
@@ -1134,7 +1134,7 @@ public class NGuiWdwConnectToServerV2 : MonoBehaviour, INGuiButtonOnClick
         pageOffset = 0;
         NGUIPageActionList.Select(0);
         setNumPages();
-        refreshRightActionList();
+        refreshLeftActionList();
     }
 
     private class NGUIServerItemAction : NGuiAction
