@@ -19,7 +19,7 @@ public class NGuiWdwNewGame : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
 	private Transform WdgGamePanel;
 	private Transform btnPreviousPage;
 	private Transform btnNextPage;
-	private MonoGameOptionPanel GameOptionPanelGameOptionsPanel;
+	private MonoGameOptionPanel gameOptionPanel;
 
 	private bool IsFirstAwake = true;
 
@@ -45,7 +45,7 @@ public class NGuiWdwNewGame : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
 		panelGameOptions = activeWindow.Find("GameOptionsPanel");
 		if (panelGameOptions)
 		{
-			GameOptionPanelGameOptionsPanel = panelGameOptions.GetComponent<MonoGameOptionPanel>();
+			gameOptionPanel = panelGameOptions.GetComponent<MonoGameOptionPanel>();
 		}
 		btnPreviousPage = activeWindow.FindInChilds("btnPreviousPage");
 		if (btnPreviousPage)
@@ -85,7 +85,7 @@ public class NGuiWdwNewGame : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
         if (btnStart.gameObject.activeSelf && _t == btnStart) {
             this.windowManager.Close(EnumNGUIWindow.NewGame.ToString());
             GamePrefs.SetPersistent(EnumGamePrefs.GameMode, true);
-            GameOptionPanelGameOptionsPanel.SaveGameOptions();
+            gameOptionPanel.SaveGameOptions();
             WeatherManager.InitForNewGame();
             NetworkConnectionError err  = Steam.Network.StartServers( GamePrefs.GetString( EnumGamePrefs.ServerPassword ) );
             if (err != NetworkConnectionError.NoError) {
@@ -102,15 +102,15 @@ public class NGuiWdwNewGame : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
             } else {
                 if( _t == btnResetNewGameOptions ) {
                     
-                    GameOptionPanelGameOptionsPanel.ResetToDefaults();
+                    gameOptionPanel.ResetToDefaults();
                 } else {
                     if( _t == btnPreviousPage ) {
                         
-                        GameOptionPanelGameOptionsPanel.PreviousPage();
+                        gameOptionPanel.PreviousPage();
                     } else {
                         if( _t == btnNextPage ) {
                             
-                            GameOptionPanelGameOptionsPanel.NextPage();
+                            gameOptionPanel.NextPage();
                         }
                     }
                 }
