@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DalviRix.Mathematics;
+using BenTools.Mathematics;
 using RWG;
 using UnityEngine;
 
@@ -618,7 +618,7 @@ public class HubCell
 	private void CalculateEdges(VoronoiGraph graph)
 	{
 		PreliminaryEdges = new List<Edge>();
-		DalviRix.Mathematics.VoronoiEdge[] array = Enumerable.ToArray(graph.Edges);
+		BenTools.Mathematics.VoronoiEdge[] array = Enumerable.ToArray(graph.Edges);
 		LocalGraph = graph;
 		for (int i = 0; i < array.Length; i++)
 		{
@@ -1288,11 +1288,11 @@ public class HubCell
 		return result;
 	}
 
-	public DalviRix.Mathematics.VoronoiEdge GetClosestEdge(Vector2 point, out float dist)
+	public BenTools.Mathematics.VoronoiEdge GetClosestEdge(Vector2 point, out float dist)
 	{
 		dist = 1000f;
-		DalviRix.Mathematics.VoronoiEdge result = null;
-		DalviRix.Mathematics.VoronoiEdge[] array = Enumerable.ToArray(LocalGraph.Edges);
+		BenTools.Mathematics.VoronoiEdge result = null;
+		BenTools.Mathematics.VoronoiEdge[] array = Enumerable.ToArray(LocalGraph.Edges);
 		for (int i = 0; i < array.Length; i++)
 		{
 			Vector2 vector = array[i].VVertexA.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;

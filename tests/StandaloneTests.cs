@@ -86,9 +86,9 @@ public class StandaloneTests : EngineTest
 	}
 
 	[Fact]
-	public void DalviRixHashSetAddRangeAddRemove()
+	public void BenToolsHashSetAddRangeAddRemove()
 	{
-		var set = new DalviRix.Data.HashSet<int>(new[] { 3, 1, 3, 2 });
+		var set = new BenTools.Data.HashSet<int>(new[] { 3, 1, 3, 2 });
 		Assert.Equal(3, set.Count);
 		Assert.False(set.Add(2));
 		Assert.True(set.Remove(1));

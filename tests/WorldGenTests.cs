@@ -176,7 +176,7 @@ public class WorldGenTests : EngineTest
 		Assert.Empty(cell.GetLots());
 		Assert.Empty(cell.currentCaves);
 		// A point inside a shape of corners (in cells) is in it, one beside it is not.
-		DalviRix.Mathematics.Vector[] square = new[] { Vector2.zero, new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) }.Select(v => new DalviRix.Mathematics.Vector(v)).ToArray();
+		BenTools.Mathematics.Vector[] square = new[] { Vector2.zero, new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) }.Select(v => new BenTools.Mathematics.Vector(v)).ToArray();
 		Assert.Equal((true, false), (cell.IsPointInsideShape(square, new Vector2(600, 500)), cell.IsPointInsideShape(square, new Vector2(1800, 500))));
 	}
 

@@ -1,4 +1,4 @@
-namespace DalviRix.Data
+namespace BenTools.Data
 {
     using System;
     using System.Collections;

@@ -1,5 +1,5 @@
 // Voronoi library stand-in: an edge between two sites' regions; an infinite end has no vertex (NaN).
-namespace DalviRix.Mathematics
+namespace BenTools.Mathematics
 {
 	public class VoronoiEdge
 	{

@@ -1,7 +1,7 @@
 // Voronoi library stand-in: a point of the graph (a site or a vertex).
 using UnityEngine;
 
-namespace DalviRix.Mathematics
+namespace BenTools.Mathematics
 {
 	public class Vector
 	{

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace DalviRix.Mathematics
+namespace BenTools.Mathematics
 {
 	public static class Fortune
 	{

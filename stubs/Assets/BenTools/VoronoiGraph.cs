@@ -1,7 +1,7 @@
 // Voronoi library stand-in: the graph's edges and its finite vertices (corners).
-using DalviRix.Data;
+using BenTools.Data;
 
-namespace DalviRix.Mathematics
+namespace BenTools.Mathematics
 {
 	public class VoronoiGraph
 	{
