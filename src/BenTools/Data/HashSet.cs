@@ -11,24 +11,24 @@ namespace BenTools.Data
         /// </summary>
         void ICollection<T>.Add(T item)
         {
-            bool flag = this.Add(item);
+            this.Add(item);
         }
         /// <summary>
         /// One shared placeholder value; only the dictionary keys carry data.
         /// </summary>
-        private static readonly object Q = new object();
-        private Dictionary<T, object> Core = null;
+        private static readonly object Placeholder = new object();
+        private Dictionary<T, object> dict = null;
 
         public HashSet()
         {
-            this.Core = new Dictionary<T, object>();
+            this.dict = new Dictionary<T, object>();
         }
         /// <summary>
         /// The comparer decides which items count as duplicates.
         /// </summary>
         public HashSet(IEqualityComparer<T> eqComp)
         {
-            this.Core = new Dictionary<T, object>(eqComp);
+            this.dict = new Dictionary<T, object>(eqComp);
         }
         public HashSet(IEnumerable<T> source) : this()
         {
@@ -36,7 +36,7 @@ namespace BenTools.Data
         }
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return this.Core.Keys.GetEnumerator();
+            return this.dict.Keys.GetEnumerator();
         }
 
         public void AddRange(IEnumerable<T> source)
@@ -49,12 +49,12 @@ namespace BenTools.Data
 
         public void CopyTo(T[] array, int index)
         {
-            this.Core.Keys.CopyTo(array, index);
+            this.dict.Keys.CopyTo(array, index);
         }
 
         public bool Contains(T o)
         {
-            return this.Core.ContainsKey(o);
+            return this.dict.ContainsKey(o);
         }
 
         /// <summary>
@@ -63,24 +63,24 @@ namespace BenTools.Data
         /// </summary>
         public bool Add(T o)
         {
-            int Count = this.Core.Count;
-            this.Core[o] = Q;
-            return Count != this.Core.Count;
+            int count = this.dict.Count;
+            this.dict[o] = Placeholder;
+            return count != this.dict.Count;
         }
 
         public bool Remove(T o)
         {
-            return this.Core.Remove(o);
+            return this.dict.Remove(o);
         }
 
         public void Clear()
         {
-            this.Core.Clear();
+            this.dict.Clear();
         }
 
         public IEnumerator<T> GetEnumerator()
         {
-            return this.Core.Keys.GetEnumerator();
+            return this.dict.Keys.GetEnumerator();
         }
 
         public bool IsSynchronized
@@ -95,7 +95,7 @@ namespace BenTools.Data
         {
             get
             {
-                return this.Core.Count;
+                return this.dict.Count;
             }
         }
 
