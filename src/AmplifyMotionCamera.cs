@@ -30,7 +30,7 @@ public class AmplifyMotionCamera : MonoBehaviour
 
 	internal void RegisterObject( AmplifyMotionObjectBase obj )
 	{
-		bool addObj = m_motionObjectsSet.Add( obj );
+		m_motionObjectsSet.Add( obj );
 		m_motionObjsDirty = true;
 	}
 

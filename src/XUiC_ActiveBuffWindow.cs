@@ -14,7 +14,7 @@ public class XUiC_ActiveBuffWindow : XUiController, IEntityBuffsChanged
     {
         if (this.isDirty)
         {
-            EntityPlayer player = XUiM_Player.GetPlayer(-1);
+            XUiM_Player.GetPlayer(-1);
             this.isDirty = false;
         }
         base.Update(_dt);

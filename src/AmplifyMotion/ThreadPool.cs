@@ -112,7 +112,7 @@ namespace AmplifyMotion
 				try 
 				{
 					// wait for new work to be available
-					bool waitResult = pool.m_waitEvt[ queueID ].WaitOne();
+					pool.m_waitEvt[ queueID ].WaitOne();
 
 					if( pool.m_evt.WaitOne( 0 ) )
 						break;

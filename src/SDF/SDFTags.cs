@@ -56,7 +56,7 @@ namespace SDF {
                     SdfTagType tagType = (SdfTagType)br.ReadByte();
                     // Read only to keep the position; BinaryReader strings carry their own length
                     // prefix.
-                    short sizeOfname = br.ReadInt16();
+                    br.ReadInt16();
                     string name = br.ReadString();
 
                     if (tagType == SdfTagType.Float)
@@ -73,13 +73,13 @@ namespace SDF {
                     {
                         // The Int16 length written by SdfString is skipped; the Base64 text
                         // follows as a prefixed string.
-                        short sLength = br.ReadInt16();
+                        br.ReadInt16();
                         SdfString sString = new SdfString(name, Utils.FromBase64(br.ReadString()));
                         tags.Add(name, sString);
                     }
                     else if (tagType == SdfTagType.Binary)
                     {
-                        short sLength = br.ReadInt16();
+                        br.ReadInt16();
                         SdfBinary sBinary = new SdfBinary(name, Utils.FromBase64(br.ReadString()));
                         tags.Add(name, sBinary);
                     }
@@ -113,7 +113,7 @@ namespace SDF {
         {
             BinaryWriter bw = new BinaryWriter(fs);
             // Always writes from offset 0, whatever the stream position.
-            long discard = bw.Seek(0, SeekOrigin.Begin);
+            bw.Seek(0, SeekOrigin.Begin);
 
             foreach (string key in sdfTags.Keys)
             {
