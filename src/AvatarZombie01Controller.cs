@@ -174,9 +174,7 @@ public class AvatarZombie01Controller : AvatarZombieController
             gameObject.transform.localRotation = Quaternion.identity;
             gameObject.transform.localScale = tgTransform.localScale;
             GorePrefab component = gameObject.GetComponent<GorePrefab>();
-            // The cast makes this use Unity's overloaded null check, which also treats destroyed
-            // objects as null.
-            if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+            if (component != null)
             {
                 component.restoreState = isRestoringState;
             }

@@ -86,7 +86,7 @@ public class GUIWindowEditEntity : GUIWindowNGUI, INGuiButtonOnClick
         if (entity is EntityAlive)  
             hp_val = (entity as EntityAlive).Health;
 
-        lbl_healthValue.text = string.Format("{0}", (int)hp_val);
+        lbl_healthValue.text = string.Format("{0}", hp_val);
     }
 	#endregion Private
 

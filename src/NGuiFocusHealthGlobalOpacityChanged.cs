@@ -13,8 +13,8 @@ public class NGuiFocusHealthGlobalOpacityChanged : MonoBehaviour
 	protected void Awake()
 	{
 		this.myTransform = base.gameObject.transform;
-		this.sprWidget = ((Component)this.myTransform.FindChild("sprPerc")).GetComponent<UISprite>();
-		this.sprBG = ((Component)this.myTransform.FindChild("BG")).GetComponent<UISprite>();
+		this.sprWidget = this.myTransform.FindChild("sprPerc").GetComponent<UISprite>();
+		this.sprBG = this.myTransform.FindChild("BG").GetComponent<UISprite>();
 	}
 
 	protected void Update()

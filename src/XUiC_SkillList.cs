@@ -38,8 +38,8 @@ public class XUiC_SkillList : XUiController
 			this._filter.Text = string.Empty;
 		}
 		for (int i = 0; i < this.entries.Length; i++) {
-			((XUiC_SkillEntry)this.entries[i]).OnPress += new XUiEvent_OnPressEventHandler(this.Entry_OnPress);
-			((XUiC_SkillEntry)this.entries[i]).OnScroll += new XUiEvent_OnScrollEventHandler(this.Entry_OnScroll);
+			this.entries[i].OnPress += new XUiEvent_OnPressEventHandler(this.Entry_OnPress);
+			this.entries[i].OnScroll += new XUiEvent_OnScrollEventHandler(this.Entry_OnScroll);
 		}
 	}
 
