@@ -7,7 +7,7 @@ public class AvatarZombie01Controller : AvatarZombieController
     bool bWasLimbCripple;
     bool bFallingFromCrawlState;
     float _timeRemoved;
-    bool bIsLimbRemoved;
+    bool bIsHeadRemoved;
     bool _isLeftUpperArmRemoved;
     bool _isLeftLowerArmRemoved;
     bool _isRightUpperArmRemoved;
@@ -76,7 +76,7 @@ public class AvatarZombie01Controller : AvatarZombieController
         anim.SetLayerWeight(1, 1f);
         // The full-body overlay layer is muted while falling into the crawl or while stunned, so
         // it can't override those motions.
-        anim.SetLayerWeight(2, (bFallingFromCrawlState || entityLiving.bodyDamage.CurrentStun != 0) ? 0 : 1);
+        anim.SetLayerWeight(2, (bFallingFromCrawlState || entityLiving.bodyDamage.CurrentStun != EnumEntityStunType.None) ? 0 : 1);
         anim.SetLayerWeight(3, 1f);
     }
 
@@ -168,12 +168,12 @@ public class AvatarZombie01Controller : AvatarZombieController
         if (tgTransform != null)
         {
             GameObject goreResource = Resources.Load(resourceGorePath) as GameObject;
-            GameObject gameObject = UnityEngine.Object.Instantiate(goreResource, Vector3.zero, Quaternion.identity) as GameObject;
-            gameObject.transform.parent = tgTransform;
-            gameObject.transform.localPosition = Vector3.zero;
-            gameObject.transform.localRotation = Quaternion.identity;
-            gameObject.transform.localScale = tgTransform.localScale;
-            GorePrefab component = gameObject.GetComponent<GorePrefab>();
+            GameObject gore = UnityEngine.Object.Instantiate(goreResource, Vector3.zero, Quaternion.identity) as GameObject;
+            gore.transform.parent = tgTransform;
+            gore.transform.localPosition = Vector3.zero;
+            gore.transform.localRotation = Quaternion.identity;
+            gore.transform.localScale = tgTransform.localScale;
+            GorePrefab component = gore.GetComponent<GorePrefab>();
             if (component != null)
             {
                 component.restoreState = isRestoringState;
@@ -191,9 +191,9 @@ public class AvatarZombie01Controller : AvatarZombieController
         {
             case EnumBodyPartHit.Head:
                 {
-                    if (!bIsLimbRemoved)
+                    if (!bIsHeadRemoved)
                     {
-                        bIsLimbRemoved = true;
+                        bIsHeadRemoved = true;
                         // The neck is scaled rather than the head, so the head goes with it.
                         neck.localScale = Vector3.zero;
                         InstantiateGore(head_Gore, "Prefabs/HeadGore", restoreState);
@@ -300,7 +300,6 @@ public class AvatarZombie01Controller : AvatarZombieController
             anim.SetBool("isCritical", false);
             bBlockLookPosition = false;
             _timeRemoved = Time.time;
-            bBlockLookPosition = false;
             // This mutes layer 2 in setLayerWeights until the fall has finished.
             bFallingFromCrawlState = true;
         }

@@ -195,10 +195,10 @@ public class AvatarZombieUMAController : AvatarBipedController
 
         if (rightHandItemTransform != null)
         {
-            Vector3 oldScale = rightHandItemTransform != null ? rightHandItemTransform.localEulerAngles : Vector3.zero;
+            Vector3 oldEulerAngles = rightHandItemTransform != null ? rightHandItemTransform.localEulerAngles : Vector3.zero;
             rightHandItemTransform.parent = rightHand;
             rightHandItemTransform.localPosition = Vector3.zero;
-            rightHandItemTransform.localEulerAngles = oldScale;
+            rightHandItemTransform.localEulerAngles = oldEulerAngles;
 
             Vector3 p = AnimationGunjointOffsetData.AnimationGunjointOffset[entityLiving.inventory.holdingItem.HoldType.Value].position;
             Vector3 r = AnimationGunjointOffsetData.AnimationGunjointOffset[entityLiving.inventory.holdingItem.HoldType.Value].rotation;
@@ -247,14 +247,14 @@ public class AvatarZombieUMAController : AvatarBipedController
             }
         }
 
-        iAnimationCurveLookWeight = Mathf.Lerp(iAnimationCurveLookWeight, fIKBodyWeight, Time.deltaTime);
+        fAnimationCurveLookWeight = Mathf.Lerp(fAnimationCurveLookWeight, fIKBodyWeight, Time.deltaTime);
 
         if (bFixedAnimationHitStart || !isAllowLookPosition())
         {
-            iAnimationCurveLookWeight = 0;
+            fAnimationCurveLookWeight = 0;
         }
 
-        anim.SetLookAtWeight(iAnimationCurveLookWeight);
+        anim.SetLookAtWeight(fAnimationCurveLookWeight);
 
         if (anim.GetBool("SpecialAttack"))
         {
@@ -323,7 +323,7 @@ public class AvatarZombieUMAController : AvatarBipedController
     protected float timeRagePlaying = 0f;
 
     protected float fIKBodyWeight;
-    protected float iAnimationCurveLookWeight;
+    protected float fAnimationCurveLookWeight;
     protected bool bFixedAnimationHitStart;
 
     public override bool IsAnimationSpecialAttackPlaying()
