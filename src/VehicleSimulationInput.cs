@@ -6,7 +6,7 @@ public struct VehicleSimulationInput
     public float steering;
     public bool bAccelerate;
     public bool bReverse;
-    public bool bBreak;
+    public bool bBrake;
     public bool bWheelSpinForward;
     public Vector3 velocity;
     public bool bOnGround;
@@ -14,6 +14,6 @@ public struct VehicleSimulationInput
     public bool bHasData;   // true if we actually have data from the client; false if we just never received data for a frame (e.g. stale data reuse)
     public bool bIsIdle    // no input; used to detect if vehicle assumed to be idle
     {
-        get { return !bAccelerate && !bReverse && !bBreak && steering == 0f; }
+        get { return !bAccelerate && !bReverse && !bBrake && steering == 0f; }
     }
 }

@@ -148,7 +148,7 @@ public class StandaloneTests : EngineTest
 	{
 		Assert.True(new VehicleSimulationInput().bIsIdle);
 		Assert.False(new VehicleSimulationInput { bReverse = true }.bIsIdle);
-		Assert.False(new VehicleSimulationInput { bBreak = true }.bIsIdle);
+		Assert.False(new VehicleSimulationInput { bBrake = true }.bIsIdle);
 		Assert.False(new VehicleSimulationInput { steering = -1 }.bIsIdle);
 		Assert.False(new VehicleSimulationInput { bAccelerate = true }.bIsIdle);
 	}
