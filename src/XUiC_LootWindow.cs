@@ -81,11 +81,9 @@ public class XUiC_LootWindow : XUiController
             gridSize = new Vector2i(containerSize.x * 75, this.tileEntity.GetContainerSize().y * 75);
             this.ViewComponent.Size = gridSize + new Vector2i(0, 43);
             this.gridBackground.Size = gridSize + gridPadding;
-            XUiV_Sprite backgroundSprite = this.background;
             Vector2i headerSize = new Vector2i(gridSize.x + 3, 43);
             this.header.Size = headerSize;
-            Vector2i backgroundSize = headerSize;
-            backgroundSprite.Size = backgroundSize;
+            this.background.Size = headerSize;
             
             this.lootContainer.SetSlots(this.tileEntity, this.tileEntity.GetItems());
             // Take-all is shown only when the grid is wider than 210 px, that is, with three or
