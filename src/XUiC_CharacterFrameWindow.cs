@@ -30,7 +30,7 @@ public class XUiC_CharacterFrameWindow : XUiController
 
     private EntityPlayer player;
 
-    private GameObject caharaterPreviewHolder;
+    private GameObject characterPreviewHolder;
 
     private UMAPlayerPreviewBuilder _umaPlayerPreview;
 
@@ -54,11 +54,11 @@ public class XUiC_CharacterFrameWindow : XUiController
 
     private bool doPreview;
 
-    private Transform caharaterPreview;
+    private Transform characterPreview;
 
     private UMAData modelData;
 
-    private GameObject baseCharacter2;
+    private GameObject previewAvatar;
 
     private Animator previewAnimator;
 
@@ -180,7 +180,7 @@ public class XUiC_CharacterFrameWindow : XUiController
         }
         if (player.emodel.GetType().Equals(typeof(EModelUMA)))
         {
-            if (caharaterPreview != null)
+            if (characterPreview != null)
             {
                 doPreview = false;
                 return;
@@ -202,19 +202,19 @@ public class XUiC_CharacterFrameWindow : XUiController
         if (m_playerPreviewTexture.ParentGO != null)
         {
             // The avatar of the last update goes, so the preview shows one.
-            UnityEngine.Object.Destroy(baseCharacter2);
+            UnityEngine.Object.Destroy(previewAvatar);
             createPreviewCharacter(obj);
-            baseCharacter2.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
-            baseCharacter2.transform.localPosition = Vector3.zero;
-            m_playerPreviewTexture.SetTargetNoCopy(baseCharacter2, new Vector3(0.05f, -2.63f, 10f), true, 1f);
+            previewAvatar.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+            previewAvatar.transform.localPosition = Vector3.zero;
+            m_playerPreviewTexture.SetTargetNoCopy(previewAvatar, new Vector3(0.05f, -2.63f, 10f), true, 1f);
         }
         obj.OnCharacterUpdated -= new Action<UMA.UMAData>(umaData_OnCharacterUpdated);
     }
 
     private void createPreviewCharacter(UMA.UMAData data)
     {
-        baseCharacter2 = new GameObject();
-        UMADynamicAvatar avatar = baseCharacter2.AddComponent<UMADynamicAvatar>();
+        previewAvatar = new GameObject();
+        UMADynamicAvatar avatar = previewAvatar.AddComponent<UMADynamicAvatar>();
         avatar.Initialize();
         avatar.umaGenerator = generator;
         avatar.umaData.umaGenerator = generator;
@@ -227,8 +227,8 @@ public class XUiC_CharacterFrameWindow : XUiController
 
     private void umaData_OnCharacterCreated(UMAData obj)
     {
-        previewAnimator = baseCharacter2.GetComponentInChildren<Animator>();
-        SkinnedMeshRenderer skinnedRenderer = baseCharacter2.GetComponentInChildren<SkinnedMeshRenderer>();
+        previewAnimator = previewAvatar.GetComponentInChildren<Animator>();
+        SkinnedMeshRenderer skinnedRenderer = previewAvatar.GetComponentInChildren<SkinnedMeshRenderer>();
         if (skinnedRenderer != null)
         {
             if (skinnedRenderer.materials != null && skinnedRenderer.materials.Length > 2 && skinnedRenderer.materials[2] != null)

@@ -299,17 +299,17 @@ public class XUiC_CreativeWindow : XUiController
     {
       this.labelTitleBlockName.Text = "全部";
       List<ItemStack> itemStackList = new List<ItemStack>();
-      for (int _itemOrCountKey = 0; _itemOrCountKey < Block.ItemsStartHere + ItemClass.list.Length; ++_itemOrCountKey)
+      for (int itemId = 0; itemId < Block.ItemsStartHere + ItemClass.list.Length; ++itemId)
       {
-        ItemClass forId = ItemClass.GetForId(_itemOrCountKey);
-        if (forId != null)
+        ItemClass itemClass = ItemClass.GetForId(itemId);
+        if (itemClass != null)
         {
-          if (forId.UserHidden.Value && !_bShowUserHidden)
+          if (itemClass.UserHidden.Value && !_bShowUserHidden)
             continue;
           // Each stack gets its initial metadata and a full stack count.
-          ItemValue itemValue = new ItemValue(_itemOrCountKey, true);
+          ItemValue itemValue = new ItemValue(itemId, true);
           itemValue.Meta = ItemClass.GetForId(itemValue.type).GetInitialMetadata(itemValue);
-          itemStackList.Add(new ItemStack(itemValue, ItemClass.GetForId(_itemOrCountKey).Stacknumber.Value));
+          itemStackList.Add(new ItemStack(itemValue, ItemClass.GetForId(itemId).Stacknumber.Value));
         }
       }
       return itemStackList.ToArray();
@@ -320,16 +320,16 @@ public class XUiC_CreativeWindow : XUiController
 		this.labelTitleBlockName.Text = "全部道具";
       List<ItemStack> itemStackList = new List<ItemStack>();
       // Item ids start at Block.ItemsStartHere; lower ids are blocks.
-      for (int _itemOrCountKey = Block.ItemsStartHere; _itemOrCountKey < Block.ItemsStartHere + ItemClass.list.Length; ++_itemOrCountKey)
+      for (int itemId = Block.ItemsStartHere; itemId < Block.ItemsStartHere + ItemClass.list.Length; ++itemId)
       {
-		ItemClass forId = ItemClass.GetForId(_itemOrCountKey);
-        if (forId != null)
+		ItemClass itemClass = ItemClass.GetForId(itemId);
+        if (itemClass != null)
         {
-			if (forId.UserHidden.Value && !_bShowUserHidden)
+			if (itemClass.UserHidden.Value && !_bShowUserHidden)
 				continue;
-          ItemValue itemValue = new ItemValue(_itemOrCountKey, true);
+          ItemValue itemValue = new ItemValue(itemId, true);
           itemValue.Meta = ItemClass.GetForId(itemValue.type).GetInitialMetadata(itemValue);
-          itemStackList.Add(new ItemStack(itemValue, ItemClass.GetForId(_itemOrCountKey).Stacknumber.Value));
+          itemStackList.Add(new ItemStack(itemValue, ItemClass.GetForId(itemId).Stacknumber.Value));
         }
       }
       return itemStackList.ToArray();
@@ -339,19 +339,19 @@ public class XUiC_CreativeWindow : XUiController
     {
 		this.labelTitleBlockName.Text = "全部方块";
       List<ItemStack> itemStackList = new List<ItemStack>();
-      for (int _itemOrCountKey = 0; _itemOrCountKey < Block.ItemsStartHere; ++_itemOrCountKey)
+      for (int itemId = 0; itemId < Block.ItemsStartHere; ++itemId)
       {
-          if (Block.list[_itemOrCountKey] == null)
+          if (Block.list[itemId] == null)
               continue;
           // Blocks are hidden by the block's own flag, not by the item class flag used for items.
-          if (Block.list[_itemOrCountKey].bUserHidden && !_bShowUserHidden)
+          if (Block.list[itemId].bUserHidden && !_bShowUserHidden)
               continue;
-          ItemClass forId = ItemClass.GetForId(_itemOrCountKey);
-          if (forId != null)
+          ItemClass itemClass = ItemClass.GetForId(itemId);
+          if (itemClass != null)
           {
-              ItemValue itemValue = new ItemValue(_itemOrCountKey, true);
+              ItemValue itemValue = new ItemValue(itemId, true);
               itemValue.Meta = ItemClass.GetForId(itemValue.type).GetInitialMetadata(itemValue);
-              itemStackList.Add(new ItemStack(itemValue, ItemClass.GetForId(_itemOrCountKey).Stacknumber.Value));
+              itemStackList.Add(new ItemStack(itemValue, ItemClass.GetForId(itemId).Stacknumber.Value));
           }
       }
       return itemStackList.ToArray();

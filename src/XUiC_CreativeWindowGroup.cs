@@ -24,8 +24,8 @@ public class XUiC_CreativeWindowGroup : XUiController
       GameManager.Instance.windowManager.Open("backpack", false, false);
     if (!GameManager.Instance.windowManager.IsWindowOpen("windowpaging"))
       GameManager.Instance.windowManager.Open("windowpaging", false, false);
-    XUiC_WindowSelector childByType = (XUiC_WindowSelector)XUi.Instance.FindWindowGroupByName("windowpaging").GetChildByType<XUiC_WindowSelector>();
-    childByType.SetSelected("creative");
+    XUiC_WindowSelector windowSelector = (XUiC_WindowSelector)XUi.Instance.FindWindowGroupByName("windowpaging").GetChildByType<XUiC_WindowSelector>();
+    windowSelector.SetSelected("creative");
   }
 
   public override void OnClose()

@@ -100,8 +100,8 @@ public class XUiC_SkillList : XUiController
 					entry.Skill = skills[i + _startEntryIdx];
 					if (this.SelectedSkill == null && i == 0) {
 						this.SelectedSkill = skills[i + _startEntryIdx];
-						XUiC_SkillInfoWindow _child = (XUiC_SkillInfoWindow)this.windowGroup.Controller.GetChildByType<XUiC_SkillInfoWindow>();
-						_child.CurrentSkill = this.SelectedEntry.Skill;
+						XUiC_SkillInfoWindow infoWindow = (XUiC_SkillInfoWindow)this.windowGroup.Controller.GetChildByType<XUiC_SkillInfoWindow>();
+						infoWindow.CurrentSkill = this.SelectedEntry.Skill;
 						this.SelectedSkill = this.SelectedEntry.Skill;
 					}
 					if (this.SelectedSkill != null) {
