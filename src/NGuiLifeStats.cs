@@ -107,8 +107,8 @@ public class NGuiLifeStats : MonoBehaviour
     void openFoodStat(float _deltaTime)
     {   
         // normalize the food bias stuff
-        float f = Math.Max(foodLivesPrevious, 0) * 1.01f;
-        spriteFood.fillAmount = f;
+        float foodLevel = Math.Max(foodLivesPrevious, 0) * 1.01f;
+        spriteFood.fillAmount = foodLevel;
         foodLivesPrevious = Mathf.Lerp(foodLivesPrevious, player.foodStat.GetLifeLevelFraction(), _deltaTime);
     }
 
@@ -120,8 +120,8 @@ public class NGuiLifeStats : MonoBehaviour
     /// </param>
     void openWaterStat(float _deltaTime)
     {
-        float f = Math.Max(drinkLivesPrevious, 0) * 1.01f;
-        spriteWater.fillAmount = f;
+        float waterLevel = Math.Max(drinkLivesPrevious, 0) * 1.01f;
+        spriteWater.fillAmount = waterLevel;
         drinkLivesPrevious = Mathf.Lerp(drinkLivesPrevious, player.drinkStat.GetLifeLevelFraction(), _deltaTime);
     }
 
@@ -133,8 +133,8 @@ public class NGuiLifeStats : MonoBehaviour
         int backingWellness = System.Convert.ToInt32(Mathf.Lerp(12, 256, wellnessLevel));
         int backingGlowWellness = System.Convert.ToInt32(Mathf.Lerp(16, 330, wellnessLevel)); // 16 - 330
 
-        float xpos = Mathf.Lerp(-49, 64, wellnessLevel);
-        float xposGlow = Mathf.Lerp(-49, 69f, wellnessLevel);
+        float ypos = Mathf.Lerp(-49, 64, wellnessLevel);
+        float yposGlow = Mathf.Lerp(-49, 69f, wellnessLevel);
 
         spriteHealth.height = backingWellness;
         spriteHealthBacking.height = backingWellness;
@@ -144,13 +144,13 @@ public class NGuiLifeStats : MonoBehaviour
         spriteStaminaBacking.height = backingWellness;
         spriteStaminaBackingGlow.height = backingGlowWellness;
 
-        spriteHealth.transform.localPosition = new Vector3(0, xpos, 0);
-        spriteHealthBacking.transform.localPosition = new Vector3(0, xpos, 0);
-        spriteHealthBackingGlow.transform.localPosition = new Vector3(0, xposGlow, 0);
+        spriteHealth.transform.localPosition = new Vector3(0, ypos, 0);
+        spriteHealthBacking.transform.localPosition = new Vector3(0, ypos, 0);
+        spriteHealthBackingGlow.transform.localPosition = new Vector3(0, yposGlow, 0);
 
-        spriteStamina.transform.localPosition = new Vector3(0, xpos, 0);
-        spriteStaminaBacking.transform.localPosition = new Vector3(0, xpos, 0);
-        spriteStaminaBackingGlow.transform.localPosition = new Vector3(0, xposGlow, 0);
+        spriteStamina.transform.localPosition = new Vector3(0, ypos, 0);
+        spriteStaminaBacking.transform.localPosition = new Vector3(0, ypos, 0);
+        spriteStaminaBackingGlow.transform.localPosition = new Vector3(0, yposGlow, 0);
 
         if (wellnessPrevious != player.Stats.Wellness.Value)
         {
@@ -170,10 +170,10 @@ public class NGuiLifeStats : MonoBehaviour
             wellnessLivesModifier = Mathf.Lerp(wellnessLivesModifier, 0, _deltaTime * 0.35f);
         }
 
-        float color = -Mathf.Pow(Mathf.Cos(wellnessLivesModifier * Mathf.PI), 4) + 1f;
+        float glowAlpha = -Mathf.Pow(Mathf.Cos(wellnessLivesModifier * Mathf.PI), 4) + 1f;
 
-        spriteHealthBackingGlow.alpha = color * .6f;
-        spriteStaminaBackingGlow.alpha = color;
+        spriteHealthBackingGlow.alpha = glowAlpha * .6f;
+        spriteStaminaBackingGlow.alpha = glowAlpha;
 
         wellnessLivesPrevious = Mathf.Lerp(wellnessLivesPrevious, (float)player.Stats.Wellness.Value / (float)player.Stats.Wellness.Max, _deltaTime);
 

@@ -49,9 +49,7 @@ public class NguiBuffIcon : MonoBehaviour
                 s = string.Empty;
                 StatModifier _sm = buff.StatModifiers[ i ];
 
-                World world = gameManager.World; // cache
-
-                EntityPlayer entityPlayer = world.GetLocalPlayer(); // attempt to get player
+                EntityPlayer entityPlayer = gameManager.World.GetLocalPlayer(); // attempt to get player
 
                 if ( buff.StatModifiers[ i ].Stat == entityPlayer.Stats.Health )
                 {
@@ -265,9 +263,9 @@ public class NguiBuffIcon : MonoBehaviour
 
         if ( IsHudIcon )
         {
-            float newAlpha = Time.deltaTime * 0.05f;
-            sBg.alpha -= newAlpha;
-            sBuff.alpha -= newAlpha;
+            float fadeStep = Time.deltaTime * 0.05f;
+            sBg.alpha -= fadeStep;
+            sBuff.alpha -= fadeStep;
 
             if ( sBuff.alpha <= 0.0f )
             {
