@@ -1,7 +1,7 @@
 public class FPS
 {
     private float fps;
-    private int fix;
+    private int frames;
     private float reStart;
     public float Counter;
     private float restartTime = 0.5f;
@@ -16,13 +16,13 @@ public class FPS
         // A paused frame (no time passed) has no rate to add.
         if(UnityEngine.Time.deltaTime > 0f){
             fps += UnityEngine.Time.timeScale/UnityEngine.Time.deltaTime;
-            fix++;
+            frames++;
         }
         if(reStart <= 0){
-            Counter = fps/fix;
+            Counter = fps/frames;
             reStart = restartTime;
             fps = 0;
-            fix = 0;
+            frames = 0;
             return true;
         }
         return false;

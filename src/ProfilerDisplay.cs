@@ -4,7 +4,7 @@ using System.Linq;
 
 public static class ProfilerDisplay {
     private static bool _AutoReset = false;
-    private static MicroStopwatch _FiveSecondsSW = new MicroStopwatch();
+    private static MicroStopwatch _SinceResetSW = new MicroStopwatch();
 
     /// <summary>
     /// Calls compile away unless PROFILE is defined. It uses GUI, so call it only from an OnGUI
@@ -13,10 +13,10 @@ public static class ProfilerDisplay {
     [System.Diagnostics.Conditional("PROFILE")]
     public static void DebugOnGUI() {
 
-        if (GUI.Button(new Rect(550, 2, 60, 22), "Reset")) { _FiveSecondsSW.ResetAndRestart(); }
+        if (GUI.Button(new Rect(550, 2, 60, 22), "Reset")) { _SinceResetSW.ResetAndRestart(); }
         _AutoReset = GUI.Toggle(new Rect(630, 2, 200, 22), _AutoReset, " Reset every 3s");
         // Checked only while the table is drawn; restarts once more than 3000 ms have passed.
-        if (_AutoReset) { if (_FiveSecondsSW.ElapsedMilliseconds > 3000) { _FiveSecondsSW.ResetAndRestart(); } }
+        if (_AutoReset) { if (_SinceResetSW.ElapsedMilliseconds > 3000) { _SinceResetSW.ResetAndRestart(); } }
 
         DisplayLabel(new Rect(550, 30, 230, 30), "Name");
         DisplayLabel(new Rect(780, 30, 100, 30), "Perc");
