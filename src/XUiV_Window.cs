@@ -5,8 +5,8 @@ public class XUiV_Window : XUiView
     private string anchor;
     public UIPanel Panel;
     private float fTargetAlpha;
-    private float fAlphaTransitionLeft;
-    private float fShowDelayLeft;
+    private float fAlphaTransitionElapsed;
+    private float fShowDelayElapsed;
     private float FadeTime = 0.05f;
     private float ShowDelay = 0.1f;
 
@@ -69,18 +69,18 @@ public class XUiV_Window : XUiView
 		base.Update(_dt);
 		// Opening waits ShowDelay (0.1 s), then lerps alpha toward the target over FadeTime (0.05
 		// s). The ratio is capped at 1, so alpha reaches the target and holds.
-		if (this.fShowDelayLeft < this.ShowDelay)
+		if (this.fShowDelayElapsed < this.ShowDelay)
 		{
-			this.fShowDelayLeft += _dt;
+			this.fShowDelayElapsed += _dt;
 		}
-		if (this.fShowDelayLeft >= this.ShowDelay)
+		if (this.fShowDelayElapsed >= this.ShowDelay)
 		{
-			if (this.fAlphaTransitionLeft > this.FadeTime)
+			if (this.fAlphaTransitionElapsed > this.FadeTime)
 			{
-				this.fAlphaTransitionLeft = this.FadeTime;
+				this.fAlphaTransitionElapsed = this.FadeTime;
 			}
-			this.Panel.alpha = Mathf.Lerp(this.Panel.alpha, this.fTargetAlpha, this.fAlphaTransitionLeft / this.FadeTime);
-			this.fAlphaTransitionLeft += _dt;
+			this.Panel.alpha = Mathf.Lerp(this.Panel.alpha, this.fTargetAlpha, this.fAlphaTransitionElapsed / this.FadeTime);
+			this.fAlphaTransitionElapsed += _dt;
 		}
 	}
 
@@ -121,8 +121,8 @@ public class XUiV_Window : XUiView
         base.OnOpen();
         this.Panel.alpha = 0f;
         this.fTargetAlpha = 1f;
-        this.fAlphaTransitionLeft = 0f;
-        this.fShowDelayLeft = 0f;
+        this.fAlphaTransitionElapsed = 0f;
+        this.fShowDelayElapsed = 0f;
     }
 
     public override void OnClose()
@@ -132,8 +132,8 @@ public class XUiV_Window : XUiView
         // keeps it at 0.
         this.Panel.alpha = 0f;
         this.fTargetAlpha = 0f;
-        this.fAlphaTransitionLeft = this.FadeTime;
-        this.fShowDelayLeft = this.ShowDelay;
+        this.fAlphaTransitionElapsed = this.FadeTime;
+        this.fShowDelayElapsed = this.ShowDelay;
     }
 
 }
