@@ -27,11 +27,11 @@ public class GUIWindowForge : GUIWindow
     public override void OnOpen()
     {
         m_TileEntityForge.SetUserAccessing(true);
-        int num = gameManager.World.audioManager.PlayLocalOneShot(gameManager.World.GetLocalPlayerId(), "Forge/forge_open");
+        gameManager.World.audioManager.PlayLocalOneShot(gameManager.World.GetLocalPlayerId(), "Forge/forge_open");
         // Grids are bound before the panel is shown, so their OnEnable refresh already has a forge
         // to read.
         setForgeAssemble(m_TileEntityForge);
-        Transform window = NGUIWindowManager.Instance.Open(EnumNGUIWindow.Forge);
+        NGUIWindowManager.Instance.Open(EnumNGUIWindow.Forge);
         windowManager.OpenBag(false);
     }
     private void setForgeAssemble(TileEntityForge _forge)
@@ -83,7 +83,7 @@ public class GUIWindowForge : GUIWindow
     public override void OnClose()
     {
         m_TileEntityForge.SetUserAccessing(false);
-        int num = gameManager.World.audioManager.PlayLocalOneShot(gameManager.World.GetLocalPlayerId(), "Forge/forge_close");
+        gameManager.World.audioManager.PlayLocalOneShot(gameManager.World.GetLocalPlayerId(), "Forge/forge_close");
         // Passing null removes each grid from the forge's listener list before the panel is
         // hidden.
         setForgeAssemble(null);

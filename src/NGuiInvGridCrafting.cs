@@ -80,8 +80,8 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 		uiGrid.maxPerLine = col;
 
-		ItemStack[] inputItems = GetItemStack();
-		ItemStack[] outputItems = uiInvGridCraftedItem.GetItemStack();
+		GetItemStack();
+		uiInvGridCraftedItem.GetItemStack();
 
 		if(CraftedGrid)
 		{
@@ -585,9 +585,8 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 	protected void UpdateCraftingCount()
 	{
-		NGuiInvGridCrafting ngctrl = this;
 		var grid = new CraftingGrid(items, col, row);
-		ngctrl.totalLeftToCraft = grid.CanCraft(currentRecipeToCraft) ? currentRecipeToCraft.RemoveRecipeFromItemStack(ItemStack.Clone(items), -1) : 0;
+		totalLeftToCraft = grid.CanCraft(currentRecipeToCraft) ? currentRecipeToCraft.RemoveRecipeFromItemStack(ItemStack.Clone(items), -1) : 0;
 
 		if(totalLeftToCraft <= 0)
 		{
@@ -743,7 +742,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 						else
 						{
 							NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(uiBag, uiQuickAccess, ref items[j]);
-							var isLastItemUserPlaced = uiInvGridCraftedItem.IsItemPlacedByUser();
+							uiInvGridCraftedItem.IsItemPlacedByUser();
 
 							if(!items[j].IsEmpty())
 							{
@@ -1165,7 +1164,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 	{
 		if(_invGrid == uiInvGridCraftedItem) //output
 		{
-			int sounddId = gameManager.World.audioManager.PlayLocalOneShot(gameManager.World.GetLocalPlayerId(), "Crafting/craft_take_item");
+			gameManager.World.audioManager.PlayLocalOneShot(gameManager.World.GetLocalPlayerId(), "Crafting/craft_take_item");
 			if(uiInvGridCraftedItem.IsItemPlacedByUser())
 			{
 				for(int i = 0; i < items.Length; i++)
@@ -1598,7 +1597,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 		if(!isCrafting)
 		{
-			var soundId = gameManager.World.audioManager.PlayLocalOneShot(gameManager.World.GetLocalPlayer().entityId, "Crafting/craft_click_craft");
+			gameManager.World.audioManager.PlayLocalOneShot(gameManager.World.GetLocalPlayer().entityId, "Crafting/craft_click_craft");
 		}
 		isCrafting = true;
 		lastWorldTick = GameTimer.Instance.ticks;

@@ -289,7 +289,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
 		{
 			if (m_Forge != null)
 			{
-				bool flag = m_Forge.listeners.Remove(this);
+				m_Forge.listeners.Remove(this);
 			}
 		}
 		if (_te != null && m_Forge == null)
@@ -375,7 +375,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                 {
                     gameManager.ShowTooltip(Localization.Get("ttForgeMetalRequired"));
                 }
-                int num = m_World.GetLocalPlayer().PlayLocalOneShot("Forge/forge_place_mold");
+                m_World.GetLocalPlayer().PlayLocalOneShot("Forge/forge_place_mold");
                 break;
         }
 		updateGridStatus();
@@ -427,13 +427,13 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                 if (LitTexture.gameObject.activeSelf)
                 {
                     LitTexture.gameObject.SetActive(false);
-                    int use_forge_file_die = m_World.audioManager.PlayLocalOneShot(m_World.GetLocalPlayer().entityId, "Forge/forge_fire_die");
+                    m_World.audioManager.PlayLocalOneShot(m_World.GetLocalPlayer().entityId, "Forge/forge_fire_die");
                 }
             }
 			SetContent(m_Forge.GetFuel());
 			if ((_flags & 1) != 0)
 			{
-				int burn_fuel = m_World.audioManager.PlayLocalOneShot(m_World.GetLocalPlayer().entityId, "Forge/forge_burn_fuel");
+				m_World.audioManager.PlayLocalOneShot(m_World.GetLocalPlayer().entityId, "Forge/forge_burn_fuel");
 			}
 		}
 		else if ((GridType == EnumForgeGridType.Input))

@@ -292,7 +292,7 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
             }
         }
 
-        int craftingCount = craftableRecipe.RemoveRecipeFromItemStack(oldTotalItemStack, 1);
+        craftableRecipe.RemoveRecipeFromItemStack(oldTotalItemStack, 1);
 
         invGridBag.SetContent(ItemStack.Clone(oldTotalItemStack, 0, oldBagItemStack.Length));
         invGridQuickAccess.SetContent(ItemStack.Clone(oldTotalItemStack, oldBagItemStack.Length, oldQuickAccessItemStack.Length));

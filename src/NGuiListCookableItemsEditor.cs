@@ -155,7 +155,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
         {
             if (!itemstack.IsEmpty())
             {
-                Vector2i GridPos1 = grid1.IdxToGridPos(idx1);
+                grid1.IdxToGridPos(idx1);
 
                 m_SelectedRecipe.ingredients.Add(itemstack);
             }
@@ -208,7 +208,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
         m_InvGridCraftingGrid.ClearItemStack();
         foreach (ItemStack itemstack in ((Recipe)content[this.m_SelectedIndex].userData).ingredients)
         {
-            bool addSuccess = this.m_InvGridCraftingGrid.AddItemStackAllOrNone(itemstack);
+            this.m_InvGridCraftingGrid.AddItemStackAllOrNone(itemstack);
         }
         this.m_InvGridCraftingGrid.UpdateContent();
 
