@@ -29,19 +29,19 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
 	private UILabel TimeCounter;
     private UILabel lbl_InputWeight;
     private UILabel lbl_MoldCapacity;
-	private UILabel Combination;
+	private UILabel lbl_MetalType;
 	private UILabel MoldType;
-    private UILabel DemandedMetal;	
+    private UILabel lbl_MoldTime;	
 	
 	private UISprite TargetProduct;
-	private UISprite ProductComtainer;
+	private UISprite ProductContainer;
 	private UISprite BurningItem;
 	private UISprite PreviewProgressPercent;
 	
 	
 	private int m_iLastFuelLeft;
 	private int m_iLastMetalForged;
-	private int b_FuelValue;
+	private int m_BurningFuelValue;
 	
 	private World m_World;
 	private bool m_SuspendNotifications;
@@ -78,7 +78,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
 			Transform label = parent.Find("lblInput");
 			lbl_InputWeight = label.GetComponent<UILabel>();
 			Transform label2 = parent.Find("lblMetalType");
-			Combination = label2.GetComponent<UILabel>();
+			lbl_MetalType = label2.GetComponent<UILabel>();
 		}
 		else if (GridType == EnumForgeGridType.Mold)
 		{
@@ -89,16 +89,16 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
 			
 			
 			TargetProduct = parent.Find("sprPreview").GetComponent<UISprite>();
-			ProductComtainer = parent.Find("sprPreviewFilled").GetComponent<UISprite>();
+			ProductContainer = parent.Find("sprPreviewFilled").GetComponent<UISprite>();
 			PreviewProgressPercent = parent.Find("sprPreviewPercentage").GetComponent<UISprite>();
 			
 			Transform label2 = parent.Find("lblMoldCapacity");
             lbl_MoldCapacity = label2.GetComponent<UILabel>();
 			Transform label3 = parent.Find("lblMoldTime");
-            DemandedMetal = label3.GetComponent<UILabel>();
+            lbl_MoldTime = label3.GetComponent<UILabel>();
 
             lbl_MoldCapacity.gameObject.SetActive(false);
-            DemandedMetal.gameObject.SetActive(false);
+            lbl_MoldTime.gameObject.SetActive(false);
 		}
     }
     protected void OnEnable()
@@ -106,7 +106,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
         m_World = gameManager.World;
         if (GridType == EnumForgeGridType.Mold)
         {
-            ProductComtainer.fillAmount = 0f;                       
+            ProductContainer.fillAmount = 0f;                       
         }
         if (GridType == EnumForgeGridType.Fuel)
         {
@@ -207,9 +207,9 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
 			str = str == null ? string.Empty : "forgeInput" + char.ToUpper(str[0]) + str.Substring(1);
 			// Stored metal and metal already melting are both counted, shown divided by 16 with
 			// one decimal. For example, 40 shows "2.5".
-			float num = (float)(m_Forge.GetInputWeight() + m_Forge.GetCurrentMetalInForge(GameTimer.Instance.ticks)) / 16f;
-			lbl_InputWeight.text = string.Format(Localization.Get("forgeInputWeight"), num.ToString("0.0"));
-			Combination.text = string.Format(Localization.Get("forgeInputType"), (str == null) ? string.Empty : (Localization.Exists(str) ? Localization.Get(str) : string.Empty));
+			float weight = (float)(m_Forge.GetInputWeight() + m_Forge.GetCurrentMetalInForge(GameTimer.Instance.ticks)) / 16f;
+			lbl_InputWeight.text = string.Format(Localization.Get("forgeInputWeight"), weight.ToString("0.0"));
+			lbl_MetalType.text = string.Format(Localization.Get("forgeInputType"), (str == null) ? string.Empty : (Localization.Exists(str) ? Localization.Get(str) : string.Empty));
 		}
 		else if (GridType == EnumForgeGridType.Mold)
 		{
@@ -226,37 +226,37 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
             m_iLastFuelLeft = m_Forge.GetFuelLeft(GameTimer.Instance.ticks);
             // Lerp by Time.deltaTime closes only a frame-sized part of the gap, so the bar fills
             // gradually rather than snapping.
-            BurningItem.fillAmount = Mathf.Lerp(BurningItem.fillAmount, (float)m_Forge.GetFuelLeft(GameTimer.Instance.ticks) / (float)b_FuelValue, Time.deltaTime);
-            float num = 0f;
+            BurningItem.fillAmount = Mathf.Lerp(BurningItem.fillAmount, (float)m_Forge.GetFuelLeft(GameTimer.Instance.ticks) / (float)m_BurningFuelValue, Time.deltaTime);
+            float forgedFraction = 0f;
             if (m_Forge.GetOutputWeight() != 0)
             {
                 // A drop in metal forged means a new cast began, so the fill restarts from zero
                 // instead of easing down.
                 if (m_Forge.GetMetalForgedSoFar(GameTimer.Instance.ticks) < m_iLastMetalForged)
                 {
-                    ProductComtainer.fillAmount = num;
+                    ProductContainer.fillAmount = forgedFraction;
                 }
                 m_iLastMetalForged = m_Forge.GetMetalForgedSoFar(GameTimer.Instance.ticks);
                 // For example, 48 forged of a 64 output weight gives 0.75.
-                num = (float)m_Forge.GetMetalForgedSoFar(GameTimer.Instance.ticks) / (float)m_Forge.GetOutputWeight();
-                ProductComtainer.fillAmount = Mathf.Lerp(ProductComtainer.fillAmount, num, Time.deltaTime);
+                forgedFraction = (float)m_Forge.GetMetalForgedSoFar(GameTimer.Instance.ticks) / (float)m_Forge.GetOutputWeight();
+                ProductContainer.fillAmount = Mathf.Lerp(ProductContainer.fillAmount, forgedFraction, Time.deltaTime);
                 // Capacity is also shown in units of 16, so 64 shows "4.0".
                 lbl_MoldCapacity.text = string.Format(Localization.Get("forgeMoldCapacity"), ((float)m_Forge.GetOutputWeight() / 16f).ToString("F1"));
                 lbl_MoldCapacity.gameObject.SetActive(true);
                 // Split like the fuel time, so 75 gives 1 and "15".
                 int moldTimeNeeded = Mathf.RoundToInt(m_Forge.GetMoldTimeNeeded(GameTimer.Instance.ticks));
-                DemandedMetal.text = string.Format(Localization.Get("forgeMoldTime"), (moldTimeNeeded / 60).ToString(), (moldTimeNeeded % 60).ToString("D2"));
-                DemandedMetal.gameObject.SetActive(true);
+                lbl_MoldTime.text = string.Format(Localization.Get("forgeMoldTime"), (moldTimeNeeded / 60).ToString(), (moldTimeNeeded % 60).ToString("D2"));
+                lbl_MoldTime.gameObject.SetActive(true);
             }
             else
             {
-                ProductComtainer.fillAmount = 0f;
+                ProductContainer.fillAmount = 0f;
                 lbl_MoldCapacity.gameObject.SetActive(false);
-                DemandedMetal.gameObject.SetActive(false);
+                lbl_MoldTime.gameObject.SetActive(false);
             }
             // The percentage sprite gets the exact fraction, not the eased fill, and 0 when there
             // is no output weight.
-            PreviewProgressPercent.fillAmount = num;
+            PreviewProgressPercent.fillAmount = forgedFraction;
 		}
 	}
 	
@@ -272,10 +272,10 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
 		ItemClass itemClass = ItemClass.GetForId(item.type);
 		if (itemClass != null && itemClass.MoldTarget != null)
 		{
-			ItemClass forId = ItemClass.GetForId(ItemClass.list[item.type].MoldTarget.Id);
-			if (forId.MadeOfMaterial != null)
+			ItemClass targetClass = ItemClass.GetForId(ItemClass.list[item.type].MoldTarget.Id);
+			if (targetClass.MadeOfMaterial != null)
 			{
-				return forId.MadeOfMaterial.ForgeCategory;
+				return targetClass.MadeOfMaterial.ForgeCategory;
 			}
 		}
 		return null;
@@ -385,19 +385,19 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
     {
         if (!_mold.IsEmpty())
         {
-            ItemClass forId = ItemClass.GetForId(ItemClass.list[_mold.type].MoldTarget.Id);
-            TargetProduct.spriteName = forId.GetIconName();
-            ProductComtainer.spriteName = forId.GetIconName();
+            ItemClass targetClass = ItemClass.GetForId(ItemClass.list[_mold.type].MoldTarget.Id);
+            TargetProduct.spriteName = targetClass.GetIconName();
+            ProductContainer.spriteName = targetClass.GetIconName();
             Color iconTint = ItemClass.GetForId(_mold.type).GetIconTint();
             TargetProduct.color = iconTint;
-            ProductComtainer.color = iconTint;
+            ProductContainer.color = iconTint;
             TargetProduct.alpha = 0.5f;
-            ProductComtainer.alpha = 1f;
+            ProductContainer.alpha = 1f;
         }
         else
         {
             TargetProduct.alpha = 0f;
-            ProductComtainer.alpha = 0f;
+            ProductContainer.alpha = 0f;
         }
     }
 	
@@ -454,7 +454,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                 BurningItem.color = iconTint;
                 BurningItem.gameObject.SetActive(true);
                 // Kept as the divisor for the burning bar's fill fraction in Update.
-                b_FuelValue = ItemClass.GetFuelValue(burning_value);
+                m_BurningFuelValue = ItemClass.GetFuelValue(burning_value);
             }
             else
             {
