@@ -439,14 +439,14 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 						{
 							continue;
 						}
-						int num = craftedItem.Attachments.Length;
-						ItemValue[] array = new ItemValue[num + 1];
-						for (int m = 0; m < num; m++)
+						int attachmentCount = craftedItem.Attachments.Length;
+						ItemValue[] attachments = new ItemValue[attachmentCount + 1];
+						for (int m = 0; m < attachmentCount; m++)
 						{
-							array[m] = craftedItem.Attachments[m].Clone();
+							attachments[m] = craftedItem.Attachments[m].Clone();
 						}
-						array[num] = items[k].itemValue.Clone();
-						craftedItem.Attachments = array;
+						attachments[attachmentCount] = items[k].itemValue.Clone();
+						craftedItem.Attachments = attachments;
 						items[k].count--;
 						if (items[k].count == 0)
 						{
@@ -477,25 +477,25 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			}
 		}
 
-		int itemsCratedNow;
+		int itemsCraftedNow;
 
 		if (GetModifiedRecipeTime() == 0f)
 		{
-			itemsCratedNow = totalLeftToCraft;
+			itemsCraftedNow = totalLeftToCraft;
 		}
 		else
 		{
-			itemsCratedNow = 1;
-			itemsCratedNow += (int)System.Math.Truncate(Mathf.Abs(currentRecipeTimer) / GetModifiedRecipeTime());
-			itemsCratedNow = Mathf.Clamp(itemsCratedNow, 0, totalLeftToCraft);
+			itemsCraftedNow = 1;
+			itemsCraftedNow += (int)System.Math.Truncate(Mathf.Abs(currentRecipeTimer) / GetModifiedRecipeTime());
+			itemsCraftedNow = Mathf.Clamp(itemsCraftedNow, 0, totalLeftToCraft);
 		}
 
 		CraftingGrid grid = new CraftingGrid(items, col, row);
-		grid.Remove(currentRecipeToCraft, itemsCratedNow);
+		grid.Remove(currentRecipeToCraft, itemsCraftedNow);
 
 		SetContent(items);
 
-		int countToCreate = itemsCratedNow * currentRecipeToCraft.count;
+		int countToCreate = itemsCraftedNow * currentRecipeToCraft.count;
 		int stackSize = ItemClass.GetForId(currentRecipeToCraft.itemValueType).Stacknumber.Value;
 		while(countToCreate > stackSize)
 		{
@@ -525,12 +525,12 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 			putItemStackInBagOrQuickAccess(new ItemStack(craftedItem.Clone(), countToCreate));
 		}
 
-		totalLeftToCraft -= itemsCratedNow;
+		totalLeftToCraft -= itemsCraftedNow;
 
-		if(itemsCratedNow > 0)
+		if(itemsCraftedNow > 0)
 		{
 			gameManager.World.audioManager.PlayLocalOneShot(gameManager.World.GetLocalPlayerId(), "Crafting/craft_complete_item");
-			updateExp(itemsCratedNow);
+			updateExp(itemsCraftedNow);
 
 			craftableItems.RefreshCraftableItems();
 		}
@@ -1536,25 +1536,25 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 		if(GetModifiedRecipeTime() == 0f)
 		{
 			var player = gameManager.World.GetLocalPlayer();
-			int items = totalLeftToCraft * currentRecipeToCraft.count;
+			int itemsToPlace = totalLeftToCraft * currentRecipeToCraft.count;
 			int stacksize = ItemClass.GetForId(currentRecipeToCraft.itemValueType).Stacknumber.Value;
 			foreach(ItemStack itemStack in player.bag.GetSlots())
 			{
 				if(itemStack != null && !itemStack.IsEmpty() && itemStack.CanStackWith(new ItemStack(new ItemValue(currentRecipeToCraft.itemValueType, false), 1)))
 				{
 					int toadd = stacksize - itemStack.count;
-					items -= (items >= toadd) ? toadd : items;
+					itemsToPlace -= (itemsToPlace >= toadd) ? toadd : itemsToPlace;
 				}
 				else if(itemStack == null || itemStack.IsEmpty())
 				{
-					items -= (items <= stacksize) ? items : stacksize;
+					itemsToPlace -= (itemsToPlace <= stacksize) ? itemsToPlace : stacksize;
 				}
-				if(items == 0)
+				if(itemsToPlace == 0)
 				{
 					break;
 				}
 			}
-			if(items > 0)
+			if(itemsToPlace > 0)
 			{
 				for(int i = 0; i < 7; i++)
 				{
@@ -1562,19 +1562,19 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 					if(itemStack != null && !itemStack.IsEmpty() && itemStack.CanStackWith(new ItemStack(new ItemValue(currentRecipeToCraft.itemValueType, false), 1)))
 					{
 						int toadd = stacksize - itemStack.count;
-						items -= (items >= toadd) ? toadd : items;
+						itemsToPlace -= (itemsToPlace >= toadd) ? toadd : itemsToPlace;
 					}
 					else if(itemStack == null || itemStack.IsEmpty())
 					{
-						items -= (items <= stacksize) ? items : stacksize;
+						itemsToPlace -= (itemsToPlace <= stacksize) ? itemsToPlace : stacksize;
 					}
-					if(items == 0)
+					if(itemsToPlace == 0)
 					{
 						break;
 					}
 				}
 			}
-			if(items > 0)
+			if(itemsToPlace > 0)
 			{
 				gameManager.ShowTooltip(string.Format(Localization.Get("ttInventoryFull"), ItemClass.GetForId(currentRecipeToCraft.itemValueType).Name));
 				isCrafting = false;
