@@ -212,8 +212,8 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
 
             if (itemStackRef.IsEmpty() == false)
             {
-                bool b = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(invGridBag, invGridQuickAccess, ref itemStackRef, null, null);
-                if (!b)
+                bool transferred = NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(invGridBag, invGridQuickAccess, ref itemStackRef, null, null);
+                if (!transferred)
                 {
                     // What the bag and quick access cannot take falls to the ground, so it is not lost with the grid.
                     EntityPlayer player = gameManager.World.GetLocalPlayer();
@@ -242,8 +242,8 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
             NGUITools.PlaySound(ClickItemSound);
         }
 
-        Recipe[] craftableRecipes = CraftingManager.GetRecipes(_text);
-        if (craftableRecipes.Length == 0)
+        Recipe[] recipes = CraftingManager.GetRecipes(_text);
+        if (recipes.Length == 0)
         {
             return;
         }
@@ -258,11 +258,11 @@ public class NGuiListCookableItems : NGuiList, IInvGridChangedListener
         }
 
         Recipe craftableRecipe = null;
-        for (int i = 0; i < craftableRecipes.Length; i++)
+        for (int i = 0; i < recipes.Length; i++)
         {
-            if (craftableRecipes[i].CanCraft(oldTotalItemStack) > 0)
+            if (recipes[i].CanCraft(oldTotalItemStack) > 0)
             {
-                craftableRecipe = craftableRecipes[i];
+                craftableRecipe = recipes[i];
                 break;
             }
         }

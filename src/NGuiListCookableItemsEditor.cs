@@ -302,13 +302,13 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
             yield return new WaitForEndOfFrame();
         }
         
-        string gunType = string.Empty;
+        string utensilName = string.Empty;
                 
         if (m_SelectedUtensil.type != 0)
-            gunType = ItemClass.GetForId(m_SelectedUtensil.type).GetItemName();
+            utensilName = ItemClass.GetForId(m_SelectedUtensil.type).GetItemName();
 
 
-        if (gunType.Equals("cookingPot"))
+        if (utensilName.Equals("cookingPot"))
         {
            m_InvGridCraftingGrid.row = 2;
            m_InvGridCraftingGrid.col = 2;
@@ -319,7 +319,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
            m_UIGridCraftingGrid.transform.GetChild(3).gameObject.SetActive(true);
            m_UIGridCraftingGrid.transform.localPosition = Vector3.zero;
         }         
-        else if (gunType.Equals("stick"))
+        else if (utensilName.Equals("stick"))
         {
             m_InvGridCraftingGrid.row = 1;
             m_InvGridCraftingGrid.col = 1;
@@ -331,7 +331,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
 
             m_UIGridCraftingGrid.transform.localPosition = new Vector3(71, -45, 0);
         }
-        else if (gunType.Equals("cookingGrill"))
+        else if (utensilName.Equals("cookingGrill"))
         {
             m_InvGridCraftingGrid.row = 2;
             m_InvGridCraftingGrid.col = 2;
@@ -343,7 +343,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
             m_UIGridCraftingGrid.transform.localPosition = Vector3.zero;
 
         }
-        else if (gunType.Equals("beaker"))
+        else if (utensilName.Equals("beaker"))
         {
             m_InvGridCraftingGrid.row = 2;
             m_InvGridCraftingGrid.col = 2;
