@@ -37,9 +37,9 @@ public class DamageMultiplier
 				continue;
 			}
 			// The rest of the key is the group, e.g. "Arrow.DamageBonus.head" yields "head".
-			string text = key.Substring(_prefix.Length);
+			string group = key.Substring(_prefix.Length);
 			float val = Utils.ParseFloat(_properties.Values[key]);
-			Set(text, val);
+			Set(group, val);
 		}
 	}
 
@@ -61,8 +61,8 @@ public class DamageMultiplier
 	{
 		multiplierDict.Clear();
 		// Layout is a 16-bit count, then a string and a float per entry, as Write emits them.
-		short num = _br.ReadInt16();
-		for (int i = 0; i < num; i++)
+		short count = _br.ReadInt16();
+		for (int i = 0; i < count; i++)
 		{
 			string key = _br.ReadString();
 			float value = _br.ReadSingle();

@@ -10,8 +10,8 @@ public class NGuiInvGridPageButton : MonoBehaviour
     {
         for (int i = 0; i < transform.parent.childCount; i++) 
         {
-            Transform existingWindow = transform.parent.GetChild(i);
-            paginate = existingWindow.GetComponent<NGuiInvGrid>();
+            Transform sibling = transform.parent.GetChild(i);
+            paginate = sibling.GetComponent<NGuiInvGrid>();
             if (paginate != null)
             {
                 break;
