@@ -68,7 +68,6 @@ public class TerrainFromBiomeCellData : TerrainGeneratorWithBiomeResource
             {
                 if (currentCell.LastLot.Height != 0)
 				{
-					float amount = currentCell.LastLot.HalfSqDist * currentCell.LastLot.HalfSqDist;
 					float adjust = Mathf.Clamp(dist / (currentCell.LastLot.HalfSqDist*2 * (currentCell.LastLot.HalfSqDist*2)), 0,1);
                     alpha = adjust;
                     alpha *= alpha;
@@ -150,7 +149,7 @@ public class TerrainFromBiomeCellData : TerrainGeneratorWithBiomeResource
 
                         if(outValue > CaveMap.Threshold)
                         {
-                            var oldBlock = _chunk.SetBlock(world, _x, _y, _z, BlockValue.Air);
+                            _chunk.SetBlock(world, _x, _y, _z, BlockValue.Air);
                             densityNorm = 127;
                             cancelCalculation = true;
                         }
@@ -220,8 +219,8 @@ public class TerrainFromBiomeCellData : TerrainGeneratorWithBiomeResource
                     sbyte groundDensity = Block.list [fillBlock.type].shape.IsTerrain () ? (sbyte)-1 : MarchingCubes.DensityAir;
                     for (int y = _y; y <= fillMax; y++)
                     {
-                        BlockValue bv = _chunk.SetBlockRaw (x, y, z, fillBlock);
-                        sbyte d = _chunk.SetDensity (x, y, z, groundDensity);
+                        _chunk.SetBlockRaw (x, y, z, fillBlock);
+                        _chunk.SetDensity (x, y, z, groundDensity);
                     }
                     if (Block.list [fillBlock.type].blockMaterial.IsLiquid)
                         _chunk.SetHeight (x, z, (byte)fillMax);
@@ -317,7 +316,7 @@ public class TerrainFromBiomeCellData : TerrainGeneratorWithBiomeResource
                             }
                             if (resource.type == 0)
                                 resource = layer.m_Block.m_BlockValue;
-                            BlockValue bv2 = _chunk.SetBlockRaw (x, _y, z, resource);
+                            _chunk.SetBlockRaw (x, _y, z, resource);
                         }
                         fillDensityInBlock (_chunk, x, _y, z, resource);
                     }
