@@ -150,7 +150,7 @@ public class TerrainFromBiomeCellData : TerrainGeneratorWithBiomeResource
                         if(outValue > CaveMap.Threshold)
                         {
                             _chunk.SetBlock(world, _x, _y, _z, BlockValue.Air);
-                            densityNorm = 127;
+                            densityNorm = MarchingCubes.DensityAir;
                             cancelCalculation = true;
                         }
                     }
@@ -273,10 +273,10 @@ public class TerrainFromBiomeCellData : TerrainGeneratorWithBiomeResource
                                     {
                                         if (layer.m_Resources [0].Count >= 1)
                                         {
-											switch((int)layer.m_Resources[0][0].m_resourceGeneration)
+											switch(layer.m_Resources[0][0].m_resourceGeneration)
 											{
-											case 0:
-											case 2:
+											case BiomeBlockDecoration.ResourceGeneration.Normal:
+											case BiomeBlockDecoration.ResourceGeneration.Both:
 												resource = layer.m_Resources [0] [0].m_BlockValue;
 												break;
 											default:
@@ -294,10 +294,10 @@ public class TerrainFromBiomeCellData : TerrainGeneratorWithBiomeResource
                                     {
                                         if (subNoiseResource < layer.SumResourceProbs[rIndex][sr])
                                         {
-											switch((int)layer.m_Resources[rIndex][sr].m_resourceGeneration)
+											switch(layer.m_Resources[rIndex][sr].m_resourceGeneration)
 											{
-											case 0:
-											case 2:
+											case BiomeBlockDecoration.ResourceGeneration.Normal:
+											case BiomeBlockDecoration.ResourceGeneration.Both:
 												resource = layer.m_Resources [rIndex] [sr].m_BlockValue;
 												break;
 											default:
