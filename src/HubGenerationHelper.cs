@@ -39,8 +39,8 @@ public static class HubGenerationHelper
 	{
 		// Only an exact match in the same direction is skipped. A path from _to back to _from is
 		// still added.
-		List<PathAbstract> alreadyExists3 = paths.Where(_p => _p.Points != null && _p.Points.Count > 0 && _p.Points[0].Point.Equals(_from) && _p.Points[_p.Points.Count - 1].Point.Equals(_to)).ToList<PathAbstract>();
-		if (alreadyExists3.Count > 0)
+		List<PathAbstract> alreadyExists = paths.Where(_p => _p.Points != null && _p.Points.Count > 0 && _p.Points[0].Point.Equals(_from) && _p.Points[_p.Points.Count - 1].Point.Equals(_to)).ToList<PathAbstract>();
+		if (alreadyExists.Count > 0)
 		{
 			return;
 		}
