@@ -50,21 +50,21 @@ public class PathFoot : PathHighway
 				{
 					offset *= distFromStart / distFromEndOrStart;
 				}
-				Vector2 up = RandomWorldGenerator.XUtils.GetLineNormalLeft(this.Points[i].Normal) * offset;
+				Vector2 left = RandomWorldGenerator.XUtils.GetLineNormalLeft(this.Points[i].Normal) * offset;
 				Vector2 right = RandomWorldGenerator.XUtils.GetLineNormalRight(this.Points[i].Normal) * offset;
 				float height = provider.GetFullHeightAt(point.Point.x, point.Point.y);
-				float upHeight = provider.GetFullHeightAt(point.Point.x + up.x, point.Point.y + up.y);
+				float leftHeight = provider.GetFullHeightAt(point.Point.x + left.x, point.Point.y + left.y);
 				float rightHeight = provider.GetFullHeightAt(point.Point.x + right.x, point.Point.y + right.y);
 				float newX = point.Point.x;
 				float newY = point.Point.y;
 				// Moves to positive ground that is lower than the current point, or to higher
 				// ground when the current height is below zero. The right side is tested against
 				// the possibly updated height, so it wins whenever it beats the left.
-				if ((upHeight > 0f && upHeight < height) || (upHeight > height && height < 0f))
+				if ((leftHeight > 0f && leftHeight < height) || (leftHeight > height && height < 0f))
 				{
-					height = upHeight;
-					newX = point.Point.x + up.x;
-					newY = point.Point.y + up.y;
+					height = leftHeight;
+					newX = point.Point.x + left.x;
+					newY = point.Point.y + left.y;
 				}
 				if ((rightHeight > 0f && rightHeight < height) || (rightHeight > height && height < 0f))
 				{
