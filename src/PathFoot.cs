@@ -203,9 +203,7 @@ public class PathFoot : PathHighway
 
 	protected override float getPointDistance(Vector2 _point, ref Vector2 lastPointOnLine, ref float lastPOLNormDist, ref PathPoint pointA, ref PathPoint pointB)
 	{
-		float result = 100000000f;
-		Vector2 pointOnLine = Vector2.zero;
-		return result;
+		return 100000000f;
 	}
 
 }
