@@ -121,10 +121,8 @@ namespace RWG
 
                 acc += prob / cum;
 
-                float d = acc;
-
                 //"else if for hackfix
-                if (sample < d || lotType == HubCell.LotType.CityBlock && prefabList[i].Name == "cityBlocks")
+                if (sample < acc || lotType == HubCell.LotType.CityBlock && prefabList[i].Name == "cityBlocks")
                 {
                     var res = prefabList[i].GetRandomPrefab(pos, township, lotType, biomeName, lotSize);
 
