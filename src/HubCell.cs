@@ -218,15 +218,15 @@ public class HubCell
 		Center.Point = RandomWorldGenerator.Instance.GetBiomeOffset(GridPos);
 		seed += Utils.GetStableHashCode(new Vector2(GridPos.x, GridPos.y).ToString());
 		HubRandom = new System.Random(seed);
-		Ruleset Ruleset = RWGRules.Instance.CurrentRuleset;
-		if (Ruleset == null)
+		Ruleset ruleset = RWGRules.Instance.CurrentRuleset;
+		if (ruleset == null)
 		{
 			Log.Out("Ruleset is null! Skipping cell generation");
 			CenterInWorld = Center.Point * 1200f;
 			return;
 		}
-		CenterInWorld = Center.Point * Ruleset.CellSize;
-		CellRule = Ruleset.GetRandomCellRule(GridPos);
+		CenterInWorld = Center.Point * ruleset.CellSize;
+		CellRule = ruleset.GetRandomCellRule(GridPos);
 		if (CellRule == null)
 		{
 			Log.Out("Cell Rule is null! Skipping hub generation");
