@@ -267,25 +267,25 @@ public class HubCell
 		{
 			HubRule = null;
 		}
-		int num = (int)CenterInWorld.x * (int)CenterInWorld.x + (int)CenterInWorld.y * (int)CenterInWorld.y;
-		if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && num >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
+		int originDistSqr = (int)CenterInWorld.x * (int)CenterInWorld.x + (int)CenterInWorld.y * (int)CenterInWorld.y;
+		if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && originDistSqr >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
 		{
 			HubRule = null;
 		}
 		if (HubRule != null)
 		{
 			Vector2 center = Vector2.zero;
-			int num2 = 0;
+			int exitCount = 0;
 			for (int i = 0; i < ExitPoints.Count; i++)
 			{
 				Vector2i vector2i = ExitPoints[i];
 				Vector2 vector = new Vector2(vector2i.x, ExitPoints[i].y);
 				center += vector;
-				num2++;
+				exitCount++;
 			}
-			if (num2 > 0)
+			if (exitCount > 0)
 			{
-				center /= (float)num2;
+				center /= (float)exitCount;
 			}
 			else
 			{
@@ -337,14 +337,14 @@ public class HubCell
 		{
 			return;
 		}
-		int num = (int)Mathf.Min(CellRule.CavesMinMax.x, CellRule.CavesMinMax.y);
+		int min = (int)Mathf.Min(CellRule.CavesMinMax.x, CellRule.CavesMinMax.y);
 		int max = (int)Mathf.Max(CellRule.CavesMinMax.x, CellRule.CavesMinMax.y);
 		// A copy to walk: the points taken are removed from the cell's list as it goes.
 		List<Vector2> mayNotBeOnPathPoints = new List<Vector2>(GetMayNotBeOnPathPoints());
-		int num2 = Mathf.Clamp(GetUniqueIntInRange(num, max), 0, mayNotBeOnPathPoints.Count);
+		int cavesLeft = Mathf.Clamp(GetUniqueIntInRange(min, max), 0, mayNotBeOnPathPoints.Count);
 		for (int i = 0; i < mayNotBeOnPathPoints.Count; i++)
 		{
-			if (num2 == 0)
+			if (cavesLeft == 0)
 			{
 				break;
 			}
@@ -353,16 +353,16 @@ public class HubCell
 			bool isOnPrefab = false;
 			PathInfo pathInfoFromPoint = GetPathInfoFromPoint(vector, true);
 			float distanceFromLot = GetDistanceFromLot(vector, out isOnLot, out isOnPrefab, false);
-			bool flag2 = GetCavesTopDown(vector, _detailedLookup: false).Count > 0;
-			int num4 = 9216;
-			if (!flag2)
+			bool inCave = GetCavesTopDown(vector, _detailedLookup: false).Count > 0;
+			int clearanceSqr = 9216;
+			if (!inCave)
 			{
-				if (!pathInfoFromPoint.HasData || (pathInfoFromPoint.HasData && pathInfoFromPoint.distance > (float)num4 && distanceFromLot > (float)num4))
+				if (!pathInfoFromPoint.HasData || (pathInfoFromPoint.HasData && pathInfoFromPoint.distance > (float)clearanceSqr && distanceFromLot > (float)clearanceSqr))
 				{
 					MayNotBeOnPathPoints.Remove(mayNotBeOnPathPoints[i]);
 					float height = RandomWorldGenerator.Instance.biomeProvider.GetFullHeightAt(vector.x, vector.y) + TerrainFromBiomeCellData.BaseHeight;
 					m_lAllCaves.Add(new CaveBounds(new Vector3(vector.x, height, vector.y), GetRandomInt(32, 64, i)));
-					num2--;
+					cavesLeft--;
 				}
 			}
 		}
@@ -401,13 +401,13 @@ public class HubCell
 			{
 				continue;
 			}
-			int num = (int)vector.x * (int)vector.x + (int)vector.y * (int)vector.y;
-			if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && num >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
+			int originDistSqr = (int)vector.x * (int)vector.x + (int)vector.y * (int)vector.y;
+			if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && originDistSqr >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
 			{
 				continue;
 			}
-			num = (int)CenterInWorld.x * (int)CenterInWorld.x + (int)CenterInWorld.y * (int)CenterInWorld.y;
-			if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && num >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
+			originDistSqr = (int)CenterInWorld.x * (int)CenterInWorld.x + (int)CenterInWorld.y * (int)CenterInWorld.y;
+			if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && originDistSqr >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
 			{
 				continue;
 			}
@@ -442,8 +442,8 @@ public class HubCell
 			}
 			List<Vector3> list = Enumerable.OrderBy(HubGenerator.GetHubExitPoints(), (Vector3 c) => DistanceSqr(vector, new Vector2(c.x, c.z))).ToList();
 			float height3 = list[0].y;
-			Vector2 normalized = new Vector2(list[0].x, list[0].z);
-			vector2 = normalized + RandomWorldGenerator.XUtils.GetLineNormalRight(list[0], vector) * 128f;
+			Vector2 junction = new Vector2(list[0].x, list[0].z);
+			vector2 = junction + RandomWorldGenerator.XUtils.GetLineNormalRight(list[0], vector) * 128f;
 			int num4 = 1000000;
 			for (int l = 0; l < Paths.Count; l++)
 			{
@@ -456,14 +456,14 @@ public class HubCell
 					int num5 = (int)DistanceSqr(vector, Paths[l].Points[m].Point);
 					if (num5 < num4)
 					{
-						normalized = Paths[l].Points[m].Point;
-						vector2 = normalized + RandomWorldGenerator.XUtils.GetLineNormalRight(Paths[l].Points[m].Normal) * 128f;
+						junction = Paths[l].Points[m].Point;
+						vector2 = junction + RandomWorldGenerator.XUtils.GetLineNormalRight(Paths[l].Points[m].Normal) * 128f;
 						height3 = Paths[l].Points[m].Height;
 						num4 = num5;
 					}
 				}
 			}
-			Paths.Add(new PathHighway(vector, normalized, this, -100f, height3, vector, vector2));
+			Paths.Add(new PathHighway(vector, junction, this, -100f, height3, vector, vector2));
 		}
 	}
 
@@ -477,12 +477,12 @@ public class HubCell
 		{
 			return;
 		}
-		int num = (int)Mathf.Min(WildernessRule.SpawnMinMax.x, WildernessRule.SpawnMinMax.y);
-		int num2 = (int)Mathf.Max(WildernessRule.SpawnMinMax.x, WildernessRule.SpawnMinMax.y);
+		int min = (int)Mathf.Min(WildernessRule.SpawnMinMax.x, WildernessRule.SpawnMinMax.y);
+		int max = (int)Mathf.Max(WildernessRule.SpawnMinMax.x, WildernessRule.SpawnMinMax.y);
 		BiomeGeneratorFromBiomeCellData biomeProvider = RandomWorldGenerator.Instance.biomeProvider;
 		// A copy to walk: the points taken are removed from the cell's list as it goes.
 		List<Vector2> mayNotBeOnPathPoints = new List<Vector2>(GetMayNotBeOnPathPoints());
-		int num3 = Mathf.Clamp(GetUniqueIntInRange(num, num2), 0, mayNotBeOnPathPoints.Count);
+		int lotsLeft = Mathf.Clamp(GetUniqueIntInRange(min, max), 0, mayNotBeOnPathPoints.Count);
 		PrefabSpawnRule randomPrefabSpawnRule = WildernessRule.GetRandomPrefabSpawnRule(CenterInWorld);
 		if (randomPrefabSpawnRule == null)
 		{
@@ -491,21 +491,21 @@ public class HubCell
 		float height = 0f;
 		for (int i = 0; i < mayNotBeOnPathPoints.Count; i++)
 		{
-			float height2 = 0f;
-			string name = RandomWorldGenerator.Instance.biomeProvider.GetBiomeAt((int)mayNotBeOnPathPoints[i].x, (int)mayNotBeOnPathPoints[i].y, out height2).m_sBiomeName;
-			PrefabInfo randomPrefab = randomPrefabSpawnRule.GetRandomPrefab(mayNotBeOnPathPoints[i], TownshipType.Any, LotType.Any, name, default(Vector2));
+			float biomeIntensity = 0f;
+			string biomeName = RandomWorldGenerator.Instance.biomeProvider.GetBiomeAt((int)mayNotBeOnPathPoints[i].x, (int)mayNotBeOnPathPoints[i].y, out biomeIntensity).m_sBiomeName;
+			PrefabInfo randomPrefab = randomPrefabSpawnRule.GetRandomPrefab(mayNotBeOnPathPoints[i], TownshipType.Any, LotType.Any, biomeName, default(Vector2));
 			if (randomPrefab == null)
 			{
 				continue;
 			}
-			string name2 = randomPrefab.Name;
-			if (num3 == 0)
+			string prefabName = randomPrefab.Name;
+			if (lotsLeft == 0)
 			{
 				break;
 			}
 			Lot lot = new Lot();
 			Vector2 vector = mayNotBeOnPathPoints[i];
-			Prefab prefab = RWGRules.Instance.AllPrefabs[name2];
+			Prefab prefab = RWGRules.Instance.AllPrefabs[prefabName];
 			height = biomeProvider.GetFullHeightAt(vector.x + (float)(prefab.size.x / 2), vector.y + (float)(prefab.size.z / 2));
 			lot.Height = (int)(height + TerrainFromBiomeCellData.BaseHeight);
 			if (height < 0f)
@@ -517,7 +517,7 @@ public class HubCell
 			lot.Area = new Rect(vector.x, vector.y, prefab.size.x, prefab.size.z);
 			lot.MinCorner = lot.Area.min;
 			lot.MaxCorner = lot.Area.max;
-			lot.PrefabName = name2;
+			lot.PrefabName = prefabName;
 			lot.FlattenGround = true;
 			lot.HalfSqDist = Vector2.Distance(lot.Area.min, lot.Area.max) * 0.5f;
 			float fullHeightAt = biomeProvider.GetFullHeightAt(lot.Area.min.x, lot.Area.min.y);
@@ -532,15 +532,15 @@ public class HubCell
 			bool isOnPrefab = false;
 			PathInfo pathInfoFromPoint = GetPathInfoFromPoint(lot.Area.center, true);
 			float distanceFromLot = GetDistanceFromLot(lot.Area.center, out isOnLot, out isOnPrefab, true);
-			int num7 = (int)((lot.HalfSqDist * 2f + 64f) * (lot.HalfSqDist * 2f + 64f));
-			if ((pathInfoFromPoint.HasData && pathInfoFromPoint.distance > (float)num7) || !pathInfoFromPoint.HasData)
+			int clearanceSqr = (int)((lot.HalfSqDist * 2f + 64f) * (lot.HalfSqDist * 2f + 64f));
+			if ((pathInfoFromPoint.HasData && pathInfoFromPoint.distance > (float)clearanceSqr) || !pathInfoFromPoint.HasData)
 			{
-				if (distanceFromLot > (float)num7)
+				if (distanceFromLot > (float)clearanceSqr)
 				{
 					m_lAllLots.Add(lot);
 					CalculatePointToMidLotPath(pathInfoFromPoint, lot);
 					MayNotBeOnPathPoints.Remove(mayNotBeOnPathPoints[i]);
-					num3--;
+					lotsLeft--;
 				}
 			}
 		}
@@ -992,30 +992,30 @@ public class HubCell
 	private void CalculateMayNotBePointsOnPath()
 	{
 		MayNotBeOnPathPoints = new List<Vector2>();
-		int num = 50;
-		int num2 = (int)(CenterInWorld.x - RWGRules.Instance.CurrentRuleset.CellSize);
-		int num3 = (int)(CenterInWorld.y - RWGRules.Instance.CurrentRuleset.CellSize);
-		int num4 = (int)(CenterInWorld.x + RWGRules.Instance.CurrentRuleset.CellSize);
-		int num5 = (int)(CenterInWorld.y + RWGRules.Instance.CurrentRuleset.CellSize);
-		for (int i = num2; i < num4; i += num)
+		int spacing = 50;
+		int minX = (int)(CenterInWorld.x - RWGRules.Instance.CurrentRuleset.CellSize);
+		int minY = (int)(CenterInWorld.y - RWGRules.Instance.CurrentRuleset.CellSize);
+		int maxX = (int)(CenterInWorld.x + RWGRules.Instance.CurrentRuleset.CellSize);
+		int maxY = (int)(CenterInWorld.y + RWGRules.Instance.CurrentRuleset.CellSize);
+		for (int i = minX; i < maxX; i += spacing)
 		{
-			for (int j = num3; j < num5; j += num)
+			for (int j = minY; j < maxY; j += spacing)
 			{
 				Vector2 vector = CenterInWorld * i * j;
-				float num6 = (float)new System.Random(Utils.GetStableHashCode(vector.ToString())).NextDouble() * 0.8f * (float)num;
-				float num7 = (float)new System.Random(Utils.GetStableHashCode((CenterInWorld * i * j * 2.5f).ToString())).NextDouble() * 0.8f * (float)num;
-				Vector2 vector2 = new Vector2(i + num6, j + num7);
-				if (RandomWorldGenerator.Instance.GetGridPosFromWorldPos(vector2) != GridPos)
+				float jitterX = (float)new System.Random(Utils.GetStableHashCode(vector.ToString())).NextDouble() * 0.8f * (float)spacing;
+				float jitterY = (float)new System.Random(Utils.GetStableHashCode((CenterInWorld * i * j * 2.5f).ToString())).NextDouble() * 0.8f * (float)spacing;
+				Vector2 candidate = new Vector2(i + jitterX, j + jitterY);
+				if (RandomWorldGenerator.Instance.GetGridPosFromWorldPos(candidate) != GridPos)
 				{
 					continue;
 				}
 				BiomeGeneratorFromBiomeCellData biomeProvider = RandomWorldGenerator.Instance.biomeProvider;
-				if (biomeProvider.GetFullHeightAt(vector2.x, vector2.y) < 0f)
+				if (biomeProvider.GetFullHeightAt(candidate.x, candidate.y) < 0f)
 				{
 					continue;
 				}
-				int num8 = (int)vector2.x * (int)vector2.x + (int)vector2.y * (int)vector2.y;
-				if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && num8 >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
+				int originDistSqr = (int)candidate.x * (int)candidate.x + (int)candidate.y * (int)candidate.y;
+				if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && originDistSqr >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
 				{
 					continue;
 				}
@@ -1024,18 +1024,18 @@ public class HubCell
 				{
 					rect = Rect.MinMaxRect(HubGenerator.BoundingBox.xMin - 128f, HubGenerator.BoundingBox.yMin - 128f, HubGenerator.BoundingBox.xMax + 128f, HubGenerator.BoundingBox.yMax + 128f);
 				}
-				if (HubGenerator != null && rect.Contains(vector2))
+				if (HubGenerator != null && rect.Contains(candidate))
 				{
 					continue;
 				}
-				if (GetDistanceFromClosestEdgeSqr(vector2) > 9216f)
+				if (GetDistanceFromClosestEdgeSqr(candidate) > 9216f)
 				{
 					Lot _lot = new Lot();
-					if (IsPointOnLot(vector2, out _lot))
+					if (IsPointOnLot(candidate, out _lot))
 					{
 						continue;
 					}
-					MayNotBeOnPathPoints.Add(vector2);
+					MayNotBeOnPathPoints.Add(candidate);
 				}
 			}
 		}
