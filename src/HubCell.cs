@@ -549,69 +549,69 @@ public class HubCell
 
 	private void CalculatePointToMidLotPath(PathInfo _pi, Lot _lot)
 	{
-		Vector2 vector = _pi.pathPointA.Point;
+		Vector2 target = _pi.pathPointA.Point;
 		Vector2 normal = _pi.pathPointA.Normal;
-		float num = 0f;
-		int num2 = 1000000;
+		float pathRadius = 0f;
+		int closestDistSqr = 1000000;
 		float height = 0f;
 		for (int i = 0; i < Paths.Count; i++)
 		{
 			for (int j = 0; j < Paths[i].Points.Count; j++)
 			{
-				int num3 = (int)DistanceSqr(_lot.Area.center, Paths[i].Points[j].Point);
-				if (num3 < num2)
+				int distSqr = (int)DistanceSqr(_lot.Area.center, Paths[i].Points[j].Point);
+				if (distSqr < closestDistSqr)
 				{
 					height = Paths[i].Points[j].Height;
-					vector = Paths[i].Points[j].Point;
+					target = Paths[i].Points[j].Point;
 					normal = Paths[i].Points[j].Normal;
-					num = Paths[i].Radius;
-					num2 = num3;
+					pathRadius = Paths[i].Radius;
+					closestDistSqr = distSqr;
 				}
 			}
 		}
-		if (num == 0f)
+		if (pathRadius == 0f)
 		{
 			return;
 		}
-		Vector2 vector2 = vector + RandomWorldGenerator.XUtils.GetLineNormalRight(normal) * num;
-		Vector2 vector3 = vector + RandomWorldGenerator.XUtils.GetLineNormalLeft(normal) * num;
-		int num4 = (int)DistanceSqr(_lot.Area.center, vector2);
-		int num5 = (int)DistanceSqr(_lot.Area.center, vector3);
-		vector = ((num4 < num5) ? vector2 : vector3);
-		Vector2 vector4 = new Vector2(_lot.Area.xMin, _lot.Area.yMin);
-		Vector2 vector5 = new Vector2(_lot.Area.xMin, _lot.Area.yMax);
-		Vector2 vector6 = new Vector2(_lot.Area.xMax, _lot.Area.yMin);
-		Vector2 vector7 = new Vector2(_lot.Area.xMax, _lot.Area.yMax);
-		int num6 = (int)DistanceSqr(vector4, vector);
-		int num7 = (int)DistanceSqr(vector5, vector);
-		int num8 = (int)DistanceSqr(vector6, vector);
-		int num9 = (int)DistanceSqr(vector7, vector);
-		Vector2 vector8 = _lot.Area.center;
-		if (num6 < num7 && num6 < num8 && num6 < num9)
+		Vector2 rightSide = target + RandomWorldGenerator.XUtils.GetLineNormalRight(normal) * pathRadius;
+		Vector2 leftSide = target + RandomWorldGenerator.XUtils.GetLineNormalLeft(normal) * pathRadius;
+		int rightDistSqr = (int)DistanceSqr(_lot.Area.center, rightSide);
+		int leftDistSqr = (int)DistanceSqr(_lot.Area.center, leftSide);
+		target = ((rightDistSqr < leftDistSqr) ? rightSide : leftSide);
+		Vector2 bottomLeft = new Vector2(_lot.Area.xMin, _lot.Area.yMin);
+		Vector2 topLeft = new Vector2(_lot.Area.xMin, _lot.Area.yMax);
+		Vector2 bottomRight = new Vector2(_lot.Area.xMax, _lot.Area.yMin);
+		Vector2 topRight = new Vector2(_lot.Area.xMax, _lot.Area.yMax);
+		int bottomLeftDistSqr = (int)DistanceSqr(bottomLeft, target);
+		int topLeftDistSqr = (int)DistanceSqr(topLeft, target);
+		int bottomRightDistSqr = (int)DistanceSqr(bottomRight, target);
+		int topRightDistSqr = (int)DistanceSqr(topRight, target);
+		Vector2 start = _lot.Area.center;
+		if (bottomLeftDistSqr < topLeftDistSqr && bottomLeftDistSqr < bottomRightDistSqr && bottomLeftDistSqr < topRightDistSqr)
 		{
-			Vector2 vector9 = vector4 - vector8;
-			vector9.Normalize();
-			vector8 = vector4 + vector9 * 10f;
+			Vector2 outward = bottomLeft - start;
+			outward.Normalize();
+			start = bottomLeft + outward * 10f;
 		}
-		else if (num7 < num6 && num7 < num8 && num7 < num9)
+		else if (topLeftDistSqr < bottomLeftDistSqr && topLeftDistSqr < bottomRightDistSqr && topLeftDistSqr < topRightDistSqr)
 		{
-			Vector2 vector10 = vector5 - vector8;
-			vector10.Normalize();
-			vector8 = vector5 + vector10 * 10f;
+			Vector2 outward = topLeft - start;
+			outward.Normalize();
+			start = topLeft + outward * 10f;
 		}
-		else if (num8 < num6 && num8 < num7 && num8 < num9)
+		else if (bottomRightDistSqr < bottomLeftDistSqr && bottomRightDistSqr < topLeftDistSqr && bottomRightDistSqr < topRightDistSqr)
 		{
-			Vector2 vector11 = vector6 - vector8;
-			vector11.Normalize();
-			vector8 = vector6 + vector11 * 10f;
+			Vector2 outward = bottomRight - start;
+			outward.Normalize();
+			start = bottomRight + outward * 10f;
 		}
-		else if (num9 < num6 && num9 < num7 && num9 < num8)
+		else if (topRightDistSqr < bottomLeftDistSqr && topRightDistSqr < topLeftDistSqr && topRightDistSqr < bottomRightDistSqr)
 		{
-			Vector2 vector12 = vector7 - vector8;
-			vector12.Normalize();
-			vector8 = vector7 + vector12 * 10f;
+			Vector2 outward = topRight - start;
+			outward.Normalize();
+			start = topRight + outward * 10f;
 		}
-		PathFoot path = new PathFoot(vector8, vector, this, WildernessRule.PathMaterial, WildernessRule.PathRadius, _lot.Height - TerrainFromBiomeCellData.BaseHeight, height);
+		PathFoot path = new PathFoot(start, target, this, WildernessRule.PathMaterial, WildernessRule.PathRadius, _lot.Height - TerrainFromBiomeCellData.BaseHeight, height);
 		Paths.Add(path);
 	}
 
