@@ -1050,7 +1050,7 @@ public class HubCell
 		LastLot = new Lot();
 		isOnLot = false;
 		isOnPrefab = false;
-		float num = 100000000f;
+		float closestDistSqr = 100000000f;
 		List<Lot> list = currentLots;
 		if (allLots)
 		{
@@ -1058,31 +1058,31 @@ public class HubCell
 		}
 		for (int i = 0; i < list.Count; i++)
 		{
-			float num2 = DistanceSqr(point, list[i].Area.center);
-			Lot value = list[i];
-			if (value.HalfSqDist == 0f)
+			float distSqr = DistanceSqr(point, list[i].Area.center);
+			Lot lot = list[i];
+			if (lot.HalfSqDist == 0f)
 			{
-				value.HalfSqDist = Vector2.Distance(list[i].Area.min, list[i].Area.max) * 0.5f;
-				list[i] = value;
+				lot.HalfSqDist = Vector2.Distance(list[i].Area.min, list[i].Area.max) * 0.5f;
+				list[i] = lot;
 			}
-			if (num2 < num)
+			if (distSqr < closestDistSqr)
 			{
 				LastLot = list[i];
-				num = num2;
+				closestDistSqr = distSqr;
 			}
-			if (num2 <= value.HalfSqDist)
+			if (distSqr <= lot.HalfSqDist)
 			{
 				LastLot = list[i];
 				isOnLot = true;
 			}
-			if (value.Area.Contains(point))
+			if (lot.Area.Contains(point))
 			{
 				isOnPrefab = true;
 				LastLot = list[i];
 				isOnLot = true;
 			}
 		}
-		return num;
+		return closestDistSqr;
 	}
 
 	public BlockValue GetBlockValueOnLot(Vector2 point, out Lot lot)
@@ -1163,19 +1163,19 @@ public class HubCell
 
 	public bool AdjustPathTrimming(Vector2 point, ref float trimAmount, ref float terrainHeight, ref float heightAdditive, bool calculateTrimming)
 	{
-		bool flag = false;
+		bool trimmed = false;
 		for (int i = 0; i < currentPaths.Count; i++)
 		{
 			if (currentPaths[i].IsInBoundingBox(point))
 			{
-				flag = currentPaths[i].CalculateTrimming(point, ref trimAmount, ref terrainHeight, ref heightAdditive, calculateTrimming);
-				if (flag)
+				trimmed = currentPaths[i].CalculateTrimming(point, ref trimAmount, ref terrainHeight, ref heightAdditive, calculateTrimming);
+				if (trimmed)
 				{
 					break;
 				}
 			}
 		}
-		return flag;
+		return trimmed;
 	}
 
 	public PathInfo GetPathInfoFromPoint(Vector2 point, bool allPaths = false)
@@ -1199,9 +1199,9 @@ public class HubCell
 		{
 			return result;
 		}
-		for (int num = list.Count - 1; num >= 0; num--)
+		for (int pathIndex = list.Count - 1; pathIndex >= 0; pathIndex--)
 		{
-			PathAbstract pathAbstract = list[num];
+			PathAbstract pathAbstract = list[pathIndex];
 			if (!pathAbstract.IsInBoundingBox(point))
 			{
 				continue;
@@ -1218,39 +1218,39 @@ public class HubCell
 				result.pathPointB = pathPoint2;
 				result.pathPointAIndex = i;
 				result.pathPointBIndex = i + 1;
-				Vector2 _newPoint;
-				float num2 = ProjectOnLine(point, pathPoint.Point, pathPoint2.Point, pathPoint.Normal, out _newPoint);
+				Vector2 pointOnLine;
+				float distSqr = ProjectOnLine(point, pathPoint.Point, pathPoint2.Point, pathPoint.Normal, out pointOnLine);
 				result.pointIsOnPointA = false;
 				result.pointIsOnPointB = false;
-				result.lastPointOnLine = _newPoint;
-				result.lastPointOnLineNormalizedDistance = Mathf.Clamp(DistanceSqr(_newPoint, pathPoint.Point) / DistanceSqr(pathPoint2.Point, pathPoint.Point), 0f, 1f);
-				if (!pathAbstract.Type.Equals(PathType.River) && num2 == 1E+06f)
+				result.lastPointOnLine = pointOnLine;
+				result.lastPointOnLineNormalizedDistance = Mathf.Clamp(DistanceSqr(pointOnLine, pathPoint.Point) / DistanceSqr(pathPoint2.Point, pathPoint.Point), 0f, 1f);
+				if (!pathAbstract.Type.Equals(PathType.River) && distSqr == 1E+06f)
 				{
-					if (num2 > pathPoint.RadiusSqr)
+					if (distSqr > pathPoint.RadiusSqr)
 					{
-						num2 = DistanceSqr(pathPoint.Point, point);
+						distSqr = DistanceSqr(pathPoint.Point, point);
 						result.pointIsOnPointA = true;
 						result.pointIsOnPointB = false;
 					}
-					if (DistanceSqr(pathPoint2.Point, point) < num2)
+					if (DistanceSqr(pathPoint2.Point, point) < distSqr)
 					{
-						num2 = DistanceSqr(pathPoint2.Point, point);
+						distSqr = DistanceSqr(pathPoint2.Point, point);
 						result.pointIsOnPointA = false;
 						result.pointIsOnPointB = true;
 					}
 				}
-				if (num2 < result.distance)
+				if (distSqr < result.distance)
 				{
 					result.path = pathAbstract;
 					result.HasData = true;
-					result.distance = num2;
-					result.pointIsOnRight = SideOf(_newPoint, point) > 0f;
-					float num3 = pathPoint.RadiusSqr + result.lastPointOnLineNormalizedDistance * (pathPoint2.RadiusSqr - pathPoint.RadiusSqr);
+					result.distance = distSqr;
+					result.pointIsOnRight = SideOf(pointOnLine, point) > 0f;
+					float radiusSqr = pathPoint.RadiusSqr + result.lastPointOnLineNormalizedDistance * (pathPoint2.RadiusSqr - pathPoint.RadiusSqr);
 					if (float.IsNaN(result.lastPointOnLineNormalizedDistance))
 					{
-						num3 = pathAbstract.RadiusSqr;
+						radiusSqr = pathAbstract.RadiusSqr;
 					}
-					if (num2 <= num3)
+					if (distSqr <= radiusSqr)
 					{
 						result.isOnPath = true;
 						break;
@@ -1314,12 +1314,12 @@ public class HubCell
 
 	private float ProjectOnLine(Vector2 point, Vector2 lineStart, Vector2 lineEnd, Vector2 normal, out Vector2 projected)
 	{
-		float num = Vector2.Dot(normal, lineStart);
-		float num2 = Vector2.Dot(normal, lineEnd);
-		float num3 = Vector2.Dot(normal, point);
-		projected = lineStart + normal * (num3 - num);
+		float startDot = Vector2.Dot(normal, lineStart);
+		float endDot = Vector2.Dot(normal, lineEnd);
+		float pointDot = Vector2.Dot(normal, point);
+		projected = lineStart + normal * (pointDot - startDot);
 		float num4 = 1E+06f;
-		if (num3 < num || num3 > num2)
+		if (pointDot < startDot || pointDot > endDot)
 		{
 			return num4;
 		}
