@@ -1318,10 +1318,9 @@ public class HubCell
 		float endDot = Vector2.Dot(normal, lineEnd);
 		float pointDot = Vector2.Dot(normal, point);
 		projected = lineStart + normal * (pointDot - startDot);
-		float num4 = 1E+06f;
 		if (pointDot < startDot || pointDot > endDot)
 		{
-			return num4;
+			return 1E+06f;
 		}
 		return DistanceSqr(projected, point);
 	}
