@@ -1468,17 +1468,17 @@ public class HubCell
 
 	public bool IsPointInsideShape(Vector[] corners, Vector2 point)
 	{
-		float num = 0f;
+		float angleSum = 0f;
 		for (int i = 0; i < corners.Length; i++)
 		{
-			float num2 = point.x - corners[i].ToVector2().x * RWGRules.Instance.CurrentRuleset.CellSize;
-			float num3 = point.y - corners[i].ToVector2().y * RWGRules.Instance.CurrentRuleset.CellSize;
-			float num4 = point.x - corners[(i + 1) % corners.Length].ToVector2().x * RWGRules.Instance.CurrentRuleset.CellSize;
-			float num5 = point.y - corners[(i + 1) % corners.Length].ToVector2().y * RWGRules.Instance.CurrentRuleset.CellSize;
-			num += Mathf.DeltaAngle(Mathf.Atan2(num3, num2) * 57.29578f, Mathf.Atan2(num5, num4) * 57.29578f);
+			float dx = point.x - corners[i].ToVector2().x * RWGRules.Instance.CurrentRuleset.CellSize;
+			float dy = point.y - corners[i].ToVector2().y * RWGRules.Instance.CurrentRuleset.CellSize;
+			float nextDx = point.x - corners[(i + 1) % corners.Length].ToVector2().x * RWGRules.Instance.CurrentRuleset.CellSize;
+			float nextDy = point.y - corners[(i + 1) % corners.Length].ToVector2().y * RWGRules.Instance.CurrentRuleset.CellSize;
+			angleSum += Mathf.DeltaAngle(Mathf.Atan2(dy, dx) * 57.29578f, Mathf.Atan2(nextDy, nextDx) * 57.29578f);
 		}
 		// The turns from corner to corner add up to a whole turn around a point inside, and to none outside.
-		if (Mathf.Abs(num) > 180f)
+		if (Mathf.Abs(angleSum) > 180f)
 		{
 			return true;
 		}
