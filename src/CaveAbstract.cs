@@ -587,13 +587,13 @@ public abstract class CaveAbstract
         Vector3 pointA, Vector3 pointB, 
         Vector3 normal, out Vector3 pointOnLine)
     {
-        float SE = Vector3.Dot(normal, pointA);
-        float FS = Vector3.Dot(normal, pointB);
-        float EX = Vector3.Dot(normal, point);
+        float startDot = Vector3.Dot(normal, pointA);
+        float endDot = Vector3.Dot(normal, pointB);
+        float pointDot = Vector3.Dot(normal, point);
 
-        pointOnLine = pointA + normal * (EX-SE); 
+        pointOnLine = pointA + normal * (pointDot-startDot); 
 
-        if (EX < SE || EX > FS)
+        if (pointDot < startDot || pointDot > endDot)
         {
             pointOnLine = Vector3.zero;
             return 100000000.0f;
