@@ -92,10 +92,10 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		{
 			return;
 		}
-		int num = _chunk.GetBlockWorldPosX(offsetX);
-		int num2 = _chunk.GetBlockWorldPosZ(offsetZ);
-		int num3 = (int)_chunk.GetTerrainHeight(offsetX, offsetZ) + 1;
-		if (cell.currentCaves.Count > 0 && num % 4 == 0 && num2 % 4 == 0)
+		int worldX = _chunk.GetBlockWorldPosX(offsetX);
+		int worldZ = _chunk.GetBlockWorldPosZ(offsetZ);
+		int groundY = (int)_chunk.GetTerrainHeight(offsetX, offsetZ) + 1;
+		if (cell.currentCaves.Count > 0 && worldX % 4 == 0 && worldZ % 4 == 0)
 		{
 			CaveMap caveGenerationMap = TerrainFromBiomeCellData.caveGenerationMap;
 			BiomeDefinition caveBiomeDefinition = RandomWorldGenerator.Instance.BiomeDefinitions[13];
@@ -104,17 +104,17 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			for (int i = 0; i < cell.currentCaves.Count; i++)
 			{
 				HubCell.CaveBounds caveBounds = cell.currentCaves[i];
-				int num4 = (int)caveBounds.Center3D.y - (int)caveBounds.Radius;
-				if (num4 < 2)
+				int fromY = (int)caveBounds.Center3D.y - (int)caveBounds.Radius;
+				if (fromY < 2)
 				{
-					num4 = 2;
+					fromY = 2;
 				}
-				for (int j = num4; j < (int)caveBounds.Center3D.y + (int)caveBounds.Radius; j++)
+				for (int j = fromY; j < (int)caveBounds.Center3D.y + (int)caveBounds.Radius; j++)
 				{
-					float value = caveGenerationMap.GetValue(num, j - 1, num2);
-					float value2 = caveGenerationMap.GetValue(num, j, num2);
-					float value3 = caveGenerationMap.GetValue(num, j + 1, num2);
-					if (value2 < CaveMap.Threshold && (value >= CaveMap.Threshold || value3 >= CaveMap.Threshold))
+					float below = caveGenerationMap.GetValue(worldX, j - 1, worldZ);
+					float here = caveGenerationMap.GetValue(worldX, j, worldZ);
+					float above = caveGenerationMap.GetValue(worldX, j + 1, worldZ);
+					if (here < CaveMap.Threshold && (below >= CaveMap.Threshold || above >= CaveMap.Threshold))
 					{
 						list.Add(j);
 					}
@@ -124,15 +124,15 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			{
 				for (int k = 0; k < list.Count; k++)
 				{
-					int num5 = list[k];
-					if (num5 >= 2 && num5 <= 254)
+					int y = list[k];
+					if (y >= 2 && y <= 254)
 					{
-						if (_startChunk.GetBlock(offsetX, num5, offsetZ).Equals(BlockValue.Air))
+						if (_startChunk.GetBlock(offsetX, y, offsetZ).Equals(BlockValue.Air))
 						{
 							if (this.anyWarsRnd.NextDouble() < (double)biomePrefabDecoration.m_Prob)
 							{
-								BlockValue block = _startChunk.GetBlock(offsetX, num5 + 1, offsetZ);
-								BlockValue block2 = _startChunk.GetBlock(offsetX, num5 - 1, offsetZ);
+								BlockValue block = _startChunk.GetBlock(offsetX, y + 1, offsetZ);
+								BlockValue block2 = _startChunk.GetBlock(offsetX, y - 1, offsetZ);
 								if (block.Equals(BlockValue.Air))
 								{
 									if (!block2.Equals(BlockValue.Air))
@@ -145,10 +145,10 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 												Log.Error("Prefab with name '" + biomePrefabDecoration.m_sPrefabName + "' not found!");
 												break;
 											}
-											prefab.CopyBlocksIntoChunk(world, _chunk, new Vector3i(num, num5, num2), this.anyWarsRnd, true);
+											prefab.CopyBlocksIntoChunk(world, _chunk, new Vector3i(worldX, y, worldZ), this.anyWarsRnd, true);
 											if (prefab.StaticSpawnerTrigger > 0)
 											{
-												EntitySpawner entitySpawner = new EntitySpawner(prefab.StaticSpawnerClass, new Vector3i(num, num5 + 1, num2), prefab.StaticSpawnerSize, prefab.StaticSpawnerTrigger);
+												EntitySpawner entitySpawner = new EntitySpawner(prefab.StaticSpawnerClass, new Vector3i(worldX, y + 1, worldZ), prefab.StaticSpawnerSize, prefab.StaticSpawnerTrigger);
 												entitySpawner.bCaveSpawn = true;
 												_chunk.GetEntitySpawners().Add(entitySpawner);
 											}
@@ -161,10 +161,10 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 				}
 			}
 		}
-		int num6 = this.subBiomeIndexes[offsetX + offsetZ * 17];
-		if (num6 > -1)
+		int subBiomeIdx = this.subBiomeIndexes[offsetX + offsetZ * 17];
+		if (subBiomeIdx > -1)
 		{
-			biomeDefinition = biomeDefinition.subbiomes[num6];
+			biomeDefinition = biomeDefinition.subbiomes[subBiomeIdx];
 		}
 		BiomePrefabDecoration biomePrefabDecoration2 = (biomeDefinition.m_DecoPrefabs.Count <= 0) ? null : biomeDefinition.m_DecoPrefabs[this.anyWarsRnd.Next(biomeDefinition.m_DecoPrefabs.Count)];
 		if (biomePrefabDecoration2 == null || (double)biomePrefabDecoration2.m_Prob < this.anyWarsRnd.NextDouble())
@@ -184,23 +184,23 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		{
 			return;
 		}
-		bool flag = true;
+		bool footprintAllowed = true;
 		for (int l = 0; l < size.x; l++)
 		{
 			for (int m = 0; m < size.z; m++)
 			{
 				Chunk chunk = _chunk;
-				int num7 = offsetX + l;
-				int num8 = offsetZ + m;
-				if (num7 < 16 && num8 < 16)
+				int footX = offsetX + l;
+				int footZ = offsetZ + m;
+				if (footX < 16 && footZ < 16)
 				{
 					chunk = _chunk;
 				}
-				else if (num7 >= 16 && num8 < 16)
+				else if (footX >= 16 && footZ < 16)
 				{
 					chunk = cXp1Z;
 				}
-				else if (num7 < 16 && num8 >= 16)
+				else if (footX < 16 && footZ >= 16)
 				{
 					chunk = cXZp1;
 				}
@@ -208,10 +208,10 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 				{
 					chunk = cXp1Zp1;
 				}
-				switch (chunk.GetDecoAllowedAt(World.toBlockXZ(num + l), World.toBlockXZ(num2 + m)))
+				switch (chunk.GetDecoAllowedAt(World.toBlockXZ(worldX + l), World.toBlockXZ(worldZ + m)))
 				{
 				default:
-					flag = false;
+					footprintAllowed = false;
 					break;
 				case EnumDecoAllowed.Everything:
 				case EnumDecoAllowed.NoBigOnlySmall:
@@ -219,13 +219,13 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 				}
 			}
 		}
-		if (!flag)
+		if (!footprintAllowed)
 		{
 			return;
 		}
-		num3 = (int)_chunk.GetTerrainHeight(offsetX + size.x / 2, offsetZ + size.z / 2) + 1;
-		BlockValue block3 = _chunk.GetBlock(offsetX, num3 + 1, offsetZ);
-		BlockValue block4 = _chunk.GetBlock(offsetX, num3 - 1, offsetZ);
+		groundY = (int)_chunk.GetTerrainHeight(offsetX + size.x / 2, offsetZ + size.z / 2) + 1;
+		BlockValue block3 = _chunk.GetBlock(offsetX, groundY + 1, offsetZ);
+		BlockValue block4 = _chunk.GetBlock(offsetX, groundY - 1, offsetZ);
 		if (!block3.Equals(BlockValue.Air))
 		{
 			return;
@@ -234,24 +234,24 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		{
 			return;
 		}
-		if (!BlockTools.IsCubeBorderEmpty(world, new Vector3i(num, num3 + 1, num2), prefabModelDecorator.GetSize()))
+		if (!BlockTools.IsCubeBorderEmpty(world, new Vector3i(worldX, groundY + 1, worldZ), prefabModelDecorator.GetSize()))
 		{
 			return;
 		}
 		if (prefabModelDecorator.iPlaceCount > 0)
 		{
 			prefabModelDecorator.iPlaceCount--;
-			int num9 = this.anyWarsRnd.Next(0, 4);
-			if (num9 != 0)
+			int rotations = this.anyWarsRnd.Next(0, 4);
+			if (rotations != 0)
 			{
 				prefabModelDecorator.PrepareRotate();
 			}
-			for (int n = 0; n < num9; n++)
+			for (int n = 0; n < rotations; n++)
 			{
 				prefabModelDecorator.RotateY();
 			}
-			prefabModelDecorator.CopyIntoWorldLocal(world, _chunk, new Vector3i(num, num3 + prefabModelDecorator.prefab.yOffset, num2));
-			prefabModelDecorator.prefab.SnapTerrainToArea(world.ChunkCache, new Vector3i(num, num3, num2));
+			prefabModelDecorator.CopyIntoWorldLocal(world, _chunk, new Vector3i(worldX, groundY + prefabModelDecorator.prefab.yOffset, worldZ));
+			prefabModelDecorator.prefab.SnapTerrainToArea(world.ChunkCache, new Vector3i(worldX, groundY, worldZ));
 		}
 	}
 
