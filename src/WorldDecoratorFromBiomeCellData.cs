@@ -260,8 +260,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		Chunk chunk = _chunk;
 		// The first block above the ground: the terrain height is the top solid block.
 		int num = chunk.GetTerrainHeight(x, z) + 1;
-		List<int> list = new List<int>();
-		List<byte> list2 = new List<byte>();
+		List<int> decoYs = new List<int>();
+		List<byte> decoBiomeIds = new List<byte>();
 		if (cell.currentCaves.Count > 0)
 		{
 			for (int i = 1; i < num + 1; i++)
@@ -271,48 +271,48 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 				{
 					BlockValue block2 = chunk.GetBlock(x, i + 1, z);
 					BlockValue block3 = chunk.GetBlock(x, i - 1, z);
-					int num2 = num;
+					int ceilingY = num;
 					if (cell != null)
 					{
 						if (i < num)
 						{
 							if (block2.Equals(BlockValue.Air) && !block3.Equals(BlockValue.Air) && !block3.Equals(Block.GetBlockValue("water")))
 							{
-								list.Add(i);
-								list2.Add(13);
+								decoYs.Add(i);
+								decoBiomeIds.Add(13);
 							}
 							else if (block3.Equals(BlockValue.Air) && !block2.Equals(BlockValue.Air))
 							{
-								list.Add(i);
-								list2.Add(14);
-								num2 = i;
+								decoYs.Add(i);
+								decoBiomeIds.Add(14);
+								ceilingY = i;
 							}
 						}
-						else if (i == num && num2 == num)
+						else if (i == num && ceilingY == num)
 						{
 							BlockValue block4 = _chunk.GetBlock(x, i - 1, z);
 							if (block4.type != BlockValue.Air.type && block4.type != Block.GetBlockValue("water").type)
 							{
-								list.Add(i);
-								list2.Add(biomeDefinition.m_Id);
+								decoYs.Add(i);
+								decoBiomeIds.Add(biomeDefinition.m_Id);
 							}
 						}
 					}
-					else if (i == num && num2 == num)
+					else if (i == num && ceilingY == num)
 					{
 						BlockValue block4 = _chunk.GetBlock(x, i - 1, z);
 						if (block4.type != BlockValue.Air.type && block4.type != Block.GetBlockValue("water").type)
 						{
-							list.Add(i);
-							list2.Add(biomeDefinition.m_Id);
+							decoYs.Add(i);
+							decoBiomeIds.Add(biomeDefinition.m_Id);
 							_chunk.SetDensity(x, i - 1, z, sbyte.MinValue);
 						}
 					}
 					if (i > num)
 					{
-						if (num2 != num)
+						if (ceilingY != num)
 						{
-							_chunk.SetHeight(x, z, (byte)num2);
+							_chunk.SetHeight(x, z, (byte)ceilingY);
 						}
 					}
 				}
@@ -320,22 +320,22 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		}
 		else
 		{
-			int num3 = 0;
+			int groundType = 0;
 			if (num > 0)
 			{
 				BlockValue block5 = _chunk.GetBlock(x, num - 1, z);
-				num3 = block5.type;
+				groundType = block5.type;
 			}
-			if (num3 != BlockValue.Air.type && num3 != Block.GetBlockValue("water").type)
+			if (groundType != BlockValue.Air.type && groundType != Block.GetBlockValue("water").type)
 			{
-				list.Add(num);
-				list2.Add(biomeDefinition.m_Id);
+				decoYs.Add(num);
+				decoBiomeIds.Add(biomeDefinition.m_Id);
 			}
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < decoYs.Count; j++)
 		{
-			num = list[j];
-			biomeDefinition = RandomWorldGenerator.Instance.BiomeDefinitions[(int)list2[j]];
+			num = decoYs[j];
+			biomeDefinition = RandomWorldGenerator.Instance.BiomeDefinitions[decoBiomeIds[j]];
 			if (num >= 255)
 			{
 				continue;
@@ -354,10 +354,10 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			{
 				continue;
 			}
-			int num4 = this.subBiomeIndexes[x + z * 17];
-			if (num4 > -1 && num4 < biomeDefinition.subbiomes.Count)
+			int subBiomeIdx = this.subBiomeIndexes[x + z * 17];
+			if (subBiomeIdx > -1 && subBiomeIdx < biomeDefinition.subbiomes.Count)
 			{
-				biomeDefinition = biomeDefinition.subbiomes[num4];
+				biomeDefinition = biomeDefinition.subbiomes[subBiomeIdx];
 			}
 			int num5 = chunk.GetBlockWorldPosX(x);
 			int num6 = chunk.GetBlockWorldPosZ(z);
@@ -380,10 +380,10 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 								{
 									continue;
 								}
-								bool flag = true;
-								for (int l = -num7; flag && l <= num7; l++)
+								bool footprintAllowed = true;
+								for (int l = -num7; footprintAllowed && l <= num7; l++)
 								{
-									for (int m = -num7; flag && m <= num7; m++)
+									for (int m = -num7; footprintAllowed && m <= num7; m++)
 									{
 										int num8 = x + num7 + l;
 										int num9 = z + num7 + m;
@@ -413,13 +413,13 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 										{
 											if (decoAllowedAt2 != EnumDecoAllowed.Everything && decoAllowedAt2 != EnumDecoAllowed.OnlySloped && decoAllowedAt2 != EnumDecoAllowed.NoBigOnlySmall)
 											{
-												flag = false;
+												footprintAllowed = false;
 												break;
 											}
 										}
 										else if (decoAllowedAt2 != EnumDecoAllowed.Everything && decoAllowedAt2 != EnumDecoAllowed.OnlySloped && decoAllowedAt2 != EnumDecoAllowed.TooSteep && decoAllowedAt2 != EnumDecoAllowed.NoBigOnlySmall)
 										{
-											flag = false;
+											footprintAllowed = false;
 											break;
 										}
 										int num10 = num5 + num7 + l;
@@ -427,14 +427,14 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 										float num12;
 										BiomeDefinition biomeAt = this.biomeProvider.GetBiomeAt(num10, num11, out num12);
 										int subBiomeIdxAt = this.biomeProvider.GetSubBiomeIdxAt(biomeAt, num10, chunk2.GetTerrainHeight(num8, num9), num11, num12);
-										if (subBiomeIdxAt != num4)
+										if (subBiomeIdxAt != subBiomeIdx)
 										{
-											flag = false;
+											footprintAllowed = false;
 											break;
 										}
 									}
 								}
-								if (!flag)
+								if (!footprintAllowed)
 								{
 									continue;
 								}
