@@ -564,22 +564,22 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			}
 			return;
 		}
-		byte b = _chunk.GetTerrainHeight(x, z);
-		byte b2 = (byte)(b + 1);
+		byte surfaceY = _chunk.GetTerrainHeight(x, z);
+		byte aboveSurface = (byte)(surfaceY + 1);
 		PoiMapElement poiForColor = world.Biomes.getPoiForColor(Convert.ToUInt32("3d3f47", 16));
 		if (pathInfoFromPoint.path.Radius - UnityEngine.Mathf.Sqrt(pathInfoFromPoint.distance) <= 1.5f && (pathInfoFromPoint.path.GetType().Equals(typeof(PathHighway)) || pathInfoFromPoint.path.GetType().Equals(typeof(PathInterbiomeHighway))) && (pathInfoFromPoint.pathPointBIndex != pathInfoFromPoint.path.Points.Count - 1 || !pathInfoFromPoint.pointIsOnPointB) && (pathInfoFromPoint.pathPointAIndex != 0 || !pathInfoFromPoint.pointIsOnPointA))
 		{
-			if (_chunk.GetDensity(x, b2, z) < 0)
+			if (_chunk.GetDensity(x, aboveSurface, z) < 0)
 			{
-				_chunk.SetBlock(world, x, (int)b2, z, Block.GetBlockValue("gravel"));
+				_chunk.SetBlock(world, x, aboveSurface, z, Block.GetBlockValue("gravel"));
 			}
 			poiForColor.m_BlockValue = Block.GetBlockValue("gravel");
 			poiForColor.m_sBlockName = Block.list[Block.GetBlockValue("gravel").type].GetBlockName();
 		}
 		else if (pathInfoFromPoint.path.GetType().Equals(typeof(PathRiver)))
 		{
-			b = (byte)(RandomWorldGenerator.Instance.biomeProvider.GetFullHeightAt(blockX + x, blockZ + z) - 0.5f + 62f);
-			for (int num = (int)(b2 - 1); num < (int)b; num++)
+			surfaceY = (byte)(RandomWorldGenerator.Instance.biomeProvider.GetFullHeightAt(blockX + x, blockZ + z) - 0.5f + 62f);
+			for (int num = aboveSurface - 1; num < surfaceY; num++)
 			{
 				if (_chunk.GetDensity(x, num, z) != sbyte.MaxValue)
 				{
@@ -592,9 +592,9 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		}
 		else
 		{
-			if (_chunk.GetDensity(x, b2, z) < 0)
+			if (_chunk.GetDensity(x, aboveSurface, z) < 0)
 			{
-				_chunk.SetBlock(world, x, (int)b2, z, pathInfoFromPoint.path.PathMaterial);
+				_chunk.SetBlock(world, x, aboveSurface, z, pathInfoFromPoint.path.PathMaterial);
 			}
 			poiForColor.m_BlockValue = pathInfoFromPoint.path.PathMaterial;
 			poiForColor.m_sBlockName = Block.list[pathInfoFromPoint.path.PathMaterial.type].GetBlockName();
@@ -607,10 +607,10 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		{
 			return;
 		}
-		int num2 = (int)b;
-		if (num2 < 0)
+		int poiY = surfaceY;
+		if (poiY < 0)
 		{
-			num2 = chunk.GetTerrainHeight(x, z);
+			poiY = chunk.GetTerrainHeight(x, z);
 		}
 		if (!poiForColor.m_BlockValue.Equals(BlockValue.Air))
 		{
@@ -618,7 +618,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			PoiMapDecal randomDecal = poiForColor.GetRandomDecal(this.anyWarsRnd);
 			if (randomDecal != null && _chunk.GetTerrainNormal(x, z).y > 0.98f)
 			{
-				BlockValue block = world.GetBlock(new Vector3i(blockX + x, num2, blockZ + z) + new Vector3i(Utils.BlockFaceToVector(randomDecal.face)));
+				BlockValue block = world.GetBlock(new Vector3i(blockX + x, poiY, blockZ + z) + new Vector3i(Utils.BlockFaceToVector(randomDecal.face)));
 				if (block.type == 0)
 				{
 					blockValue.hasdecal = true;
@@ -626,31 +626,31 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 					blockValue.decaltex = (byte)randomDecal.textureIndex;
 				}
 			}
-			_chunk.SetBlockRaw(x, num2, z, blockValue);
+			_chunk.SetBlockRaw(x, poiY, z, blockValue);
 			if (!Block.list[blockValue.type].shape.IsTerrain())
 			{
-				_chunk.SetDensity(x, num2, z, MarchingCubes.DensityAir);
+				_chunk.SetDensity(x, poiY, z, MarchingCubes.DensityAir);
 			}
 			PoiMapBlock randomBlockOnTop = poiForColor.GetRandomBlockOnTop(this.anyWarsRnd);
-			if (randomBlockOnTop != null && world.GetBlock(new Vector3i(blockX + x, 1 + num2, blockZ + z)).type == 0)
+			if (randomBlockOnTop != null && world.GetBlock(new Vector3i(blockX + x, 1 + poiY, blockZ + z)).type == 0)
 			{
 				Block block2 = Block.list[randomBlockOnTop.blockValue.type];
-				bool flag = true;
+				bool footprintAllowed = true;
 				int bigDecorationRadius = block2.BigDecorationRadius;
 				int smallDecorationRadius = block2.SmallDecorationRadius;
-				int num3 = Utils.FastMax(bigDecorationRadius, smallDecorationRadius);
-				if (num3 > 0)
+				int decoRadius = Utils.FastMax(bigDecorationRadius, smallDecorationRadius);
+				if (decoRadius > 0)
 				{
-					if (x + num3 >= 16 || z + num3 >= 16)
+					if (x + decoRadius >= 16 || z + decoRadius >= 16)
 					{
-						flag = false;
+						footprintAllowed = false;
 					}
-					for (int i = -num3; flag && i <= num3; i++)
+					for (int i = -decoRadius; footprintAllowed && i <= decoRadius; i++)
 					{
-						for (int j = -num3; flag && j <= num3; j++)
+						for (int j = -decoRadius; footprintAllowed && j <= decoRadius; j++)
 						{
-							int num4 = x + num3 + i;
-							int num5 = z + num3 + j;
+							int num4 = x + decoRadius + i;
+							int num5 = z + decoRadius + j;
 							Chunk chunk2 = null;
 							if (num4 < 16 && num5 < 16)
 							{
@@ -677,13 +677,13 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 							{
 								if (decoAllowedAt != EnumDecoAllowed.Everything && decoAllowedAt != EnumDecoAllowed.OnlySloped && decoAllowedAt != EnumDecoAllowed.NoBigOnlySmall)
 								{
-									flag = false;
+									footprintAllowed = false;
 									break;
 								}
 							}
 							else if (decoAllowedAt != EnumDecoAllowed.Everything && decoAllowedAt != EnumDecoAllowed.OnlySloped && decoAllowedAt != EnumDecoAllowed.TooSteep && decoAllowedAt != EnumDecoAllowed.NoBigOnlySmall)
 							{
-								flag = false;
+								footprintAllowed = false;
 								break;
 							}
 						}
@@ -698,15 +698,15 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 				{
 					blockValue2 = LootContainer.lootPlaceholderMap.Replace(randomBlockOnTop.blockValue, this.anyWarsRnd);
 				}
-				if (flag)
+				if (footprintAllowed)
 				{
 					if (blockValue2.Equals(randomBlockOnTop.blockValue))
 					{
-						_chunk.SetBlockRaw(x, 1 + num2, z, blockValue2);
+						_chunk.SetBlockRaw(x, 1 + poiY, z, blockValue2);
 					}
 					else
 					{
-						_chunk.SetBlock(world, x, 1 + num2, z, blockValue2);
+						_chunk.SetBlock(world, x, 1 + poiY, z, blockValue2);
 					}
 				}
 			}
