@@ -38,8 +38,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			{
 				for (int j = 0; j < 17; j++)
 				{
-					float num;
-					BiomeDefinition biomeAt = this.biomeProvider.GetBiomeAt(blockWorldPosX + i, blockWorldPosZ + j, out num);
+					float biomeIntensity;
+					BiomeDefinition biomeAt = this.biomeProvider.GetBiomeAt(blockWorldPosX + i, blockWorldPosZ + j, out biomeIntensity);
 					this.biomeDefinitions[i + j * 17] = biomeAt;
 					Chunk chunk2 = _chunk;
 					if (i < 16 && j < 16)
@@ -58,7 +58,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 					{
 						chunk2 = cXp1Zp1;
 					}
-					int subBiomeIdxAt = this.biomeProvider.GetSubBiomeIdxAt(biomeAt, blockWorldPosX + i, (int)chunk2.GetTerrainHeight(World.toBlockXZ(i), World.toBlockXZ(j)), blockWorldPosZ + j, num);
+					int subBiomeIdxAt = this.biomeProvider.GetSubBiomeIdxAt(biomeAt, blockWorldPosX + i, (int)chunk2.GetTerrainHeight(World.toBlockXZ(i), World.toBlockXZ(j)), blockWorldPosZ + j, biomeIntensity);
 					this.subBiomeIndexes[i + j * 17] = subBiomeIdxAt;
 				}
 			}
