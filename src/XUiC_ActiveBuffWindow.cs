@@ -14,7 +14,7 @@ public class XUiC_ActiveBuffWindow : XUiController, IEntityBuffsChanged
     {
         if (this.isDirty)
         {
-            XUiM_Player.GetPlayer(-1);
+            EntityPlayer player = XUiM_Player.GetPlayer(-1);
             this.isDirty = false;
         }
         base.Update(_dt);
