@@ -80,8 +80,8 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 
 		uiGrid.maxPerLine = col;
 
-		GetItemStack();
-		uiInvGridCraftedItem.GetItemStack();
+		ItemStack[] inputItems = GetItemStack();
+		ItemStack[] outputItems = uiInvGridCraftedItem.GetItemStack();
 
 		if(CraftedGrid)
 		{
@@ -742,7 +742,7 @@ public class NGuiInvGridCrafting : NGuiInvGrid, INGuiButtonOnClick, IInvGridChan
 						else
 						{
 							NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(uiBag, uiQuickAccess, ref items[j]);
-							uiInvGridCraftedItem.IsItemPlacedByUser();
+							var isLastItemUserPlaced = uiInvGridCraftedItem.IsItemPlacedByUser();
 
 							if(!items[j].IsEmpty())
 							{

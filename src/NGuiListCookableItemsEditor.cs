@@ -155,7 +155,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
         {
             if (!itemstack.IsEmpty())
             {
-                grid1.IdxToGridPos(idx1);
+                Vector2i GridPos1 = grid1.IdxToGridPos(idx1);
 
                 m_SelectedRecipe.ingredients.Add(itemstack);
             }

@@ -149,7 +149,7 @@ public class NGuiListEditableRecipes : NGuiList, INGuiButtonOnClick, IInvGridCha
         {
             if (!itemstack.IsEmpty())
             {
-                grid1.IdxToGridPos(idx1);
+                Vector2i GridPos1 = grid1.IdxToGridPos(idx1);
 
                 if (x_idx < m_SelectedRecipe.ingredients.Count)
                 {
