@@ -8,7 +8,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 
 	private DynamicPrefabDecorator prefabDecorator;
 
-	private System.Random anyWarsRnd;
+	private System.Random chunkRnd;
 
 	private Dictionary<uint, List<ushort>> rnds = new Dictionary<uint, List<ushort>>();
 
@@ -25,7 +25,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 	public void DecorateChunkOverlapping(World _world, Chunk _chunk, Chunk cXp1Z, Chunk cXZp1, Chunk cXp1Zp1, int seed)
 	{
 		Chunk chunk = _chunk;
-		this.anyWarsRnd = Utils.RandomFromSeedOnPos(_chunk.X, _chunk.Z, seed);
+		this.chunkRnd = Utils.RandomFromSeedOnPos(_chunk.X, _chunk.Z, seed);
 		if (cXp1Z == null || cXZp1 == null || cXp1Zp1 == null)
 		{
 			Log.Warning("Adjacent chunk missing on decoration " + _chunk);
@@ -99,7 +99,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		{
 			CaveMap caveGenerationMap = TerrainFromBiomeCellData.caveGenerationMap;
 			BiomeDefinition caveBiomeDefinition = RandomWorldGenerator.Instance.BiomeDefinitions[13];
-			BiomePrefabDecoration biomePrefabDecoration = (caveBiomeDefinition.m_DecoPrefabs.Count <= 0) ? null : caveBiomeDefinition.m_DecoPrefabs[this.anyWarsRnd.Next(caveBiomeDefinition.m_DecoPrefabs.Count)];
+			BiomePrefabDecoration biomePrefabDecoration = (caveBiomeDefinition.m_DecoPrefabs.Count <= 0) ? null : caveBiomeDefinition.m_DecoPrefabs[this.chunkRnd.Next(caveBiomeDefinition.m_DecoPrefabs.Count)];
 			List<int> list = new List<int>();
 			for (int i = 0; i < cell.currentCaves.Count; i++)
 			{
@@ -129,7 +129,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 					{
 						if (_startChunk.GetBlock(offsetX, y, offsetZ).Equals(BlockValue.Air))
 						{
-							if (this.anyWarsRnd.NextDouble() < (double)biomePrefabDecoration.m_Prob)
+							if (this.chunkRnd.NextDouble() < (double)biomePrefabDecoration.m_Prob)
 							{
 								BlockValue block = _startChunk.GetBlock(offsetX, y + 1, offsetZ);
 								BlockValue block2 = _startChunk.GetBlock(offsetX, y - 1, offsetZ);
@@ -145,7 +145,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 												Log.Error("Prefab with name '" + biomePrefabDecoration.m_sPrefabName + "' not found!");
 												break;
 											}
-											prefab.CopyBlocksIntoChunk(world, _chunk, new Vector3i(worldX, y, worldZ), this.anyWarsRnd, true);
+											prefab.CopyBlocksIntoChunk(world, _chunk, new Vector3i(worldX, y, worldZ), this.chunkRnd, true);
 											if (prefab.StaticSpawnerTrigger > 0)
 											{
 												EntitySpawner entitySpawner = new EntitySpawner(prefab.StaticSpawnerClass, new Vector3i(worldX, y + 1, worldZ), prefab.StaticSpawnerSize, prefab.StaticSpawnerTrigger);
@@ -166,8 +166,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		{
 			biomeDefinition = biomeDefinition.subbiomes[subBiomeIdx];
 		}
-		BiomePrefabDecoration biomePrefabDecoration2 = (biomeDefinition.m_DecoPrefabs.Count <= 0) ? null : biomeDefinition.m_DecoPrefabs[this.anyWarsRnd.Next(biomeDefinition.m_DecoPrefabs.Count)];
-		if (biomePrefabDecoration2 == null || (double)biomePrefabDecoration2.m_Prob < this.anyWarsRnd.NextDouble())
+		BiomePrefabDecoration biomePrefabDecoration2 = (biomeDefinition.m_DecoPrefabs.Count <= 0) ? null : biomeDefinition.m_DecoPrefabs[this.chunkRnd.Next(biomeDefinition.m_DecoPrefabs.Count)];
+		if (biomePrefabDecoration2 == null || (double)biomePrefabDecoration2.m_Prob < this.chunkRnd.NextDouble())
 		{
 			return;
 		}
@@ -241,7 +241,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		if (prefabModelDecorator.iPlaceCount > 0)
 		{
 			prefabModelDecorator.iPlaceCount--;
-			int rotations = this.anyWarsRnd.Next(0, 4);
+			int rotations = this.chunkRnd.Next(0, 4);
 			if (rotations != 0)
 			{
 				prefabModelDecorator.PrepareRotate();
@@ -369,7 +369,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 				{
 					if (!block8.blockMaterial.IsPlant || Block.list[chunk.GetBlock(x, num - 1, z).type].blockMaterial.FertileLevel != 0)
 					{
-						if (this.anyWarsRnd.NextDouble() < (double)biomeDefinition.m_DecoBlocks[k].m_Prob)
+						if (this.chunkRnd.NextDouble() < (double)biomeDefinition.m_DecoBlocks[k].m_Prob)
 						{
 							int bigDecorationRadius = block8.BigDecorationRadius;
 							int smallDecorationRadius = block8.SmallDecorationRadius;
@@ -439,7 +439,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 									continue;
 								}
 							}
-							BlockValue blockValue = LootContainer.lootPlaceholderMap.Replace(block7, this.anyWarsRnd);
+							BlockValue blockValue = LootContainer.lootPlaceholderMap.Replace(block7, this.chunkRnd);
 							if (blockValue.Equals(BlockValue.Air))
 							{
 								break;
@@ -447,7 +447,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 							Vector3i vector3i = new Vector3i(x, num, z);
 							if (biomeDefinition.m_DecoBlocks[k].randomRotateMax > 0)
 							{
-								blockValue.rotation = (byte)(this.anyWarsRnd.NextDouble() * (double)biomeDefinition.m_DecoBlocks[k].randomRotateMax + 0.5);
+								blockValue.rotation = (byte)(this.chunkRnd.NextDouble() * (double)biomeDefinition.m_DecoBlocks[k].randomRotateMax + 0.5);
 							}
 							if (num7 == 0)
 							{
@@ -514,7 +514,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 									}
 								}
 							}
-							blockValue = Block.list[blockValue.type].OnBlockPlaced(world, 0, vector3i, blockValue, this.anyWarsRnd);
+							blockValue = Block.list[blockValue.type].OnBlockPlaced(world, 0, vector3i, blockValue, this.chunkRnd);
 							BlockValue blockValue2 = chunk.SetBlock(world, vector3i.x, vector3i.y, vector3i.z, blockValue);
 							Block block9 = Block.list[blockValue.type];
 							if (!block9.shape.IsOmitTerrainSnappingUp && !block9.IsTerrainDecoration)
@@ -615,7 +615,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		if (!poiForColor.m_BlockValue.Equals(BlockValue.Air))
 		{
 			BlockValue blockValue = poiForColor.m_BlockValue;
-			PoiMapDecal randomDecal = poiForColor.GetRandomDecal(this.anyWarsRnd);
+			PoiMapDecal randomDecal = poiForColor.GetRandomDecal(this.chunkRnd);
 			if (randomDecal != null && _chunk.GetTerrainNormal(x, z).y > 0.98f)
 			{
 				BlockValue block = world.GetBlock(new Vector3i(blockX + x, poiY, blockZ + z) + new Vector3i(Utils.BlockFaceToVector(randomDecal.face)));
@@ -631,7 +631,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			{
 				_chunk.SetDensity(x, poiY, z, MarchingCubes.DensityAir);
 			}
-			PoiMapBlock randomBlockOnTop = poiForColor.GetRandomBlockOnTop(this.anyWarsRnd);
+			PoiMapBlock randomBlockOnTop = poiForColor.GetRandomBlockOnTop(this.chunkRnd);
 			if (randomBlockOnTop != null && world.GetBlock(new Vector3i(blockX + x, 1 + poiY, blockZ + z)).type == 0)
 			{
 				Block block2 = Block.list[randomBlockOnTop.blockValue.type];
@@ -696,7 +696,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 				}
 				else
 				{
-					blockValue2 = LootContainer.lootPlaceholderMap.Replace(randomBlockOnTop.blockValue, this.anyWarsRnd);
+					blockValue2 = LootContainer.lootPlaceholderMap.Replace(randomBlockOnTop.blockValue, this.chunkRnd);
 				}
 				if (footprintAllowed)
 				{
