@@ -259,22 +259,22 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 	{
 		Chunk chunk = _chunk;
 		// The first block above the ground: the terrain height is the top solid block.
-		int num = chunk.GetTerrainHeight(x, z) + 1;
+		int decoY = chunk.GetTerrainHeight(x, z) + 1;
 		List<int> decoYs = new List<int>();
 		List<byte> decoBiomeIds = new List<byte>();
 		if (cell.currentCaves.Count > 0)
 		{
-			for (int i = 1; i < num + 1; i++)
+			for (int i = 1; i < decoY + 1; i++)
 			{
 				BlockValue block = chunk.GetBlock(x, i, z);
 				if (block.Equals(BlockValue.Air))
 				{
 					BlockValue block2 = chunk.GetBlock(x, i + 1, z);
 					BlockValue block3 = chunk.GetBlock(x, i - 1, z);
-					int ceilingY = num;
+					int ceilingY = decoY;
 					if (cell != null)
 					{
-						if (i < num)
+						if (i < decoY)
 						{
 							if (block2.Equals(BlockValue.Air) && !block3.Equals(BlockValue.Air) && !block3.Equals(Block.GetBlockValue("water")))
 							{
@@ -288,7 +288,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 								ceilingY = i;
 							}
 						}
-						else if (i == num && ceilingY == num)
+						else if (i == decoY && ceilingY == decoY)
 						{
 							BlockValue block4 = _chunk.GetBlock(x, i - 1, z);
 							if (block4.type != BlockValue.Air.type && block4.type != Block.GetBlockValue("water").type)
@@ -298,7 +298,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 							}
 						}
 					}
-					else if (i == num && ceilingY == num)
+					else if (i == decoY && ceilingY == decoY)
 					{
 						BlockValue block4 = _chunk.GetBlock(x, i - 1, z);
 						if (block4.type != BlockValue.Air.type && block4.type != Block.GetBlockValue("water").type)
@@ -308,9 +308,9 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 							_chunk.SetDensity(x, i - 1, z, sbyte.MinValue);
 						}
 					}
-					if (i > num)
+					if (i > decoY)
 					{
-						if (ceilingY != num)
+						if (ceilingY != decoY)
 						{
 							_chunk.SetHeight(x, z, (byte)ceilingY);
 						}
@@ -321,26 +321,26 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		else
 		{
 			int groundType = 0;
-			if (num > 0)
+			if (decoY > 0)
 			{
-				BlockValue block5 = _chunk.GetBlock(x, num - 1, z);
+				BlockValue block5 = _chunk.GetBlock(x, decoY - 1, z);
 				groundType = block5.type;
 			}
 			if (groundType != BlockValue.Air.type && groundType != Block.GetBlockValue("water").type)
 			{
-				decoYs.Add(num);
+				decoYs.Add(decoY);
 				decoBiomeIds.Add(biomeDefinition.m_Id);
 			}
 		}
 		for (int j = 0; j < decoYs.Count; j++)
 		{
-			num = decoYs[j];
+			decoY = decoYs[j];
 			biomeDefinition = RandomWorldGenerator.Instance.BiomeDefinitions[decoBiomeIds[j]];
-			if (num >= 255)
+			if (decoY >= 255)
 			{
 				continue;
 			}
-			BlockValue block6 = chunk.GetBlock(x, num, z);
+			BlockValue block6 = chunk.GetBlock(x, decoY, z);
 			if (!block6.Equals(BlockValue.Air))
 			{
 				continue;
@@ -359,56 +359,56 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			{
 				biomeDefinition = biomeDefinition.subbiomes[subBiomeIdx];
 			}
-			int num5 = chunk.GetBlockWorldPosX(x);
-			int num6 = chunk.GetBlockWorldPosZ(z);
+			int worldX = chunk.GetBlockWorldPosX(x);
+			int worldZ = chunk.GetBlockWorldPosZ(z);
 			for (int k = 0; k < biomeDefinition.m_DecoBlocks.Count; k++)
 			{
 				BlockValue block7 = biomeDefinition.m_DecoBlocks[k].m_BlockValue;
 				Block block8 = Block.list[block7.type];
 				if (decoAllowedAt != EnumDecoAllowed.OnlySloped || block8.CanDecorateOnSlopes)
 				{
-					if (!block8.blockMaterial.IsPlant || Block.list[chunk.GetBlock(x, num - 1, z).type].blockMaterial.FertileLevel != 0)
+					if (!block8.blockMaterial.IsPlant || Block.list[chunk.GetBlock(x, decoY - 1, z).type].blockMaterial.FertileLevel != 0)
 					{
 						if (this.chunkRnd.NextDouble() < (double)biomeDefinition.m_DecoBlocks[k].m_Prob)
 						{
 							int bigDecorationRadius = block8.BigDecorationRadius;
 							int smallDecorationRadius = block8.SmallDecorationRadius;
-							int num7 = Utils.FastMax(bigDecorationRadius, smallDecorationRadius);
-							if (num7 > 0)
+							int decoRadius = Utils.FastMax(bigDecorationRadius, smallDecorationRadius);
+							if (decoRadius > 0)
 							{
-								if (x + num7 >= 16 || z + num7 >= 16)
+								if (x + decoRadius >= 16 || z + decoRadius >= 16)
 								{
 									continue;
 								}
 								bool footprintAllowed = true;
-								for (int l = -num7; footprintAllowed && l <= num7; l++)
+								for (int l = -decoRadius; footprintAllowed && l <= decoRadius; l++)
 								{
-									for (int m = -num7; footprintAllowed && m <= num7; m++)
+									for (int m = -decoRadius; footprintAllowed && m <= decoRadius; m++)
 									{
-										int num8 = x + num7 + l;
-										int num9 = z + num7 + m;
+										int footX = x + decoRadius + l;
+										int footZ = z + decoRadius + m;
 										Chunk chunk2 = null;
-										if (num8 < 16 && num9 < 16)
+										if (footX < 16 && footZ < 16)
 										{
 											chunk2 = _chunk;
 										}
-										else if (num8 >= 16 && num9 < 16)
+										else if (footX >= 16 && footZ < 16)
 										{
 											chunk2 = cXp1Z;
-											num8 -= 16;
+											footX -= 16;
 										}
-										else if (num8 < 16 && num9 >= 16)
+										else if (footX < 16 && footZ >= 16)
 										{
 											chunk2 = cXZp1;
-											num9 -= 16;
+											footZ -= 16;
 										}
 										else
 										{
 											chunk2 = cXp1Zp1;
-											num8 -= 16;
-											num9 -= 16;
+											footX -= 16;
+											footZ -= 16;
 										}
-										EnumDecoAllowed decoAllowedAt2 = chunk2.GetDecoAllowedAt(num8, num9);
+										EnumDecoAllowed decoAllowedAt2 = chunk2.GetDecoAllowedAt(footX, footZ);
 										if (l < -smallDecorationRadius || l > smallDecorationRadius || m < -smallDecorationRadius || m > smallDecorationRadius)
 										{
 											if (decoAllowedAt2 != EnumDecoAllowed.Everything && decoAllowedAt2 != EnumDecoAllowed.OnlySloped && decoAllowedAt2 != EnumDecoAllowed.NoBigOnlySmall)
@@ -422,11 +422,11 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 											footprintAllowed = false;
 											break;
 										}
-										int num10 = num5 + num7 + l;
-										int num11 = num6 + num7 + m;
-										float num12;
-										BiomeDefinition biomeAt = this.biomeProvider.GetBiomeAt(num10, num11, out num12);
-										int subBiomeIdxAt = this.biomeProvider.GetSubBiomeIdxAt(biomeAt, num10, chunk2.GetTerrainHeight(num8, num9), num11, num12);
+										int footWorldX = worldX + decoRadius + l;
+										int footWorldZ = worldZ + decoRadius + m;
+										float biomeIntensity;
+										BiomeDefinition biomeAt = this.biomeProvider.GetBiomeAt(footWorldX, footWorldZ, out biomeIntensity);
+										int subBiomeIdxAt = this.biomeProvider.GetSubBiomeIdxAt(biomeAt, footWorldX, chunk2.GetTerrainHeight(footX, footZ), footWorldZ, biomeIntensity);
 										if (subBiomeIdxAt != subBiomeIdx)
 										{
 											footprintAllowed = false;
@@ -444,31 +444,31 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 							{
 								break;
 							}
-							Vector3i vector3i = new Vector3i(x, num, z);
+							Vector3i vector3i = new Vector3i(x, decoY, z);
 							if (biomeDefinition.m_DecoBlocks[k].randomRotateMax > 0)
 							{
 								blockValue.rotation = (byte)(this.chunkRnd.NextDouble() * (double)biomeDefinition.m_DecoBlocks[k].randomRotateMax + 0.5);
 							}
-							if (num7 == 0)
+							if (decoRadius == 0)
 							{
-								vector3i = new Vector3i(x, num, z);
+								vector3i = new Vector3i(x, decoY, z);
 							}
 							else
 							{
-								int num13 = num5 + num7;
-								int num14 = num6 + num7;
+								int centerWorldX = worldX + decoRadius;
+								int centerWorldZ = worldZ + decoRadius;
 								Chunk chunk3 = null;
-								int num15 = x + num7;
-								int num16 = z + num7;
-								if (num15 < 16 && num16 < 16)
+								int footX = x + decoRadius;
+								int footZ = z + decoRadius;
+								if (footX < 16 && footZ < 16)
 								{
 									chunk3 = _chunk;
 								}
-								else if (num15 >= 16 && num16 < 16)
+								else if (footX >= 16 && footZ < 16)
 								{
 									chunk3 = cXp1Z;
 								}
-								else if (num15 < 16 && num16 >= 16)
+								else if (footX < 16 && footZ >= 16)
 								{
 									chunk3 = cXZp1;
 								}
@@ -477,25 +477,25 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 									chunk3 = cXp1Zp1;
 								}
 								chunk = chunk3;
-								vector3i = World.toBlock(num5 + num7, num, num6 + num7);
-								vector3i.y = num;
+								vector3i = World.toBlock(worldX + decoRadius, decoY, worldZ + decoRadius);
+								vector3i.y = decoY;
 								int smallDecorationRadius2 = Block.list[blockValue.type].SmallDecorationRadius;
-								for (int n = -num7; n <= num7; n++)
+								for (int n = -decoRadius; n <= decoRadius; n++)
 								{
-									for (int num17 = -num7; num17 <= num7; num17++)
+									for (int m = -decoRadius; m <= decoRadius; m++)
 									{
 										chunk3 = null;
-										num15 = x + num7 + n;
-										num16 = z + num7 + num17;
-										if (num15 < 16 && num16 < 16)
+										footX = x + decoRadius + n;
+										footZ = z + decoRadius + m;
+										if (footX < 16 && footZ < 16)
 										{
 											chunk3 = _chunk;
 										}
-										else if (num15 >= 16 && num16 < 16)
+										else if (footX >= 16 && footZ < 16)
 										{
 											chunk3 = cXp1Z;
 										}
-										else if (num15 < 16 && num16 >= 16)
+										else if (footX < 16 && footZ >= 16)
 										{
 											chunk3 = cXZp1;
 										}
@@ -503,13 +503,13 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 										{
 											chunk3 = cXp1Zp1;
 										}
-										if (n >= -smallDecorationRadius2 && n <= smallDecorationRadius2 && num17 >= -smallDecorationRadius2 && num17 <= smallDecorationRadius2)
+										if (n >= -smallDecorationRadius2 && n <= smallDecorationRadius2 && m >= -smallDecorationRadius2 && m <= smallDecorationRadius2)
 										{
-											chunk3.SetDecoAllowedAt(World.toBlockXZ(num5 + num7 + n), World.toBlockXZ(num6 + num7 + num17), EnumDecoAllowed.NoBigNoSmall);
+											chunk3.SetDecoAllowedAt(World.toBlockXZ(worldX + decoRadius + n), World.toBlockXZ(worldZ + decoRadius + m), EnumDecoAllowed.NoBigNoSmall);
 										}
 										else
 										{
-											chunk3.SetDecoAllowedAt(World.toBlockXZ(num5 + num7 + n), World.toBlockXZ(num6 + num7 + num17), EnumDecoAllowed.NoBigOnlySmall);
+											chunk3.SetDecoAllowedAt(World.toBlockXZ(worldX + decoRadius + n), World.toBlockXZ(worldZ + decoRadius + m), EnumDecoAllowed.NoBigOnlySmall);
 										}
 									}
 								}
