@@ -579,13 +579,13 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		else if (pathInfoFromPoint.path.GetType().Equals(typeof(PathRiver)))
 		{
 			surfaceY = (byte)(RandomWorldGenerator.Instance.biomeProvider.GetFullHeightAt(blockX + x, blockZ + z) - 0.5f + 62f);
-			for (int num = aboveSurface - 1; num < surfaceY; num++)
+			for (int y = aboveSurface - 1; y < surfaceY; y++)
 			{
-				if (_chunk.GetDensity(x, num, z) != sbyte.MaxValue)
+				if (_chunk.GetDensity(x, y, z) != sbyte.MaxValue)
 				{
-					_chunk.SetDensity(x, num, z, sbyte.MaxValue);
+					_chunk.SetDensity(x, y, z, sbyte.MaxValue);
 				}
-				_chunk.SetBlock(world, x, num, z, pathInfoFromPoint.path.PathMaterial);
+				_chunk.SetBlock(world, x, y, z, pathInfoFromPoint.path.PathMaterial);
 			}
 			poiForColor.m_BlockValue = pathInfoFromPoint.path.PathMaterial;
 			poiForColor.m_sBlockName = Block.list[pathInfoFromPoint.path.PathMaterial.type].GetBlockName();
@@ -649,30 +649,30 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 					{
 						for (int j = -decoRadius; footprintAllowed && j <= decoRadius; j++)
 						{
-							int num4 = x + decoRadius + i;
-							int num5 = z + decoRadius + j;
+							int footX = x + decoRadius + i;
+							int footZ = z + decoRadius + j;
 							Chunk chunk2 = null;
-							if (num4 < 16 && num5 < 16)
+							if (footX < 16 && footZ < 16)
 							{
 								chunk2 = _chunk;
 							}
-							else if (num4 >= 16 && num5 < 16)
+							else if (footX >= 16 && footZ < 16)
 							{
 								chunk2 = cXp1Z;
-								num4 = 0;
+								footX = 0;
 							}
-							else if (num4 < 16 && num5 >= 16)
+							else if (footX < 16 && footZ >= 16)
 							{
 								chunk2 = cXZp1;
-								num5 = 0;
+								footZ = 0;
 							}
 							else
 							{
 								chunk2 = cXp1Zp1;
-								num4 = 0;
-								num5 = 0;
+								footX = 0;
+								footZ = 0;
 							}
-							EnumDecoAllowed decoAllowedAt = chunk2.GetDecoAllowedAt(num4, num5);
+							EnumDecoAllowed decoAllowedAt = chunk2.GetDecoAllowedAt(footX, footZ);
 							if (i < -smallDecorationRadius || i > smallDecorationRadius || j < -smallDecorationRadius || j > smallDecorationRadius)
 							{
 								if (decoAllowedAt != EnumDecoAllowed.Everything && decoAllowedAt != EnumDecoAllowed.OnlySloped && decoAllowedAt != EnumDecoAllowed.NoBigOnlySmall)
