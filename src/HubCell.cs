@@ -618,45 +618,45 @@ public class HubCell
 	private void CalculateEdges(VoronoiGraph graph)
 	{
 		PreliminaryEdges = new List<Edge>();
-		BenTools.Mathematics.VoronoiEdge[] array = Enumerable.ToArray(graph.Edges);
+		BenTools.Mathematics.VoronoiEdge[] edges = Enumerable.ToArray(graph.Edges);
 		LocalGraph = graph;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < edges.Length; i++)
 		{
-			if (array[i].IsInfinite || array[i].IsPartlyInfinite)
+			if (edges[i].IsInfinite || edges[i].IsPartlyInfinite)
 			{
 				continue;
 			}
-			Vector2 vector = array[i].LeftData.ToVector2();
-			if (!vector.Equals(Center.Point))
+			Vector2 leftSite = edges[i].LeftData.ToVector2();
+			if (!leftSite.Equals(Center.Point))
 			{
-				Vector2 vector2 = array[i].RightData.ToVector2();
-				if (!vector2.Equals(Center.Point))
+				Vector2 rightSite = edges[i].RightData.ToVector2();
+				if (!rightSite.Equals(Center.Point))
 				{
 					continue;
 				}
 			}
 			Edge item = default(Edge);
-			Vector2 vector3 = array[i].LeftData.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
-			Vector2 vector4 = array[i].RightData.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
-			Vector2i vector2i = new Vector2i((int)vector3.x, (int)vector3.y);
-			Vector2i vector2i2 = new Vector2i((int)vector4.x, (int)vector4.y);
-			if (array[i].RightData.ToVector2().Equals(Center.Point))
+			Vector2 leftWorld = edges[i].LeftData.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2 rightWorld = edges[i].RightData.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2i leftPoint = new Vector2i((int)leftWorld.x, (int)leftWorld.y);
+			Vector2i rightPoint = new Vector2i((int)rightWorld.x, (int)rightWorld.y);
+			if (edges[i].RightData.ToVector2().Equals(Center.Point))
 			{
-				Vector2i vector2i3 = vector2i;
-				vector2i = vector2i2;
-				vector2i2 = vector2i3;
+				Vector2i swap = leftPoint;
+				leftPoint = rightPoint;
+				rightPoint = swap;
 			}
-			Vector2 vector5 = array[i].VVertexA.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
-			Vector2 vector6 = array[i].VVertexB.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
-			Vector2i vector2i4 = new Vector2i((int)vector5.x, (int)vector5.y);
-			Vector2i vector2i5 = new Vector2i((int)vector6.x, (int)vector6.y);
-			item.LeftPoint = vector2i;
-			item.RightPoint = vector2i2;
-			item.LRDistance = DistanceSqr(vector2i, vector2i2);
-			item.PointA = vector2i4;
-			item.PointB = vector2i5;
-			item.ABDistance = DistanceSqr(vector2i4, vector2i5);
-			item.MidPoint = ToVector2i((ToVector2(vector2i) + ToVector2(vector2i2) + ToVector2(vector2i4) + ToVector2(vector2i5)) * 0.25f);
+			Vector2 vertexAWorld = edges[i].VVertexA.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2 vertexBWorld = edges[i].VVertexB.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2i pointA = new Vector2i((int)vertexAWorld.x, (int)vertexAWorld.y);
+			Vector2i pointB = new Vector2i((int)vertexBWorld.x, (int)vertexBWorld.y);
+			item.LeftPoint = leftPoint;
+			item.RightPoint = rightPoint;
+			item.LRDistance = DistanceSqr(leftPoint, rightPoint);
+			item.PointA = pointA;
+			item.PointB = pointB;
+			item.ABDistance = DistanceSqr(pointA, pointB);
+			item.MidPoint = ToVector2i((ToVector2(leftPoint) + ToVector2(rightPoint) + ToVector2(pointA) + ToVector2(pointB)) * 0.25f);
 			if ((item.MidPoint.x < item.PointA.x && item.MidPoint.x < item.PointB.x) || (item.MidPoint.y < item.PointA.y && item.MidPoint.y < item.PointB.y))
 			{
 				item.RoadMidPoint = item.PointA;
