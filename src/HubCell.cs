@@ -394,14 +394,14 @@ public class HubCell
 	{
 		for (int i = 0; i < ExitPoints.Count; i++)
 		{
-			Vector2 vector = new Vector2(ExitPoints[i].x, ExitPoints[i].y);
-			Vector2 vector2 = CenterInWorld;
+			Vector2 exitPoint = new Vector2(ExitPoints[i].x, ExitPoints[i].y);
+			Vector2 junctionControl = CenterInWorld;
 			BiomeGeneratorFromBiomeCellData biomeProvider = RandomWorldGenerator.Instance.biomeProvider;
-			if (biomeProvider.GetFullHeightAt(vector.x, vector.y) < 0f)
+			if (biomeProvider.GetFullHeightAt(exitPoint.x, exitPoint.y) < 0f)
 			{
 				continue;
 			}
-			int originDistSqr = (int)vector.x * (int)vector.x + (int)vector.y * (int)vector.y;
+			int originDistSqr = (int)exitPoint.x * (int)exitPoint.x + (int)exitPoint.y * (int)exitPoint.y;
 			if (RWGRules.Instance.CurrentRuleset.MaxGenDistSqr > 0 && originDistSqr >= RWGRules.Instance.CurrentRuleset.MaxGenDistSqr)
 			{
 				continue;
@@ -413,9 +413,9 @@ public class HubCell
 			}
 			if (HubGenerator == null || HubGenerator.GetHubExitPoints().Count == 0)
 			{
-				Vector2 vector3 = CenterInWorld;
-				int num2 = 100000000;
-				float height2 = -100f;
+				Vector2 pathJunction = CenterInWorld;
+				int closestPathDistSqr = 100000000;
+				float pathJunctionHeight = -100f;
 				if (Paths.Count > 0)
 				{
 					for (int j = 0; j < Paths.Count; j++)
@@ -426,25 +426,25 @@ public class HubCell
 						}
 						for (int k = 0; k < Paths[j].Points.Count; k++)
 						{
-							int num3 = (int)DistanceSqr(vector, Paths[j].Points[k].Point);
-							if (num3 < num2)
+							int distSqr = (int)DistanceSqr(exitPoint, Paths[j].Points[k].Point);
+							if (distSqr < closestPathDistSqr)
 							{
-								vector3 = Paths[j].Points[k].Point;
-								vector2 = vector3 + RandomWorldGenerator.XUtils.GetLineNormalRight(Paths[j].Points[k].Normal) * 128f;
-								height2 = Paths[j].Points[k].Height;
-								num2 = num3;
+								pathJunction = Paths[j].Points[k].Point;
+								junctionControl = pathJunction + RandomWorldGenerator.XUtils.GetLineNormalRight(Paths[j].Points[k].Normal) * 128f;
+								pathJunctionHeight = Paths[j].Points[k].Height;
+								closestPathDistSqr = distSqr;
 							}
 						}
 					}
 				}
-				Paths.Add(new PathHighway(vector, vector3, this, -100f, height2, vector, vector2));
+				Paths.Add(new PathHighway(exitPoint, pathJunction, this, -100f, pathJunctionHeight, exitPoint, junctionControl));
 				continue;
 			}
-			List<Vector3> list = Enumerable.OrderBy(HubGenerator.GetHubExitPoints(), (Vector3 c) => DistanceSqr(vector, new Vector2(c.x, c.z))).ToList();
-			float height3 = list[0].y;
-			Vector2 junction = new Vector2(list[0].x, list[0].z);
-			vector2 = junction + RandomWorldGenerator.XUtils.GetLineNormalRight(list[0], vector) * 128f;
-			int num4 = 1000000;
+			List<Vector3> hubExits = Enumerable.OrderBy(HubGenerator.GetHubExitPoints(), (Vector3 c) => DistanceSqr(exitPoint, new Vector2(c.x, c.z))).ToList();
+			float junctionHeight = hubExits[0].y;
+			Vector2 junction = new Vector2(hubExits[0].x, hubExits[0].z);
+			junctionControl = junction + RandomWorldGenerator.XUtils.GetLineNormalRight(hubExits[0], exitPoint) * 128f;
+			int closestDistSqr = 1000000;
 			for (int l = 0; l < Paths.Count; l++)
 			{
 				if (Paths[l] is PathInterbiomeHighway)
@@ -453,17 +453,17 @@ public class HubCell
 				}
 				for (int m = 0; m < Paths[l].Points.Count; m++)
 				{
-					int num5 = (int)DistanceSqr(vector, Paths[l].Points[m].Point);
-					if (num5 < num4)
+					int distSqr = (int)DistanceSqr(exitPoint, Paths[l].Points[m].Point);
+					if (distSqr < closestDistSqr)
 					{
 						junction = Paths[l].Points[m].Point;
-						vector2 = junction + RandomWorldGenerator.XUtils.GetLineNormalRight(Paths[l].Points[m].Normal) * 128f;
-						height3 = Paths[l].Points[m].Height;
-						num4 = num5;
+						junctionControl = junction + RandomWorldGenerator.XUtils.GetLineNormalRight(Paths[l].Points[m].Normal) * 128f;
+						junctionHeight = Paths[l].Points[m].Height;
+						closestDistSqr = distSqr;
 					}
 				}
 			}
-			Paths.Add(new PathHighway(vector, junction, this, -100f, height3, vector, vector2));
+			Paths.Add(new PathHighway(exitPoint, junction, this, -100f, junctionHeight, exitPoint, junctionControl));
 		}
 	}
 
