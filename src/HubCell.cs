@@ -751,14 +751,14 @@ public class HubCell
 		{
 			for (int m = 0; m < MayNotBeOnPathPoints.Count; m++)
 			{
-				int num = (int)MayNotBeOnPathPoints[m].x - 5;
-				int num2 = (int)MayNotBeOnPathPoints[m].y - 5;
-				int num3 = (int)MayNotBeOnPathPoints[m].x + 5;
-				int num4 = (int)MayNotBeOnPathPoints[m].y + 5;
-				UnityEngine.Debug.DrawLine(new Vector3(num, 64f, num4), new Vector3(num3, 64f, num4), Color.gray);
-				UnityEngine.Debug.DrawLine(new Vector3(num3, 64f, num4), new Vector3(num3, 64f, num2), Color.gray);
-				UnityEngine.Debug.DrawLine(new Vector3(num3, 64f, num2), new Vector3(num, 64f, num2), Color.gray);
-				UnityEngine.Debug.DrawLine(new Vector3(num, 64f, num2), new Vector3(num, 64f, num4), Color.gray);
+				int minX = (int)MayNotBeOnPathPoints[m].x - 5;
+				int minY = (int)MayNotBeOnPathPoints[m].y - 5;
+				int maxX = (int)MayNotBeOnPathPoints[m].x + 5;
+				int maxY = (int)MayNotBeOnPathPoints[m].y + 5;
+				UnityEngine.Debug.DrawLine(new Vector3(minX, 64f, maxY), new Vector3(maxX, 64f, maxY), Color.gray);
+				UnityEngine.Debug.DrawLine(new Vector3(maxX, 64f, maxY), new Vector3(maxX, 64f, minY), Color.gray);
+				UnityEngine.Debug.DrawLine(new Vector3(maxX, 64f, minY), new Vector3(minX, 64f, minY), Color.gray);
+				UnityEngine.Debug.DrawLine(new Vector3(minX, 64f, minY), new Vector3(minX, 64f, maxY), Color.gray);
 			}
 		}
 		Rect rect = default(Rect);
