@@ -1119,22 +1119,22 @@ public class HubCell
 
 	public float GetDistanceFromClosestEdgeSqr(Vector2 _point)
 	{
-		float num = RWGRules.Instance.CurrentRuleset.CellSize * 2;
-		num *= num;
+		float closestDistSqr = RWGRules.Instance.CurrentRuleset.CellSize * 2;
+		closestDistSqr *= closestDistSqr;
 		for (int i = 0; i < PreliminaryEdges.Count; i++)
 		{
-			Vector2 vector = ToVector2(PreliminaryEdges[i].PointA);
-			Vector2 vector2 = ToVector2(PreliminaryEdges[i].PointB);
-			if (!(DistanceSqr(vector, vector2) < 1f))
+			Vector2 pointA = ToVector2(PreliminaryEdges[i].PointA);
+			Vector2 pointB = ToVector2(PreliminaryEdges[i].PointB);
+			if (!(DistanceSqr(pointA, pointB) < 1f))
 			{
-				float num2 = (float)DistanceToSegmentSqr(new double[2] { vector.x, vector.y }, new double[2] { vector2.x, vector2.y }, new double[2] { _point.x, _point.y }, true);
-				if (num2 < num)
+				float distSqr = (float)DistanceToSegmentSqr(new double[2] { pointA.x, pointA.y }, new double[2] { pointB.x, pointB.y }, new double[2] { _point.x, _point.y }, true);
+				if (distSqr < closestDistSqr)
 				{
-					num = num2;
+					closestDistSqr = distSqr;
 				}
 			}
 		}
-		return num;
+		return closestDistSqr;
 	}
 
 	public int GetSqrDistanceFromClosestEdge(Vector2 _point)
@@ -1144,21 +1144,21 @@ public class HubCell
 
 	public int GetSqrDistanceFromClosestEdge(Vector2i _point)
 	{
-		float num = RWGRules.Instance.CurrentRuleset.CellSize * RWGRules.Instance.CurrentRuleset.CellSize;
+		float closestDistSqr = RWGRules.Instance.CurrentRuleset.CellSize * RWGRules.Instance.CurrentRuleset.CellSize;
 		for (int i = 0; i < PreliminaryEdges.Count; i++)
 		{
 			Vector2i pointA = PreliminaryEdges[i].PointA;
 			Vector2i pointB = PreliminaryEdges[i].PointB;
 			if (!(DistanceSqr(pointA, pointB) < 1))
 			{
-				float num2 = (float)DistanceToSegmentSqr(new double[2] { pointA.x, pointA.y }, new double[2] { pointB.x, pointB.y }, new double[2] { _point.x, _point.y }, true);
-				if (num2 < num)
+				float distSqr = (float)DistanceToSegmentSqr(new double[2] { pointA.x, pointA.y }, new double[2] { pointB.x, pointB.y }, new double[2] { _point.x, _point.y }, true);
+				if (distSqr < closestDistSqr)
 				{
-					num = num2;
+					closestDistSqr = distSqr;
 				}
 			}
 		}
-		return (int)num;
+		return (int)closestDistSqr;
 	}
 
 	public bool AdjustPathTrimming(Vector2 point, ref float trimAmount, ref float terrainHeight, ref float heightAdditive, bool calculateTrimming)
