@@ -1267,21 +1267,21 @@ public class HubCell
 
 	private Edge GetClosestPreliminaryEdge(Vector2 point)
 	{
-		float num = 1000f;
+		float closestDist = 1000f;
 		Edge result = default(Edge);
 		for (int i = 0; i < PreliminaryEdges.Count; i++)
 		{
-			Vector2 vector = new Vector2(PreliminaryEdges[i].PointA.x, PreliminaryEdges[i].PointA.y) * RWGRules.Instance.CurrentRuleset.CellSize;
-			Vector2 vector2 = new Vector2(PreliminaryEdges[i].PointB.x, PreliminaryEdges[i].PointB.y) * RWGRules.Instance.CurrentRuleset.CellSize;
-			float num2 = Vector2.Distance(vector, vector2);
-			float num3 = Vector2.Distance(vector, point);
-			if (!(num2 > num3))
+			Vector2 pointA = new Vector2(PreliminaryEdges[i].PointA.x, PreliminaryEdges[i].PointA.y) * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2 pointB = new Vector2(PreliminaryEdges[i].PointB.x, PreliminaryEdges[i].PointB.y) * RWGRules.Instance.CurrentRuleset.CellSize;
+			float edgeLength = Vector2.Distance(pointA, pointB);
+			float distFromA = Vector2.Distance(pointA, point);
+			if (!(edgeLength > distFromA))
 			{
-				float num4 = GetDistanceToSegment(vector, vector2, point);
-				if (num4 <= num)
+				float segmentDist = GetDistanceToSegment(pointA, pointB, point);
+				if (segmentDist <= closestDist)
 				{
 					result = PreliminaryEdges[i];
-					num = num4;
+					closestDist = segmentDist;
 				}
 			}
 		}
@@ -1292,20 +1292,20 @@ public class HubCell
 	{
 		dist = 1000f;
 		BenTools.Mathematics.VoronoiEdge result = null;
-		BenTools.Mathematics.VoronoiEdge[] array = Enumerable.ToArray(LocalGraph.Edges);
-		for (int i = 0; i < array.Length; i++)
+		BenTools.Mathematics.VoronoiEdge[] edges = Enumerable.ToArray(LocalGraph.Edges);
+		for (int i = 0; i < edges.Length; i++)
 		{
-			Vector2 vector = array[i].VVertexA.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
-			Vector2 vector2 = array[i].VVertexB.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
-			float num = Vector2.Distance(vector, vector2);
-			float num2 = Vector2.Distance(vector, point);
-			if (!(num > num2))
+			Vector2 vertexA = edges[i].VVertexA.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			Vector2 vertexB = edges[i].VVertexB.ToVector2() * RWGRules.Instance.CurrentRuleset.CellSize;
+			float edgeLength = Vector2.Distance(vertexA, vertexB);
+			float distFromA = Vector2.Distance(vertexA, point);
+			if (!(edgeLength > distFromA))
 			{
-				float num3 = GetDistanceToSegment(vector, vector2, point);
-				if (num3 <= dist)
+				float segmentDist = GetDistanceToSegment(vertexA, vertexB, point);
+				if (segmentDist <= dist)
 				{
-					result = array[i];
-					dist = num3;
+					result = edges[i];
+					dist = segmentDist;
 				}
 			}
 		}
