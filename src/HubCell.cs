@@ -707,8 +707,8 @@ public class HubCell
 
 	protected float DistanceSqr(Vector3 pointA, Vector3 pointB)
 	{
-		Vector3 vector = pointA - pointB;
-		return vector.x * vector.x + vector.y * vector.y + vector.z * vector.z;
+		Vector3 delta = pointA - pointB;
+		return delta.x * delta.x + delta.y * delta.y + delta.z * delta.z;
 	}
 
 	public void OnDebug(bool _showEdges, bool _showPaths, bool _showLots, bool _showWildernessSpawnPoints, bool _showHubTrimBox, bool _showHubBounds, bool _showCaves)
@@ -1342,89 +1342,89 @@ public class HubCell
 
 	private double DotProduct(double[] pointA, double[] pointB, double[] pointC)
 	{
-		double[] array = new double[2];
-		double[] array2 = new double[2];
-		array[0] = pointB[0] - pointA[0];
-		array[1] = pointB[1] - pointA[1];
-		array2[0] = pointC[0] - pointB[0];
-		array2[1] = pointC[1] - pointB[1];
-		return array[0] * array2[0] + array[1] * array2[1];
+		double[] ab = new double[2];
+		double[] bc = new double[2];
+		ab[0] = pointB[0] - pointA[0];
+		ab[1] = pointB[1] - pointA[1];
+		bc[0] = pointC[0] - pointB[0];
+		bc[1] = pointC[1] - pointB[1];
+		return ab[0] * bc[0] + ab[1] * bc[1];
 	}
 
 	private double CrossProduct(double[] pointA, double[] pointB, double[] pointC)
 	{
-		double[] array = new double[2];
-		double[] array2 = new double[2];
-		array[0] = pointB[0] - pointA[0];
-		array[1] = pointB[1] - pointA[1];
-		array2[0] = pointC[0] - pointA[0];
-		array2[1] = pointC[1] - pointA[1];
-		return array[0] * array2[1] - array[1] * array2[0];
+		double[] ab = new double[2];
+		double[] ac = new double[2];
+		ab[0] = pointB[0] - pointA[0];
+		ab[1] = pointB[1] - pointA[1];
+		ac[0] = pointC[0] - pointA[0];
+		ac[1] = pointC[1] - pointA[1];
+		return ab[0] * ac[1] - ab[1] * ac[0];
 	}
 
 	private double DistanceToSegment(double[] pointA, double[] pointB, double[] pointC, bool stopInsideLineSegment)
 	{
-		double num = CrossProduct(pointA, pointB, pointC) / Distance(pointA, pointB);
+		double lineDist = CrossProduct(pointA, pointB, pointC) / Distance(pointA, pointB);
 		if (stopInsideLineSegment)
 		{
-			double num2 = DotProduct(pointA, pointB, pointC);
-			if (num2 > 0.0)
+			double endDot = DotProduct(pointA, pointB, pointC);
+			if (endDot > 0.0)
 			{
 				return Distance(pointB, pointC);
 			}
-			double num3 = DotProduct(pointB, pointA, pointC);
-			if (num3 > 0.0)
+			double startDot = DotProduct(pointB, pointA, pointC);
+			if (startDot > 0.0)
 			{
 				return Distance(pointA, pointC);
 			}
 		}
-		return System.Math.Abs(num);
+		return System.Math.Abs(lineDist);
 	}
 
 	private double DistanceToSegmentSqr(double[] pointA, double[] pointB, double[] pointC, bool stopInsideLineSegment)
 	{
-		double num = CrossProduct(pointA, pointB, pointC);
-		double num2 = num * num / DistanceSquared(pointA, pointB);
+		double cross = CrossProduct(pointA, pointB, pointC);
+		double lineDistSqr = cross * cross / DistanceSquared(pointA, pointB);
 		if (stopInsideLineSegment)
 		{
-			double num3 = DotProduct(pointA, pointB, pointC);
-			if (num3 > 0.0)
+			double endDot = DotProduct(pointA, pointB, pointC);
+			if (endDot > 0.0)
 			{
 				return DistanceSquared(pointB, pointC);
 			}
-			double num4 = DotProduct(pointB, pointA, pointC);
-			if (num4 > 0.0)
+			double startDot = DotProduct(pointB, pointA, pointC);
+			if (startDot > 0.0)
 			{
 				return DistanceSquared(pointA, pointC);
 			}
 		}
-		return System.Math.Abs(num2);
+		return System.Math.Abs(lineDistSqr);
 	}
 
 	private float DistanceSqr(Vector2 pointA, Vector2 pointB)
 	{
-		Vector2 vector = pointA - pointB;
-		return vector.x * vector.x + vector.y * vector.y;
+		Vector2 delta = pointA - pointB;
+		return delta.x * delta.x + delta.y * delta.y;
 	}
 
 	private int DistanceSqr(Vector2i pointA, Vector2i pointB)
 	{
-		Vector2i vector2i = pointA - pointB;
-		return vector2i.x * vector2i.x + vector2i.y * vector2i.y;
+		Vector2i delta = pointA - pointB;
+		return delta.x * delta.x + delta.y * delta.y;
 	}
 
 	private double Distance(double[] pointA, double[] pointB)
 	{
-		double num = pointA[0] - pointB[0];
-		double num2 = pointA[1] - pointB[1];
-		return System.Math.Sqrt(num * num + num2 * num2);
+		double dx = pointA[0] - pointB[0];
+		double dy = pointA[1] - pointB[1];
+		return System.Math.Sqrt(dx * dx + dy * dy);
 	}
 
 	private double DistanceSquared(double[] pointA, double[] pointB)
 	{
-		double num = pointA[0] - pointB[0];
-		double num2 = pointA[1] - pointB[1];
-		return num * num + num2 * num2;
+		double dx = pointA[0] - pointB[0];
+		double dy = pointA[1] - pointB[1];
+		return dx * dx + dy * dy;
 	}
 
 	public float GetUniqueFloat()
