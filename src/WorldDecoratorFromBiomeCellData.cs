@@ -131,13 +131,13 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 						{
 							if (this.chunkRnd.NextDouble() < (double)biomePrefabDecoration.m_Prob)
 							{
-								BlockValue block = _startChunk.GetBlock(offsetX, y + 1, offsetZ);
-								BlockValue block2 = _startChunk.GetBlock(offsetX, y - 1, offsetZ);
-								if (block.Equals(BlockValue.Air))
+								BlockValue caveBlockAbove = _startChunk.GetBlock(offsetX, y + 1, offsetZ);
+								BlockValue caveFloorBlock = _startChunk.GetBlock(offsetX, y - 1, offsetZ);
+								if (caveBlockAbove.Equals(BlockValue.Air))
 								{
-									if (!block2.Equals(BlockValue.Air))
+									if (!caveFloorBlock.Equals(BlockValue.Air))
 									{
-										if (!block2.Equals(Block.GetBlockValue("water")))
+										if (!caveFloorBlock.Equals(Block.GetBlockValue("water")))
 										{
 											Prefab prefab = this.prefabDecorator.GetPrefab(biomePrefabDecoration.m_sPrefabName);
 											if (prefab == null)
@@ -224,13 +224,13 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			return;
 		}
 		groundY = (int)_chunk.GetTerrainHeight(offsetX + size.x / 2, offsetZ + size.z / 2) + 1;
-		BlockValue block3 = _chunk.GetBlock(offsetX, groundY + 1, offsetZ);
-		BlockValue block4 = _chunk.GetBlock(offsetX, groundY - 1, offsetZ);
-		if (!block3.Equals(BlockValue.Air))
+		BlockValue blockAbove = _chunk.GetBlock(offsetX, groundY + 1, offsetZ);
+		BlockValue groundBlock = _chunk.GetBlock(offsetX, groundY - 1, offsetZ);
+		if (!blockAbove.Equals(BlockValue.Air))
 		{
 			return;
 		}
-		if (block4.Equals(BlockValue.Air) || block4.Equals(Block.GetBlockValue("water")))
+		if (groundBlock.Equals(BlockValue.Air) || groundBlock.Equals(Block.GetBlockValue("water")))
 		{
 			return;
 		}
@@ -266,22 +266,22 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 		{
 			for (int i = 1; i < decoY + 1; i++)
 			{
-				BlockValue block = chunk.GetBlock(x, i, z);
-				if (block.Equals(BlockValue.Air))
+				BlockValue blockHere = chunk.GetBlock(x, i, z);
+				if (blockHere.Equals(BlockValue.Air))
 				{
-					BlockValue block2 = chunk.GetBlock(x, i + 1, z);
-					BlockValue block3 = chunk.GetBlock(x, i - 1, z);
+					BlockValue blockAbove = chunk.GetBlock(x, i + 1, z);
+					BlockValue blockBelow = chunk.GetBlock(x, i - 1, z);
 					int ceilingY = decoY;
 					if (cell != null)
 					{
 						if (i < decoY)
 						{
-							if (block2.Equals(BlockValue.Air) && !block3.Equals(BlockValue.Air) && !block3.Equals(Block.GetBlockValue("water")))
+							if (blockAbove.Equals(BlockValue.Air) && !blockBelow.Equals(BlockValue.Air) && !blockBelow.Equals(Block.GetBlockValue("water")))
 							{
 								decoYs.Add(i);
 								decoBiomeIds.Add(13);
 							}
-							else if (block3.Equals(BlockValue.Air) && !block2.Equals(BlockValue.Air))
+							else if (blockBelow.Equals(BlockValue.Air) && !blockAbove.Equals(BlockValue.Air))
 							{
 								decoYs.Add(i);
 								decoBiomeIds.Add(14);
@@ -290,8 +290,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 						}
 						else if (i == decoY && ceilingY == decoY)
 						{
-							BlockValue block4 = _chunk.GetBlock(x, i - 1, z);
-							if (block4.type != BlockValue.Air.type && block4.type != Block.GetBlockValue("water").type)
+							BlockValue groundBlock = _chunk.GetBlock(x, i - 1, z);
+							if (groundBlock.type != BlockValue.Air.type && groundBlock.type != Block.GetBlockValue("water").type)
 							{
 								decoYs.Add(i);
 								decoBiomeIds.Add(biomeDefinition.m_Id);
@@ -300,8 +300,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 					}
 					else if (i == decoY && ceilingY == decoY)
 					{
-						BlockValue block4 = _chunk.GetBlock(x, i - 1, z);
-						if (block4.type != BlockValue.Air.type && block4.type != Block.GetBlockValue("water").type)
+						BlockValue groundBlock = _chunk.GetBlock(x, i - 1, z);
+						if (groundBlock.type != BlockValue.Air.type && groundBlock.type != Block.GetBlockValue("water").type)
 						{
 							decoYs.Add(i);
 							decoBiomeIds.Add(biomeDefinition.m_Id);
@@ -323,8 +323,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			int groundType = 0;
 			if (decoY > 0)
 			{
-				BlockValue block5 = _chunk.GetBlock(x, decoY - 1, z);
-				groundType = block5.type;
+				BlockValue groundBlock = _chunk.GetBlock(x, decoY - 1, z);
+				groundType = groundBlock.type;
 			}
 			if (groundType != BlockValue.Air.type && groundType != Block.GetBlockValue("water").type)
 			{
@@ -340,8 +340,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			{
 				continue;
 			}
-			BlockValue block6 = chunk.GetBlock(x, decoY, z);
-			if (!block6.Equals(BlockValue.Air))
+			BlockValue blockHere = chunk.GetBlock(x, decoY, z);
+			if (!blockHere.Equals(BlockValue.Air))
 			{
 				continue;
 			}
@@ -363,16 +363,16 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			int worldZ = chunk.GetBlockWorldPosZ(z);
 			for (int k = 0; k < biomeDefinition.m_DecoBlocks.Count; k++)
 			{
-				BlockValue block7 = biomeDefinition.m_DecoBlocks[k].m_BlockValue;
-				Block block8 = Block.list[block7.type];
-				if (decoAllowedAt != EnumDecoAllowed.OnlySloped || block8.CanDecorateOnSlopes)
+				BlockValue decoBlockValue = biomeDefinition.m_DecoBlocks[k].m_BlockValue;
+				Block decoBlock = Block.list[decoBlockValue.type];
+				if (decoAllowedAt != EnumDecoAllowed.OnlySloped || decoBlock.CanDecorateOnSlopes)
 				{
-					if (!block8.blockMaterial.IsPlant || Block.list[chunk.GetBlock(x, decoY - 1, z).type].blockMaterial.FertileLevel != 0)
+					if (!decoBlock.blockMaterial.IsPlant || Block.list[chunk.GetBlock(x, decoY - 1, z).type].blockMaterial.FertileLevel != 0)
 					{
 						if (this.chunkRnd.NextDouble() < (double)biomeDefinition.m_DecoBlocks[k].m_Prob)
 						{
-							int bigDecorationRadius = block8.BigDecorationRadius;
-							int smallDecorationRadius = block8.SmallDecorationRadius;
+							int bigDecorationRadius = decoBlock.BigDecorationRadius;
+							int smallDecorationRadius = decoBlock.SmallDecorationRadius;
 							int decoRadius = Utils.FastMax(bigDecorationRadius, smallDecorationRadius);
 							if (decoRadius > 0)
 							{
@@ -439,7 +439,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 									continue;
 								}
 							}
-							BlockValue blockValue = LootContainer.lootPlaceholderMap.Replace(block7, this.chunkRnd);
+							BlockValue blockValue = LootContainer.lootPlaceholderMap.Replace(decoBlockValue, this.chunkRnd);
 							if (blockValue.Equals(BlockValue.Air))
 							{
 								break;
@@ -516,8 +516,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 							}
 							blockValue = Block.list[blockValue.type].OnBlockPlaced(world, 0, vector3i, blockValue, this.chunkRnd);
 							BlockValue blockValue2 = chunk.SetBlock(world, vector3i.x, vector3i.y, vector3i.z, blockValue);
-							Block block9 = Block.list[blockValue.type];
-							if (!block9.shape.IsOmitTerrainSnappingUp && !block9.IsTerrainDecoration)
+							Block placedBlock = Block.list[blockValue.type];
+							if (!placedBlock.shape.IsOmitTerrainSnappingUp && !placedBlock.IsTerrainDecoration)
 							{
 								world.ChunkCache.SnapTerrainToPositionAroundLocal(chunk.ToWorldPos(vector3i) - Vector3i.up);
 							}
@@ -618,8 +618,8 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			PoiMapDecal randomDecal = poiForColor.GetRandomDecal(this.chunkRnd);
 			if (randomDecal != null && _chunk.GetTerrainNormal(x, z).y > 0.98f)
 			{
-				BlockValue block = world.GetBlock(new Vector3i(blockX + x, poiY, blockZ + z) + new Vector3i(Utils.BlockFaceToVector(randomDecal.face)));
-				if (block.type == 0)
+				BlockValue faceBlock = world.GetBlock(new Vector3i(blockX + x, poiY, blockZ + z) + new Vector3i(Utils.BlockFaceToVector(randomDecal.face)));
+				if (faceBlock.type == 0)
 				{
 					blockValue.hasdecal = true;
 					blockValue.decalface = randomDecal.face;
@@ -634,10 +634,10 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			PoiMapBlock randomBlockOnTop = poiForColor.GetRandomBlockOnTop(this.chunkRnd);
 			if (randomBlockOnTop != null && world.GetBlock(new Vector3i(blockX + x, 1 + poiY, blockZ + z)).type == 0)
 			{
-				Block block2 = Block.list[randomBlockOnTop.blockValue.type];
+				Block topBlock = Block.list[randomBlockOnTop.blockValue.type];
 				bool footprintAllowed = true;
-				int bigDecorationRadius = block2.BigDecorationRadius;
-				int smallDecorationRadius = block2.SmallDecorationRadius;
+				int bigDecorationRadius = topBlock.BigDecorationRadius;
+				int smallDecorationRadius = topBlock.SmallDecorationRadius;
 				int decoRadius = Utils.FastMax(bigDecorationRadius, smallDecorationRadius);
 				if (decoRadius > 0)
 				{
