@@ -243,20 +243,20 @@ public class HubCell
 	public void GenerateVoronoiGraph(int seed)
 	{
 		neighborOffsets = new List<Vector2>();
-		List<Vector> list = new List<Vector>();
+		List<Vector> sites = new List<Vector>();
 		for (int i = GridPos.y - 2; i <= GridPos.y + 2; i++)
 		{
 			for (int j = GridPos.x - 2; j <= GridPos.x + 2; j++)
 			{
-				Vector2 vector = RandomWorldGenerator.Instance.GetBiomeOffset(new Vector2(j, i));
+				Vector2 offset = RandomWorldGenerator.Instance.GetBiomeOffset(new Vector2(j, i));
 				if (j >= GridPos.x - 1 && j <= GridPos.x + 1 && i >= GridPos.y - 1 && i <= GridPos.y + 1)
 				{
-					neighborOffsets.Add(vector);
+					neighborOffsets.Add(offset);
 				}
-				list.Add(new Vector(vector));
+				sites.Add(new Vector(offset));
 			}
 		}
-		CalculateEdges(Fortune.ComputeVoronoiGraph(list));
+		CalculateEdges(Fortune.ComputeVoronoiGraph(sites));
 		CalculateExitPoints();
 	}
 
@@ -278,9 +278,9 @@ public class HubCell
 			int exitCount = 0;
 			for (int i = 0; i < ExitPoints.Count; i++)
 			{
-				Vector2i vector2i = ExitPoints[i];
-				Vector2 vector = new Vector2(vector2i.x, ExitPoints[i].y);
-				center += vector;
+				Vector2i exit = ExitPoints[i];
+				Vector2 exitPoint = new Vector2(exit.x, ExitPoints[i].y);
+				center += exitPoint;
 				exitCount++;
 			}
 			if (exitCount > 0)
