@@ -348,20 +348,20 @@ public class HubCell
 			{
 				break;
 			}
-			Vector2 vector = mayNotBeOnPathPoints[i];
+			Vector2 point = mayNotBeOnPathPoints[i];
 			bool isOnLot = false;
 			bool isOnPrefab = false;
-			PathInfo pathInfoFromPoint = GetPathInfoFromPoint(vector, true);
-			float distanceFromLot = GetDistanceFromLot(vector, out isOnLot, out isOnPrefab, false);
-			bool inCave = GetCavesTopDown(vector, _detailedLookup: false).Count > 0;
+			PathInfo pathInfoFromPoint = GetPathInfoFromPoint(point, true);
+			float distanceFromLot = GetDistanceFromLot(point, out isOnLot, out isOnPrefab, false);
+			bool inCave = GetCavesTopDown(point, _detailedLookup: false).Count > 0;
 			int clearanceSqr = 9216;
 			if (!inCave)
 			{
 				if (!pathInfoFromPoint.HasData || (pathInfoFromPoint.HasData && pathInfoFromPoint.distance > (float)clearanceSqr && distanceFromLot > (float)clearanceSqr))
 				{
 					MayNotBeOnPathPoints.Remove(mayNotBeOnPathPoints[i]);
-					float height = RandomWorldGenerator.Instance.biomeProvider.GetFullHeightAt(vector.x, vector.y) + TerrainFromBiomeCellData.BaseHeight;
-					m_lAllCaves.Add(new CaveBounds(new Vector3(vector.x, height, vector.y), GetRandomInt(32, 64, i)));
+					float height = RandomWorldGenerator.Instance.biomeProvider.GetFullHeightAt(point.x, point.y) + TerrainFromBiomeCellData.BaseHeight;
+					m_lAllCaves.Add(new CaveBounds(new Vector3(point.x, height, point.y), GetRandomInt(32, 64, i)));
 					cavesLeft--;
 				}
 			}
@@ -504,9 +504,9 @@ public class HubCell
 				break;
 			}
 			Lot lot = new Lot();
-			Vector2 vector = mayNotBeOnPathPoints[i];
+			Vector2 point = mayNotBeOnPathPoints[i];
 			Prefab prefab = RWGRules.Instance.AllPrefabs[prefabName];
-			height = biomeProvider.GetFullHeightAt(vector.x + (float)(prefab.size.x / 2), vector.y + (float)(prefab.size.z / 2));
+			height = biomeProvider.GetFullHeightAt(point.x + (float)(prefab.size.x / 2), point.y + (float)(prefab.size.z / 2));
 			lot.Height = (int)(height + TerrainFromBiomeCellData.BaseHeight);
 			if (height < 0f)
 			{
@@ -514,7 +514,7 @@ public class HubCell
 			}
 			lot.Township = TownshipType.Wilderness;
 			lot.Type = (LotType)Enum.Parse(typeof(LotType), prefab.prefabType);
-			lot.Area = new Rect(vector.x, vector.y, prefab.size.x, prefab.size.z);
+			lot.Area = new Rect(point.x, point.y, prefab.size.x, prefab.size.z);
 			lot.MinCorner = lot.Area.min;
 			lot.MaxCorner = lot.Area.max;
 			lot.PrefabName = prefabName;
