@@ -1001,8 +1001,7 @@ public class HubCell
 		{
 			for (int j = minY; j < maxY; j += spacing)
 			{
-				Vector2 vector = CenterInWorld * i * j;
-				float jitterX = (float)new System.Random(Utils.GetStableHashCode(vector.ToString())).NextDouble() * 0.8f * (float)spacing;
+				float jitterX = (float)new System.Random(Utils.GetStableHashCode((CenterInWorld * i * j).ToString())).NextDouble() * 0.8f * (float)spacing;
 				float jitterY = (float)new System.Random(Utils.GetStableHashCode((CenterInWorld * i * j * 2.5f).ToString())).NextDouble() * 0.8f * (float)spacing;
 				Vector2 candidate = new Vector2(i + jitterX, j + jitterY);
 				if (RandomWorldGenerator.Instance.GetGridPosFromWorldPos(candidate) != GridPos)
