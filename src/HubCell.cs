@@ -1461,8 +1461,8 @@ public class HubCell
 
 	public bool IsPointInPoly(Vector2 point)
 	{
-		Vector[] array = Enumerable.ToArray(LocalGraph.Corners);
-		return IsPointInsideShape(array, point);
+		Vector[] corners = Enumerable.ToArray(LocalGraph.Corners);
+		return IsPointInsideShape(corners, point);
 	}
 
 	public bool IsPointInsideShape(Vector[] corners, Vector2 point)
