@@ -370,23 +370,23 @@ public class HubCell
 
 	private Vector3 GetHighwayConnectionPoint(Vector2i position, BlockValue _blockValue, int Height)
 	{
-		float num = 32f;
+		float halfLength = 32f;
 		Edge edge = RoadEdgeMidPointsDic[position];
 		Vector2 normalized = (new Vector2(edge.LeftPoint.x, edge.LeftPoint.y) - new Vector2(edge.RightPoint.x, edge.RightPoint.y)).normalized;
-		Vector2 vector = ToVector2(position) - normalized * num;
-		Vector2 vector2 = ToVector2(position) + normalized * num;
-		Vector2 result = vector2;
-		bool flag = false;
-		if (vector.y < vector2.y || (vector.y == vector2.y && vector2.x > vector.x))
+		Vector2 start = ToVector2(position) - normalized * halfLength;
+		Vector2 end = ToVector2(position) + normalized * halfLength;
+		Vector2 result = end;
+		bool swapped = false;
+		if (start.y < end.y || (start.y == end.y && end.x > start.x))
 		{
-			Vector2 vector3 = vector;
-			vector = vector2;
-			vector2 = vector3;
-			flag = true;
+			Vector2 swap = start;
+			start = end;
+			end = swap;
+			swapped = true;
 		}
-		PathAbstract pathHighway = new PathInterbiomeHighway(vector, vector2, this);
+		PathAbstract pathHighway = new PathInterbiomeHighway(start, end, this);
 		Paths.Add(pathHighway);
-		Vector3 result2 = new Vector3(result.x, flag ? pathHighway.Points[0].Height : pathHighway.Points[pathHighway.Points.Count - 1].Height, result.y);
+		Vector3 result2 = new Vector3(result.x, swapped ? pathHighway.Points[0].Height : pathHighway.Points[pathHighway.Points.Count - 1].Height, result.y);
 		return result2;
 	}
 
