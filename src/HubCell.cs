@@ -675,16 +675,16 @@ public class HubCell
 		{
 			return;
 		}
-		List<Edge> list = new List<Edge>();
-		list.Add(PreliminaryEdges[0]);
+		List<Edge> orderedEdges = new List<Edge>();
+		orderedEdges.Add(PreliminaryEdges[0]);
 		for (int j = 0; j <= PreliminaryEdges.Count * 2; j++)
 		{
-			Edge edge = list[list.Count - 1];
+			Edge edge = orderedEdges[orderedEdges.Count - 1];
 			for (int k = 0; k < PreliminaryEdges.Count; k++)
 			{
 				if (PreliminaryEdges[k].PointA.x == edge.PointB.x && PreliminaryEdges[k].PointA.y == edge.PointB.y)
 				{
-					list.Add(PreliminaryEdges[k]);
+					orderedEdges.Add(PreliminaryEdges[k]);
 					break;
 				}
 				if (PreliminaryEdges[k].PointB == edge.PointB && PreliminaryEdges[k].PointA != edge.PointA)
@@ -693,12 +693,12 @@ public class HubCell
 					Vector2i pointA = edge2.PointA;
 					edge2.PointA = edge2.PointB;
 					edge2.PointB = pointA;
-					list.Add(edge2);
+					orderedEdges.Add(edge2);
 					break;
 				}
 			}
 		}
-		PreliminaryEdges = list;
+		PreliminaryEdges = orderedEdges;
 	}
 
 	public void DrawHandles()
@@ -826,15 +826,15 @@ public class HubCell
 	private void CalculateExitPoints()
 	{
 		ExitPoints = new List<Vector2i>();
-		List<Edge> list = Enumerable.ToList(Enumerable.OrderByDescending(Enumerable.Where(PreliminaryEdges, IsExitEdge), GetABDistance));
-		for (int i = 0; i < list.Count; i++)
+		List<Edge> exitEdges = Enumerable.ToList(Enumerable.OrderByDescending(Enumerable.Where(PreliminaryEdges, IsExitEdge), GetABDistance));
+		for (int i = 0; i < exitEdges.Count; i++)
 		{
-			if (ExitPoints.Contains(list[i].RoadMidPoint))
+			if (ExitPoints.Contains(exitEdges[i].RoadMidPoint))
 			{
 				continue;
 			}
-			ExitPoints.Add(list[i].RoadMidPoint);
-			RoadEdgeMidPointsDic.Add(list[i].RoadMidPoint, list[i]);
+			ExitPoints.Add(exitEdges[i].RoadMidPoint);
+			RoadEdgeMidPointsDic.Add(exitEdges[i].RoadMidPoint, exitEdges[i]);
 		}
 	}
 
@@ -1050,34 +1050,34 @@ public class HubCell
 		isOnLot = false;
 		isOnPrefab = false;
 		float closestDistSqr = 100000000f;
-		List<Lot> list = currentLots;
+		List<Lot> lots = currentLots;
 		if (allLots)
 		{
-			list = m_lAllLots;
+			lots = m_lAllLots;
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < lots.Count; i++)
 		{
-			float distSqr = DistanceSqr(point, list[i].Area.center);
-			Lot lot = list[i];
+			float distSqr = DistanceSqr(point, lots[i].Area.center);
+			Lot lot = lots[i];
 			if (lot.HalfSqDist == 0f)
 			{
-				lot.HalfSqDist = Vector2.Distance(list[i].Area.min, list[i].Area.max) * 0.5f;
-				list[i] = lot;
+				lot.HalfSqDist = Vector2.Distance(lots[i].Area.min, lots[i].Area.max) * 0.5f;
+				lots[i] = lot;
 			}
 			if (distSqr < closestDistSqr)
 			{
-				LastLot = list[i];
+				LastLot = lots[i];
 				closestDistSqr = distSqr;
 			}
 			if (distSqr <= lot.HalfSqDist)
 			{
-				LastLot = list[i];
+				LastLot = lots[i];
 				isOnLot = true;
 			}
 			if (lot.Area.Contains(point))
 			{
 				isOnPrefab = true;
-				LastLot = list[i];
+				LastLot = lots[i];
 				isOnLot = true;
 			}
 		}
@@ -1181,26 +1181,26 @@ public class HubCell
 	{
 		PathInfo result = default(PathInfo);
 		result.distance = 1E+06f;
-		List<PathAbstract> list = new List<PathAbstract>();
+		List<PathAbstract> searchPaths = new List<PathAbstract>();
 		if (!allPaths)
 		{
-			list.AddRange(currentPaths);
+			searchPaths.AddRange(currentPaths);
 			if (currentPaths.Count == 0)
 			{
-				list.AddRange(Paths);
+				searchPaths.AddRange(Paths);
 			}
 		}
 		else
 		{
-			list.AddRange(Paths);
+			searchPaths.AddRange(Paths);
 		}
-		if (list == null || list.Count < 1)
+		if (searchPaths == null || searchPaths.Count < 1)
 		{
 			return result;
 		}
-		for (int pathIndex = list.Count - 1; pathIndex >= 0; pathIndex--)
+		for (int pathIndex = searchPaths.Count - 1; pathIndex >= 0; pathIndex--)
 		{
-			PathAbstract pathAbstract = list[pathIndex];
+			PathAbstract pathAbstract = searchPaths[pathIndex];
 			if (!pathAbstract.IsInBoundingBox(point))
 			{
 				continue;
