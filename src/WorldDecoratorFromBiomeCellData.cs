@@ -100,7 +100,7 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 			CaveMap caveGenerationMap = TerrainFromBiomeCellData.caveGenerationMap;
 			BiomeDefinition caveBiomeDefinition = RandomWorldGenerator.Instance.BiomeDefinitions[13];
 			BiomePrefabDecoration biomePrefabDecoration = (caveBiomeDefinition.m_DecoPrefabs.Count <= 0) ? null : caveBiomeDefinition.m_DecoPrefabs[this.chunkRnd.Next(caveBiomeDefinition.m_DecoPrefabs.Count)];
-			List<int> list = new List<int>();
+			List<int> caveEdgeYs = new List<int>();
 			for (int i = 0; i < cell.currentCaves.Count; i++)
 			{
 				HubCell.CaveBounds caveBounds = cell.currentCaves[i];
@@ -116,15 +116,15 @@ public class WorldDecoratorFromBiomeCellData : IWorldDecorator
 					float above = caveGenerationMap.GetValue(worldX, j + 1, worldZ);
 					if (here < CaveMap.Threshold && (below >= CaveMap.Threshold || above >= CaveMap.Threshold))
 					{
-						list.Add(j);
+						caveEdgeYs.Add(j);
 					}
 				}
 			}
 			if (biomePrefabDecoration != null)
 			{
-				for (int k = 0; k < list.Count; k++)
+				for (int k = 0; k < caveEdgeYs.Count; k++)
 				{
-					int y = list[k];
+					int y = caveEdgeYs[k];
 					if (y >= 2 && y <= 254)
 					{
 						if (_startChunk.GetBlock(offsetX, y, offsetZ).Equals(BlockValue.Air))
